@@ -1,0 +1,39 @@
+using System;
+
+namespace callback.CBFSStorage
+{
+	/// <summary>
+	///   Contains parameters for the CbdriveDataDecompress event.
+	/// </summary>
+	public class CbdriveDataDecompressEventArgs : EventArgs
+	{
+		/// <summary>
+		/// InData and OutData are raw native pointers. InSize is read-only; OutSize and ResultCode
+		/// are the only values a handler can change.
+		/// </summary>
+		public System.IntPtr InData { get { return _InData; } }
+		public int InSize { get { return _InSize; } }
+		public System.IntPtr OutData { get { return _OutData; } }
+
+		public int OutSize {
+			get { return _OutSize; }
+			set { _OutSize = value; }
+		}
+
+		public int ResultCode {
+			get { return _ResultCode; }
+			set { _ResultCode = value; }
+		}
+
+	internal string Charset = null;
+
+		public CbdriveDataDecompressEventArgs()
+		{
+		}
+		internal System.IntPtr _InData = System.IntPtr.Zero;
+		internal int _InSize = 0;
+		internal System.IntPtr _OutData = System.IntPtr.Zero;
+		internal int _OutSize = 0;
+		internal int _ResultCode = 0;
+	}
+}

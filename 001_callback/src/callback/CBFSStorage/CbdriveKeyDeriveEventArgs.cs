@@ -1,0 +1,39 @@
+using System;
+
+namespace callback.CBFSStorage
+{
+	/// <summary>
+	///   Contains parameters for the CbdriveKeyDerive event.
+	/// </summary>
+	public class CbdriveKeyDeriveEventArgs : EventArgs
+	{
+		/// <summary>
+		/// Password, Salt and Key are native buffers, each with its byte size. All are read-only
+		/// here, so the only writable output is ResultCode.
+		/// </summary>
+		public System.IntPtr Password { get { return _Password; } }
+		public int PasswordSize { get { return _PasswordSize; } }
+		public System.IntPtr Salt { get { return _Salt; } }
+		public int SaltSize { get { return _SaltSize; } }
+		public System.IntPtr Key { get { return _Key; } }
+		public int KeySize { get { return _KeySize; } }
+
+		public int ResultCode {
+			get { return _ResultCode; }
+			set { _ResultCode = value; }
+		}
+
+	internal string Charset = null;
+
+		public CbdriveKeyDeriveEventArgs()
+		{
+		}
+		internal System.IntPtr _Password = System.IntPtr.Zero;
+		internal int _PasswordSize = 0;
+		internal System.IntPtr _Salt = System.IntPtr.Zero;
+		internal int _SaltSize = 0;
+		internal System.IntPtr _Key = System.IntPtr.Zero;
+		internal int _KeySize = 0;
+		internal int _ResultCode = 0;
+	}
+}

@@ -1,0 +1,20 @@
+namespace callback.CBFSVault {
+    using System;
+    using System.Security;
+
+    /// <summary>
+    /// Carries a read-only VaultHandle and a settable ResultCode that starts at 0.
+    /// </summary>
+    public class CbvaultVaultFlushEventArgs : EventArgs {
+        internal String Charset = null;
+        internal Int64 _VaultHandle = 0;
+        public long VaultHandle { 
+            get { return _VaultHandle; } 
+        }
+        internal Int32 _ResultCode = 0;
+        public int ResultCode { 
+            get { return _ResultCode; } 
+            set { _ResultCode = value; } 
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using System;
+
+namespace ObroZa.Contracts
+{
+    /// <summary>
+    /// Platform checks used to decide whether protected playback may go ahead.
+    /// </summary>
+    public interface IDeviceService
+    {
+        string Id();
+
+        /// <summary>
+        /// The overload that takes a handle applies protection to one window. The other overload
+        /// has no window argument.
+        /// </summary>
+        void SetSecure(string secureKey = "");
+
+        void SetSecure(IntPtr intPtr, string secureKey = "");
+
+        bool IsRunningOnVm();
+
+        int ActiveScreens();
+
+        bool IsLaptop();
+
+        string AppDir();
+
+        string DbPath();
+
+        string SysInfo();
+
+        string DeviceType();
+
+        bool HasInternetAccess();
+
+        string AppVer();
+
+        /// <summary>
+        /// Returns a port that was free when checked. Another process may claim it before it is
+        /// bound.
+        /// </summary>
+        int FreeTcpPort();
+
+        void CopyTextToClipboard(string text);
+    }
+}

@@ -1,0 +1,19 @@
+using MonkeyCache;
+
+namespace ObroZa.Models
+{
+    /// <summary>
+    /// Playable content metadata. DurationInSeconds is a whole number of seconds.
+    /// </summary>
+    public class ContentInfo
+    {
+        public string ContentExtension { get; set; }
+        public int ContentId { get; set; }
+        public int ContentKey { get; set; }
+        public long DurationInSeconds { get; set; }
+        public int ProductId { get; set; }
+        public int ProductCode { get; set; }
+        public string ProductName { get; set; }
+        public bool IsCorrupted { get; set; }
+    }
+}

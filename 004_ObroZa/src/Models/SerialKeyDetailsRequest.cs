@@ -1,0 +1,2 @@
+namespace ObroZa.Models
+{ public class SerialKeyDetailsRequest { public string SerialKey { get; set; } } }

@@ -1,0 +1,98 @@
+using System;
+using System.Threading.Tasks;
+using FreshMvvm;
+using ObroZa.Models;
+using Xamarin.Essentials;
+
+namespace ObroZa.PageModels
+{
+    public partial class ProductPageModel : FreshBasePageModel
+    {
+        /// <summary>
+        /// FreshMvvm calls this with the object passed when the page was pushed; async void means
+        /// exceptions from the load are not observable by the caller.
+        /// </summary>
+        public override async void Init(object initData)
+        {
+            InitPage(initData);
+
+            // Without a product nothing is loaded and IsBusy stays unchanged.
+            if (initData != null)
+            {
+                CurrentProduct = (Product)initData;
+                IsBusy = true;
+
+                filterText = ModuleCollectionNames.Get(ActivationIdResolver.Resolve(ActiveProductHelper.Read(this)));
+                sortKey = ContentCollectionNames.Get(ActivationIdResolver.Resolve(ActiveProductHelper.Read(this)));
+
+                // First load starts at offset 0 with a page of 12 and no module key.
+                await SyncProductAsync("", false, 0, 12, 0);
+
+                IsBusy = false;
+            }
+        }
+
+        public override async void ReverseInit(object returnedData)
+        {
+            if (typeof(Module) == returnedData.GetType())
+            {
+                CurrentModule = (Module)returnedData;
+
+                // Cached items are cleared before reloading so LoadMore offsets restart from zero
+                // for the picked module.
+                ExamCache.Read(this).Clear();
+
+                PageSize = 0;
+
+                CurrentPage = 0;
+                TotalPages = 0;
+
+                ModuleTrailReader.Read(this).Add(ActiveCourseReader.Read(this));
+
+                await SyncProductAsync(SearchTextReader.Read(this), false, 0, 12, ModuleKeyReader.Read(ActiveCourseReader.Read(this)));
+            }
+            else
+            {
+                // Any returned object that is not a Module is treated as a content pick.
+                await RunOperationAsync(returnedData);
+            }
+        }
+
+        private async Task RunOperationAsync(object item)
+        {
+            // A non-Content value becomes null here.
+            SelectedContent = item as Content;
+
+            if (DownloadableContentCheck.Applies(SelectedContentReader.Read(this)))
+            {
+                await IsContentDownloadedAsync(SelectedContentReader.Read(this));
+            }
+            else if (ValidatableContentCheck.Applies(SelectedContentReader.Read(this)))
+            {
+                await ValidateContentAsync(SelectedContentReader.Read(this));
+            }
+        }
+
+        private async void LoadMore()
+        {
+            IsBusy = true;
+
+            int offset = ExamCache.Read(this).Count;
+            // Offset 20 with a total of 27 requests 7 items; otherwise a full page of 12.
+            int count = offset + 12 >= TotalCountReader.Read(this) ? TotalCountReader.Read(this) - offset : 12;
+
+            await SyncProductAsync(SearchTextReader.Read(this), false, offset, count, ModuleKeyReader.Read(ActiveCourseReader.Read(this)));
+
+            IsBusy = false;
+        }
+
+        private async Task<ProductRetrive> ProductResponse(string id)
+        {
+            string url = string.Format("{0}{1}?entityId={2}", ApiBaseUrlProvider.CodeApproot(), AppConstants.Product_Retrieve_Url, id);
+            ProductRetrive pR = new ProductRetrive();
+            pR.EntityId = id;
+            ProductRetrive everything = await productService.ProductResponse(pR, ActivationKeys.token(settingsService));
+            return everything;
+        }
+    }
+}

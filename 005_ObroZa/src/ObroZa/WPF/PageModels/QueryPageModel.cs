@@ -1,0 +1,20 @@
+using Syncfusion.UI.Xaml.Grid;
+using Syncfusion.Windows.Shared;
+using Syncfusion.UI.Xaml.TreeGrid;
+using Syncfusion.UI.Xaml.TreeGrid.Filtering;
+using ObroZa.Contracts;
+
+namespace ObroZa.WPF.PageModels
+{
+    /// <summary>
+    /// Empty page model. NotificationObject supplies property change notification for later
+    /// bindings.
+    /// </summary>
+    public class QueryPageModel : NotificationObject
+    {
+        public QueryPageModel()
+        {
+
+        }
+    }
+}
