@@ -1,0 +1,45 @@
+// Stand-in for the Serenity packages (not served here): the request and response types the app's services send and read.
+using System.Collections.Generic;
+
+namespace Serenity.Services
+{
+    public class ServiceRequest { }
+
+    public class ServiceResponse { }
+
+    public class SaveRequest<TEntity> : ServiceRequest
+    {
+        public object EntityId { get; set; }
+        public TEntity Entity { get; set; }
+    }
+
+    public class SaveResponse : ServiceResponse
+    {
+        public object EntityId { get; set; }
+    }
+
+    public class RetrieveResponse<TEntity> : ServiceResponse
+    {
+        public TEntity Entity { get; set; }
+    }
+
+    public class ListResponse<TEntity> : ServiceResponse
+    {
+        public List<TEntity> Entities { get; set; }
+    }
+
+    public enum ColumnSelection { List = 0, KeyOnly = 1, Details = 2 }
+
+    public class ListRequest : ServiceRequest
+    {
+        public int Skip { get; set; }
+        public ColumnSelection ColumnSelection { get; set; }
+        public Dictionary<string, object> EqualityFilter { get; set; }
+    }
+}
+
+namespace Serenity.Data.Mapping
+{
+    [System.AttributeUsage(System.AttributeTargets.Property)]
+    public sealed class NotMappedAttribute : System.Attribute { }
+}
