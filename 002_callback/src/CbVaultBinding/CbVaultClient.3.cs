@@ -9,11 +9,11 @@ namespace CbVaultBinding
     /// <summary>
     /// Only the managed Product field is stored. Native code is not told.
     /// </summary>
-    public void SetModuleName(string value) {
+    public void SetComponentName(string value) {
       Product = value;
     }
 
-    public void SetTag(string value) {
+    public void SetBuildNumber(string value) {
       Version = value;
     }
 
@@ -38,7 +38,7 @@ namespace CbVaultBinding
       if (error == null) {
         SetErrorAndCode(myobj, 0, null);
       } else {
-        SetErrorAndCode(myobj, error.d(), error.b());
+        SetErrorAndCode(myobj, error.GetErrorCode(), error.GetDescription());
       }
     }
   }

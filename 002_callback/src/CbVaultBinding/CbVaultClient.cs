@@ -512,7 +512,7 @@ namespace CbVaultBinding
     /// <summary>
     /// Property 8001 is always read and written as ANSI, regardless of runtime.
     /// </summary>
-    internal unsafe string GetTextValue() {
+    internal unsafe string GetRuntimeLicense() {
       if (myobj == IntPtr.Zero) return null;
       IntPtr p = GetString(myobj, 8001, 0, 0, null);
       // Get calls do not return a status. The error is read separately and must be checked before
@@ -521,13 +521,13 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
       return Marshal.PtrToStringAnsi(p);
     }
-    internal void SetTextValue(string value) {
+    internal void SetRuntimeLicense(string value) {
       if (myobj == IntPtr.Zero) return;
       int err = SetStringValue(myobj, 8001, 0, value, 0);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    internal unsafe bool IsCompressed() {
+    internal unsafe bool GetActive() {
       if (myobj == IntPtr.Zero) return false;
       // This is the pattern for every property getter: with no native object it returns a default,
       // otherwise it reads the value and throws VaultException if the last error code is nonzero.
@@ -537,46 +537,46 @@ namespace CbVaultBinding
       return res;
     }
 
-    internal unsafe int GetLevel() {
+    internal unsafe int GetAutoCompactAt() {
       if (myobj == IntPtr.Zero) return 0;
       int res = GetInteger(myobj, 2, 0, 0, null);
       int err = GetLastErrorCode(myobj);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
       return res;
     }
-    internal void SetLevel(int value) {
+    internal void SetAutoCompactAt(int value) {
       if (myobj == IntPtr.Zero) return;
       int err = SetInteger(myobj, 2, 0, value, 0);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    internal unsafe bool IsEncrypted() {
+    internal unsafe bool GetCallbackMode() {
       if (myobj == IntPtr.Zero) return false;
       bool res = GetBool(myobj, 3, 0, 0, null);
       int err = GetLastErrorCode(myobj);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
       return res;
     }
-    internal void SetEncrypted(bool value) {
+    internal void SetCallbackMode(bool value) {
       if (myobj == IntPtr.Zero) return;
       int err = SetBoolValue(myobj, 3, 0, value, 0);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    internal unsafe bool IsSigned() {
+    internal unsafe bool GetCaseSensitive() {
       if (myobj == IntPtr.Zero) return false;
       bool res = GetBool(myobj, 4, 0, 0, null);
       int err = GetLastErrorCode(myobj);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
       return res;
     }
-    internal void SetSigned(bool value) {
+    internal void SetCaseSensitive(bool value) {
       if (myobj == IntPtr.Zero) return;
       int err = SetBoolValue(myobj, 4, 0, value, 0);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    internal unsafe string GetComment() {
+    internal unsafe string GetDefaultFileAccessPassword() {
       if (myobj == IntPtr.Zero) return "";
       // String properties use ID N through the ANSI entry on Mono and ID 10000+N through the
       // Unicode entry elsewhere. Here N is 5, so 5 on Mono and 10005 otherwise. The decoding at
@@ -588,7 +588,7 @@ namespace CbVaultBinding
       // pointer yields null.
       return IsRunningOnMono() ? Marshal.PtrToStringAnsi(p) : Marshal.PtrToStringUni(p);
     }
-    internal void SetComment(string value) {
+    internal void SetDefaultFileAccessPassword(string value) {
       if (myobj == IntPtr.Zero) return;
       // Setters return the status directly, so no separate last-error read is needed.
       int err = IsRunningOnMono()
@@ -596,20 +596,20 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    internal unsafe int GetAlgorithm() {
+    internal unsafe int GetDefaultFileCompression() {
       if (myobj == IntPtr.Zero) return 0;
       int res = GetInteger(myobj, 6, 0, 0, null);
       int err = GetLastErrorCode(myobj);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
       return res;
     }
-    internal void SetAlgorithm(int value) {
+    internal void SetDefaultFileCompression(int value) {
       if (myobj == IntPtr.Zero) return;
       int err = SetInteger(myobj, 6, 0, value, 0);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    internal unsafe string GetPassword() {
+    internal unsafe string GetDefaultFileCreatePassword() {
       if (myobj == IntPtr.Zero) return "";
       // Same ANSI/Unicode split as the other string properties: 7 on Mono, 10007 otherwise.
       IntPtr p = IsRunningOnMono() ? GetString(myobj, 7, 0, 0, null) : GetStringUni(myobj, 10007, 0, 0, null);
@@ -617,27 +617,27 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
       return IsRunningOnMono() ? Marshal.PtrToStringAnsi(p) : Marshal.PtrToStringUni(p);
     }
-    internal void SetPassword(string value) {
+    internal void SetDefaultFileCreatePassword(string value) {
       if (myobj == IntPtr.Zero) return;
       int err = IsRunningOnMono()
         ? SetStringValue(myobj, 7, 0, value, 0) : SetStringUniValue(myobj, 10007, 0, value, 0);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    internal unsafe int GetKeyLength() {
+    internal unsafe int GetDefaultFileEncryption() {
       if (myobj == IntPtr.Zero) return 0;
       int res = GetInteger(myobj, 8, 0, 0, null);
       int err = GetLastErrorCode(myobj);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
       return res;
     }
-    internal void SetKeyLength(int value) {
+    internal void SetDefaultFileEncryption(int value) {
       if (myobj == IntPtr.Zero) return;
       int err = SetInteger(myobj, 8, 0, value, 0);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    internal unsafe bool IsLocked() {
+    internal unsafe bool GetIsCorrupted() {
       if (myobj == IntPtr.Zero) return false;
       bool res = GetBool(myobj, 9, 0, 0, null);
       int err = GetLastErrorCode(myobj);
@@ -645,7 +645,7 @@ namespace CbVaultBinding
       return res;
     }
 
-    internal unsafe DateTime GetCreated() {
+    internal unsafe DateTime GetLastWriteTime() {
       // With no native object this returns 1601-01-01 UTC, the FILETIME epoch, rather than
       // DateTime.MinValue.
       if (myobj == IntPtr.Zero) return DateTime.FromFileTimeUtc(0);
@@ -660,47 +660,47 @@ namespace CbVaultBinding
       return DateTime.FromFileTimeUtc(intTime);
     }
 
-    internal unsafe string GetOwner() {
+    internal unsafe string GetLogo() {
       if (myobj == IntPtr.Zero) return "";
       IntPtr p = IsRunningOnMono() ? GetString(myobj, 11, 0, 0, null) : GetStringUni(myobj, 10011, 0, 0, null);
       int err = GetLastErrorCode(myobj);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
       return IsRunningOnMono() ? Marshal.PtrToStringAnsi(p) : Marshal.PtrToStringUni(p);
     }
-    internal void SetOwner(string value) {
+    internal void SetLogo(string value) {
       if (myobj == IntPtr.Zero) return;
       int err = IsRunningOnMono()
         ? SetStringValue(myobj, 11, 0, value, 0) : SetStringUniValue(myobj, 10011, 0, value, 0);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    internal unsafe int GetVersion() {
+    internal unsafe int GetPageSize() {
       if (myobj == IntPtr.Zero) return 0;
       int res = GetInteger(myobj, 12, 0, 0, null);
       int err = GetLastErrorCode(myobj);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
       return res;
     }
-    internal void SetVersion(int value) {
+    internal void SetPageSize(int value) {
       if (myobj == IntPtr.Zero) return;
       int err = SetInteger(myobj, 12, 0, value, 0);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    internal unsafe int GetRevision() {
+    internal unsafe int GetPathSeparator() {
       if (myobj == IntPtr.Zero) return 0;
       int res = GetInteger(myobj, 13, 0, 0, null);
       int err = GetLastErrorCode(myobj);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
       return res;
     }
-    internal void SetRevision(int value) {
+    internal void SetPathSeparator(int value) {
       if (myobj == IntPtr.Zero) return;
       int err = SetInteger(myobj, 13, 0, value, 0);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    internal unsafe long GetSize() {
+    internal unsafe long GetPossibleFreeSpace() {
       if (myobj == IntPtr.Zero) return 0;
       long res = 0;
       // 64-bit properties come back through the out pointer, not the return value, so they are not
@@ -711,7 +711,7 @@ namespace CbVaultBinding
       return res;
     }
 
-    internal unsafe long GetParentSize() {
+    internal unsafe long GetPossibleSize() {
       if (myobj == IntPtr.Zero) return 0;
       long res = 0;
       GetPointerValue(myobj, 15, 0, 0, &res);
@@ -720,7 +720,7 @@ namespace CbVaultBinding
       return res;
     }
 
-    internal unsafe bool IsReadOnly() {
+    internal unsafe bool GetReadOnly() {
       if (myobj == IntPtr.Zero) return false;
       bool res = GetBool(myobj, 16, 0, 0, null);
       int err = GetLastErrorCode(myobj);
@@ -733,7 +733,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    internal unsafe long GetOffset() {
+    internal unsafe long GetTag() {
       if (myobj == IntPtr.Zero) return 0;
       long res = 0;
       GetPointerValue(myobj, 17, 0, 0, &res);
@@ -741,7 +741,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
       return res;
     }
-    internal void SetOffset(long value) {
+    internal void SetTag(long value) {
       if (myobj == IntPtr.Zero) return;
       // 64-bit values are passed by reference, so the full width reaches native code on any
       // pointer size.
@@ -749,60 +749,60 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    internal unsafe bool IsHidden() {
+    internal unsafe bool GetUseAccessTime() {
       if (myobj == IntPtr.Zero) return false;
       bool res = GetBool(myobj, 18, 0, 0, null);
       int err = GetLastErrorCode(myobj);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
       return res;
     }
-    internal void SetHidden(bool value) {
+    internal void SetUseAccessTime(bool value) {
       if (myobj == IntPtr.Zero) return;
       int err = SetBoolValue(myobj, 18, 0, value, 0);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    internal unsafe bool IsDeleted() {
+    internal unsafe bool GetUseSystemCache() {
       if (myobj == IntPtr.Zero) return false;
       bool res = GetBool(myobj, 19, 0, 0, null);
       int err = GetLastErrorCode(myobj);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
       return res;
     }
-    internal void SetDeleted(bool value) {
+    internal void SetUseSystemCache(bool value) {
       if (myobj == IntPtr.Zero) return;
       int err = SetBoolValue(myobj, 19, 0, value, 0);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    internal unsafe int GetMode() {
+    internal unsafe int GetVaultEncryption() {
       if (myobj == IntPtr.Zero) return 0;
       int res = GetInteger(myobj, 20, 0, 0, null);
       int err = GetLastErrorCode(myobj);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
       return res;
     }
-    internal void SetMode(int value) {
+    internal void SetVaultEncryption(int value) {
       if (myobj == IntPtr.Zero) return;
       int err = SetInteger(myobj, 20, 0, value, 0);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    internal unsafe string GetTitle() {
+    internal unsafe string GetVaultFile() {
       if (myobj == IntPtr.Zero) return "";
       IntPtr p = IsRunningOnMono() ? GetString(myobj, 21, 0, 0, null) : GetStringUni(myobj, 10021, 0, 0, null);
       int err = GetLastErrorCode(myobj);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
       return IsRunningOnMono() ? Marshal.PtrToStringAnsi(p) : Marshal.PtrToStringUni(p);
     }
-    internal void SetTitle(string value) {
+    internal void SetVaultFile(string value) {
       if (myobj == IntPtr.Zero) return;
       int err = IsRunningOnMono()
         ? SetStringValue(myobj, 21, 0, value, 0) : SetStringUniValue(myobj, 10021, 0, value, 0);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    internal unsafe long GetCapacity() {
+    internal unsafe long GetVaultFreeSpace() {
       if (myobj == IntPtr.Zero) return 0;
       long res = 0;
       GetPointerValue(myobj, 22, 0, 0, &res);
@@ -811,21 +811,21 @@ namespace CbVaultBinding
       return res;
     }
 
-    internal unsafe string GetLabel() {
+    internal unsafe string GetVaultPassword() {
       if (myobj == IntPtr.Zero) return "";
       IntPtr p = IsRunningOnMono() ? GetString(myobj, 23, 0, 0, null) : GetStringUni(myobj, 10023, 0, 0, null);
       int err = GetLastErrorCode(myobj);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
       return IsRunningOnMono() ? Marshal.PtrToStringAnsi(p) : Marshal.PtrToStringUni(p);
     }
-    internal void SetLabel(string value) {
+    internal void SetVaultPassword(string value) {
       if (myobj == IntPtr.Zero) return;
       int err = IsRunningOnMono()
         ? SetStringValue(myobj, 23, 0, value, 0) : SetStringUniValue(myobj, 10023, 0, value, 0);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    internal unsafe long GetPosition() {
+    internal unsafe long GetVaultSize() {
       if (myobj == IntPtr.Zero) return 0;
       long res = 0;
       GetPointerValue(myobj, 24, 0, 0, &res);
@@ -833,13 +833,13 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
       return res;
     }
-    internal void SetPosition(long value) {
+    internal void SetVaultSize(long value) {
       if (myobj == IntPtr.Zero) return;
       int err = SetInt64Value(myobj, 24, 0, ref value, 0);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    internal unsafe long GetLimit() {
+    internal unsafe long GetVaultSizeMax() {
       if (myobj == IntPtr.Zero) return 0;
       long res = 0;
       GetPointerValue(myobj, 25, 0, 0, &res);
@@ -847,13 +847,13 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
       return res;
     }
-    internal void SetLimit(long value) {
+    internal void SetVaultSizeMax(long value) {
       if (myobj == IntPtr.Zero) return;
       int err = SetInt64Value(myobj, 25, 0, ref value, 0);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    internal unsafe long GetCursor() {
+    internal unsafe long GetVaultSizeMin() {
       if (myobj == IntPtr.Zero) return 0;
       long res = 0;
       GetPointerValue(myobj, 26, 0, 0, &res);
@@ -861,13 +861,13 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
       return res;
     }
-    internal void SetCursor(long value) {
+    internal void SetVaultSizeMin(long value) {
       if (myobj == IntPtr.Zero) return;
       int err = SetInt64Value(myobj, 26, 0, ref value, 0);
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    internal unsafe int GetCount() {
+    internal unsafe int GetVaultState() {
       if (myobj == IntPtr.Zero) return 0;
       int res = GetInteger(myobj, 27, 0, 0, null);
       int err = GetLastErrorCode(myobj);
@@ -880,7 +880,7 @@ namespace CbVaultBinding
     /// the slots after them, and the count passed is the number of inputs only. The ordinal is N on
     /// Mono and 10000+N elsewhere.
     /// </summary>
-    public unsafe void Compress(string name,
+    public unsafe void CacheFilePassword(string name,
       string target,
       int attributes,
       bool overwrite) {
@@ -925,7 +925,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe bool HasEntry(string name, string password) {
+    public unsafe bool CheckFilePassword(string name, string password) {
       IntPtr* args = stackalloc IntPtr[3];
       int* lens = stackalloc int[3];
       for (int i = 0; i <= 2; i++) {
@@ -946,7 +946,7 @@ namespace CbVaultBinding
       return args[2] != IntPtr.Zero;
     }
 
-    public unsafe bool CheckEntry(string name) {
+    public unsafe bool CheckVaultPassword(string name) {
       IntPtr* args = stackalloc IntPtr[2];
       int* lens = stackalloc int[2];
       for (int i = 0; i <= 1; i++) {
@@ -973,7 +973,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe bool IsVaultOpen() {
+    public unsafe bool CompactVault() {
       IntPtr* args = stackalloc IntPtr[1];
       int* lens = stackalloc int[1];
       for (int i = 0; i <= 0; i++) {
@@ -1006,7 +1006,7 @@ namespace CbVaultBinding
       return Marshal.PtrToStringAnsi(args[1]);
     }
 
-    public unsafe void ComputeHash(string value,
+    public unsafe void CopyFromVault(string value,
       string key,
       string salt,
       int iterations,
@@ -1039,7 +1039,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe void DeriveKey(string password,
+    public unsafe void CopyToVault(string password,
       string salt,
       string algorithm,
       int keyBits,
@@ -1081,7 +1081,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe void SetOption(string name, bool value) {
+    public unsafe void CreateDirectory(string name, bool value) {
       IntPtr* args = stackalloc IntPtr[3];
       int* lens = stackalloc int[3];
       for (int i = 0; i <= 2; i++) {
@@ -1097,7 +1097,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe void Rename(string oldName, string newName) {
+    public unsafe void CreateLink(string oldName, string newName) {
       IntPtr* args = stackalloc IntPtr[3];
       int* lens = stackalloc int[3];
       for (int i = 0; i <= 2; i++) {
@@ -1116,7 +1116,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe void Remove(string name) {
+    public unsafe void DeleteFile(string name) {
       IntPtr* args = stackalloc IntPtr[2];
       int* lens = stackalloc int[2];
       for (int i = 0; i <= 1; i++) {
@@ -1131,7 +1131,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe void EncryptEntry(string name, int attributes, string password) {
+    public unsafe void DeleteFileTag(string name, int attributes, string password) {
       IntPtr* args = stackalloc IntPtr[4];
       int* lens = stackalloc int[4];
       for (int i = 0; i <= 3; i++) {
@@ -1151,7 +1151,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe bool HasKey(string name) {
+    public unsafe bool FileExists(string name) {
       IntPtr* args = stackalloc IntPtr[2];
       int* lens = stackalloc int[2];
       for (int i = 0; i <= 1; i++) {
@@ -1167,7 +1167,7 @@ namespace CbVaultBinding
       return args[1] != IntPtr.Zero;
     }
 
-    public unsafe bool CopyEntry(string source, string target, bool overwrite) {
+    public unsafe bool FileMatchesMask(string source, string target, bool overwrite) {
       IntPtr* args = stackalloc IntPtr[4];
       int* lens = stackalloc int[4];
       for (int i = 0; i <= 3; i++) {
@@ -1246,7 +1246,7 @@ namespace CbVaultBinding
       return res;
     }
 
-    public unsafe void SetLength(long value) {
+    public unsafe void FindClose(long value) {
       IntPtr* args = stackalloc IntPtr[2];
       int* lens = stackalloc int[2];
       for (int i = 0; i <= 1; i++) {
@@ -1261,7 +1261,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe long ReadEntry(string name, int offset, int count) {
+    public unsafe long FindFirst(string name, int offset, int count) {
       IntPtr* args = stackalloc IntPtr[4];
       int* lens = stackalloc int[4];
       for (int i = 0; i <= 3; i++) {
@@ -1280,7 +1280,7 @@ namespace CbVaultBinding
       return res;
     }
 
-    public unsafe long OpenEntry(string name, string password, int mode) {
+    public unsafe long FindFirstByQuery(string name, string password, int mode) {
       IntPtr* args = stackalloc IntPtr[4];
       int* lens = stackalloc int[4];
       for (int i = 0; i <= 3; i++) {
@@ -1318,7 +1318,7 @@ namespace CbVaultBinding
       return args[1] != IntPtr.Zero;
     }
 
-    public unsafe int GetSizeOf(string value) {
+    public unsafe int GetFileAttributes(string value) {
       IntPtr* args = stackalloc IntPtr[2];
       int* lens = stackalloc int[2];
       for (int i = 0; i <= 1; i++) {
@@ -1334,7 +1334,7 @@ namespace CbVaultBinding
       return (int)(args[1].ToInt64() & 0xFFFFFFFF);
     }
 
-    public unsafe int GetOffsetOf(string value) {
+    public unsafe int GetFileCompression(string value) {
       IntPtr* args = stackalloc IntPtr[2];
       int* lens = stackalloc int[2];
       for (int i = 0; i <= 1; i++) {
@@ -1350,7 +1350,7 @@ namespace CbVaultBinding
       return (int)(args[1].ToInt64() & 0xFFFFFFFF);
     }
 
-    public unsafe DateTime GetTimeOf(string value) {
+    public unsafe DateTime GetFileCreationTime(string value) {
       IntPtr* args = stackalloc IntPtr[2];
       int* lens = stackalloc int[2];
       for (int i = 0; i <= 1; i++) {
@@ -1368,7 +1368,7 @@ namespace CbVaultBinding
       return DateTime.FromFileTimeUtc(res);
     }
 
-    public unsafe int GetRevisionOf(string value) {
+    public unsafe int GetFileEncryption(string value) {
       IntPtr* args = stackalloc IntPtr[2];
       int* lens = stackalloc int[2];
       for (int i = 0; i <= 1; i++) {
@@ -1384,7 +1384,7 @@ namespace CbVaultBinding
       return (int)(args[1].ToInt64() & 0xFFFFFFFF);
     }
 
-    public unsafe DateTime GetCreatedOf(string value) {
+    public unsafe DateTime GetFileLastAccessTime(string value) {
       IntPtr* args = stackalloc IntPtr[2];
       int* lens = stackalloc int[2];
       for (int i = 0; i <= 1; i++) {
@@ -1401,7 +1401,7 @@ namespace CbVaultBinding
       return DateTime.FromFileTimeUtc(res);
     }
 
-    public unsafe long GetLimitOf(string value) {
+    public unsafe long GetFileMetadataSize(string value) {
       IntPtr* args = stackalloc IntPtr[2];
       int* lens = stackalloc int[2];
       for (int i = 0; i <= 1; i++) {
@@ -1421,7 +1421,7 @@ namespace CbVaultBinding
     /// <summary>
     /// The native result is interpreted as a FILETIME here.
     /// </summary>
-    public unsafe DateTime GetPositionOf(string value) {
+    public unsafe DateTime GetFileModificationTime(string value) {
       IntPtr* args = stackalloc IntPtr[2];
       int* lens = stackalloc int[2];
       for (int i = 0; i <= 1; i++) {
@@ -1438,7 +1438,7 @@ namespace CbVaultBinding
       return DateTime.FromFileTimeUtc(res);
     }
 
-    public unsafe long GetCursorOf(string value) {
+    public unsafe long GetFileSize(string value) {
       IntPtr* args = stackalloc IntPtr[2];
       int* lens = stackalloc int[2];
       for (int i = 0; i <= 1; i++) {
@@ -1455,7 +1455,7 @@ namespace CbVaultBinding
       return res;
     }
 
-    public unsafe byte[] ReadBytes(string name, int attributes) {
+    public unsafe byte[] GetFileTag(string name, int attributes) {
       IntPtr* args = stackalloc IntPtr[3];
       int* lens = stackalloc int[3];
       for (int i = 0; i <= 2; i++) {
@@ -1476,7 +1476,7 @@ namespace CbVaultBinding
       return buf1;
     }
 
-    public unsafe string GetString2(string name, string password) {
+    public unsafe string GetFileTagAsAnsiString(string name, string password) {
       IntPtr* args = stackalloc IntPtr[3];
       int* lens = stackalloc int[3];
       for (int i = 0; i <= 2; i++) {
@@ -1497,7 +1497,7 @@ namespace CbVaultBinding
       return IsRunningOnMono() ? Marshal.PtrToStringAnsi(args[2]) : Marshal.PtrToStringUni(args[2]);
     }
 
-    public unsafe bool IsEqual(string name, string password) {
+    public unsafe bool GetFileTagAsBoolean(string name, string password) {
       IntPtr* args = stackalloc IntPtr[3];
       int* lens = stackalloc int[3];
       for (int i = 0; i <= 2; i++) {
@@ -1517,7 +1517,7 @@ namespace CbVaultBinding
       return args[2] != IntPtr.Zero;
     }
 
-    public unsafe DateTime GetDate(string name, string password) {
+    public unsafe DateTime GetFileTagAsDateTime(string name, string password) {
       IntPtr* args = stackalloc IntPtr[3];
       int* lens = stackalloc int[3];
       for (int i = 0; i <= 2; i++) {
@@ -1538,7 +1538,7 @@ namespace CbVaultBinding
       return DateTime.FromFileTimeUtc(res);
     }
 
-    public unsafe long GetNumber(string name, string password) {
+    public unsafe long GetFileTagAsNumber(string name, string password) {
       IntPtr* args = stackalloc IntPtr[3];
       int* lens = stackalloc int[3];
       for (int i = 0; i <= 2; i++) {
@@ -1559,7 +1559,7 @@ namespace CbVaultBinding
       return res;
     }
 
-    public unsafe string GetText(string name, string password) {
+    public unsafe string GetFileTagAsString(string name, string password) {
       IntPtr* args = stackalloc IntPtr[3];
       int* lens = stackalloc int[3];
       for (int i = 0; i <= 2; i++) {
@@ -1579,7 +1579,7 @@ namespace CbVaultBinding
       return IsRunningOnMono() ? Marshal.PtrToStringAnsi(args[2]) : Marshal.PtrToStringUni(args[2]);
     }
 
-    public unsafe int GetIndex(string name, string password) {
+    public unsafe int GetFileTagDataType(string name, string password) {
       IntPtr* args = stackalloc IntPtr[3];
       int* lens = stackalloc int[3];
       for (int i = 0; i <= 2; i++) {
@@ -1599,7 +1599,7 @@ namespace CbVaultBinding
       return (int)(args[2].ToInt64() & 0xFFFFFFFF);
     }
 
-    public unsafe int GetIndexOf(string name, int attributes) {
+    public unsafe int GetFileTagSize(string name, int attributes) {
       IntPtr* args = stackalloc IntPtr[3];
       int* lens = stackalloc int[3];
       for (int i = 0; i <= 2; i++) {
@@ -1616,7 +1616,7 @@ namespace CbVaultBinding
       return (int)(args[2].ToInt64() & 0xFFFFFFFF);
     }
 
-    public unsafe int ToInt(long value) {
+    public unsafe int GetSearchResultAttributes(long value) {
       IntPtr* args = stackalloc IntPtr[2];
       int* lens = stackalloc int[2];
       for (int i = 0; i <= 1; i++) {
@@ -1632,7 +1632,7 @@ namespace CbVaultBinding
       return (int)(args[1].ToInt64() & 0xFFFFFFFF);
     }
 
-    public unsafe DateTime ToDate(long value) {
+    public unsafe DateTime GetSearchResultCreationTime(long value) {
       IntPtr* args = stackalloc IntPtr[2];
       int* lens = stackalloc int[2];
       for (int i = 0; i <= 1; i++) {
@@ -1649,7 +1649,7 @@ namespace CbVaultBinding
       return DateTime.FromFileTimeUtc(res);
     }
 
-    public unsafe string ToText(long value) {
+    public unsafe string GetSearchResultFullName(long value) {
       IntPtr* args = stackalloc IntPtr[2];
       int* lens = stackalloc int[2];
       for (int i = 0; i <= 1; i++) {
@@ -1665,7 +1665,7 @@ namespace CbVaultBinding
       return IsRunningOnMono() ? Marshal.PtrToStringAnsi(args[1]) : Marshal.PtrToStringUni(args[1]);
     }
 
-    public unsafe DateTime ToTime(long value) {
+    public unsafe DateTime GetSearchResultLastAccessTime(long value) {
       IntPtr* args = stackalloc IntPtr[2];
       int* lens = stackalloc int[2];
       for (int i = 0; i <= 1; i++) {
@@ -1682,7 +1682,7 @@ namespace CbVaultBinding
       return DateTime.FromFileTimeUtc(res);
     }
 
-    public unsafe string ToName(long value) {
+    public unsafe string GetSearchResultLinkDestination(long value) {
       IntPtr* args = stackalloc IntPtr[2];
       int* lens = stackalloc int[2];
       for (int i = 0; i <= 1; i++) {
@@ -1698,7 +1698,7 @@ namespace CbVaultBinding
       return IsRunningOnMono() ? Marshal.PtrToStringAnsi(args[1]) : Marshal.PtrToStringUni(args[1]);
     }
 
-    public unsafe long ToLong(long value) {
+    public unsafe long GetSearchResultMetadataSize(long value) {
       IntPtr* args = stackalloc IntPtr[2];
       int* lens = stackalloc int[2];
       for (int i = 0; i <= 1; i++) {
@@ -1715,7 +1715,7 @@ namespace CbVaultBinding
       return res;
     }
 
-    public unsafe DateTime ToFileTimeValue(long value) {
+    public unsafe DateTime GetSearchResultModificationTime(long value) {
       IntPtr* args = stackalloc IntPtr[2];
       int* lens = stackalloc int[2];
       for (int i = 0; i <= 1; i++) {
@@ -1732,7 +1732,7 @@ namespace CbVaultBinding
       return DateTime.FromFileTimeUtc(res);
     }
 
-    public unsafe string ToLabel(long value) {
+    public unsafe string GetSearchResultName(long value) {
       IntPtr* args = stackalloc IntPtr[2];
       int* lens = stackalloc int[2];
       for (int i = 0; i <= 1; i++) {
@@ -1752,7 +1752,7 @@ namespace CbVaultBinding
     /// Every by-ref argument is passed as a pointer to an unmanaged cell. Native code may replace a
     /// cell's contents, and the new value is read back in the same order after the call.
     /// </summary>
-    public unsafe void ReadRecord(long index,
+    public unsafe void GetSearchResults(long index,
       ref string name,
       ref string path,
       ref int attributes,
@@ -1846,7 +1846,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe long GetHandle(long value) {
+    public unsafe long GetSearchResultSize(long value) {
       IntPtr* args = stackalloc IntPtr[2];
       int* lens = stackalloc int[2];
       for (int i = 0; i <= 1; i++) {
@@ -1891,7 +1891,7 @@ namespace CbVaultBinding
       return args[0] != IntPtr.Zero;
     }
 
-    public unsafe void SetFlag(string name, string value, bool flag) {
+    public unsafe void MoveFile(string name, string value, bool flag) {
       IntPtr* args = stackalloc IntPtr[4];
       int* lens = stackalloc int[4];
       for (int i = 0; i <= 3; i++) {
@@ -1940,7 +1940,7 @@ namespace CbVaultBinding
       return args[5] != IntPtr.Zero ? new VaultEntry(args[5]) : null;
     }
 
-    public unsafe VaultEntry CreateFile(string name,
+    public unsafe VaultEntry OpenFileEx(string name,
       int attributes,
       bool compress,
       bool encrypt,
@@ -1992,7 +1992,7 @@ namespace CbVaultBinding
       return args[0] != IntPtr.Zero ? new VaultEntry(args[0]) : null;
     }
 
-    public unsafe void SetPair(int first, int second) {
+    public unsafe void OpenVault(int first, int second) {
       IntPtr* args = stackalloc IntPtr[3];
       int* lens = stackalloc int[3];
       for (int i = 0; i <= 2; i++) {
@@ -2005,7 +2005,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe string GetFileName(string name, bool flag) {
+    public unsafe string ResolveLink(string name, bool flag) {
       IntPtr* args = stackalloc IntPtr[3];
       int* lens = stackalloc int[3];
       for (int i = 0; i <= 2; i++) {
@@ -2022,7 +2022,7 @@ namespace CbVaultBinding
       return IsRunningOnMono() ? Marshal.PtrToStringAnsi(args[2]) : Marshal.PtrToStringUni(args[2]);
     }
 
-    public unsafe void SetNamedValue(string name, int value) {
+    public unsafe void SetFileAttributes(string name, int value) {
       IntPtr* args = stackalloc IntPtr[3];
       int* lens = stackalloc int[3];
       for (int i = 0; i <= 2; i++) {
@@ -2038,7 +2038,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe void SetRecord(string name,
+    public unsafe void SetFileCompression(string name,
       int first,
       int second,
       int third,
@@ -2064,7 +2064,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe void SetTime(string name, DateTime value) {
+    public unsafe void SetFileCreationTime(string name, DateTime value) {
       IntPtr* args = stackalloc IntPtr[3];
       int* lens = stackalloc int[3];
       for (int i = 0; i <= 2; i++) {
@@ -2083,7 +2083,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe void SetFields(string name, int attributes, string first, string second) {
+    public unsafe void SetFileEncryption(string name, int attributes, string first, string second) {
       IntPtr* args = stackalloc IntPtr[5];
       int* lens = stackalloc int[5];
       for (int i = 0; i <= 4; i++) {
@@ -2107,7 +2107,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe void SetCreated(string name, DateTime value) {
+    public unsafe void SetFileLastAccessTime(string name, DateTime value) {
       IntPtr* args = stackalloc IntPtr[3];
       int* lens = stackalloc int[3];
       for (int i = 0; i <= 2; i++) {
@@ -2126,7 +2126,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe void SetModified(string name, DateTime value) {
+    public unsafe void SetFileModificationTime(string name, DateTime value) {
       IntPtr* args = stackalloc IntPtr[3];
       int* lens = stackalloc int[3];
       for (int i = 0; i <= 2; i++) {
@@ -2145,7 +2145,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe void SetSizeOf(string name, long size, string password) {
+    public unsafe void SetFileSize(string name, long size, string password) {
       IntPtr* args = stackalloc IntPtr[4];
       int* lens = stackalloc int[4];
       for (int i = 0; i <= 3; i++) {
@@ -2168,7 +2168,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe void WriteBytes(string name, int attributes, byte[] data) {
+    public unsafe void SetFileTag(string name, int attributes, byte[] data) {
       IntPtr* args = stackalloc IntPtr[4];
       int* lens = stackalloc int[4];
       for (int i = 0; i <= 3; i++) {
@@ -2195,7 +2195,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe void WriteText(string name, string field, string value) {
+    public unsafe void SetFileTagAsAnsiString(string name, string field, string value) {
       IntPtr* args = stackalloc IntPtr[4];
       int* lens = stackalloc int[4];
       for (int i = 0; i <= 3; i++) {
@@ -2218,7 +2218,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe void WriteFlag(string name, string field, bool value) {
+    public unsafe void SetFileTagAsBoolean(string name, string field, bool value) {
       IntPtr* args = stackalloc IntPtr[4];
       int* lens = stackalloc int[4];
       for (int i = 0; i <= 3; i++) {
@@ -2238,7 +2238,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe void WriteDate(string name, string field, DateTime value) {
+    public unsafe void SetFileTagAsDateTime(string name, string field, DateTime value) {
       IntPtr* args = stackalloc IntPtr[4];
       int* lens = stackalloc int[4];
       for (int i = 0; i <= 3; i++) {
@@ -2261,7 +2261,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe void WriteNumber(string name, string field, long value) {
+    public unsafe void SetFileTagAsNumber(string name, string field, long value) {
       IntPtr* args = stackalloc IntPtr[4];
       int* lens = stackalloc int[4];
       for (int i = 0; i <= 3; i++) {
@@ -2284,7 +2284,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe void WriteName(string name, string field, string value) {
+    public unsafe void SetFileTagAsString(string name, string field, string value) {
       IntPtr* args = stackalloc IntPtr[4];
       int* lens = stackalloc int[4];
       for (int i = 0; i <= 3; i++) {
@@ -2307,7 +2307,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe DateTime ReadTime(long value, int flags) {
+    public unsafe DateTime UnixTimeToFileTime(long value, int flags) {
       IntPtr* args = stackalloc IntPtr[3];
       int* lens = stackalloc int[3];
       for (int i = 0; i <= 2; i++) {
@@ -2325,7 +2325,7 @@ namespace CbVaultBinding
       return DateTime.FromFileTimeUtc(res);
     }
 
-    public unsafe void WriteIndex(int index, string field, string value) {
+    public unsafe void UpdateVaultEncryption(int index, string field, string value) {
       IntPtr* args = stackalloc IntPtr[4];
       int* lens = stackalloc int[4];
       for (int i = 0; i <= 3; i++) {
@@ -2346,7 +2346,7 @@ namespace CbVaultBinding
       if (err != 0) throw new VaultException(err, LastErrorMessage(myobj));
     }
 
-    public unsafe string ReadRecordEx(ref string name,
+    public unsafe string WarpHole(ref string name,
       int attributes,
       ref string mode,
       ref int count,
@@ -2359,7 +2359,7 @@ namespace CbVaultBinding
       for (int i = 0; i <= 8; i++) {
         lens[i] = 0;
       }
-      // name and mode are in/out and use the same pointer-to-pointer cells as ReadRecord.
+      // name and mode are in/out and use the same pointer-to-pointer cells as GetSearchResults.
       // attributes and threshold are input only.
       IntPtr pName = IsRunningOnMono() ? Marshal.StringToHGlobalAnsi(name + "\0")
         : Marshal.StringToHGlobalUni(name + "\0");

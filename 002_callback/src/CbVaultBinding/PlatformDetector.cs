@@ -1,6 +1,5 @@
 using System;
 using System.Reflection.Emit;
-using System.Runtime.Remoting;
 using System.Runtime.CompilerServices;
 
 

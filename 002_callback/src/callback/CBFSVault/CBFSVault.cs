@@ -25,11 +25,11 @@ namespace callback.CBFSVault {
 				// becomes 'C'.
 				char ecode = (char)(65 + vercode);
 				string msg = "A valid license must be installed before using this product. Click OK below to visit our site and obtain trial keys. [Code {0}: NodeId: {1}]";
-				if((CbVaultBinding.MessageResult)CbVaultBinding.LicenseManager.c(string.Format(msg, ecode, CbVaultBinding.MachineInfo.k()), "CBFS Vault 2022 .NET Edition", CbVaultBinding.MessageButtons.OKCancel) == CbVaultBinding.MessageResult.OK) {
+				if((CbVaultBinding.MessageResult)CbVaultBinding.LicenseManager.c(string.Format(msg, ecode, CbVaultBinding.MachineInfo.GetNodeId()), "CBFS Vault 2022 .NET Edition", CbVaultBinding.MessageButtons.OKCancel) == CbVaultBinding.MessageResult.OK) {
 					String url = "http://lic.vendor.example/lic/?prod=CTNHA";
 					// The platform parameter is added only when plat is non-empty.
 					if (!String.IsNullOrEmpty(plat)) url += "&a=" + plat;
-					url += "&code=" + ecode + "&bld=8551" + "&nodeid=" + CbVaultBinding.MachineInfo.k() + "&sno=" + licUserCompany;
+					url += "&code=" + ecode + "&bld=8551" + "&nodeid=" + CbVaultBinding.MachineInfo.GetNodeId() + "&sno=" + licUserCompany;
 					System.Diagnostics.Process.Start(url);
 				}
 			}
@@ -42,7 +42,7 @@ namespace callback.CBFSVault {
 		public static void CheckCtrlLicense (int ctlid, ref int verCode, ref string origEntry, ref string nodeId) {
 			verCode = 0;
 			origEntry = null;
-			nodeId = CbVaultBinding.MachineInfo.k();
+			nodeId = CbVaultBinding.MachineInfo.GetNodeId();
 			CbVaultBinding.LicenseManager.r(ctlid, null, ref verCode, ref origEntry, false);
 		}
 		#endregion

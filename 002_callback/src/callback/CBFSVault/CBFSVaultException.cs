@@ -40,7 +40,7 @@ namespace callback.CBFSVault {
     }
     public CBFSVaultException(string msg) : this(msg, null) {
     }
-    internal CBFSVaultException(CbVaultBinding.VaultException e) : this(e.b(), e) {
+    internal CBFSVaultException(CbVaultBinding.VaultException e) : this(e.GetDescription(), e) {
     }
     /// <summary>
     /// The code comes from the given exception e, while the exposed inner exception is the
@@ -48,7 +48,7 @@ namespace callback.CBFSVault {
     /// </summary>
     public CBFSVaultException(string msg, Exception e) : base(msg, GetOriginalException(e)) {
       if (e != null && e is VaultException)
-        code = ((VaultException)e).d();
+        code = ((VaultException)e).GetErrorCode();
     }
 
     public int Code { get { return code; } }
