@@ -76,7 +76,7 @@ namespace CbfsMemDrive {
             if (exception == null) {
                 SetEventErrorAndCodeNative(nativeHandle, 0, null);
             } else {
-                SetEventErrorAndCodeNative(nativeHandle, exception.D(), exception.r());
+                SetEventErrorAndCodeNative(nativeHandle, exception.GetErrorCode(), exception.GetMessageText());
             }
         }
 
@@ -293,7 +293,7 @@ namespace CbfsMemDrive {
                     string[] password = new string[] { IsMonoUnix() ? Marshal.PtrToStringAnsi(p1[1]) : Marshal.PtrToStringUni(p1[1]) };
                     int[] resultCode = new int[] { (int)p1[2] };
                     ob.eventSink.FireFilePasswordNeeded(fileName, password, resultCode);
-                    *(lenp1 + 1) = F(password[0], p1[1], *(lenp1 + 1));
+                    *(lenp1 + 1) = EncodingUtil.StringToBuffer(password[0], p1[1], *(lenp1 + 1), IsMonoUnix());
                     p1[2] = (IntPtr)resultCode[0];
                     break;
                 }

@@ -290,7 +290,7 @@ namespace CbfsMemDrive {
                     String[] password = new String[] { IsMonoOnUnix() ? Marshal.PtrToStringAnsi(args[1]) : Marshal.PtrToStringUni(args[1]) };
                     var result = new int[] { (int)(IntPtr)args[2] };
                     owner.receiver.FireFilePasswordNeeded(fileName, password, result);
-                    lengths[1] = Q(password[0], args[1], lengths[1]);
+                    lengths[1] = EncodingUtil.StringToBuffer(password[0], args[1], lengths[1], IsMonoOnUnix());
                     args[2] = (IntPtr)result[0];
                     break;
                 }
@@ -478,7 +478,7 @@ namespace CbfsMemDrive {
             if (error == null) {
                 SetEventErrorAndCode(this.nativeHandle, 0, null);
             } else {
-                SetEventErrorAndCode(this.nativeHandle, error.D(), error.r());
+                SetEventErrorAndCode(this.nativeHandle, error.GetErrorCode(), error.GetMessageText());
             }
         }
 

@@ -135,6 +135,25 @@ namespace CbfsMemDrive
 		return GetBytesWithCharset(str, "ISO-8859-1");
 	}
 
+	/// <summary>
+	/// Copies a string that an event handler returns into the native buffer and gives back its
+	/// length: bytes of UTF-8 where the wrapper reads ANSI strings, else UTF-16 characters. A null or
+	/// empty string, or no buffer, writes nothing and gives 0.
+	/// </summary>
+	internal static unsafe int StringToBuffer(string str, IntPtr dest, int destLen, bool utf8)
+	{
+		if (IsNullOrEmpty(str) || dest == IntPtr.Zero)
+			return 0;
+		fixed (char* ptr = str)
+		{
+			if (utf8)
+				return Encoding.UTF8.GetBytes(ptr, str.Length, (byte*)dest, destLen);
+			if (str.Length > destLen) throw new ArgumentException("Cannot marshal string, too large for destination buffer.");
+			Encoding.Unicode.GetBytes(ptr, str.Length, (byte*)dest, destLen * 2);
+			return str.Length;
+		}
+	}
+
 	public static bool IsNullOrEmpty(string str)
 	{
 		return (str == null || str.Length <= 0);

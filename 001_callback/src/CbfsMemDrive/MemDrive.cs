@@ -115,7 +115,7 @@ namespace CbfsMemDrive {
       if (error == null) {
         CBFSStorage_CBMemDrive_SetEventErrorAndCode(hObj, 0, null);
       } else {
-        CBFSStorage_CBMemDrive_SetEventErrorAndCode(hObj, error.D(), error.r());
+        CBFSStorage_CBMemDrive_SetEventErrorAndCode(hObj, error.GetErrorCode(), error.GetMessageText());
       }
     }
 
@@ -350,7 +350,7 @@ namespace CbfsMemDrive {
             int[] retVal = { (int)lpvparam[2] };
 
             cppObj.eventSink.FireFilePasswordNeeded(lpKey, lpPassword, retVal);
-            *(lpcbparam+1) = t(lpPassword[0], lpvparam[1], *(lpcbparam+1));
+            *(lpcbparam+1) = EncodingUtil.StringToBuffer(lpPassword[0], lpvparam[1], *(lpcbparam+1), MemDrive.IsMonoOnUnix());
 
             lpvparam[2] = (IntPtr)retVal[0];
           }

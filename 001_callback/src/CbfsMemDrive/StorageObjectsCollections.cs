@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using CbVaultException = CbfsMemDrive.CbfsException;
+using RecordEnumerator = CbfsMemDrive.ListEnumerator;
 
 namespace CbfsMemDrive
 {  
