@@ -8,7 +8,7 @@ namespace CbfsMemDrive {
 	/// accessor treats a zero handle as disposed and returns a default instead of calling the
 	/// engine.
 	/// </summary>
-	internal sealed class DiskCore : System.IDisposable {
+	internal sealed partial class DiskCore : System.IDisposable {
 		/// <summary>
 		/// Passed to the engine as user data and turned back into this object in DispatchCallback,
 		/// so it must stay allocated for as long as the native object exists.

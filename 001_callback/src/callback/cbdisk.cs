@@ -90,9 +90,9 @@ public string About
 		public string RuntimeLicense
 		{
 			// Never returns null; a null key from the core is returned as an empty string.
-			get { return this.obj.a() == null ? "" : this.obj.a(); }
+			get { return this.obj.GetCharset() == null ? "" : this.obj.GetCharset(); }
 			set {
-				this.obj.C(value);
+				this.obj.SetCharset(value);
 			}
 		}
 
@@ -133,7 +133,7 @@ public string About
 			// become the result.
 			if (diskReadHandler != null) {
 				CbdiskDiskReadEventArgs e = new CbdiskDiskReadEventArgs();
-				e.Charset = this.obj.b();
+				e.Charset = this.obj.GetEncodingName();
 				e._Offset = offset;
 				e._Buffer = buffer;
 				e._BytesToRead = bytesToRead;
@@ -151,7 +151,7 @@ public string About
 					// code -1, raised through OnError, then handed to the core.
 					CbfsException ce = new CbfsException(exc, -1, "An unhandled error occurred in the DiskRead event handler: " + exc.Message);
 					ReportEventError(ce);
-					obj.A(ce);
+					obj.SetEventError(ce);
 				}
 
 				// The out values are copied back even after a handler exception, so the caller
@@ -170,7 +170,7 @@ public string About
 		public void FireDiskWrite(long offset, IntPtr buffer, long bytesToWrite, int[] resultCode) {
 			if (diskWriteHandler != null) {
 				CbdiskDiskWriteEventArgs e = new CbdiskDiskWriteEventArgs();
-				e.Charset = this.obj.b();
+				e.Charset = this.obj.GetEncodingName();
 				e._Offset = offset;
 				e._Buffer = buffer;
 				e._BytesToWrite = bytesToWrite;
@@ -182,7 +182,7 @@ public string About
 				} catch (Exception exc) {
 					CbfsException ce = new CbfsException(exc, -1, "An unhandled error occurred in the DiskWrite event handler: " + exc.Message);
 					ReportEventError(ce);
-					obj.A(ce);
+					obj.SetEventError(ce);
 				}
 
 				resultCode[0] = e._ResultCode;
@@ -198,7 +198,7 @@ public string About
 		public void FireEjected(int[] resultCode) {
 			if (ejectedHandler != null) {
 				CbdiskEjectedEventArgs e = new CbdiskEjectedEventArgs();
-				e.Charset = this.obj.b();
+				e.Charset = this.obj.GetEncodingName();
 				e._ResultCode = resultCode[0];
 
 				try {
@@ -207,7 +207,7 @@ public string About
 				} catch (Exception exc) {
 					CbfsException ce = new CbfsException(exc, -1, "An unhandled error occurred in the Ejected event handler: " + exc.Message);
 					ReportEventError(ce);
-					obj.A(ce);
+					obj.SetEventError(ce);
 				}
 
 				resultCode[0] = e._ResultCode;
@@ -223,7 +223,7 @@ public string About
 		public void FireError(int errorCode, string description) {
 			if (errorHandler != null) {
 				CbdiskErrorEventArgs e = new CbdiskErrorEventArgs();
-				e.Charset = this.obj.b();
+				e.Charset = this.obj.GetEncodingName();
 				e._ErrorCode = errorCode;
 				e._Description = description;
 
@@ -234,7 +234,7 @@ public string About
 					else errorHandler(this, e);
 				} catch (Exception exc) {
 					CbfsException ce = new CbfsException(exc, -1, "An unhandled error occurred in the Error event handler: " + exc.Message);
-					obj.A(ce);
+					obj.SetEventError(ce);
 				}
 
 			}
@@ -249,7 +249,7 @@ public string About
 		public void FireGetDiskSize(long[] size, int[] resultCode) {
 			if (getDiskSizeHandler != null) {
 				CbdiskGetDiskSizeEventArgs e = new CbdiskGetDiskSizeEventArgs();
-				e.Charset = this.obj.b();
+				e.Charset = this.obj.GetEncodingName();
 				e._Size = size[0];
 				e._ResultCode = resultCode[0];
 
@@ -259,7 +259,7 @@ public string About
 				} catch (Exception exc) {
 					CbfsException ce = new CbfsException(exc, -1, "An unhandled error occurred in the GetDiskSize event handler: " + exc.Message);
 					ReportEventError(ce);
-					obj.A(ce);
+					obj.SetEventError(ce);
 				}
 
 				size[0] = e._Size;
@@ -273,11 +273,11 @@ public string About
 		private void ReportEventError(CbfsException ce) {
 			if (errorHandler != null) {
 				CbdiskErrorEventArgs e = new CbdiskErrorEventArgs();
-				e._ErrorCode = ce.D();
-				e._Description = ce.r();
+				e._ErrorCode = ce.GetErrorCode();
+				e._Description = ce.GetMessageText();
 
 				// An exception thrown by the handler here escapes into the catch block of the Fire
-				// method that called this, before obj.A is reached.
+				// method that called this, before obj.SetEventError is reached.
 				errorHandler(this, e);
 			}
 
@@ -307,7 +307,7 @@ public string About
 			// Waits in short steps while holding syncObj, so other threads firing events through
 			// this instance queue up on the lock.
 			while (!ar.IsCompleted)
-				SyncWaiter.J(syncObj, 10);
+				SyncWaiter.Wait(syncObj, 10);
 			// Rethrows any exception from the handler on this thread, where the calling Fire
 			// method catches it.
 			invoker.EndInvoke(ar);
@@ -327,7 +327,7 @@ public string About
 			{
 				try
 				{
-					return this.obj.m();
+					return this.obj.IsMounted();
 				}
 				catch (CbfsException ex)
 				{
@@ -345,7 +345,7 @@ public string About
 				try {
 					// Builds a new list on every read, so keep the result rather than calling the
 					// getter repeatedly.
-					return new MountingPointList( this.obj.w(), true );
+					return new MountingPointList( this.obj.GetItems(), true );
 				}
 				catch (CbfsException ex) {
 					throw new CBFSStorageCbdiskException(ex);
@@ -361,7 +361,7 @@ public string About
 		public bool ReadOnly {
 			get {
 				try {
-					return this.obj.e();
+					return this.obj.IsEnabled();
 				}
 				catch (CbfsException ex) {
 					throw new CBFSStorageCbdiskException(ex);
@@ -369,7 +369,7 @@ public string About
 			}
 			set {
 				try {
-					this.obj.o(value);
+					this.obj.SetEnabled(value);
 				}
 				catch (CbfsException ex) {
 					throw new CBFSStorageCbdiskException(ex);
@@ -385,7 +385,7 @@ public string About
 		public int StorageCharacteristics {
 			get {
 				try {
-					return this.obj.c();
+					return this.obj.GetMode();
 				}
 				catch (CbfsException ex) {
 					throw new CBFSStorageCbdiskException(ex);
@@ -393,7 +393,7 @@ public string About
 			}
 			set {
 				try {
-					this.obj.J(value);
+					this.obj.SetMode(value);
 				}
 				catch (CbfsException ex) {
 					throw new CBFSStorageCbdiskException(ex);
@@ -409,7 +409,7 @@ public string About
 		public string StorageGUID {
 			get {
 				try {
-					return this.obj.J();
+					return this.obj.GetLabel();
 				}
 				catch (CbfsException ex) {
 					throw new CBFSStorageCbdiskException(ex);
@@ -417,7 +417,7 @@ public string About
 			}
 			set {
 				try {
-					this.obj.K(value);
+					this.obj.SetLabel(value);
 				}
 				catch (CbfsException ex) {
 					throw new CBFSStorageCbdiskException(ex);
@@ -434,7 +434,7 @@ public string About
 		public bool StoragePresent {
 			get {
 				try {
-					return this.obj.p();
+					return this.obj.IsHidden();
 				}
 				catch (CbfsException ex) {
 					throw new CBFSStorageCbdiskException(ex);
@@ -450,7 +450,7 @@ public string About
 		public int StorageType {
 			get {
 				try {
-					return this.obj.F();
+					return this.obj.GetAccessLevel();
 				}
 				catch (CbfsException ex) {
 					throw new CBFSStorageCbdiskException(ex);
@@ -458,7 +458,7 @@ public string About
 			}
 			set {
 				try {
-					this.obj.p(value);
+					this.obj.SetAccessLevel(value);
 				}
 				catch (CbfsException ex) {
 					throw new CBFSStorageCbdiskException(ex);
@@ -474,7 +474,7 @@ public string About
 		public long Tag {
 			get {
 				try {
-					return this.obj.D();
+					return this.obj.GetCapacity();
 				}
 				catch (CbfsException ex) {
 					throw new CBFSStorageCbdiskException(ex);
@@ -482,7 +482,7 @@ public string About
 			}
 			set {
 				try {
-					this.obj.t(value);
+					this.obj.SetCapacity(value);
 				}
 				catch (CbfsException ex) {
 					throw new CBFSStorageCbdiskException(ex);
@@ -502,9 +502,9 @@ public string About
 			}
 		}
 		public string Config(string configurationString) {
-			// The "NodeID" query is answered from ComponentInfo without the core, so it works even
+			// The "NodeID" query is answered from NodeIdentifier without the core, so it works even
 			// when obj failed to initialize.
-			if (configurationString == "NodeID") return ComponentInfo.o();
+			if (configurationString == "NodeID") return NodeIdentifier.o();
 			try {
 				return this.obj.y(configurationString);
 			}

@@ -1025,8 +1025,8 @@ namespace callback.CBFSStorage
                 CbdriveErrorEventArgs _e = new CbdriveErrorEventArgs();
                 // The code and text come from the wrapped exception; for handler failures the code
                 // is -1 and the text is the message built in the Fire method.
-                _e._ErrorCode = ce.D();
-                _e._Description = ce.r();
+                _e._ErrorCode = ce.GetErrorCode();
+                _e._Description = ce.GetMessageText();
                 OnError(this, _e);
             }
         }
@@ -1065,7 +1065,7 @@ namespace callback.CBFSStorage
                 // class.
                 IAsyncResult iar = invoker.BeginInvoke(onEventDelegate, new object[] { this, onEventArgs });
                 while (!iar.IsCompleted)
-                    SyncWaiter.J(syncObj, 10);
+                    SyncWaiter.Wait(syncObj, 10);
                 // EndInvoke rethrows any exception from the handler here, which the calling Fire
                 // method then catches and reports.
                 invoker.EndInvoke(iar);
@@ -1800,10 +1800,10 @@ namespace callback.CBFSStorage
         /// </summary>
         public string Config(string configurationString)
         {
-            // The literal "NodeID" is answered by ComponentInfo.o() and never reaches the native
+            // The literal "NodeID" is answered by NodeIdentifier.o() and never reaches the native
             // configuration. Any other string, including unknown ones, is passed on, and native
             // failures become CBFSStorageCbdriveException.
-            if (configurationString == "NodeID") return ComponentInfo.o();
+            if (configurationString == "NodeID") return NodeIdentifier.o();
             try { return obj.ci(configurationString); }
             catch (CbfsException _ex) { throw new CBFSStorageCbdriveException(_ex); }
         }
