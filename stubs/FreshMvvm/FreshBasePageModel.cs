@@ -36,7 +36,6 @@ namespace FreshMvvm
         {
             CurrentPage = page;
             CoreMethods = new PageModelCoreMethods(page, this);
-            page.BindingContext = this;
             page.Appearing += (sender, e) => ViewIsAppearing(sender, e);
             page.Disappearing += (sender, e) => ViewIsDisappearing(sender, e);
         }

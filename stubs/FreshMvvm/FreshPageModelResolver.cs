@@ -8,7 +8,8 @@ namespace FreshMvvm
     {
         /// <summary>
         /// Makes the page model and its page (<c>X.PageModels.NamePageModel</c> → <c>X.Pages.NamePage</c>, in the
-        /// page model's assembly), binds them, hands the page model its core methods and calls Init(initData).
+        /// page model's assembly), hands the page model its page and core methods, calls Init(initData) and then binds
+        /// the page to the page model.
         /// </summary>
         public static Page ResolvePageModel<T>(object initData = null) where T : FreshBasePageModel
         {
@@ -20,6 +21,7 @@ namespace FreshMvvm
             var page = (Page)FreshIOC.Container.Resolve(pageType);
             pageModel.WirePage(page);
             pageModel.Init(initData);
+            page.BindingContext = pageModel;
             return page;
         }
     }
