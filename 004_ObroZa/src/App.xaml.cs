@@ -134,7 +134,7 @@ namespace ObroZa
 
             // A non-empty expiry date is the sign of an activated course; without it only the shop
             // and, once logged in, the activation tab appear.
-            if (!string.IsNullOrEmpty(_settingsService.DateExpired))
+            if (!string.IsNullOrEmpty(_settingsService.AuthAccessToken))
             {
                 navigationContainer.AddTab<HomePageModel>("Curso", "style.png", null);
             }
@@ -148,7 +148,7 @@ namespace ObroZa
 
             // Tab order follows the order of these calls, so these three always come after the
             // shop and activation tabs.
-            if (!string.IsNullOrEmpty(_settingsService.DateExpired))
+            if (!string.IsNullOrEmpty(_settingsService.AuthAccessToken))
             {
                 navigationContainer.AddTab<LocalPageModel>("Offline", "style.png", null);
                 navigationContainer.AddTab<ProfilePageModel>("Perfil", "user.png", null);

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using Xamarin.Essentials;
 
 namespace ObroZa
 {
@@ -9,6 +11,25 @@ namespace ObroZa
     /// </summary>
     public class AppConstants
     {
+        /// <summary>
+        /// Every base address is GlobalSetting.BaseUrl, read at each call, so one setting points
+        /// all services at their server.
+        /// </summary>
+        public static string BaseUrl => GlobalSetting.BaseUrl;
+        public static string BaseApiUrl => GlobalSetting.BaseUrl;
+        public static string AppURL_Production => GlobalSetting.BaseUrl;
+        public static class Constant
+        {
+            public static string baseUrl => GlobalSetting.BaseUrl;
+        }
+
+        /// <summary>
+        /// The LiteDB file of the product service's module and content cache, in the app-data folder.
+        /// </summary>
+        public static string DatabasePath => Path.Combine(FileSystem.AppDataDirectory, "obroza.db");
+        public static string GetSerialKeyDetailsV2 = "ActivationDetail/GetSerialKeyDetailsV2";
+        public static string Ok = "OK";
+
         /// <summary>
         /// The fields are mutable statics rather than constants, so any code can repoint an
         /// endpoint at run time, and the change holds for every caller until the process ends.

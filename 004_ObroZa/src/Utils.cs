@@ -61,7 +61,7 @@ namespace ObroZa
 
             var device = Xamarin.Forms.DependencyService.Get<Contracts.IDeviceService>();
 
-            string scorePath = device.GetBasePath() + "/Files/Captchaimages/" + txt + ".jpeg";
+            string scorePath = device.AppDir() + "/Files/Captchaimages/" + txt + ".jpeg";
 
             bmp.Save(scorePath);
 
@@ -149,7 +149,7 @@ namespace ObroZa
 
                     var device = Xamarin.Forms.DependencyService.Get<Contracts.IDeviceService>();
 
-                    string scorePath = device.GetBasePath() + "/Files/Captchaimages/" + text + ".jpeg";
+                    string scorePath = device.AppDir() + "/Files/Captchaimages/" + text + ".jpeg";
                     bmp.Save(scorePath);
                     graphics.Flush();
                     graphics.Dispose();

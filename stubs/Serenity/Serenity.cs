@@ -43,3 +43,18 @@ namespace Serenity.Data.Mapping
     [System.AttributeUsage(System.AttributeTargets.Property)]
     public sealed class NotMappedAttribute : System.Attribute { }
 }
+
+namespace Serenity
+{
+    /// <summary>
+    /// JSON text of a request, through Newtonsoft.Json; writeNulls keeps null members.
+    /// </summary>
+    public static class JSON
+    {
+        public static string ToJson(object value, bool writeNulls = false)
+            => Newtonsoft.Json.JsonConvert.SerializeObject(value, new Newtonsoft.Json.JsonSerializerSettings
+            {
+                NullValueHandling = writeNulls ? Newtonsoft.Json.NullValueHandling.Include : Newtonsoft.Json.NullValueHandling.Ignore
+            });
+    }
+}

@@ -15,12 +15,20 @@ namespace ObroZa.Database
         SQLiteConnection _connection;
         static object locker = new object();
 
+        /// <summary>
+        /// The store opens when the service is made, so it is ready for the first call.
+        /// </summary>
+        public SqLiteDataService()
+        {
+            Initialize();
+        }
+
         public void Initialize()
         {
             // Tables are created once per connection; later calls return at once.
             if (_connection is null)
             {
-                var databasePath = DependencyService.Get<IDeviceService>().GetLocalFilePath();
+                var databasePath = DependencyService.Get<IDeviceService>().AppDir();
 
                 // Outside UWP the connection is opened with a key and UTF-8 encoding is set on
                 // each open; on UWP it is opened without either.
@@ -168,15 +176,15 @@ namespace ObroZa.Database
             var analytic21 = _connection.Table<Analytics21>().FirstOrDefault(a => a.ActivationId == activationId);
             // With no stored row for the activation, the current local time is returned instead of
             // a stored date.
-            return (analytic21 != null) ? analytic21.Created : DateTime.Now;
+            return (analytic21 != null) ? analytic21.LastSyncDate : DateTime.Now;
         }
 
         public long WatchTimeInSecondsDebitForProductByActivationId(long activationId)
         {
             // The total adds seconds from both the detail table and the summary table for the
             // activation; with no rows in either, the result is zero.
-            var analyticDetails21 = _connection.Table<AnalyticsDetails21>().Where(a => a.ActivationId == activationId).Sum(a => a.WatchTimeInSeconds);
-            var analytics21 = _connection.Table<Analytics21>().Where(a => a.ActivationId == activationId).Sum(a => a.WatchTimeInSeconds);
+            var analyticDetails21 = _connection.Table<AnalyticsDetails21>().Where(a => a.ActivationId == activationId).Sum(a => a.WatchTimeInSecondsDetails);
+            var analytics21 = _connection.Table<Analytics21>().Where(a => a.ActivationId == activationId).Sum(a => a.ConsumedWatchTime);
 
             return analyticDetails21 + analytics21;
         }

@@ -7,5 +7,6 @@ namespace ObroZa.Models
     {
         public string EntityId { get; set; }
         public string Log { get; set; }
+        public string Entity { get; set; }
     }
 }

@@ -16,6 +16,18 @@ namespace ObroZa.Models
         /// When true, the app version for the current platform is treated as a forced update.
         /// </summary>
         public bool MandatoryUpdate { get; set; }
+
+        /// <summary>
+        /// The version published for the platform the app runs on.
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
+        public string CurrentVersion => Xamarin.Forms.Device.RuntimePlatform switch
+        {
+            Xamarin.Forms.Device.Android => AndroidAppVersion,
+            Xamarin.Forms.Device.iOS => IosAppVersion,
+            Xamarin.Forms.Device.macOS => MacAppVersion,
+            _ => WindowsAppVersion
+        };
     }
 
     public class StreamStatusRequest

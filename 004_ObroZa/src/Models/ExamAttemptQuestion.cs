@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using PropertyChanged;
-using ObroZa.Backend;
 using Newtonsoft.Json;
 
 /// <summary>
@@ -257,6 +256,11 @@ namespace ObroZa.Models
         public double ExamQuestionMarks { get; set; }
 
         /// <summary>
+        /// The marks obtained out of the question's marks.
+        /// </summary>
+        public string Marks => MarksObtained + "/" + ExamQuestionMarks;
+
+        /// <summary>
         /// Gets or sets the exam question course identifier.
         /// </summary>
         /// <value>The exam question course identifier.</value>
@@ -404,5 +408,26 @@ namespace ObroZa.Models
         /// <value>The property changed.</value>
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
         #endregion
+    }
+}
+
+namespace ObroZa.Models
+{
+    public enum ExamAttemptStatusEnum
+    {
+        Initial = 0,
+        Started = 1,
+        Ended = 2
+    }
+
+    /// <summary>
+    /// Texts shown for an exam attempt's status and comment.
+    /// </summary>
+    public static class DatabaseTranslator
+    {
+        public const string ExamAttemptStatus_Initial = "Not started";
+        public const string ExamAttemptStatus_Started = "Started";
+        public const string ExamAttemptStatus_Ended = "Ended";
+        public const string Comment_Available = "No comment";
     }
 }

@@ -194,7 +194,7 @@ namespace ObroZa.PageModels
                     {
                         EntityId = entityId,
                     };
-                    var result = await _productService.ProductResponse(productRetrive, this._settingsService.Token);
+                    var result = await _productService.ProductResponse(productRetrive, this._settingsService.AuthAccessToken);
                     _barrel.Add(retrivedetails, result, TimeSpan.FromDays(30));
                     return result;
                 }

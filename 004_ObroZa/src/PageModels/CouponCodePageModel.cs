@@ -62,12 +62,12 @@ namespace ObroZa.PageModels
 
                         // The returned entity id is the only link between registration and the
                         // follow-up lookup below.
-                        var entityId = await _productActivationService.ActivateCouponCode(format, _settingsService.SystemId);
+                        var entityId = await _productActivationService.ActivateCouponCode(format, _settingsService.AuthAccessToken);
 
                         var retriveRequest = new ActivationRetrive() { EntityId = entityId.ToString() };
                         // A null result means the code was registered but no product could be
                         // confirmed, which is reported as a failure.
-                        var productInfo = await _productActivationService.ActivateCouponCodeRetrive(retriveRequest, _settingsService.SystemId);
+                        var productInfo = await _productActivationService.ActivateCouponCodeRetrive(retriveRequest, _settingsService.AuthAccessToken);
                         if (productInfo != null)
                         {
                             await CoreMethods.DisplayAlert("It worked!", $"A new product has been added: {entityId}", "OK");

@@ -24,11 +24,11 @@ namespace ObroZa.PageModels
         {
             base.Init(initData);
             HeightCache2 = new Dictionary<int, double[]>();
-            if (settingsService.UserGuid != null && settingsService.UserGuid != Guid.Empty && !string.IsNullOrEmpty(settingsService.Username))
+            if (settingsService.NopCustomerGuid != null && settingsService.NopCustomerGuid != Guid.Empty && !string.IsNullOrEmpty(settingsService.Username))
             {
                 // Refreshes the session only when a stored user GUID and username exist. The token
                 // is fetched before GetUserData, which runs after AuthAccessToken is set.
-                var tokenData = await nopAuthService.GetToken(new GenerateTokenRequest() { NopGuid = settingsService.UserGuid });
+                var tokenData = await nopAuthService.GetToken(new GenerateTokenRequest() { NopGuid = settingsService.NopCustomerGuid });
                 if (tokenData != null && tokenData.Result != null)
                 {
                     settingsService.AuthAccessToken = tokenData.Result.TokenResult;

@@ -63,7 +63,7 @@ namespace ObroZa.PageModels
                 };
                 try
                 {
-                    var serialkeyDeregister = await productService.UnRegisterSerialKey(deregister, settingsService.GetAccessToken());
+                    var serialkeyDeregister = await productService.UnRegisterSerialKey(deregister, settingsService.AuthAccessToken);
 
                     if (serialkeyDeregister.IsSuccessfull)
                     {

@@ -151,11 +151,11 @@ namespace ObroZa.PageModels
         {
             var sessionId = settingsService.SessionId;
             var userId = settingsService.UserId;
-            var userName = settingsService.UserName;
+            var userName = settingsService.Username;
             var email = settingsService.Email;
             var appId = 156;
             var locale = settingsService.Locale;
-            var displayName = settingsService.DisplayName ?? settingsService.UserName;
+            var displayName = settingsService.DisplayName ?? settingsService.Username;
             // Only the display name is URL-encoded; the other query values go in as they are.
             displayName = System.Web.HttpUtility.UrlEncode(displayName);
             // Throws when the product has no discussion header.

@@ -129,7 +129,7 @@ namespace ObroZa.PageModels
                 // SaveUserLog swallows every failure, so nothing surfaces here.
                 Task.Run(() => SaveUserLogsInBackground());
 
-                ChatUrl = string.Format("https://chat-cdn.example/chat.html?userid={0}&meetingid={1}", _settingsService.GetUserId(), CurrentProduct.ProductId);
+                ChatUrl = string.Format("https://chat-cdn.example/chat.html?userid={0}&meetingid={1}", _settingsService.UserId, CurrentProduct.ProductId);
             }
         }
         public Command BackCommand => new Command(Back);
@@ -148,17 +148,17 @@ namespace ObroZa.PageModels
                 var _entity = new ConfUserLogs
                 {
                     Id = Guid.NewGuid(),
-                    DisplayName = _settingsService.GetFullName(),
-                    Email = _settingsService.GetEmailAddress(),
+                    DisplayName = _settingsService.DisplayName,
+                    Email = _settingsService.Email,
                     ProductName = CurrentProduct.ProductName,
                     PlayMode = playMode,
                     MobileNumber = CurrentProduct.MobileNumber,
                     SerialiKey = InitialData.SERIALKEY,
                     TenantId = (int)CurrentProduct.TenantId,
                     InsertDate = DateTime.Now,
-                    InsertUserId = _settingsService.GetUserId(),
+                    InsertUserId = _settingsService.UserId,
                     UpdateDate = DateTime.Now,
-                    UpdateUserId = _settingsService.GetUserId(),
+                    UpdateUserId = _settingsService.UserId,
                     IsActive = 1
 
                 };

@@ -284,7 +284,7 @@ namespace ObroZa.PageModels
             Products = new ObservableCollection<Product>(allProducts);
             // The product must match both the file's ContentId and the user who last signed in.
             // Otherwise activation is requested.
-            CurrentProduct = Products.FirstOrDefault(x => x.productId == contentInfo.ContentId && x.userId == settingsService.LastUserId);
+            CurrentProduct = Products.FirstOrDefault(x => x.productId == contentInfo.ContentId && x.userId == settingsService.UserId);
 
             if (CurrentProduct == null)
             {
@@ -302,7 +302,7 @@ namespace ObroZa.PageModels
 
             // This cannot be true once the lookup above has matched on userId. It stays as a guard
             // if that lookup changes.
-            if (CurrentProduct.userId != settingsService.LastUserId)
+            if (CurrentProduct.userId != settingsService.UserId)
             {
                 await CoreMethods.DisplayAlert(AppResources.NewActivationPageTitle, string.Format(AppResources.WarningRequiredActivationOfTenat, contentInfo.ProductName, contentInfo.FileName), AppResources.ButtonCancel);
                 await CoreMethods.PushPageModel<NewActivationPageModel>(true);
@@ -345,7 +345,7 @@ namespace ObroZa.PageModels
             
             // Expiry is measured against the last sync date, not the device clock, so changing the
             // local clock does not extend a licence.
-            if (CurrentProduct.expirationDate < settingsService.LastSyncDate)
+            if (CurrentProduct.expirationDate < settingsService.LastUpdateDate)
             {
                 await CoreMethods.DisplayAlert(AppResources.ErrorDialogTitle, string.Format(AppResources.WarningEncryptionDoesNotCatchRequirements, CurrentProduct.productName, CurrentProduct.expirationDate), AppResources.ButtonCancel);
                 return;
@@ -394,11 +394,11 @@ namespace ObroZa.PageModels
             platformItem.filePath = path;
             UserDefinition userDefinition = new UserDefinition()
             {
-                TenantId = settingsService.LastTenatId,
-                DisplayName = settingsService.LastDisplayName,
-                Username = settingsService.LastLogin,
-                MobilePhoneNumber = settingsService.LastPhoneNumber,
-                UserId = settingsService.LastUserId
+                TenantId = settingsService.TenantId,
+                DisplayName = settingsService.DisplayName,
+                Username = settingsService.Username,
+                MobilePhoneNumber = settingsService.MobilePhoneNumber,
+                UserId = settingsService.UserId
             };
 
             platformItem.userDefinition = userDefinition;
@@ -418,13 +418,13 @@ namespace ObroZa.PageModels
 
                     // If ActualPlayer matches neither player type, nothing opens and no alert is
                     // shown.
-                    if (settingsService.ActualPlayer == (int)EPlayerType.AlternatePlayer)
+                    if (settingsService.PlayerType == (int)EPlayerType.AlternatePlayer)
                     {
                         await CoreMethods.PushPageModel<PlatformRenvaNexxVideoByNativePlayerPageModel>(platformItem, true, false);
                         return;
                     }
 
-                    if (settingsService.ActualPlayer == (int)EPlayerType.AlternatePlayer1)
+                    if (settingsService.PlayerType == (int)EPlayerType.AlternatePlayer1)
                     {
                         await CoreMethods.PushPageModel<PlatformRenvaNexxVideoByVlcPlayerPageModel>(platformItem, true, false);
                     }

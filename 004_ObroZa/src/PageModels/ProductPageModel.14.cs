@@ -33,7 +33,7 @@ namespace ObroZa.PageModels
                 UserId = settingsService.UserId,
                 DisplayName = settingsService.DisplayName,
                 Email = settingsService.Email,
-                MobilePhoneNumber = settingsService.PhoneNumber,
+                MobilePhoneNumber = settingsService.MobilePhoneNumber,
                 TenantId = settingsService.TenantId,
 
             };

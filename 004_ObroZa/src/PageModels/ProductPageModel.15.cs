@@ -69,8 +69,8 @@ namespace ObroZa.PageModels
             {
                 return response;
             }
-            Analytics21 analytics21 = localDataService.GetAnalytics21ById(value.key.Value, value.category, settingsService.KioskIdentity, product.KioskKey);
-            AnalyticsDetails21 analytics21Details = localDataService.GetAnalyticsDetailsById(value.key.Value, value.category, settingsService.KioskIdentity, product.KioskKey);
+            Analytics21 analytics21 = localDataService.GetAnalytics21ById(value.key.Value, value.category, settingsService.UserId, product.KioskKey);
+            AnalyticsDetails21 analytics21Details = localDataService.GetAnalyticsDetailsById(value.key.Value, value.category, settingsService.UserId, product.KioskKey);
 
             if (value.AWSKeys != null)
             {

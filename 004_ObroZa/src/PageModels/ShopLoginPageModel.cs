@@ -215,7 +215,7 @@ namespace ObroZa.PageModels
 
                         // 2. get quarefen access Token
                         var tokenRequest = new GenerateTokenRequest();
-                        tokenRequest.NopGuid = _settingsService.GetNopGuid();
+                        tokenRequest.NopGuid = _settingsService.NopCustomerGuid;
                         var tokenResponse = await _nopAuthService.GetToken(tokenRequest);
 
                         // With no token, only the customer id and GUID from sign-in stay stored,

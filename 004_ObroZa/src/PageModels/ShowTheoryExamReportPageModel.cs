@@ -162,9 +162,9 @@ namespace ObroZa.PageModels
                 // Submission comes before the attempt list is fetched, and the page's state is
                 // taken from the submission result. TheoryExamsList is fetched but not read in
                 // this page model.
-                TExams result = await theoryExamService.AddExamResponse(gotoExamModel, settingsService.GetUserInfo());
+                TExams result = await theoryExamService.AddExamResponse(gotoExamModel, settingsService.AuthAccessToken);
                 TheoryExams = result;
-                TheoryExamsList = await theoryExamService.GetTheoryExam(settingsService.GetUserInfo(), (int)activeProductAndContent.ActiveContent.Id, (int)activeProductAndContent.ActiveProduct.Id);
+                TheoryExamsList = await theoryExamService.GetTheoryExam(settingsService.AuthAccessToken, (int)activeProductAndContent.ActiveContent.Id, (int)activeProductAndContent.ActiveProduct.Id);
 
                 // Walks every attempt and stops at the first one that is neither CANCELLED nor
                 // EXPIRED. Any such attempt ends the method before the questions are listed, so

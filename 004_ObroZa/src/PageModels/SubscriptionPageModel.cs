@@ -54,7 +54,7 @@ public class SubscriptionPageModel : FreshBasePageModel
     public Command CheckSubscriptionCommand => new(async () =>
     {
         var request = new GenerateTokenRequest();
-        request.NopGuid = _settingsService.NopGuid;
+        request.NopGuid = _settingsService.NopCustomerGuid;
         var result = await _nopAuthService.GetToken(request);
 
         if (null != result)

@@ -438,7 +438,7 @@ namespace ObroZa.PageModels
             var examAttempt = examAttemptList.ExamAttempts.FirstOrDefault();
             // The uploaded file is fetched from the service on every tap instead of reading the
             // cached SubmittedPaperUrl; a null attempt throws here.
-            var uploadedFile = await theoryExamService.RetriveUploadedFile(settingsService.Token, examAttempt.ExamAttemptId);
+            var uploadedFile = await theoryExamService.RetriveUploadedFile(settingsService.AuthAccessToken, examAttempt.ExamAttemptId);
             // Only null counts as unavailable; an empty URL is still copied and shown.
             if (uploadedFile.FileUrl != null)
             {
@@ -492,10 +492,10 @@ namespace ObroZa.PageModels
 
                 // Setting TheoryExams also refreshes IsSubmittedPaperFile and IsUploadPaper
                 // through its setter.
-                TheoryExams = await theoryExamService.AddExamResponse(addexamResponse, settingsService.Token);
+                TheoryExams = await theoryExamService.AddExamResponse(addexamResponse, settingsService.AuthAccessToken);
                 // Runs only after AddExamResponse succeeds; if the first call throws, the list is
                 // not requested.
-                TheoryExamsList = await theoryExamService.GetTheoryExam(settingsService.Token,activeProductAndContent.ActiveContent.ContentId.Value,activeProductAndContent.ActiveProduct.ActivationId);
+                TheoryExamsList = await theoryExamService.GetTheoryExam(settingsService.AuthAccessToken,activeProductAndContent.ActiveContent.ContentId.Value,activeProductAndContent.ActiveProduct.ActivationId);
                
             }
             catch { }
@@ -516,7 +516,7 @@ namespace ObroZa.PageModels
             var examAttempt = examAttemptList.ExamAttempts.FirstOrDefault();
             // Runs outside the try block, so a null attempt or a service failure here is not
             // caught by this method.
-            var uploadedFile = await theoryExamService.RetriveUploadedFile(settingsService.Token, examAttempt.ExamAttemptId);
+            var uploadedFile = await theoryExamService.RetriveUploadedFile(settingsService.AuthAccessToken, examAttempt.ExamAttemptId);
             var submittedUrl = uploadedFile.FileUrl;
             if (submittedUrl == null)
             {

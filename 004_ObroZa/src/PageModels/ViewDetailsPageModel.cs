@@ -187,7 +187,7 @@ namespace ObroZa.PageModels
 
                     try
                     {   
-                        var serialkey = await productService.UnRegisterSerialKey(serialkeyDeregister, settingsService.GetSession());
+                        var serialkey = await productService.UnRegisterSerialKey(serialkeyDeregister, settingsService.AuthAccessToken);
                         // A null result from the service is treated as a connectivity failure.
                         // Exceptions go to the catch block instead and show a different message.
                         if (serialkey != null)
@@ -237,7 +237,7 @@ namespace ObroZa.PageModels
             // The cache key joins the list URL with the session, so each session keeps its own
             // cached list. It must match the key built in GetProducts or the two methods will read
             // and write different entries.
-            string url = string.Concat(ObroZaAppSettings.ProductionProductListUrl, AppConstants.Product_ActivationList_Url, settingsService.GetSession());
+            string url = string.Concat(ObroZaAppSettings.ProductionProductListUrl, AppConstants.Product_ActivationList_Url, settingsService.AuthAccessToken);
             this.Products = new ObservableCollection<Product>(productItems);
             // Entries live for 30 days. GetProducts only checks expiry when refreshing on the
             // mobile path.
@@ -247,7 +247,7 @@ namespace ObroZa.PageModels
 
         async Task GetProducts(string searchText = "", bool isRefreshCache = false)
         {
-            string url = string.Concat(ObroZaAppSettings.ProductionProductListUrl, AppConstants.Product_ActivationList_Url, settingsService.GetSession());
+            string url = string.Concat(ObroZaAppSettings.ProductionProductListUrl, AppConstants.Product_ActivationList_Url, settingsService.AuthAccessToken);
            
             // When IsMobilePlatform() is false, the list always comes from the cache and is never
             // fetched, whatever isRefreshCache says. If no entry exists the cache returns null and
@@ -277,7 +277,7 @@ namespace ObroZa.PageModels
                 }
             }
             
-            var products = await productService.GetActivatedProducts(settingsService.GetSession());
+            var products = await productService.GetActivatedProducts(settingsService.AuthAccessToken);
             Products = new ObservableCollection<Product>(products);
             // The unfiltered list is cached before the search filter is applied, so later searches
             // filter the full set.

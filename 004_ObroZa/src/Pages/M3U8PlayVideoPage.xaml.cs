@@ -362,7 +362,7 @@ namespace ObroZa.Pages
                     TenantId = productDetails.TenantId.Value,
                     DeviceIdeom = deviceIdiom,
                     DeviceName = deviceType,
-                    UserId = _settingsService.ActiveUserId
+                    UserId = _settingsService.UserId
                 };
                 _localDataService.SaveAnalyticsLog(analyticsLog21);
             }

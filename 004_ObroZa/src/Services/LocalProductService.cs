@@ -58,7 +58,7 @@ namespace ObroZa.Services
 
             // The local store is read when the device is offline or no refresh was asked for; an
             // online forced refresh skips it and goes straight to the service.
-            if (!_deviceService.IsConnected() || !forceRefresh)
+            if (!_deviceService.HasInternetAccess() || !forceRefresh)
             {
                 using (var _storeCollection = new LiteRepository(LiteDBService.GetLiteDb(), null))
                 {
@@ -175,7 +175,7 @@ namespace ObroZa.Services
             string _moduleCollection = "Module_" + productId; ;
             string _contentCollection = "Content_" + productId;
 
-            if (!_deviceService.IsConnected() || !forceRefresh)
+            if (!_deviceService.HasInternetAccess() || !forceRefresh)
             {
                 using (var _storeCollection = new LiteRepository(LiteDBService.GetLiteDb(), null))
                 {
@@ -265,7 +265,7 @@ namespace ObroZa.Services
             string _contentCollection = "Content_" + productId;
             int total = 0;
 
-            if (!_deviceService.IsConnected() || !forceRefresh)
+            if (!_deviceService.HasInternetAccess() || !forceRefresh)
             {
                 using (LiteRepository _contentdb = new LiteRepository(LiteDBService.GetLiteDb(), null))
                 {

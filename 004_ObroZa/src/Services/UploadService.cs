@@ -5,7 +5,6 @@ using Amazon;
 using Amazon.Runtime;
 using Amazon.S3.Model;
 using Amazon.S3.Transfer;
-using ObroZa.Interface;
 
 namespace ObroZa.Services
 {

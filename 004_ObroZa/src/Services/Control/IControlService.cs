@@ -9,7 +9,7 @@ namespace ObroZa.Services.Control
         /// <summary>
         /// Returns a list even though the name says "latest".
         /// </summary>
-        Task<List<GetAppVersion>> GetLatestVersion();
+        Task<List<GetAppVersion>> GetLatestVersionAsync();
          
     }
 }

@@ -136,7 +136,7 @@ namespace ObroZa.Services.Exam
                     // lambda; the awaited task completes before the return, so the assignment is
                     // always visible on the next line.
                     await System.Threading.Tasks.Task.Run(() => Response = JsonConvert.DeserializeObject<StudentSheetDetailResponse>(result));
-                    return Response;
+                    return Response.Entity;
                 }
               
             }

@@ -60,20 +60,20 @@ namespace ObroZa.Services.Navigation
 
                     // A non-empty access token puts Shop first. Without a token the user sees
                     // fewer tabs, and Our Services becomes the first tab.
-                    if (!string.IsNullOrEmpty(_settingsService.AccessToken))
+                    if (!string.IsNullOrEmpty(_settingsService.AuthAccessToken))
                     {
                         tabbedMainPage.AddTab<HomePageModel>("Shop", "tab_home.png");
                     }
                     tabbedMainPage.AddTab<PlatformShopPageModel>("Our Services", "tab_home.png");
 
                     //if a user/member
-                    if (_settingsService.UserGuid != Guid.Empty)
+                    if (_settingsService.NopCustomerGuid != Guid.Empty)
                     {
                         tabbedMainPage.AddTab<NewActivationPageModel>("Activation", "tab_home.png");
                     }
 
                     //if not a guest
-                    if (!string.IsNullOrEmpty(_settingsService.AccessToken))
+                    if (!string.IsNullOrEmpty(_settingsService.AuthAccessToken))
                     {
                         tabbedMainPage.AddTab<LocalPageModel>("Local", "tab_home.png");
                         tabbedMainPage.AddTab<ProfilePageModel>("Account", "account.png");

@@ -59,7 +59,7 @@ namespace ObroZa.Services.NewActivation
         {
             // No body is sent; the token alone identifies whose code is resent.
             var _otp = await _requestProvider.PostAsync<Serenity.Services.RetrieveResponse<ResendOtp>>(AppConstants.BaseApiUrl + AppConstants.Account_VerificationCode_Url,
-                                              null, token, "");
+                                              (Serenity.Services.RetrieveResponse<ResendOtp>)null, token, "");
             return _otp;
         }
 

@@ -6,7 +6,6 @@ using ObroZa.Models;
 using ObroZa.PageModels;
 using ObroZa.Services.RequestProvider;
 using ObroZa.Services.Settings;
-using ObroZa.Services.Toast;
 using Serenity;
 using Serenity.Services;
 using System;

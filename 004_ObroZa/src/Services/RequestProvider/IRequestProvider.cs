@@ -21,6 +21,11 @@ namespace ObroZa.Services.RequestProvider
         /// </summary>
         Task<TResult> PostAsync<TResult>(string uri, string data, string clientId, string clientSecret);
 
+        /// <summary>
+        /// Posts no body; urlComplements travels in the URL.
+        /// </summary>
+        Task<TResult> PostAsync<TResult>(string uri, string urlComplements);
+
         Task<TResult> PutAsync<TResult>(string uri, TResult data, string token = "", string header = "");
 
         Task DeleteAsync(string uri, string token = "");

@@ -243,6 +243,14 @@ namespace ObroZa.Services.Settings
             }
         }       
 
+        public bool GetValueOrDefault(string key, bool defaultValue) => GetValueOrDefault<bool>(key, defaultValue);
+
+        public string GetValueOrDefault(string key, string defaultValue) => GetValueOrDefault<string>(key, defaultValue);
+
+        public Task AddOrUpdateValue(string key, bool value) => AddOrUpdateValue<bool>(key, value);
+
+        public Task AddOrUpdateValue(string key, string value) => AddOrUpdateValue<string>(key, value);
+
         private async Task AddOrUpdateValue<T>(string key, T value)
         {
             // Null removes the key instead of storing it, so the getter then returns its default

@@ -1,0 +1,15 @@
+using System;
+
+namespace ObroZa.Helpers
+{
+    /// <summary>
+    /// Display name, server key and list position of an enum member.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public class EnumValueDataAttribute : Attribute
+    {
+        public string Name { get; set; }
+        public string KeyValue { get; set; }
+        public int Index { get; set; }
+    }
+}

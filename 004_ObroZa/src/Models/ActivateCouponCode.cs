@@ -1,0 +1,10 @@
+namespace ObroZa.Models
+{
+    /// <summary>
+    /// Request body of the coupon activation route.
+    /// </summary>
+    public class ActivateCouponCode
+    {
+        public string CouponCode { get; set; }
+    }
+}
