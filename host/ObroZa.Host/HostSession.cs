@@ -7,6 +7,8 @@ using System.Linq;
 using System.Text;
 using FreshMvvm;
 using Newtonsoft.Json.Linq;
+using ObroZa.Contracts;
+using ObroZa.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -28,6 +30,9 @@ namespace ObroZa.Host
 
         public bool HasQuit { get; private set; }
 
+        /// <summary>Prints a line of the running session: what the platform would show in a window of its own.</summary>
+        internal static Action<string> Print { get; private set; } = _ => { };
+
         /// <param name="dataFolder">The app-data folder; null takes OBROZA_DATA, else the user's local app data.</param>
         public HostSession(string dataFolder = null, Func<Application> createApp = null)
         {
@@ -40,15 +45,17 @@ namespace ObroZa.Host
         /// <summary>Does the platform's part, starts the app and gives back its first page.</summary>
         public string Start()
         {
-            _loop = new MainLoop { Failed = e => Print($"error: {(e is System.Reflection.TargetInvocationException { InnerException: { } inner } ? inner : e).Message}") };
+            _loop = new MainLoop { Failed = e => PrintLine($"error: {(e is System.Reflection.TargetInvocationException { InnerException: { } inner } ? inner : e).Message}") };
             System.Threading.SynchronizationContext.SetSynchronizationContext(_loop);
-            Device.PlatformServices = new PlatformServices(_loop, uri => Print($"open: {uri}"));
+            Device.PlatformServices = new PlatformServices(_loop, uri => PrintLine($"open: {uri}"));
             Device.Info = new HostDeviceInfo();
             DependencyService.RegisterSingleton<ISystemResourcesProvider>(new SystemResourcesProvider());
             DependencyService.RegisterSingleton<IDeserializer>(new PropertiesStore());
-            Xamarin.Essentials.Platform.OpenUri = uri => Print($"open: {uri}");
+            Xamarin.Essentials.Platform.OpenUri = uri => PrintLine($"open: {uri}");
             Xamarin.Essentials.Platform.BeginInvokeOnMainThread = _loop.BeginInvoke;
             Xamarin.Essentials.Platform.IsMainThread = () => _loop.IsMainThread;
+            Print = PrintLine;
+            RegisterPlatformServices();
             GlobalSetting.BaseUrl = Environment.GetEnvironmentVariable("OBROZA_API_URL") is { Length: > 0 } url ? url : "http://127.0.0.1:5080/";
 
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (_, alert) => Ask(alert,
@@ -61,6 +68,18 @@ namespace ObroZa.Host
                 _app = _createApp();
                 _app.SendStart();
             });
+        }
+
+        /// <summary>The platform services, registered as MainWindow registers them, and the downloader.</summary>
+        static void RegisterPlatformServices()
+        {
+            DependencyService.Register<IContainerService, ContainerService>();
+            FreshIOC.Container.Register<IContainerService, ContainerService>();
+            DependencyService.Register<IPdfService, PdfService>();
+            DependencyService.Register<IWebService, WebService>();
+            DependencyService.Register<IDeviceService, DeviceService>();
+            DependencyService.Register<IFilePickerService, FilePickerService>();
+            DependencyService.Register<IDownloader, Downloader>();
         }
 
         /// <summary>Runs one typed command and gives back what was printed, the page on top last.</summary>
@@ -106,7 +125,7 @@ namespace ObroZa.Host
             return printed;
         }
 
-        void Print(string line) => _output.AppendLine(line);
+        void PrintLine(string line) => _output.AppendLine(line);
 
         /// <summary>Sends the appearing and disappearing events that a platform sends when a page comes to or leaves the top.</summary>
         void ShowTopPage()
@@ -127,7 +146,7 @@ namespace ObroZa.Host
         void Ask(object dialog, string line)
         {
             _dialogs.Add(dialog);
-            Print(line);
+            PrintLine(line);
         }
 
         static IEnumerable<string> Buttons(ActionSheetArguments sheet) =>
@@ -146,7 +165,7 @@ namespace ObroZa.Host
                 _dialogs.RemoveAt(i);
                 return;
             }
-            Print($"no open alert has the button \"{text}\"");
+            PrintLine($"no open alert has the button \"{text}\"");
         }
 
         static bool Same(string a, string b) => string.Equals(a?.Trim(), b, StringComparison.OrdinalIgnoreCase);
