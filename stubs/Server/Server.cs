@@ -206,6 +206,9 @@ static class Routes
             var u = AddUser(email, $"{c["FirstName"]} {c["LastName"]}", phone, (string)c["Password"], null);
             var reply = Nop(true, "", u);
             reply["phonenumber"] = phone;
+            reply["FirstName"] = c["FirstName"];
+            reply["LastName"] = c["LastName"];
+            reply["Email"] = email;
             reply["selectedcountrytwoletterisocode"] = Get(c["PhoneNumberConfirmation"] as JObject, "SelectedCountryTwoLetterIsoCode");
             return Json(reply);
         });
@@ -225,7 +228,9 @@ static class Routes
             var u = s.Find("users", "NopCustomerId", c["CustomerId"]);
             var ok = s.TakeCode(u, (string)c["Code"]);
             if (ok) u["MobilePhoneVerified"] = true;
-            return Json(Nop(ok, ok ? "" : "Wrong code", u));
+            var reply = Nop(ok, ok ? "" : "Wrong code", u);
+            reply["IsSuccess"] = ok;
+            return Json(reply);
         });
         Post("api/UserApi/SignUp", false, c =>
         {
@@ -323,7 +328,7 @@ static class Routes
             if (st == null) return Refuse("NotFound", "No such stream");
             return Json(new { StreamStatus = st["StreamStatus"], IsHostJoined = st["IsHostJoined"], status = st["StreamStatus"] });
         });
-        Post("Content/GetPlayToken", true, c => s.Find("streams", "StreamId", c["StreamId"]) == null
+        Post("Content/GetPlayToken", true, c => c["StreamId"] != null && s.Find("streams", "StreamId", c["StreamId"]) == null
             ? Refuse("NotFound", "No such stream")
             : Json(s.NewToken(c.User)));
         Post("Content/ContentQuery", true, c => Save("contentQueries", c));
@@ -361,7 +366,7 @@ static class Routes
         Post("Activationlog/Create", false, c => Refuse("SerialKeyNotValid", "The serial key is not valid"));
         Post("ActivateCouponCode/Activate", false, c => Refuse("CouponCodeNotValid", "The coupon code is not valid"));
         Post("ActivateCouponCode/Retrieve", true, c => Refuse("NotFound", "No such coupon activation"));
-        Post("{controller}/GetSerialKeyDetailsV2", false, c =>
+        Post("ActivationDetail/GetSerialKeyDetailsV2", false, c =>
         {
             var a = s.Find("activations", "SerialKeySerial", c["SerialKey"]);
             return a == null
@@ -433,7 +438,7 @@ static class Routes
             foreach (var k in new[] { "DeviceKey", "SysInfo", "DeviceType", "Channel" }) a[k] = c[k];
             a["Unblocked"] = true;
             a["Unregistered"] = false;
-            return Json(new { Entity = new { ActivationId = a["Id"], DeviceKey = a["DeviceKey"], StudentUnblockCount = u["StudentUnblockCount"], StudentUnblockCountConsumed = u["StudentUnblockCountConsumed"] }, EntityId = a["Id"] });
+            return Json(new { Entity = new { SerialUsed = true, ActivationId = a["Id"], DeviceKey = a["DeviceKey"], StudentUnblockCount = u["StudentUnblockCount"], StudentUnblockCountConsumed = u["StudentUnblockCountConsumed"] }, EntityId = a["Id"] });
         });
 
         // Exam attempts (TheoryExamService) and the answer sheet upload (ExamPageModel).
@@ -451,9 +456,9 @@ static class Routes
         });
         Post("ExamAttempt/ChangeStatusAndQuestionNo", true, c =>
         {
-            var e = Attempt(c, c["Id"] ?? c["ExamAttemptId"] ?? c["EntityId"]);
+            var e = Attempt(c, c["ExamAttemptId"]);
             if (e == null) return Refuse("NotFound", "No such exam attempt");
-            Merge(e, c.Body);
+            e["EStatus"] = c["Status"];
             return Json(new { EntityId = e["Id"] });
         });
         Post("ExamAttempt/Retrieve", true, c =>
