@@ -225,7 +225,9 @@ namespace ObroZa.Host
 
         public bool HasInternetAccess() => Xamarin.Essentials.Connectivity.NetworkAccess == Xamarin.Essentials.NetworkAccess.Internet;
 
-        public string AppVer() => $"WPF {typeof(HostSession).Assembly.GetName().Version}";
+        public string AppVer() => $"WPF {GetAppVersion()}";
+
+        public string GetAppVersion() => typeof(HostSession).Assembly.GetName().Version.ToString();
 
         public int FreeTcpPort()
         {

@@ -36,6 +36,11 @@ namespace ObroZa.Contracts
         string AppVer();
 
         /// <summary>
+        /// The app's version as a dotted number, compared with the latest version the server lists.
+        /// </summary>
+        string GetAppVersion();
+
+        /// <summary>
         /// Returns a port that was free when checked. Another process may claim it before it is
         /// bound.
         /// </summary>
