@@ -27,6 +27,7 @@ using ObroZa.Services.Sync;
 using Syncfusion.Licensing;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Preferences = Xamarin.Essentials.Preferences;
 
 namespace ObroZa
 {
@@ -85,7 +86,7 @@ namespace ObroZa
             
 
             //Navegacion Condicional
-            if (_settingsService.UserId == Guid.Empty)
+            if (_settingsService.UserId == 0)
                 GoToShop();
             else
                 GoToMain();
@@ -143,7 +144,7 @@ namespace ObroZa
             
             // The activation tab needs a logged-in user, since it is shown only when the user id
             // is set.
-            if(_settingsService.UserId != Guid.Empty)
+            if(_settingsService.UserId != 0)
                 navigationContainer.AddTab<NewActivationPageModel>("Activar", "style.png", null);
 
             // Tab order follows the order of these calls, so these three always come after the
