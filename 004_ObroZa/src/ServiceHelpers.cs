@@ -22,6 +22,14 @@ namespace ObroZa
         public static string GetActivationKey(ISettingsService settings) => settings.AuthAccessToken;
     }
 
+    public static class GuidProvider
+    {
+        /// <summary>
+        /// The signed-in shop customer's id.
+        /// </summary>
+        public static System.Guid Get(ISettingsService settings) => settings.NopCustomerGuid;
+    }
+
     public static class DeviceKeyProvider
     {
         public static string GetDeviceKey(IDeviceService device) => device.Id();

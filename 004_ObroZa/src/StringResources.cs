@@ -7,5 +7,7 @@ namespace ObroZa
     public static class StringResources
     {
         public static string GetString(int id) => string.Empty;
+
+        public static string Get(int id) => string.Empty;
     }
 }

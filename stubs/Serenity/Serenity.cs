@@ -5,7 +5,11 @@ namespace Serenity.Services
 {
     public class ServiceRequest { }
 
-    public class ServiceResponse { }
+    public class ServiceResponse
+    {
+        public bool Succeeded { get; set; }
+        public Dictionary<string, string[]> ModelState { get; set; }
+    }
 
     public class SaveRequest<TEntity> : ServiceRequest
     {

@@ -25,6 +25,11 @@ namespace ObroZa.Contracts
 
         string AppDir();
 
+        /// <summary>
+        /// The folder the captcha images are drawn into, made if missing.
+        /// </summary>
+        string CreateDirectoryForCaptcha();
+
         string DbPath();
 
         string SysInfo();

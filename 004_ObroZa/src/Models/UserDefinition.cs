@@ -12,5 +12,7 @@ namespace ObroZa.Models
         public string MobilePhoneNumber { get; set; }
         public string MobilePhone { get; set; }
         public int TenantId { get; set; }
+        public bool IsDevice { get; set; }
+        public bool IsAdmin { get; set; }
     }
 }

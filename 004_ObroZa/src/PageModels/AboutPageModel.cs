@@ -68,7 +68,7 @@ namespace ObroZa.PageModels
             // The version comes from the platform's IDeviceService; Init fails if none is
             // registered.
             IDeviceService deviceService = DependencyService.Get<IDeviceService>();
-            this.ApplicationVersion = deviceService.GetAppVersion();
+            this.ApplicationVersion = deviceService.AppVer();
         }
 
         private static async Task OpenBrowserAsync(string uPath)

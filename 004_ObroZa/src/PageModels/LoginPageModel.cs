@@ -10,7 +10,6 @@ using ObroZa.Services;
 using ObroZa.Services.Identity;
 using ObroZa.Services.Navigation;
 using ObroZa.Services.Settings;
-using ObroZa.Settings;
 using Serenity;
 using Xamarin.Essentials;
 using Xamarin.Forms;

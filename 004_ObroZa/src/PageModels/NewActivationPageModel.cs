@@ -102,7 +102,7 @@ namespace ObroZa.PageModels
                 return;
             }
 
-            if (!DependencyService.Get<IDeviceService>().IsConnectedToInternet())
+            if (!DependencyService.Get<IDeviceService>().HasInternetAccess())
             {
                 await CoreMethods.DisplayAlert("Warning", "Please Check Your Internet", "OK");
                 this.CurrentPage.IsEnabled = true;
@@ -123,7 +123,7 @@ namespace ObroZa.PageModels
             // Channel sent with the activation request: 2 when the device info string contains
             // "ios" in any case, otherwise 1.
             int Channel;
-            if (DependencyService.Get<IDeviceService>().DeviceInfo().ToLower().Contains("ios"))
+            if (DependencyService.Get<IDeviceService>().DeviceType().ToLower().Contains("ios"))
             {
                 Channel = 2;
             }
@@ -161,42 +161,42 @@ namespace ObroZa.PageModels
 
                     var signUpRework = await _nopAuthService.SignUp(new NopSignUpRequest()
                     {
-                        NopGuid = _settingsService.GuestKey,
+                        NopGuid = Guid.Parse(_settingsService.GuestKey),
                         DisplayName = customerInfo.Username,
                         Email = customerInfo.Email
                     });
 
-                    if (signUpRework != null && signUpRework.Success > 0)
+                    if (signUpRework != null && signUpRework.EntityId > 0)
                     {
                         #region Generate Token From Nop 
 
                         var generateTokenResponse = await _nopAuthService.GetToken(new GenerateTokenRequest()
                         {
-                            NopGuid = _settingsService.GuestKey
+                            NopGuid = Guid.Parse(_settingsService.GuestKey)
                         });
-                        if (generateTokenResponse != null && generateTokenResponse.IsSuccess())
+                        if (generateTokenResponse != null && generateTokenResponse.Success)
                         {
-                            var accessToken = generateTokenResponse.GetToken().AccessToken;
+                            var accessToken = generateTokenResponse.Token.Token;
 
                             // If the token is empty, nothing is written to settings and the flow
                             // still continues to the key check with the earlier UserId.
                             if (!string.IsNullOrEmpty(accessToken))
                             {
                                 var identityUserInfo =
-                                    await _identityService.GetUserData(generateTokenResponse.GetToken().AccessToken);
+                                    await _identityService.GetUserData(generateTokenResponse.Token.Token);
 
                                 // identityUserInfo.Entity is read without a null check, so an
                                 // empty identity response throws and ends up in the generic error
                                 // alert below.
-                                _settingsService.UserId = identityUserInfo.Entity.GetUserId();
-                                _settingsService.Username = identityUserInfo.Entity.GetUsername();
-                                _settingsService.DisplayName = identityUserInfo.Entity.GetDisplayName();
-                                _settingsService.Email = identityUserInfo.Entity.GetEmail();
-                                _settingsService.MobilePhoneNumber = identityUserInfo.Entity.GetMobilePhoneNumber();
-                                _settingsService.TenantId = identityUserInfo.Entity.GetTenantId();
-                                _settingsService.AuthAccessToken = generateTokenResponse.GetToken().AccessToken;
-                                var IsDevice = identityUserInfo.Entity.GetIsDevice();
-                                var admin = identityUserInfo.Entity.GetIsAdmin();
+                                _settingsService.UserId = identityUserInfo.Entity.UserId;
+                                _settingsService.Username = identityUserInfo.Entity.Username;
+                                _settingsService.DisplayName = identityUserInfo.Entity.DisplayName;
+                                _settingsService.Email = identityUserInfo.Entity.Email;
+                                _settingsService.MobilePhoneNumber = identityUserInfo.Entity.MobilePhoneNumber;
+                                _settingsService.TenantId = identityUserInfo.Entity.TenantId;
+                                _settingsService.AuthAccessToken = generateTokenResponse.Token.Token;
+                                var IsDevice = identityUserInfo.Entity.IsDevice;
+                                var admin = identityUserInfo.Entity.IsAdmin;
                                 // Both login flags are set together so that Settings and
                                 // InitialData agree.
                                 Settings.Current.IsLogin = true;
@@ -238,9 +238,9 @@ namespace ObroZa.PageModels
                 var serialKeyDetails =
                     await _productActivationService.GetSerialKeyDetails(checkSerialKeyResponse, _settingsService.GuestKey);
 
-                // Codes 156 and 53 are the only non-null responses that let activation go on; a
+                // Tenants 156 and 53 are the only non-null responses that let activation go on; a
                 // null response also continues.
-                if (serialKeyDetails != null && serialKeyDetails.Code != 156 && serialKeyDetails.Code != 53)
+                if (serialKeyDetails != null && serialKeyDetails.TenantId != 156 && serialKeyDetails.TenantId != 53)
                 {
                     var serial = string.Format(Labels.ErrorMessage, Labels.Message2);
                     await CoreMethods.DisplayAlert(Labels.SerialKey, serial, Labels.OkButton);
@@ -253,7 +253,7 @@ namespace ObroZa.PageModels
                 #region Check This Device1 Uses Before
 
 
-                var systemInfo = DependencyService.Get<IDeviceService>().GetSystemInfo();
+                var systemInfo = DependencyService.Get<IDeviceService>().SysInfo();
                 var deviceType = DependencyService.Get<IDeviceService>().DeviceType();
 
                 var activationRequest = new SerialKeyActivation
@@ -261,7 +261,7 @@ namespace ObroZa.PageModels
                     Channel = Channel,
                     SerialKey = SerialKey,
                     UserId = _settingsService.UserId,
-                    DeviceKey = DependencyService.Get<IDeviceService>().GetDeviceKey(),
+                    DeviceKey = DependencyService.Get<IDeviceService>().Id(),
                     DeviceType = deviceType,
                     SysInfo = systemInfo,
                 };
@@ -297,7 +297,7 @@ namespace ObroZa.PageModels
                         int Device1Type;
 
                         //Checking is IOS
-                        if (DependencyService.Get<IDeviceService>().DeviceInfo().ToLower().Contains("ios") == true)
+                        if (DependencyService.Get<IDeviceService>().DeviceType().ToLower().Contains("ios") == true)
                         {
                             Device1Type = 3;
                         }
@@ -309,8 +309,8 @@ namespace ObroZa.PageModels
                         var device = new Device1()
                         {
                             ActivationId = Convert.ToInt64(retriveActivation.ActivationId),
-                            Device1Info = retriveActivation.Device1Info,
-                            Device1Key = retriveActivation.Device1Key,
+                            Device1Info = retriveActivation.SysInfo,
+                            Device1Key = retriveActivation.DeviceKey,
                             Device1Type = Device1Type,
                             IsDevice1InUse = 1,
                             SerialKeyId = Convert.ToInt64(retriveActivation.SerialKeyId),
@@ -332,7 +332,7 @@ namespace ObroZa.PageModels
                 // The success path is recognised by comparing IsSuccess with the
                 // ActivationLimitRecordNotFound label; any other text is shown to the user as a
                 // failure message.
-                if (retriveActivation.IsSuccess == Labels.ActivationLimitRecordNotFound)
+                if (retriveActivation.Log == Labels.ActivationLimitRecordNotFound)
                 {
                     var ErrorMassg = string.Format(Labels.SerialKeyActiveLimitMsg, entityId);
                    await CoreMethods.DisplayAlert(Labels.SerialKeyActiveLimitTitle, ErrorMassg, Labels.OkButton);
@@ -349,7 +349,7 @@ namespace ObroZa.PageModels
                 }
                 else
                 {
-                    await CoreMethods.DisplayAlert(Labels.SerialkeyFailMsgTitle, retriveActivation.IsSuccess, Labels.OkButton);
+                    await CoreMethods.DisplayAlert(Labels.SerialkeyFailMsgTitle, retriveActivation.Log, Labels.OkButton);
                     this.SerialKey = "";
                     this.CurrentPage.IsEnabled = true;
                     return;

@@ -4,11 +4,10 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 
+using Acr.UserDialogs;
 using FreshMvvm;
 using ObroZa.Contracts;
-using ObroZa.Modules;
 using ObroZa.Services.Identity;
-using ObroZa.Services.Request;
 using Serenity.Services;
 using ObroZa.Services.Settings;
 using ObroZa.Models;
@@ -498,7 +497,7 @@ namespace ObroZa.PageModels
             new Command(() =>
             {
                 var utility = new Utils();
-                CaptchaCode = utility.GenerateCaptchaCode();
+                CaptchaCode = utility.GetRandomText();
                 // Android returns the image path from the non-Skia renderer. The path built on the
                 // next line is not passed to it.
                 if (Device.RuntimePlatform == Device.Android)
@@ -542,7 +541,7 @@ namespace ObroZa.PageModels
         public Command RegisterCommand => new Command(async () => await RegisterCommandExecution());
         async Task RegisterCommandExecution()
         {
-            ServiceResponse Signup = await authService.Register(Register);
+            ServiceResponse Signup = await authService.Register(new SignUp { DisplayName = Register.DisplayName, Email = Register.Email, Password = Register.Password, CountryCode = Register.CountryCode, MobileNumber = Register.MobileNumber, Recaptcha = Register.CaptchaText });
 
             if (Signup.Succeeded)
             {
@@ -561,11 +560,11 @@ namespace ObroZa.PageModels
                 // Each server message list for a field is joined with single spaces, so "a" and
                 // "b" become "a b". A field with no entry yields null.
                 string familyName = Signup.ModelState.ContainsKey(nameof(Register.Email)) ? string.Join(" ", Signup.ModelState[nameof(Register.Email)]) : null;
-                string givenName = Signup.ModelState.ContainsKey(nameof(Register.UserName)) ? string.Join(" ", Signup.ModelState[nameof(Register.UserName)]) : null;
+                string givenName = Signup.ModelState.ContainsKey(nameof(Register.DisplayName)) ? string.Join(" ", Signup.ModelState[nameof(Register.DisplayName)]) : null;
                 string countryName = Signup.ModelState.ContainsKey(nameof(Register.CountryCode)) ? string.Join(" ", Signup.ModelState[nameof(Register.CountryCode)]) : null;
-                string phone = Signup.ModelState.ContainsKey(nameof(Register.CellPhone)) ? string.Join(" ", Signup.ModelState[nameof(Register.CellPhone)]) : null;
+                string phone = Signup.ModelState.ContainsKey(nameof(Register.MobileNumber)) ? string.Join(" ", Signup.ModelState[nameof(Register.MobileNumber)]) : null;
                 string password = Signup.ModelState.ContainsKey(nameof(Register.Password)) ? string.Join(" ", Signup.ModelState[nameof(Register.Password)]) : null;
-                string verifyPassword = Signup.ModelState.ContainsKey(nameof(Register.VerifyPassword)) ? string.Join(" ", Signup.ModelState[nameof(Register.VerifyPassword)]) : null;
+                string verifyPassword = Signup.ModelState.ContainsKey(nameof(Register.ConfirmPassword)) ? string.Join(" ", Signup.ModelState[nameof(Register.ConfirmPassword)]) : null;
 
                 var resources = new ResourceContainer();
                 var LocaleId = await _settingsService.GetValueOrDefaultLocale();

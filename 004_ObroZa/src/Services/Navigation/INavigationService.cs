@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using FreshMvvm;
 using ObroZa.Enums;
 
@@ -10,5 +11,15 @@ namespace ObroZa.Services.Navigation
         /// model.
         /// </summary>
         void SwitchNavigation(ENavigationStacks eNavigationStacks, FreshBasePageModel page);
+
+        /// <summary>
+        /// Switches from the page model on top of the current root to the Main stack.
+        /// </summary>
+        Task NavigateToMainPage();
+
+        /// <summary>
+        /// Switches from the page model on top of the current root to the Shop stack.
+        /// </summary>
+        Task NavigateToserveTabPage();
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using FreshMvvm;
 using ObroZa.Enums;
 using ObroZa.PageModels;
@@ -126,6 +127,18 @@ namespace ObroZa.Services.Navigation
                     page.CoreMethods.SwitchOutRootNavigation(eNavigationStack.ToString());
                     break;
             }
+        }
+
+        public Task NavigateToMainPage() => SwitchFromCurrentPage(ENavigationStacks.Main);
+
+        public Task NavigateToserveTabPage() => SwitchFromCurrentPage(ENavigationStacks.Shop);
+
+        private Task SwitchFromCurrentPage(ENavigationStacks eNavigationStack)
+        {
+            var root = Xamarin.Forms.Application.Current.MainPage;
+            var page = ((root as Xamarin.Forms.NavigationPage)?.CurrentPage ?? root).BindingContext as FreshBasePageModel;
+            SwitchNavigation(eNavigationStack, page);
+            return Task.CompletedTask;
         }
     }
 }

@@ -51,6 +51,11 @@ namespace ObroZa.Services.Settings
         public bool AutoClose { get; set; }
 
         /// <summary>
+        /// The shop customer id of a guest whose sign-in is restored before an activation.
+        /// </summary>
+        public string GuestKey { get; set; }
+
+        /// <summary>
         /// The default is returned when the key is absent.
         /// </summary>
         bool GetValueOrDefault(string key, bool defaultValue);
@@ -63,5 +68,10 @@ namespace ObroZa.Services.Settings
         Task AddOrUpdateValue(string key, bool value);
 
         Task AddOrUpdateValue(string key, string value);
+
+        /// <summary>
+        /// The locale the user chose, or empty.
+        /// </summary>
+        Task<string> GetValueOrDefaultLocale();
     }
 }

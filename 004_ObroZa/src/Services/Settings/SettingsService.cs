@@ -33,6 +33,8 @@ namespace ObroZa.Services.Settings
         readonly string _forceCloudRefreshKey = string.Format("{0}_{1}", nameof(SettingsService.ForceCloudRefresh), VersionTracking.CurrentBuild);
         readonly string _autoCloseKey = string.Format("{0}_{1}", nameof(SettingsService.AutoClose), VersionTracking.CurrentBuild);
         readonly string _loginDateKey = string.Format("{0}_{1}", nameof(SettingsService.LoginDate), VersionTracking.CurrentBuild);
+        readonly string _guestKeyKey = string.Format("{0}_{1}", nameof(SettingsService.GuestKey), VersionTracking.CurrentBuild);
+        readonly string _localeKey = string.Format("{0}_{1}", "Locale", VersionTracking.CurrentBuild);
         readonly string _severDateKey = string.Format("{0}_{1}", nameof(SettingsService.ServerDate), VersionTracking.CurrentBuild);
         /// <summary>
         /// These two keys use the same name_build shape as the ones above.
@@ -92,6 +94,12 @@ namespace ObroZa.Services.Settings
             {
                 AddOrUpdateValue(_forceCloudRefreshKey, value);
             }
+        }
+
+        public string GuestKey
+        {
+            get => GetValueOrDefault(_guestKeyKey, "");
+            set => AddOrUpdateValue(_guestKeyKey, value);
         }
 
         public int PlayerType
@@ -250,6 +258,8 @@ namespace ObroZa.Services.Settings
         public Task AddOrUpdateValue(string key, bool value) => AddOrUpdateValue<bool>(key, value);
 
         public Task AddOrUpdateValue(string key, string value) => AddOrUpdateValue<string>(key, value);
+
+        public Task<string> GetValueOrDefaultLocale() => Task.FromResult(GetValueOrDefault(_localeKey, ""));
 
         private async Task AddOrUpdateValue<T>(string key, T value)
         {
