@@ -217,6 +217,8 @@ namespace ObroZa.Host
 
         public string AppDir() => Xamarin.Essentials.FileSystem.AppDataDirectory;
 
+        public string CreateDirectoryForCaptcha() => Directory.CreateDirectory(Path.Combine(AppDir(), "captcha")).FullName;
+
         public string DbPath() => Path.Combine(AppDir(), "RPDB-NEW.welsatro");
 
         public string SysInfo() => $"{Environment.MachineName}_{Environment.ProcessorCount}_{Environment.OSVersion}";

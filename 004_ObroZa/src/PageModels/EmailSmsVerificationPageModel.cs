@@ -3,8 +3,8 @@ using FreshMvvm;
 namespace ObroZa.PageModels
 {
     /// <summary>
-    /// Page model of the e-mail and SMS verification stack (ENavigationStacks.VerifyOTP); the login
-    /// page listens for its LoginComplete message. The files hold nothing more of it.
+    /// The code check after sign-in that the VerifyOTP stack shows and that announces
+    /// Constants.LoginComplete; nothing in these files describes its screen yet.
     /// </summary>
     public class EmailSmsVerificationPageModel : FreshBasePageModel
     {
