@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
 using FreshMvvm;
 using Newtonsoft.Json.Linq;
 using ObroZa.Contracts;
@@ -242,7 +243,7 @@ namespace ObroZa.Host
             if (TextRenderer.TopPage(_app)?.BindingContext is FreshBasePageModel current)
             {
                 var push = typeof(IPageModelCoreMethods).GetMethods().First(m => m.Name == "PushPageModel" && m.GetParameters().Length == 3);
-                push.MakeGenericMethod(pageModel).Invoke(current.CoreMethods, new[] { data, false, true });
+                Report((Task)push.MakeGenericMethod(pageModel).Invoke(current.CoreMethods, new[] { data, false, true }));
             }
             else
             {
@@ -250,6 +251,9 @@ namespace ObroZa.Host
                 _app.MainPage = new FreshNavigationContainer((Page)resolve.Invoke(null, new[] { data }), null);
             }
         }
+
+        /// <summary>A failure of the task reaches the main loop, which reports it.</summary>
+        static async void Report(Task task) => await task;
 
         static System.Reflection.Assembly AppAssembly => typeof(GlobalSetting).Assembly;
 
