@@ -7,5 +7,7 @@ namespace ObroZa
     public static class PropertyNames
     {
         public static string Get(int id) => string.Empty;
+
+        public static string hgd(int id) => string.Empty;
     }
 }

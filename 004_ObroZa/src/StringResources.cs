@@ -9,5 +9,7 @@ namespace ObroZa
         public static string GetString(int id) => string.Empty;
 
         public static string Get(int id) => string.Empty;
+
+        public static string hlm(int id) => string.Empty;
     }
 }

@@ -3,5 +3,17 @@ using Xamarin.Forms;
 
 namespace Syncfusion.ListView.XForms
 {
-    public class SfListView : Xamarin.Forms.ListView { }
+    public class SfListView : Xamarin.Forms.ListView
+    {
+        public static readonly BindableProperty IsBusyProperty = BindableProperty.Create(nameof(IsBusy), typeof(bool), typeof(SfListView), false);
+
+        /// <summary>
+        /// Shown while more items are being loaded.
+        /// </summary>
+        public bool IsBusy
+        {
+            get => (bool)GetValue(IsBusyProperty);
+            set => SetValue(IsBusyProperty, value);
+        }
+    }
 }

@@ -10,6 +10,7 @@ namespace ObroZa.Models
         public string DeviceKey { get; set; }
         public bool IsAuthorized { get; set; }
         public string PublicIpAddress { get; set; }
+        public string ExternalId { get; set; }
     }
 
     public class SignUp

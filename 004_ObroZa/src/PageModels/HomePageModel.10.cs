@@ -29,10 +29,10 @@ namespace ObroZa.PageModels
                 // Refreshes the session only when a stored user GUID and username exist. The token
                 // is fetched before GetUserData, which runs after AuthAccessToken is set.
                 var tokenData = await nopAuthService.GetToken(new GenerateTokenRequest() { NopGuid = settingsService.NopCustomerGuid });
-                if (tokenData != null && tokenData.Result != null)
+                if (tokenData != null && tokenData.Token != null)
                 {
-                    settingsService.AuthAccessToken = tokenData.Result.TokenResult;
-                    var sfrreq = await identityService.GetUserData(settingsService.Username);
+                    settingsService.AuthAccessToken = tokenData.Token.Token;
+                    var sfrreq = await identityService.GetUserData(settingsService.AuthAccessToken);
                     settingsService.ServerDate = DateTime.Now;
                     settingsService.UserId = sfrreq.Entity.UserId;
                     settingsService.Email = sfrreq.Entity.Email;
@@ -55,14 +55,14 @@ namespace ObroZa.PageModels
                 subtitle = ContentCollectionNames.Get(prd.Id);
                 // GetModules is called through the LocalProductService type rather than the
                 // localProductService field's declared type.
-                responseModules = await ((LocalProductService)localProductService).GetModules(prd.Id, prd.Type, prd.StatusInfo, 0, "", false, 0, 12, 0);
+                responseModules = await ((LocalProductService)localProductService).GetModules(prd.Id, prd.ProductModuleS3FilePath, prd.ProductS3FilePath, 0, "", false, 0, 12, 0);
                 foreach (var module in responseModules.Item1)
                 {
                     if (module.GetType() == typeof(Content))
                     {
                         var contentData = (Content)module;
 
-                        if (contentData.IsCompleted == 1)
+                        if (contentData.IsDownloadComplete)
                         {
                             // Not awaited, so completed content loads while the loop moves on to
                             // the next module and product.
@@ -71,25 +71,25 @@ namespace ObroZa.PageModels
                     }
                 }
                 // Percentage is multiplied by 100, so 0.75 is sent as 75.
-                var response1 = await productService.UpdateCoursePercetage(settingsService.Username, prd.Percentage*100, prd.Id);
+                var response1 = await productService.UpdateCoursePercetage(settingsService.AuthAccessToken, prd.CoursePercentage*100, prd.Id);
                 // Add throws on a duplicate key; HeightCache2 is recreated above for each Init, so
                 // each product Id must appear only once in the list.
-                HeightCache2.Add(prd.Id, new double[] { prd.TotalTimes, prd.ConsumeTimes });
+                HeightCache2.Add(prd.Id, new double[] { prd.TotalTime, prd.ConsumeTime });
             }
-            ListCurriculumModules.AddRange(products);
+            Products.AddRange(products);
             // Reloads modules whenever NewActivationPageModel posts "UpdateHomePageCards".
             MessagingCenter.Subscribe<NewActivationPageModel>(this, "UpdateHomePageCards", sender =>
             {
-                LoadModules();
+                AddProduct(sender);
             });
-            DateTime oldDate = SessionUtil.GetLastUsedTime(settingsService);
+            DateTime oldDate = settingsService.ServerDate;
             await GetTopSellers();
 
             // Any failure in the update check is swallowed, so a network or parsing error never
             // stops the home page from opening.
             try
             {
-                if (!DependencyService.Get<IDeviceService>().Connectivity_Status())
+                if (!DependencyService.Get<IDeviceService>().HasInternetAccess())
                 {
                     return;
                 }
@@ -97,7 +97,7 @@ namespace ObroZa.PageModels
                 var platform = Device.RuntimePlatform;
                 if (platform != "UWP")
                 {
-                    // Runs at most once per day: oldDate is the last-used time from SessionUtil,
+                    // Runs at most once per day: oldDate is the server date last stored in the settings,
                     // so a check made less than 24 hours later (TotalDays below 1) is skipped.
                     if ((DateTime.Now - oldDate).TotalDays >= 1)
                     {
@@ -109,10 +109,10 @@ namespace ObroZa.PageModels
                             // appears only when both versions parse and the installed one is
                             // lower, for example 1.4.2 below 1.5.0.
                             if ((Version.TryParse(appNewVersion.CurrentVersion, out Version latestVersion)
-                                    & Version.TryParse(DependencyService.Get<IDeviceService>().GetAppVersion(), out Version currentVersion))
+                                    & Version.TryParse(DependencyService.Get<IDeviceService>().AppVer(), out Version currentVersion))
                                 && currentVersion.CompareTo(latestVersion) < 0)
                             {
-                                if (appNewVersion.IsMandatoryUpdate)
+                                if (appNewVersion.MandatoryUpdate)
                                 {
                                     await CoreMethods.DisplayAlert("Important Update", $"A new version {latestVersion} is available. Please go to Google Play Store to download & install.", "OK");
                                     // A mandatory update switches to the

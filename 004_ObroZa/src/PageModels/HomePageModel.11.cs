@@ -1,8 +1,6 @@
 using Newtonsoft.Json;
 using ObroZa.Contracts;
 using ObroZa.Database;
-using ObroZa.Enumerations;
-using ObroZa.Exceptions;
 using ObroZa.Models;
 using ObroZa.Services;
 using Serenity;
@@ -18,7 +16,7 @@ namespace ObroZa.PageModels
   {
     async void OnListView_Scrolling(object sender, EventArgs e)
     {
-      if (ProductList.Count == 0)
+      if (Products.Count == 0)
         return;
       var slv = sender as SfListView;
       slv.IsBusy = true;
@@ -26,7 +24,7 @@ namespace ObroZa.PageModels
       // fetched.
       await Task.Delay(2500);
 
-      int previousCount = ProductList.Count;
+      int previousCount = Products.Count;
       int rows = 12;
 
       // Shrinks the last page to what remains; with 30 total and 24 loaded, rows becomes 6. If the
@@ -36,18 +34,18 @@ namespace ObroZa.PageModels
       else
         rows = 12;
 
-      var additionalProducts = await localProductService.GetProducts(searchString, false, previousCount, rows);
+      var additionalProducts = await localProductService.GetProducts(SearchedText, false, previousCount, rows);
       var additionalProductsimpl = additionalProducts;
       // Refreshes the total from the latest fetch, so the next page size uses the current count.
       TotalProducts = additionalProductsimpl.Item2;
-      ProductList.AddRange(additionalProductsimpl.Item1);
+      Products.AddRange(additionalProductsimpl.Item1);
             
       slv.IsBusy = false;
     }
 
     async void OnProdcutChanged(Product product)
     {
-      if (!DependencyService.Get<IDeviceService>().IsConnectedToInternet())
+      if (!DependencyService.Get<IDeviceService>().HasInternetAccess())
       {
         await CoreMethods.DisplayAlert(Strings.no_internet_access, Strings.error_view_content, Strings.ok);
         return;
@@ -61,30 +59,30 @@ namespace ObroZa.PageModels
       }
       // assign default channel for newly registered devices
       int defaultChannel =
-        DependencyService.Get<IDeviceService>().IsOSX() ? 2 :
+        DependencyService.Get<IDeviceService>().SysInfo().ToLower().Contains("ios") ? 2 :
         1;
 
       var registerData = new SerialkeyRegister
       {
-        SerialKey = product.SerialKey,
-        DeviceType = (int)DependencyService.Get<IDeviceService>().GetDeviceType(),
+        SerialKey = product.SerialKeySerial,
+        DeviceType = DependencyService.Get<IDeviceService>().DeviceType(),
         DeviceKey = InitialData.device_key,
         Channel = defaultChannel,
-        SysInfo = DependencyService.Get<IDeviceService>().GetSysInfo(),
+        SysInfo = DependencyService.Get<IDeviceService>().SysInfo(),
         PublicIpAddress = ""
       };
 
       try
       {
-        SerialkeyRegister res1 = await productService.RegisterSerialKey(registerData, baseUri: settingsService.ServerUri);
+        SerialkeyRegister res1 = await productService.RegisterSerialKey(registerData, settingsService.AuthAccessToken);
 
-        if (res1.IsValid())
+        if (res1.IsAuthorized)
         {
-          await localSyncService.GetAndStoreAnalytics21ByActivationId(product.ActivationID);
+          await localSyncService.GetAndStoreAnalytics21ByActivationId(product.Id);
 
           // Cleared only after the analytics call returns, so a failed sync leaves the current
           // list on screen.
-          ProductList.Clear();
+          Products.Clear();
 
           // Reloads from the first row with a page of 12, so paging restarts and later scrolling
           // continues from the reloaded count.
@@ -94,26 +92,26 @@ namespace ObroZa.PageModels
           await CoreMethods.DisplayAlert(Strings.register_success_title, Strings.register_success, Strings.ok);
 
           // Preserve consumed time for listview
-          foreach (var knownDeviceKey in ProductCache.Keys)
+          foreach (var knownDeviceKey in HeightCache2.Keys)
           {
             foreach (var prod in res2.Item1)
             {
-              // Only products whose ActivationID appears as a ProductCache key get their times
+              // Only products whose activation Id appears as a HeightCache2 key get their times
               // copied; the freshly loaded list would otherwise show the times as the service
               // returned them.
-              if (prod.ActivationID == knownDeviceKey)
+              if (prod.Id == knownDeviceKey)
               {
-                prod.TotalTime = ProductCache[knownDeviceKey][0];
-                prod.ConsumeTime = ProductCache[knownDeviceKey][1];
+                prod.TotalTime = HeightCache2[knownDeviceKey][0];
+                prod.ConsumeTime = HeightCache2[knownDeviceKey][1];
               }
             }
           }
 
-          ProductList.AddRange(res2.Item1);
+          Products.AddRange(res2.Item1);
         }
         else
         {
-          await CoreMethods.DisplayAlert(Strings.error_register_title, string.Format(Strings.error_register, product.ProductName), Strings.ok);
+          await CoreMethods.DisplayAlert(Strings.error_register_title, string.Format(Strings.error_register, product.Name), Strings.ok);
         }
       }
       catch (Exception ex)
@@ -125,31 +123,31 @@ namespace ObroZa.PageModels
 
     async void RowItem_Clicked(Content content, Product product)
     {
-      var analyticsModel = localDataService.GetAnalytics21ById(content.ID.Value, (int)content.ContentBlockType, product.ProductKey, product.ActivationID);
+      var analyticsModel = localDataService.GetAnalytics21ById(content.Id.Value, content.ProductId, product.UserId, product.Id);
       if (analyticsModel == null)
         analyticsModel = new Analytics21();
-      var analyticsDetailsModel = localDataService.GetAnalyticsDetailsById(content.ID.Value, (int)content.ContentBlockType, product.ProductKey, product.ActivationID);
+      var analyticsDetailsModel = localDataService.GetAnalyticsDetailsById(content.Id.Value, content.ProductId, product.UserId, product.Id);
       if (analyticsDetailsModel == null)
         analyticsDetailsModel = new AnalyticsDetails21();
-      var analyticsConsumedModel = localDataService.WatchTimeInSecondsDebitForProductByActivationId(product.ActivationID);
+      var analyticsConsumedModel = localDataService.WatchTimeInSecondsDebitForProductByActivationId(product.Id);
       var track = new ContentValidationTrackingModel(
-        (long)product.ProductID,
-        analyticsModel.Downloaded,
-        analyticsModel.TrackingLevel,
-        analyticsDetailsModel.Watched,
-        product.ContentType,
-        analyticsModel.RevisionNumber,
-        content.ContentId,
-        analyticsModel.AssetUrl,
-        analyticsDetailsModel.WatchTimeInSeconds,
-        (long)product.ParentalControlValue,
+        product.SerialKeyOpens,
+        analyticsModel.AdditionalOpens,
+        analyticsModel.ConsumedOpens,
+        analyticsDetailsModel.OpensDetails,
+        product.SerialKeyWatchTime,
+        analyticsModel.AdditionalWatchTime,
+        content.DurationInSeconds,
+        analyticsModel.ConsumedWatchTime,
+        analyticsDetailsModel.WatchTimeInSecondsDetails,
+        product.SerialKeyTotalAllowedDuration,
         analyticsConsumedModel,
-        product.CheckSum);
+        product.SerialKeyEWatchTimeType);
 
       // Both totals grow on every click, so repeated opens keep adding the same debit and watch
       // time.
-      product.TotalTime += track.WatchTimeInSecondsDebit;
-      product.ConsumeTime += track.WatchTimeInSeconds;
+      product.TotalTime += track.WatchTimeInSecondsDebitTotal;
+      product.ConsumeTime += track.WatchTimeInSecondsFromContent;
     }
   }
 }

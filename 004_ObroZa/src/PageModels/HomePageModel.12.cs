@@ -2,7 +2,6 @@ using FreshMvvm;
 using ObroZa.Contracts;
 using ObroZa.Enums;
 using ObroZa.Models;
-using ObroZa.Resources;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -22,10 +21,10 @@ namespace ObroZa.PageModels
             {
                 // A MinValue date means no update was ever saved, so the refresh is skipped
                 // entirely.
-                if (SyncDates.GetLastUpdateDate(settingsService) == DateTime.MinValue)
+                if (settingsService.LastUpdateDate == DateTime.MinValue)
                     return;
 
-                var lastUpdateDate = SyncDates.GetLastUpdateDate(settingsService);
+                var lastUpdateDate = settingsService.LastUpdateDate;
                 var now = DateTime.Now;
 
                 // A saved date later than now means the device clock is behind; the warning is

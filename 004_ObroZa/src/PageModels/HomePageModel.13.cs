@@ -24,8 +24,8 @@ namespace ObroZa.PageModels
 
             // These two loads run outside the try, so a failure here does not reach the catch
             // below and does not show its alert.
-            await productService.GetActivatedProducts(ActivationKeys.Get(settingsService));
-            List<WithinDevice> device = await productActivationService.GetWithinDevices(UserIdProvider.Get(settingsService), ActivationKeys.Get(settingsService));
+            await productService.GetActivatedProducts(ActivationKeys.GetActivationKey(settingsService));
+            List<WithinDevice> device = await productActivationService.GetWithinDevices(UserIdProvider.Get(settingsService), ActivationKeys.GetActivationKey(settingsService));
 
             try
             {
@@ -73,7 +73,7 @@ namespace ObroZa.PageModels
                         dev.Device1Key = InitialData.device_key;
                         dev.Device1Info = SystemInfoProvider.GetDeviceInfo(DependencyService.Get<IDeviceService>());
                         dev.Device1Type = type;
-                        x = await productActivationService.WithinDeviceUpdateCall1(ActivationKeys.Get(settingsService), dev);
+                        x = await productActivationService.WithinDeviceUpdateCall1(ActivationKeys.GetActivationKey(settingsService), dev);
                     }
 
                     else if ((Device1KeyReader.Get(device[0]) == null || (string)Device1KeyReader.Get(device[0]) == InitialData.device_key) && ProductLevelReader.Get(product) >= 2)
@@ -91,7 +91,7 @@ namespace ObroZa.PageModels
                         dev.Device2Key = InitialData.device_key;
                         dev.Device2Info = SystemInfoProvider.GetDeviceInfo(DependencyService.Get<IDeviceService>());
                         dev.Device2Type = type;
-                        x = await productActivationService.WithinDeviceUpdateCall1(ActivationKeys.Get(settingsService), dev);
+                        x = await productActivationService.WithinDeviceUpdateCall1(ActivationKeys.GetActivationKey(settingsService), dev);
                     }
 
                     else if ((Device3KeyReader.Get(device[0]) == null || (string)Device3KeyReader.Get(device[0]) == InitialData.device_key) && ProductLevelReader.Get(product) >= 3)
@@ -109,7 +109,7 @@ namespace ObroZa.PageModels
                         dev.Device3Key = InitialData.device_key;
                         dev.Device3Info = SystemInfoProvider.GetDeviceInfo(DependencyService.Get<IDeviceService>());
                         dev.Device3Type = type;
-                        x = await productActivationService.WithinDeviceUpdateCall1(ActivationKeys.Get(settingsService), dev);
+                        x = await productActivationService.WithinDeviceUpdateCall1(ActivationKeys.GetActivationKey(settingsService), dev);
                     }
 
                     else if ((Device4KeyReader.Get(device[0]) == null || (string)Device4KeyReader.Get(device[0]) == InitialData.device_key) && ProductLevelReader.Get(product) >= 4)
@@ -127,7 +127,7 @@ namespace ObroZa.PageModels
                         dev.Device4Key = InitialData.device_key;
                         dev.Device4Info = SystemInfoProvider.GetDeviceInfo(DependencyService.Get<IDeviceService>());
                         dev.Device4Type = type;
-                        x = await productActivationService.WithinDeviceUpdateCall1(ActivationKeys.Get(settingsService), dev);
+                        x = await productActivationService.WithinDeviceUpdateCall1(ActivationKeys.GetActivationKey(settingsService), dev);
                     }
 
                     else if ((Device2KeyReader.Get(device[0]) == null || (string)Device2KeyReader.Get(device[0]) == InitialData.device_key) && ProductLevelReader.Get(product) >= 5)
@@ -145,7 +145,7 @@ namespace ObroZa.PageModels
                         dev.Device5Key = InitialData.device_key;
                         dev.Device5Info = SystemInfoProvider.GetDeviceInfo(DependencyService.Get<IDeviceService>());
                         dev.Device5Type = type;
-                        x = await productActivationService.WithinDeviceUpdateCall1(ActivationKeys.Get(settingsService), dev);
+                        x = await productActivationService.WithinDeviceUpdateCall1(ActivationKeys.GetActivationKey(settingsService), dev);
                     }
 
                     // A non-zero result counts as a successful update. A product with no serial

@@ -7,19 +7,15 @@ using System.Net.Http;
 using Xamarin.Forms;
 using ObroZa.Models;
 using Newtonsoft.Json;
-using ObroZa.Helper;
 using System.Linq;
 using Xamarin.Essentials;
 using ObroZa.Services;
 using ObroZa.Pages;
-using ObroZa.CustomRenderer;
 
 using JWT;
 using JWT.Algorithms;
 using JWT.Builder;
 using JWT.Serializers;
-using JWT.Extensions.Json;
-using JWT.Extensions;
 using JWT.Exceptions;
 using Microsoft.AppCenter.Analytics;
 
@@ -45,24 +41,24 @@ namespace ObroZa.PageModels
 
             // Any URL containing "m3u8" is treated as a downloaded stream and played from the
             // device path, not fetched online.
-            if (content.Url.Contains("m3u8"))
+            if (content.ContentUrl.Contains("m3u8"))
             {
                 // FullName is overwritten with its sanitized form, so it stays sanitized after
                 // this call.
                 FullName = SharedFunctionalities.ValidName(FullName);
-                string FSFormatFolder = SharedFunctionalities.ValidName(Path.GetFileNameWithoutExtension(Identity.DownloadedState));
-                var mypath = $"{SharedFunctionalities.GetDeviceDownloadPath()}/{FullName}/{FSFormatFolder}/{content.SubPath}/{content.videotable.Value}.m3u8";
+                string FSFormatFolder = SharedFunctionalities.ValidName(Path.GetFileNameWithoutExtension(product.ProductS3FilePath));
+                var mypath = $"{SharedFunctionalities.GetDeviceDownloadPath()}/{FullName}/{FSFormatFolder}/{content.ModuleId}/{content.Id.Value}.m3u8";
 
-                await CoreMethods.PushPageModel<PlatformPlayLorvizaVideoByVlcPlayerPageModel>((content, product, mypath), false);
+                await CoreMethods.PushPageModel<PlatformRenvaNexsVideoByVlcPlayerPageModel>((content, product, mypath), false);
 
             }
             else
             {
-                var url = await SharedFunctionalities.GetVideoUrl(content.videotable.Value, content.SubPath);
-                // A null result from GetVideoUrl means nothing is pushed and the user stays on
+                var url = content.ContentUrl;
+                // A content without a URL means nothing is pushed and the user stays on
                 // this page.
                 if (url != null)
-                    await CoreMethods.PushPageModel<VideoPlayerPageModel>((content, product, url.Url), false);
+                    await CoreMethods.PushPageModel<PlayVideoPageModel>((content, product, url), false);
 
             }
 
@@ -124,7 +120,7 @@ namespace ObroZa.PageModels
                 {
                     ContentType = "Product",
                     ContentId = product.ProductId,
-                    ContentName = product.Title,
+                    ContentName = product.Name,
                     Event = Log.JOIN_MEETING
                 });
 

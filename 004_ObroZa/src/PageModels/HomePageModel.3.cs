@@ -1,6 +1,5 @@
 using FreshMvvm;
 using ObroZa.Contracts;
-using ObroZa.Infrastructure;
 using ObroZa.Models;
 using ObroZa.Services;
 using Serenity;
@@ -29,7 +28,7 @@ namespace ObroZa.PageModels
             // differs from this device's key.
             var showingToast = !string.IsNullOrEmpty(product.DeviceKey) && product.DeviceKey != InitialData.device_key;
             var isActiveKey = product.IsDuration;
-            if (!DependencyService.Get<IDeviceService>().IsDeviceConnectedToInternet())
+            if (!DependencyService.Get<IDeviceService>().HasInternetAccess())
             {
                 await CoreMethods.DisplayAlert("ObroZa", "Network error!", "close");
                 return;
@@ -37,7 +36,7 @@ namespace ObroZa.PageModels
             }
             else if (isActiveKey || showingToast)
             {
-                await CoreMethods.DisplayAlert(product.ProductName, product.ErrorDescription, "close");
+                await CoreMethods.DisplayAlert(product.Name, product.ErrorDescription, "close");
                 return;
             }
             if (product.ProductType == ProductType.IPRVPN || product.ProductType == ProductType.Both)
@@ -56,20 +55,20 @@ namespace ObroZa.PageModels
                 var deregister = new SerialkeyDeregister()
                 {
                     PublicIpAddress = "1.1.1.1",
-                    DeviceType = DependencyService.Get<IDeviceService>().GetDeviceType(),
+                    DeviceType = DependencyService.Get<IDeviceService>().DeviceType(),
                     DeviceKey = InitialData.device_key,
-                    SerialKey = product.SerialKey,
-                    SysInfo = DependencyService.Get<IDeviceService>().GetDeviceInfo()
+                    SerialKey = product.SerialKeySerial,
+                    SysInfo = DependencyService.Get<IDeviceService>().SysInfo()
                 };
                 try
                 {
                     var serialkeyDeregister = await productService.UnRegisterSerialKey(deregister, settingsService.AuthAccessToken);
 
-                    if (serialkeyDeregister.IsSuccessfull)
+                    if (serialkeyDeregister.IsAuthorized)
                     {
                         // The analytics log is written only when the release succeeded. The list
                         // is cleared and reloaded below either way.
-                        await localSyncService.PostAnalyticsLog21AndAnalyticsDetails21ByActivationId(Guid.NewGuid(), product.ProductId);
+                        await localSyncService.PostAnalyticsLog21AndAnalyticsDetails21ByActivationId(Guid.NewGuid(), product.Id);
                     }
 
                     // Empty the list before reloading, or the reloaded page would be appended to
@@ -89,14 +88,14 @@ namespace ObroZa.PageModels
                     // Copy the cached time figures onto the freshly loaded products, matched by
                     // ProductId. Index 0 holds the total time and index 1 the consumed time.
                     // Products with no cache entry keep the values they were loaded with.
-                    foreach (var key in _productElapsedTime.Keys)
+                    foreach (var key in HeightCache2.Keys)
                     {
                         foreach (var _product in products)
                         {
                             if (_product.ProductId == key)
                             {
-                                _product.TotalTime = _productElapsedTime[key][0];
-                                _product.ConsumeTime = _productElapsedTime[key][1];
+                                _product.TotalTime = HeightCache2[key][0];
+                                _product.ConsumeTime = HeightCache2[key][1];
                             }
                         }
 
@@ -135,14 +134,14 @@ namespace ObroZa.PageModels
                 products = totalProducts.Item1;
                 TotalProducts = totalProducts.Item2;
 
-                foreach (var key in _productElapsedTime.Keys)
+                foreach (var key in HeightCache2.Keys)
                 {
                     foreach (var product in products)
                     {
                         if (product.ProductId == key)
                         {
-                            product.TotalTime = _productElapsedTime[key][0];
-                            product.ConsumeTime = _productElapsedTime[key][1];
+                            product.TotalTime = HeightCache2[key][0];
+                            product.ConsumeTime = HeightCache2[key][1];
                         }
                     }
                 }

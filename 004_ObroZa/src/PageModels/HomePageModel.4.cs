@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using Xamarin.Forms;
 using System.Net.Http;
-using static ObroZa.Helpers.Constants;
 using System.Net.Http.Headers;
 using Newtonsoft.Json;
 using ObroZa.Helpers;
@@ -25,7 +24,7 @@ namespace ObroZa.PageModels
         {
             // The session can only be started on the device whose key was stored with it. Any
             // other device gets the alert and the flow ends here.
-            if ((product.device_key != DependencyService.Get<IDeviceService>().getDeviceKey()))
+            if ((product.DeviceKey != DependencyService.Get<IDeviceService>().Id()))
             {
                 await CoreMethods.DisplayAlert("Cambio de dispositivo", "Este ejercicio está vinculado a otro dispositivo.", "Aceptar");
                 return;
@@ -37,19 +36,19 @@ namespace ObroZa.PageModels
             }
             // Before the start date has been reached, only the scheduled date and hour are shown,
             // and nothing is joined.
-            if (DateTime.Now < DateTime.Parse(product.meet_start_date))
+            if (DateTime.Now < DateTime.Parse(product.ProductBatchStartDate))
             {
                 // The date is parsed again with the same input as the check above, so it gives the
                 // same value. It is then formatted as "yyyy-MM-dd HH:mm:ss" for the notice.
-                DateTime meet_start_date = DateTime.Parse(product.meet_start_date);
-                string start_date = meet_start_date.ToString("yyyy-MM-dd HH:mm:ss");
-                await this.CoreMethods.DisplayAlert(StringResources.hlm(23586), string.Format(StringResources.hlm(23568), start_date, product.meet_start_hour), "Aceptar");
+                DateTime ProductBatchStartDate = DateTime.Parse(product.ProductBatchStartDate);
+                string start_date = ProductBatchStartDate.ToString("yyyy-MM-dd HH:mm:ss");
+                await this.CoreMethods.DisplayAlert(StringResources.hlm(23586), string.Format(StringResources.hlm(23568), start_date, product.ProductStartTime), "Aceptar");
             }
             else
             {
                 // Convert.ToInt16 throws if meeting_type is not numeric. Types other than 2 and 3
                 // fall through the switch with no alert and no action.
-                int meetingType = Convert.ToInt16(product.meeting_type);
+                int meetingType = Convert.ToInt16(product.ProductMeetingType);
                 switch (meetingType)
                 {
                     case 2:
@@ -57,24 +56,24 @@ namespace ObroZa.PageModels
                         // The full window is built as date plus time of day. For example,
                         // "2024-05-10" plus "09:30" gives 10 May 09:30, and the same is done for
                         // the end.
-                        DateTime start_meet = DateTime.Parse(product.meet_start_date) + TimeSpan.Parse(product.meet_start_hour);
-                        DateTime end_meet = DateTime.Parse(product.meet_end_date) + TimeSpan.Parse(product.meet_end_hour);
+                        DateTime start_meet = DateTime.Parse(product.ProductBatchStartDate) + TimeSpan.Parse(product.ProductStartTime);
+                        DateTime end_meet = DateTime.Parse(product.ProductBatchEndDate) + TimeSpan.Parse(product.ProductEndTime);
                         // The hour string is parsed on its own, so DateTime.Parse places it on
                         // today's date. This compares the current time with today's start hour.
-                        if (DateTime.Now < DateTime.Parse(product.meet_start_hour))
+                        if (DateTime.Now < DateTime.Parse(product.ProductStartTime))
                         {
-                            DateTime meet_date = DateTime.Parse(product.meet_start_date);
+                            DateTime meet_date = DateTime.Parse(product.ProductBatchStartDate);
                             string first_date = meet_date.ToString("yyyy-MM-dd HH:mm:ss");
-                            meet_date = DateTime.Parse(product.meet_start_date);
+                            meet_date = DateTime.Parse(product.ProductBatchStartDate);
                             string second_date = meet_date.ToString("yyyy-MM-dd HH:mm:ss");
-                            await CoreMethods.DisplayAlert(StringResources.hlm(23629), string.Format(StringResources.hlm(9135), product.meet_start_hour, product.meet_end_hour, first_date, second_date), StringResources.hlm(9021));
+                            await CoreMethods.DisplayAlert(StringResources.hlm(23629), string.Format(StringResources.hlm(9135), product.ProductStartTime, product.ProductEndTime, first_date, second_date), StringResources.hlm(9021));
                         }
                         else
                         if (DateTime.Compare(start_meet, DateTime.Now) != DateTime.Compare(DateTime.Now, end_meet))
                         {
                             await this.CoreMethods.DisplayAlert(StringResources.hlm(9018), StringResources.hlm(9001), StringResources.hlm(8889));
                         }
-                        else if (DateTime.Now >= DateTime.Parse(product.meet_start_hour) && DateTime.Now <= DateTime.Parse(product.meet_end_hour))
+                        else if (DateTime.Now >= DateTime.Parse(product.ProductStartTime) && DateTime.Now <= DateTime.Parse(product.ProductEndTime))
                         {
                             this.JoinMeeting(product);
                         }
@@ -108,7 +107,7 @@ namespace ObroZa.PageModels
             layout.Content = new StackLayout
             {
                 Children = {
-                        new Label { Text = product.name, TextColor = Color.Navy, FontSize=20, FontAttributes=FontAttributes.Bold, Margin = new Thickness(0, 0,0,10) },
+                        new Label { Text = product.Name, TextColor = Color.Navy, FontSize=20, FontAttributes=FontAttributes.Bold, Margin = new Thickness(0, 0,0,10) },
                         new Label { Text = msg.ToString(), FontSize=15 },
                         new StackLayout{
                             Orientation=StackOrientation.Horizontal,
@@ -126,7 +125,7 @@ namespace ObroZa.PageModels
                                 new Button{
                                     Text = StringResources.hlm(20575), TextColor=Color.Navy, BorderWidth=2,
                                     HeightRequest=60, WidthRequest=80, CornerRadius=2, BorderColor=Color.DodgerBlue,
-                                    IsVisible = context.product.device_key == InitialData.device_key,
+                                    IsVisible = context.product.DeviceKey == InitialData.device_key,
                                     Command = new Command(context.HideAndPurchase)
                                 },
                                 new Button{

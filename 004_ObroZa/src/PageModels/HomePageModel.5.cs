@@ -20,7 +20,7 @@ namespace ObroZa.PageModels
         public async void LoadProducts()
         {
             var products = new List<Product>();
-            ProductsObserver.Clear();
+            Products.Clear();
             // Resets paging so the query starts again from the first product rather than
             // continuing a previous page.
             LocalProductService.queryIndex = 0;
@@ -31,24 +31,24 @@ namespace ObroZa.PageModels
             TotalProducts = result.Item2;
 
 
-            // Timer entries are matched by ActivationId; a product with no entry keeps the times
+            // Timer entries are matched by activation Id; a product with no entry keeps the times
             // it was loaded with.
-            foreach (var productCode in ProductsTimer.Keys)
+            foreach (var productCode in HeightCache2.Keys)
             {
                 foreach (var item in products)
                 {
-                    if (item.ActivationId == productCode)
+                    if (item.Id == productCode)
                     {
                         // Each timer entry holds total time at index 0 and consumed time at index
                         // 1.
-                        item.TotalTime = ProductsTimer[productCode][0];
-                        item.ConsumeTime = ProductsTimer[productCode][1];
+                        item.TotalTime = HeightCache2[productCode][0];
+                        item.ConsumeTime = HeightCache2[productCode][1];
                     }
                 }
             }
 
 
-            ProductsObserver.AddRange(products);
+            Products.AddRange(products);
         }
         public async void ButtonClicked(Product product)
         {
@@ -63,7 +63,7 @@ namespace ObroZa.PageModels
                     ForceDeregister(product);
             }
 
-            if (!await DependencyService.Get<IDeviceService>().IsConnectedAsync())
+            if (!DependencyService.Get<IDeviceService>().HasInternetAccess())
             {
 
                 await CoreMethods.DisplayAlert(AppResources.Warning, AppResources.CheckConnectionWifi, AppResources.OK);
@@ -86,9 +86,9 @@ namespace ObroZa.PageModels
                 if (String.IsNullOrEmpty(Helper.GetIndividualizedDeviceKey(product)))
                 {
 
-                    // Channel is 1 by default and 2 when IsWannaCry reports true.
+                    // Channel is 1 by default and 2 on an iOS device.
                     int platform = 1;
-                    if (DependencyService.Get<IDeviceService>().IsWannaCry())
+                    if (DependencyService.Get<IDeviceService>().SysInfo().ToLower().Contains("ios"))
                     {
                         platform = 2;
                     }
@@ -98,12 +98,12 @@ namespace ObroZa.PageModels
                     serialkeyRegister.DeviceType = DependencyService.Get<IDeviceService>().DeviceType();
                     serialkeyRegister.DeviceKey = InitialData.device_key;
                     serialkeyRegister.Channel = platform;
-                    serialkeyRegister.SysInfo = DependencyService.Get<IDeviceService>().GetSystemInfo();
+                    serialkeyRegister.SysInfo = DependencyService.Get<IDeviceService>().SysInfo();
                     serialkeyRegister.SerialKey = Helper.GetLicenseKey(product);
                     serialkeyRegister.PublicIpAddress = "";
                     try
                     {
-                        var result = await productService.RegisterSerialKey(serialkeyRegister, LanguageHelper.GetLanguageId(this.settingsService));
+                        var result = await productService.RegisterSerialKey(serialkeyRegister, ActivationKeys.GetActivationKey(this.settingsService));
                         // A null result or a changed ExternalId leads to a reload and the
                         // activation notice; any other result falls through to the device limit
                         // message.
@@ -111,8 +111,8 @@ namespace ObroZa.PageModels
                         {
                             // Analytics are refreshed before the list is reloaded so the new list
                             // reflects the registration.
-                            await localSyncService.GetAndStoreAnalytics21ByActivationId(product.ActivationId.Value);
-                            ProductsObserver.Clear();
+                            await localSyncService.GetAndStoreAnalytics21ByActivationId(product.Id);
+                            Products.Clear();
 
                             var products = new List<Product>();
 
@@ -122,18 +122,18 @@ namespace ObroZa.PageModels
                             product.DeviceKey = InitialData.device_key;
                             await CoreMethods.DisplayAlert(AppResources.Warning, AppResources.NeedActivation, AppResources.OK);
 
-                            foreach (var productCode in ProductsTimer.Keys)
+                            foreach (var productCode in HeightCache2.Keys)
                             {
                                 foreach (var item in products)
                                 {
-                                    if (item.ActivationId == productCode)
+                                    if (item.Id == productCode)
                                     {
-                                        item.TotalTime = ProductsTimer[productCode][0];
-                                        item.ConsumeTime = ProductsTimer[productCode][1];
+                                        item.TotalTime = HeightCache2[productCode][0];
+                                        item.ConsumeTime = HeightCache2[productCode][1];
                                     }
                                 }
                             }
-                            ProductsObserver.AddRange(products);
+                            Products.AddRange(products);
                             // Returns here so the device limit message below is not shown after a
                             // reload.
                             return;
@@ -144,7 +144,7 @@ namespace ObroZa.PageModels
                     }
                     catch (Exception e)
                     {
-                        // Any failure, including a missing ActivationId, is shown to the user and
+                        // Any failure is shown to the user and
                         // ends the click.
                         await CoreMethods.DisplayAlert(AppResources.Error, e.Message, AppResources.OK);
                         return;

@@ -25,12 +25,12 @@ namespace ObroZa.PageModels
 
             // Products whose hoi value matches a key receive that key's first time as TotalTime
             // and second as ConsumeTime.
-            foreach (var item in uploadingIndexandTime.Keys)
+            foreach (var item in HeightCache2.Keys)
                 foreach (var i in L)
                     if (ActivationIdResolver.hoi(i) == item)
                     {
-                        i.TotalTime = uploadingIndexandTime[item][0];
-                        i.ConsumeTime = uploadingIndexandTime[item][1];
+                        i.TotalTime = HeightCache2[item][0];
+                        i.ConsumeTime = HeightCache2[item][1];
                     }
 
             Products.AddRange(L);

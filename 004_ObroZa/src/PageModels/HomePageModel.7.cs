@@ -3,7 +3,6 @@ using System.Linq;
 using FreshMvvm;
 using ObroZa.Contracts;
 using ObroZa.Models;
-using Watch.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
@@ -93,8 +92,8 @@ namespace ObroZa.PageModels
                 statusCash = 2;
             }
 
-            int oldCountModules = productService.GetModulesDbCount(product.ContentProviderCode);
-            int oldCountContents = productService.GetContentsDbCount(product.ContentProviderCode);
+            int oldCountModules = productService.GetModulesDbCount(product.Id);
+            int oldCountContents = productService.GetContentsDbCount(product.Id);
 
             // With nothing cached, only web is stopped here; everywhere else the empty cache is
             // filled from the product so that later counts of modules and contents exist.
@@ -105,9 +104,9 @@ namespace ObroZa.PageModels
             } else if (oldCountModules + oldCountContents == 0){
                 
                  // grava o a estrutura base desse produto, caso o usuário compre mais tarde, usaremos esse cache para saber as contagens de módulos e conteúdos
-                await productService.SetModules(product.ContentProviderCode, product.Modules);
+                await productService.SetModules(product.Id, product.ProductModuleS3FilePath);
                 // Modules must be loaded with their contents, since each one is flattened here.
-                await productService.SetContents(product.ContentProviderCode, product.Modules.SelectMany(p => p.Contents));
+                await productService.SetContents(product.Id, product.ProductS3FilePath);
             }
 
             // Refund access skips the device checks.
@@ -149,12 +148,12 @@ namespace ObroZa.PageModels
 
         private async void ShowNotification(Product product)
         {
-            var sessionId = settingsService.SessionId;
+            var sessionId = settingsService.AuthAccessToken;
             var userId = settingsService.UserId;
             var userName = settingsService.Username;
             var email = settingsService.Email;
             var appId = 156;
-            var locale = settingsService.Locale;
+            var locale = await settingsService.GetValueOrDefaultLocale();
             var displayName = settingsService.DisplayName ?? settingsService.Username;
             // Only the display name is URL-encoded; the other query values go in as they are.
             displayName = System.Web.HttpUtility.UrlEncode(displayName);

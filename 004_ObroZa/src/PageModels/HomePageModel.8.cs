@@ -2,9 +2,9 @@ using FreshMvvm;
 using Newtonsoft.Json;
 using ObroZa.Contracts;
 using ObroZa.Models;
+using ObroZa.NopModels.QuareFen;
 using ObroZa.Pages;
 using ObroZa.Services;
-using ObroZa.Views;
 using Serenity;
 using System;
 using System.Collections.Generic;
@@ -40,23 +40,23 @@ namespace ObroZa.PageModels
             var val = new SerialkeyDeregister()
             {
                 DeviceKey = InitialData.device_key,
-                DeviceType = device.GetDeviceType(),
-                SerialKey = product.GetSerialkey(),
-                SysInfo = device.GetSystemInfo(),
+                DeviceType = device.DeviceType(),
+                SerialKey = product.SerialKeySerial,
+                SysInfo = device.SysInfo(),
                 PublicIpAddress = "",
             };
 
             try
             {
-                // The cast throws when AuthToken is null. The catch below reports that as an
-                // alert, and the list is not reloaded.
-                SerialkeyDeregister deregistActive = await productService.UnRegisterSerialKey(val, (Guid)settingsService.AuthToken);
+                // A failed release is reported by the catch below as an alert, and the list is
+                // not reloaded.
+                SerialkeyDeregister deregistActive = await productService.UnRegisterSerialKey(val, settingsService.AuthAccessToken);
                 // The analytics log is posted only when the server returns a serial key. The list
                 // is reloaded either way.
                 if (deregistActive != null && deregistActive.SerialKey != null)
                 {
                     Guid _uuid = Guid.NewGuid();
-                    await localSyncService.PostAnalyticsLog21AndAnalyticsDetails21ByActivationId(_uuid, product.GetSerialkey());
+                    await localSyncService.PostAnalyticsLog21AndAnalyticsDetails21ByActivationId(_uuid, product.Id);
                 }
 
                 // The bound list stays empty while the reload is awaited, and is filled only after
@@ -68,17 +68,17 @@ namespace ObroZa.PageModels
                 product.DeviceKey = null;
                 await Application.Current.MainPage.DisplayAlert("Success", "Please check your email for instructions, thank you.", "Ok");
 
-                // Download progress is kept in a static dictionary keyed by serial key, so it
-                // survives the reload. It has to be copied onto the freshly loaded products before
+                // The time figures are kept in HeightCache2 keyed by activation Id, so they
+                // survive the reload. It has to be copied onto the freshly loaded products before
                 // they are added to the bound list.
-                foreach (int serial_key in StaticDatasDownloadAndVideoOnDifferentPlatform.dictDownloadingProgressStatus.Keys)
+                foreach (int serial_key in HeightCache2.Keys)
                     foreach (ObroZa.Models.Product o in getProducts)
-                        if (o.GetSerialkey() == serial_key)
+                        if (o.Id == serial_key)
                     {
                         // Each progress entry holds two values: index 0 becomes TotalTime and
                         // index 1 becomes ConsumeTime on the matching product.
-                        o.TotalTime = StaticDatasDownloadAndVideoOnDifferentPlatform.dictDownloadingProgressStatus[serial_key][0];
-                        o.ConsumeTime = StaticDatasDownloadAndVideoOnDifferentPlatform.dictDownloadingProgressStatus[serial_key][1];
+                        o.TotalTime = HeightCache2[serial_key][0];
+                        o.ConsumeTime = HeightCache2[serial_key][1];
                     }
 
                 Products.AddRange(getProducts);
@@ -89,7 +89,7 @@ namespace ObroZa.PageModels
             }
         }
 
-        private bool Select(ObroZa.Models.Product arg, ObroZa.Models.Product product) => arg.GetSerialkey() == product.GetSerialkey();
+        private bool Select(ObroZa.Models.Product arg, ObroZa.Models.Product product) => arg.SerialKeySerial == product.SerialKeySerial;
 
         private static bool IsCurrentVersion(GetAppVersion version) => VersionChecker.hzc(version) == 1;
 
@@ -100,7 +100,7 @@ namespace ObroZa.PageModels
         private void Product_ProductPlaySelect(object sender, EventArgs e)
         {
             Show = false;
-            PlayCommand.Execute(sender as Product);
+            ProductInfoCommand.Execute(sender as Product);
         }
 
         private void Product_ProductManualSelect(object sender, EventArgs e)

@@ -25,7 +25,7 @@ namespace ObroZa.PageModels
         /// </summary>
         private async void ActivateProduct(Product product)
         {
-            var notConnectedNetwork = !DependencyService.Get<IDeviceService>().IsConnected();
+            var notConnectedNetwork = !DependencyService.Get<IDeviceService>().HasInternetAccess();
 
             // Stops before any server call when the device is offline, so the flow never sends
             // requests without a connection.
@@ -38,15 +38,15 @@ namespace ObroZa.PageModels
             }
 
             var studentUnblockData = new StudentUnblockData
-                { ActivationId = product.ActivationId() };
+                { ActivationId = product.Id };
 
             var studentUnblockDataResult =
-                await this.productActivationService.GetStudentUnblockData(ActivationKeys.hls(this.settingsService),
+                await this.productActivationService.GetStudentUnblockData(ActivationKeys.GetActivationKey(this.settingsService),
                     studentUnblockData);
 
-            var expireDays = studentUnblockDataResult.DaysRemaining;
+            var expireDays = studentUnblockDataResult.StudentUnblockCount - studentUnblockDataResult.StudentUnblockCountConsumed;
 
-            var maximumDays = studentUnblockDataResult.TotalDays;
+            var maximumDays = studentUnblockDataResult.StudentUnblockCount;
 
             // Fewer remaining days than total days means the period has started; the method then
             // returns without showing anything.
@@ -66,7 +66,7 @@ namespace ObroZa.PageModels
             if (dayOrdDays.Equals(StringResources.hlm(22854)))
             {
                 await this.CoreMethods.DisplayAlert(StringResources.hlm(24070),
-                    string.Format(StringResources.hlm(24150), product.ProductName(), product.ShopProductName()),
+                    string.Format(StringResources.hlm(24150), product.Name, product.ProductTitle),
                     StringResources.hlm(22854));
 
                 return;
@@ -75,7 +75,7 @@ namespace ObroZa.PageModels
             if (dayOrdDays.Equals(StringResources.hlm(24083)))
             {
                 unblock = await this.CoreMethods.DisplayAlert(StringResources.hlm(24070),
-                    string.Format(StringResources.hlm(24150), product.ProductName(), product.ShopProductName()),
+                    string.Format(StringResources.hlm(24150), product.Name, product.ProductTitle),
                     StringResources.hlm(24083), StringResources.hlm(22854));
             }
 
@@ -88,15 +88,15 @@ namespace ObroZa.PageModels
 
             unablockProducts.DeviceKey = InitialData.device_key;
 
-            // Channel is 2 on Wi-Fi and 1 otherwise.
-            var channel = DependencyService.Get<IDeviceService>().IsWifi() ? 2 : 1;
+            // Channel is 2 on an iOS device and 1 otherwise, as for an activation.
+            var channel = DependencyService.Get<IDeviceService>().SysInfo().ToLower().Contains("ios") ? 2 : 1;
 
             unablockProducts.SysInfo =
-                DependencyService.Get<IDeviceService>().CollectPersistentDeviceInformationAll();
-            unablockProducts.ActivationId = product.ActivationId();
+                DependencyService.Get<IDeviceService>().SysInfo();
+            unablockProducts.ActivationId = product.Id;
             unablockProducts.Channel = channel;
             unablockProducts.DeviceType =
-                DependencyService.Get<IDeviceService>().CurrentDeviceForServer();
+                int.TryParse(DependencyService.Get<IDeviceService>().DeviceType(), out var deviceType) ? deviceType : 0;
 
             try
             {
@@ -104,7 +104,7 @@ namespace ObroZa.PageModels
 
                 result =
                     await this.productActivationService.UnablockAndRegisterSerialKey(unablockProducts,
-                        ActivationKeys.hls(this.settingsService));
+                        ActivationKeys.GetActivationKey(this.settingsService));
 
                 // Stops without touching the product list unless the response reports the serial
                 // as used.
@@ -113,11 +113,11 @@ namespace ObroZa.PageModels
                     return;
                 }
 
-                await this.localSyncService.GetAndStoreAnalytics21ByActivationId(product.ActivationId());
+                await this.localSyncService.GetAndStoreAnalytics21ByActivationId(product.Id);
 
                 // Clears the shown collection before reloading, and refills it only after stored
                 // times have been copied onto the new items.
-                CollectionAccess.hxc(this).Clear();
+                Products.Clear();
 
                 var products = new List<Product>();
 
@@ -133,7 +133,7 @@ namespace ObroZa.PageModels
                 await this.CoreMethods.DisplayAlert(StringResources.hlm(23990), StringResources.hlm(23967),
                     StringResources.hlm(22854));
 
-                var dict = TimingStore.hxa(this);
+                var dict = HeightCache2;
 
                 // Nested loop over every stored key and every product; each match copies index 0
                 // to TotalTime and index 1 to ConsumeTime.
@@ -141,7 +141,7 @@ namespace ObroZa.PageModels
                 {
                     foreach (var item in products)
                     {
-                        if (item.ActivationId() == key)
+                        if (item.Id == key)
                         {
                             item.TotalTime = dict[key][0];
                             item.ConsumeTime = dict[key][1];
@@ -149,7 +149,7 @@ namespace ObroZa.PageModels
                     }
                 }
 
-                CollectionAccess.hxc(this).AddRange(products);
+                Products.AddRange(products);
                 products = null;
             }
             catch (Exception ex)

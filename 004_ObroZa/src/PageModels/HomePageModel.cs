@@ -193,7 +193,7 @@ namespace ObroZa.PageModels
             this.localDataService = localDataService;
             // The key comes from local data using the platform IDeviceService; InitialData gets
             // the same value so the rest of the app shares it.
-            DeviceKey = this.localDataService.Get_device_key(DependencyService.Get<IDeviceService>());
+            DeviceKey = DeviceKeyProvider.GetDeviceKey(DependencyService.Get<IDeviceService>());
             InitialData.device_key = DeviceKey;
             this.productActivationService = productActivationService;
             // The command is created once, so SfListView keeps using the same instance and can
@@ -241,7 +241,7 @@ namespace ObroZa.PageModels
                 // return a Command object with a new Command
                 return new Command<Product>((product) =>
                                              // do work in delegate
-                                             InitialData.CurrentLorvizaKey = product.password);
+                                             InitialData.SERIALKEY = product.SerialKeySerial);
             }
         }
 
@@ -277,5 +277,62 @@ namespace ObroZa.PageModels
         /// </summary>
         public Command JoinMeetingViaHls => new Command<Product>(CancelAsync);
 
+        private string fullName;
+        /// <summary>
+        /// The user's folder name in the download path; the display name until it is sanitized.
+        /// </summary>
+        string FullName
+        {
+            get => fullName ?? settingsService.DisplayName;
+            set => fullName = value;
+        }
+
+        async void OpenProductAsync(Product product) => await CoreMethods.PushPageModel<ProductPageModel>(product);
+
+        void LoadProductDetailAsync(Product product) => OpenProductAsync(product);
+
+        void Register(Product product) => OnProdcutChanged(product);
+
+        void Deregister(Product product) => Product_ProductSelect(product);
+
+        void ForceDeregister(Product product) => Product_ProductSelect(product);
+
+        void RefreshAsync() => getproducts();
+
+        void StartPlaybackAsync() => GetMoreProducts();
+
+        async void SyncAsync()
+        {
+            await RetrieveServerInfo();
+            LoadProducts();
+        }
+
+        void SaveAsync() => PushNewActivation();
+
+        void CancelAsync(Product product) => OnSetupLiveTrainingSelected(product);
+
+        void LoadMoreItems(object listView) => OnListView_Scrolling(listView, EventArgs.Empty);
+
+        void RefreshProductsAsync() => LoadProducts();
+
+        Task GetTopSellers() => FetchProducts();
+
+        /// <summary>
+        /// The product shown in the info panel, with the panel's button actions.
+        /// </summary>
+        class ProductLinkContext
+        {
+            public HomePageModel Page;
+            public Product product;
+            public bool IsLinkEnabled;
+
+            public async void OpenProductLink() => await Xamarin.Essentials.Browser.OpenAsync(ProductNoteChecker.hya(product));
+
+            public void HideAndPurchase()
+            {
+                Page.ResetShow();
+                Page.BuyProduc(product);
+            }
+        }
     }
 }
