@@ -102,7 +102,7 @@ namespace ObroZa.Services
                             if (_storeCollection.Database.CollectionExists(_collection))
                                 _storeCollection.Database.DropCollection(_collection);
 
-                            var insertedCount = _storeCollection.Insert(datas, _collection);
+                            var insertedCount = _storeCollection.Insert<Product>(datas, _collection);
 
                             total = _storeCollection.Query<Product>(_collection).Where(x => x.UserId == userId).Count();
                             // Resetting the shared cursor after a reload makes the next
