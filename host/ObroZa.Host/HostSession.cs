@@ -47,7 +47,6 @@ namespace ObroZa.Host
         public string Start()
         {
             _loop = new MainLoop { Failed = e => PrintLine($"error: {(e is System.Reflection.TargetInvocationException { InnerException: { } inner } ? inner : e).Message}") };
-            System.Threading.SynchronizationContext.SetSynchronizationContext(_loop);
             Device.PlatformServices = new PlatformServices(_loop, uri => PrintLine($"open: {uri}"));
             Device.Info = new HostDeviceInfo();
             DependencyService.RegisterSingleton<ISystemResourcesProvider>(new SystemResourcesProvider());
@@ -100,14 +99,17 @@ namespace ObroZa.Host
                 case "open": return Run(() => Open(argument));
                 case "quit":
                     HasQuit = true;
-                    _app?.SendSleep();
+                    Run(() => _app?.SendSleep());
                     return "";
                 default: return Commands + Environment.NewLine;
             }
         }
 
+        /// <summary>Runs <paramref name="action"/> and the work it starts on the calling thread, as the main thread.</summary>
         string Run(Action action)
         {
+            var previous = System.Threading.SynchronizationContext.Current;
+            _loop.Enter();
             try
             {
                 action();
@@ -118,6 +120,7 @@ namespace ObroZa.Host
             }
             _loop.RunUntilSettled(Quiet, Limit, ShowTopPage);
             ShowTopPage();
+            System.Threading.SynchronizationContext.SetSynchronizationContext(previous);
             var top = TextRenderer.TopPage(_app);
             if (top != null)
                 _output.Append(TextRenderer.Render(top));

@@ -9,7 +9,7 @@ namespace ObroZa.Host
     public sealed class MainLoop : SynchronizationContext, IObserver<DiagnosticListener>, IObserver<System.Collections.Generic.KeyValuePair<string, object>>
     {
         readonly BlockingCollection<(SendOrPostCallback callback, object state, bool background)> _queue = new();
-        readonly int _threadId = Environment.CurrentManagedThreadId;
+        int _threadId = Environment.CurrentManagedThreadId;
         int _requestsInFlight;
         readonly System.Collections.Generic.List<IDisposable> _subscriptions = new();
 
@@ -17,6 +17,13 @@ namespace ObroZa.Host
         public Action<Exception> Failed { get; set; }
 
         public bool IsMainThread => Environment.CurrentManagedThreadId == _threadId;
+
+        /// <summary>Makes the calling thread the main thread, the one that runs the loop's work.</summary>
+        public void Enter()
+        {
+            _threadId = Environment.CurrentManagedThreadId;
+            SetSynchronizationContext(this);
+        }
 
         public MainLoop()
         {
