@@ -7,7 +7,7 @@ namespace ObroZa
     /// <summary>
     /// Process-wide state with no locking; any thread may read or write these members.
     /// </summary>
-    public static class AppSettings
+    public static partial class AppSettings
     {
         public static string AppName = "ObroZa";
         public static string ApiKey;

@@ -42,5 +42,19 @@ namespace ObroZa.Contracts
         int FreeTcpPort();
 
         void CopyTextToClipboard(string text);
+
+        bool IsMobilePlatform();
+
+        bool IsTablet();
+
+        /// <summary>
+        /// False when the device's Bluetooth state does not allow protected content to open.
+        /// </summary>
+        bool CheckBluetoothConnectivity();
+
+        /// <summary>
+        /// Above 1, the device may open only products that are marked for offline use.
+        /// </summary>
+        int DeviceLevel { get; }
     }
 }

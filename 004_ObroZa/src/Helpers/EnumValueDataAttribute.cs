@@ -11,5 +11,8 @@ namespace ObroZa.Helpers
         public string Name { get; set; }
         public string KeyValue { get; set; }
         public int Index { get; set; }
+
+        /// <summary>The enum member the attribute stands on; set when the list of members is made.</summary>
+        public object DataValue { get; set; }
     }
 }

@@ -15,5 +15,8 @@ namespace ObroZa.Models
         public int ProductCode { get; set; }
         public string ProductName { get; set; }
         public bool IsCorrupted { get; set; }
+        public string FileName { get; set; }
+        /// <summary>video, audio, pdf or html.</summary>
+        public string ContentType { get; set; }
     }
 }

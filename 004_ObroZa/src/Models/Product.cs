@@ -12,7 +12,7 @@ namespace ObroZa.Models
     /// PropertyChanged only when it changes. The rest are computed from those values and are
     /// refreshed by listing their names in the setters they depend on.
     /// </summary>
-    public class Product : INotifyPropertyChanged
+    public partial class Product : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
 

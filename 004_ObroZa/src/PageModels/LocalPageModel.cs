@@ -8,12 +8,10 @@ using System.Threading.Tasks;
 using FreshMvvm;
 using LiteDB;
 using ObroZa.Contracts;
-using ObroZa.Controls;
 using ObroZa.Enums;
 using ObroZa.Helpers;
 using ObroZa.Models;
 using ObroZa.Pages;
-using ObroZa.Welsatro;
 using ObroZa.Services;
 using ObroZa.Services.Navigation;
 using ObroZa.Services.Products;
@@ -111,15 +109,15 @@ namespace ObroZa.PageModels
         /// </summary>
         private async Task GetContent()
         {
-            // CurrentProduct must not be null here. An empty contentsUrl returns before any
+            // CurrentProduct must not be null here. An empty ContentsUrl returns before any
             // network or database access.
-            if (string.IsNullOrEmpty(CurrentProduct.contentsUrl)) return;
+            if (string.IsNullOrEmpty(CurrentProduct.ContentsUrl)) return;
 
-            var collectionName = ContentCollectionNames.GetCollectionName(CurrentProduct.id);
-            var contentsUrl = CurrentProduct.contentsUrl;
+            var collectionName = ContentCollectionNames.GetCollectionName(CurrentProduct.Id);
+            var contentsUrl = CurrentProduct.ContentsUrl;
             var result = await productService.GetContentsAsync(contentsUrl);
 
-            using (var repository = new LiteRepository(DatabaseLocations.GetDatabasePath()))
+            using (var repository = new LiteRepository(AppConstants.DatabasePath))
             {
                 try
                 {
@@ -152,7 +150,7 @@ namespace ObroZa.PageModels
             var collectionName = ContentCollectionNames.GetCollectionName(sourceId);
 
             Content content = null;
-            using (var repository = new LiteRepository(DatabaseLocations.GetDatabasePath()))
+            using (var repository = new LiteRepository(AppConstants.DatabasePath))
             {
                 content = repository.Query<Content>(collectionName)
                     .Where(x => x.ProductId == productId && x.Id == contentId)
@@ -216,11 +214,11 @@ namespace ObroZa.PageModels
                 if (Device.RuntimePlatform == Device.Android
                     || Device.RuntimePlatform == Device.iOS)
                 {
-                    var r = await filePickerService.CreateTempFile();
+                    var r = await filePickerService.GetFileAsync();
                    
                     if (r != null)
                     {
-                        path = r.FileLocation;
+                        path = r.FilePath;
                     }
                 }
                 else if (Device.RuntimePlatform == Device.UWP)
@@ -279,12 +277,12 @@ namespace ObroZa.PageModels
             var containerService = DependencyService.Get<IContainerService>();
             var contentInfo = containerService.GetContentInfo(path, AppSettings.WelsatroAudioDigestId);
             
-            var allProducts = await localProductService.GetProducts(deviceService.DeviceGuid);
+            var allProducts = await localProductService.GetProducts(deviceService.Id());
 
             Products = new ObservableCollection<Product>(allProducts);
             // The product must match both the file's ContentId and the user who last signed in.
             // Otherwise activation is requested.
-            CurrentProduct = Products.FirstOrDefault(x => x.productId == contentInfo.ContentId && x.userId == settingsService.UserId);
+            CurrentProduct = Products.FirstOrDefault(x => x.ProductId == contentInfo.ContentId && x.UserId == settingsService.UserId);
 
             if (CurrentProduct == null)
             {
@@ -294,7 +292,7 @@ namespace ObroZa.PageModels
                 return;
             }
 
-            if (!CurrentProduct.isOffline && deviceService.DeviceLevel > 1)
+            if (!CurrentProduct.IsOffline && deviceService.DeviceLevel > 1)
             {
                 await CoreMethods.DisplayAlert(AppResources.WarningDeviceNotAllowedTitle, AppResources.WarningDeviceNotAllowedText, AppResources.ButtonCancel);
                 return;
@@ -302,42 +300,42 @@ namespace ObroZa.PageModels
 
             // This cannot be true once the lookup above has matched on userId. It stays as a guard
             // if that lookup changes.
-            if (CurrentProduct.userId != settingsService.UserId)
+            if (CurrentProduct.UserId != settingsService.UserId)
             {
                 await CoreMethods.DisplayAlert(AppResources.NewActivationPageTitle, string.Format(AppResources.WarningRequiredActivationOfTenat, contentInfo.ProductName, contentInfo.FileName), AppResources.ButtonCancel);
                 await CoreMethods.PushPageModel<NewActivationPageModel>(true);
                 return;
             }
 
-            // The arguments are passed as (productId: ContentId, contentId: ProductSku). So the
+            // The arguments are passed as (productId: ContentId, contentId: ProductCode). So the
             // cache is matched on Content.ProductId == contentInfo.ContentId and Content.Id ==
-            // contentInfo.ProductSku, while the collection is chosen by CurrentProduct.id.
-            var content = await GetContent(CurrentProduct.id, contentInfo.ContentId, contentInfo.ProductSku);
+            // contentInfo.ProductCode, while the collection is chosen by CurrentProduct.Id.
+            var content = await GetContent(CurrentProduct.Id, contentInfo.ContentId, contentInfo.ProductCode);
 
             if (content == null)
             {
                 await GetContent();
-                // Retried only once after the refresh. If the product has no contentsUrl, or the
+                // Retried only once after the refresh. If the product has no ContentsUrl, or the
                 // download returns nothing, this lookup is the same and stays null.
-                content = await GetContent(CurrentProduct.id, contentInfo.ContentId, contentInfo.ProductSku);
+                content = await GetContent(CurrentProduct.Id, contentInfo.ContentId, contentInfo.ProductCode);
             }
 
             CurrentContent = content;
 
             if (CurrentContent == null)
             {
-                await CoreMethods.DisplayAlert(string.Format(AppResources.WarningContentMissingTitle, contentInfo.ProductSku), AppResources.WarningRequiredProductlicenseMissing, AppResources.ButtonCancel);
+                await CoreMethods.DisplayAlert(string.Format(AppResources.WarningContentMissingTitle, contentInfo.ProductCode), AppResources.WarningRequiredProductlicenseMissing, AppResources.ButtonCancel);
                 return;
             }
 
-            if (CurrentProduct.restrictionType == 2)
+            if (CurrentProduct.RestrictionType == 2)
             {
-                string[] parts = CurrentProduct.allowedProducts;
-                // Compared as strings, so allowedProducts entries must be the SKU's plain
+                string[] parts = CurrentProduct.SerialKeyItems;
+                // Compared as strings, so SerialKeyItems entries must be the SKU's plain
                 // ToString() form with no padding or spaces.
-                if (!parts.Contains(contentInfo.ProductSku.ToString()))
+                if (!parts.Contains(contentInfo.ProductCode.ToString()))
                 {
-                    await CoreMethods.DisplayAlert(AppResources.ErrorDialogTitle, string.Format(AppResources.WarningNotAllowedProduct, contentInfo.ProductSku), AppResources.ButtonCancel);
+                    await CoreMethods.DisplayAlert(AppResources.ErrorDialogTitle, string.Format(AppResources.WarningNotAllowedProduct, contentInfo.ProductCode), AppResources.ButtonCancel);
                     return;
                 }
 
@@ -345,13 +343,13 @@ namespace ObroZa.PageModels
             
             // Expiry is measured against the last sync date, not the device clock, so changing the
             // local clock does not extend a licence.
-            if (CurrentProduct.expirationDate < settingsService.LastUpdateDate)
+            if (CurrentProduct.ValidTo < settingsService.LastUpdateDate)
             {
-                await CoreMethods.DisplayAlert(AppResources.ErrorDialogTitle, string.Format(AppResources.WarningEncryptionDoesNotCatchRequirements, CurrentProduct.productName, CurrentProduct.expirationDate), AppResources.ButtonCancel);
+                await CoreMethods.DisplayAlert(AppResources.ErrorDialogTitle, string.Format(AppResources.WarningEncryptionDoesNotCatchRequirements, CurrentProduct.ProductTitle, CurrentProduct.ValidTo), AppResources.ButtonCancel);
                 return;
             }
 
-            if (CurrentProduct.activationDevice == null)
+            if (CurrentProduct.DeviceKey == null)
             {
                 await CoreMethods.DisplayAlert(AppResources.WarningActivationMissingTitle, AppResources.WarningActivationMissingText, AppResources.ButtonCancel);
                 return;
@@ -359,17 +357,17 @@ namespace ObroZa.PageModels
 
             // Activation is bound to this device's GUID. A product activated on another device is
             // refused.
-            if (CurrentProduct.activationDevice != DependencyService.Get<IDeviceService>().DeviceGuid)
+            if (CurrentProduct.DeviceKey != DependencyService.Get<IDeviceService>().Id())
             {
-                await CoreMethods.DisplayAlert(AppResources.ChangedProduct_Login_Title, string.Format(AppResources.changedproduct_login_information, CurrentProduct.name), AppResources.ButtonCancel);
+                await CoreMethods.DisplayAlert(AppResources.ChangedProduct_Login_Title, string.Format(AppResources.changedproduct_login_information, CurrentProduct.Name), AppResources.ButtonCancel);
                 return;
             }
 
-            // allowedDevices is split on ',' with no trimming, so "All, Tablet" yields " Tablet",
+            // SerialKeyAllowedDevices is split on ',' with no trimming, so "All, Tablet" yields " Tablet",
             // which matches nothing. "Mobile" or "All" admit every device, and "Tablet" admits
             // only tablets.
-            var allowedDevices = CurrentProduct.allowedDevices.Split(',');
-            var isTablet = deviceService.IsTablet;
+            var allowedDevices = CurrentProduct.SerialKeyAllowedDevices.Split(',');
+            var isTablet = deviceService.IsTablet();
             var isDeviceAllowed = false;
             foreach (var allowedDevice in allowedDevices)
             {
@@ -416,9 +414,9 @@ namespace ObroZa.PageModels
                     // message.
                     if (Device.RuntimePlatform != Device.Android) return;
 
-                    // If ActualPlayer matches neither player type, nothing opens and no alert is
+                    // If PlayerType matches neither player type, nothing opens and no alert is
                     // shown.
-                    if (settingsService.PlayerType == (int)EPlayerType.AlternatePlayer)
+                    if (settingsService.PlayerType == (int)EPlayerType.NativePlayer)
                     {
                         await CoreMethods.PushPageModel<PlatformRenvaNexxVideoByNativePlayerPageModel>(platformItem, true, false);
                         return;
@@ -436,7 +434,7 @@ namespace ObroZa.PageModels
                         var platformPlayer = DependencyService.Get<IPdfService>();
                         // On Android the PDF is opened directly by the platform service with the
                         // product's key, with no page pushed.
-                        platformPlayer.OpenPdfViewer(platformItem.filePath, platformItem.product.encryptionKey);
+                        platformPlayer.OpenPdfViewer(platformItem.filePath, platformItem.product);
                         return;
                     }
 

@@ -15,7 +15,6 @@ using ObroZa.Services.Products;
 using ObroZa.Services.RequestProvider;
 using ObroZa.Services.Settings;
 using ObroZa.Services.Sync;
-using ObroZa.Views;
 using Serenity.Data;
 using Serenity.Services;
 using System;
@@ -183,7 +182,7 @@ namespace ObroZa.PageModels
 
             // UserName holds the device's unique id, not the account name. The product filters
             // compare it with each product's supplier device id.
-            UserName = DependencyService.Get<IDeviceService>().GetUniqueId();
+            UserName = DependencyService.Get<IDeviceService>().Id();
             // ApplicationId and EncryptionKey must be set before Barrel.Current is read. The
             // barrel is created with whatever values are set at that moment.
             Barrel.ApplicationId = AppSettings.AppName;
@@ -253,11 +252,11 @@ namespace ObroZa.PageModels
         {
             get
             {
-                // Logout goes ahead only when IsDemoEnv() returns true. In every other case the
+                // Logout goes ahead only when IsMobilePlatform() returns true. In every other case the
                 // warning is shown and nothing is cleared.
                 return new Command(async () =>
                 {
-                    if (!DependencyService.Get<IDeviceService>().IsDemoEnv())
+                    if (!DependencyService.Get<IDeviceService>().IsMobilePlatform())
                     {
                         await CoreMethods.DisplayAlert(AppResources.General_Warning,
                                 AppResources.Dashboard_Warning_Login, AppResources.General_Ok);
@@ -287,7 +286,7 @@ namespace ObroZa.PageModels
                     // credentials below are left as they were.
                     foreach (var item in productList)
                     {
-                        await _localSyncService.PostAnalyticsLog21AndAnalyticsDetails21ByActivationId(currentActivationId, item.ProductId);
+                        await _localSyncService.PostAnalyticsLog21AndAnalyticsDetails21ByActivationId(currentActivationId, (int)item.ProductId);
                     }                                        
 
                     // Stored identity and token values are cleared only after every log has been
@@ -319,32 +318,32 @@ namespace ObroZa.PageModels
         {
             // The cache key is the full activation-list URL, including the settings-based query
             // string. A different query string reads and writes a separate cache entry.
-            var url = string.Concat(ObroZa.Contracts.RestProvider.GetShop_BaseAddress(), AppConstants.Product_ActivationList_Url, AppSettings.CustomQueryString(_settingsService));
+            var url = string.Concat(AppConstants.BaseUrl, AppConstants.Product_ActivationList_Url, AppSettings.CustomQueryString(_settingsService));
 
-            // When IsDemoEnv() is false, only the cache is read. The expiry and forceCloudRefresh
+            // When IsMobilePlatform() is false, only the cache is read. The expiry and forceCloudRefresh
             // are ignored, and no server call is made.
-            if (!DependencyService.Get<IDeviceService>().IsDemoEnv())
+            if (!DependencyService.Get<IDeviceService>().IsMobilePlatform())
             {
                 Products = _barrel.Get<ObservableCollection<Product>>(url);
 
                 // string.Contains is ordinal here, so the title search is case-sensitive. For
                 // example, "news" does not match "News".
                 if (!string.IsNullOrEmpty(productName))
-                    Products = new ObservableCollection<Product>(Products.Where(v => v.Title.Contains(productName)));
+                    Products = new ObservableCollection<Product>(Products.Where(v => v.ProductTitle.Contains(productName)));
 
                 ProductFilter(SelectedFilter);
 
                 return;
             }
 
-            // When IsDemoEnv() is true, the server is only called if a refresh is forced or the
+            // When IsMobilePlatform() is true, the server is only called if a refresh is forced or the
             // cached entry has expired.
             if (!forceCloudRefresh && !_barrel.IsExpired(url))
             {
                 Products = _barrel.Get<ObservableCollection<Product>>(url);
 
                 if (!string.IsNullOrEmpty(productName))
-                    Products = new ObservableCollection<Product>(Products.Where(v => v.Title.Contains(productName)));
+                    Products = new ObservableCollection<Product>(Products.Where(v => v.ProductTitle.Contains(productName)));
 
                 ProductFilter(SelectedFilter);
 
@@ -362,7 +361,7 @@ namespace ObroZa.PageModels
             _barrel.Add(url, Products, TimeSpan.FromDays(30));
 
             if (!string.IsNullOrEmpty(productName))
-                Products = new ObservableCollection<Product>(Products.Where(v => v.Title.Contains(productName)));
+                Products = new ObservableCollection<Product>(Products.Where(v => v.ProductTitle.Contains(productName)));
 
             ProductFilter(SelectedFilter);
         }
@@ -378,14 +377,14 @@ namespace ObroZa.PageModels
                 case EProductFilter.RegisteredAndUnregisteredSubscriptions:
                     // Products with no supplier device id count as usable on this device, as long
                     // as the subscription has not expired.
-                    Products = new ObservableCollection<Product>(Products.Where(v => (v.GetSupplierDeviceId() == UserName || v.GetSupplierDeviceId() == null) && !v.SubscriptionHasExpired()));
+                    Products = new ObservableCollection<Product>(Products.Where(v => (v.DeviceKey == UserName || v.DeviceKey == null) && !v.IsExpired));
                     break;
                 case EProductFilter.RegisteredOnOtherDevices:
                     Products = new ObservableCollection<Product>(
-                        Products.Where(v => v.GetSupplierDeviceId() != UserName && !v.SubscriptionHasExpired()));
+                        Products.Where(v => v.DeviceKey != UserName && !v.IsExpired));
                     break;
                 case EProductFilter.ExpiredSubscriptions:
-                    Products = new ObservableCollection<Product>(Products.Where(v => v.SubscriptionHasExpired()));
+                    Products = new ObservableCollection<Product>(Products.Where(v => v.IsExpired));
                     break;
 
             }
@@ -410,7 +409,7 @@ namespace ObroZa.PageModels
 
                     // The server response is not inspected, so the user gets no feedback on
                     // success or failure.
-                    await RestService.Post<GenericContainer<ServiceResponse>>(SerenityApiRoutes.ChangeCloudPasswordUrl, changePassword.Serialize());
+                    await _identityService.changePassword(changePassword, _settingsService.AuthAccessToken);
                 });
             }
         }

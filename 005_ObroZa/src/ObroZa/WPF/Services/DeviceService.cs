@@ -128,6 +128,23 @@ namespace ObroZa.WPF.Services
             return true;
         }
 
+        public bool IsMobilePlatform()
+        {
+            return false;
+        }
+
+        public bool IsTablet()
+        {
+            return false;
+        }
+
+        public bool CheckBluetoothConnectivity()
+        {
+            return true;
+        }
+
+        public int DeviceLevel => 1;
+
         public string AppDir()
         {
             var roamingFolder =
