@@ -99,6 +99,11 @@ namespace ObroZa
     public static class ContentCollectionNames
     {
         public static string Get(int productId) => "Content_" + productId;
+
+        /// <summary>
+        /// The product service's cache collection of a product's contents.
+        /// </summary>
+        public static string GetCollectionName(int productId) => "contents" + productId;
     }
 
     public static class ProductQueries
@@ -318,25 +323,25 @@ namespace ObroZa
     }
 
     /// <summary>
-    /// Stand-ins for the app's named string tables (AppResources, Strings, Resx.Resources and the
-    /// safety alert), which are not part of these files. As with StringResources, no text is written
-    /// in their place: every entry is empty.
+    /// Texts of the home screen's alerts, as the app's resource tables name them.
     /// </summary>
-    public static class AppResources
+    public static partial class AppResources
     {
-        public static readonly string Warning = "", CheckConnectionWifi = "", OK = "", Ok = "", Sorry = "", NotPaid = "",
-            NeedActivation = "", Error = "", Informacion = "", MaxDevices = "";
+        public const string Warning = "Warning", CheckConnectionWifi = "Please check your connection.", OK = "OK", Ok = "OK",
+            Sorry = "Sorry", NotPaid = "This product is not paid yet.", NeedActivation = "This product needs to be activated on this device.",
+            Error = "Error", Informacion = "Information", MaxDevices = "The product is active on the most devices it allows.";
     }
 
     public static class Strings
     {
-        public static readonly string no_internet_access = "", error_view_content = "", ok = "", register_success_title = "",
-            register_success = "", error_register_title = "", error_register = "";
+        public const string no_internet_access = "No internet access.", error_view_content = "The content could not be opened.", ok = "OK",
+            register_success_title = "Registered", register_success = "The product is registered on this device.",
+            error_register_title = "Not registered", error_register = "The product could not be registered on this device.";
     }
 
     public static class SafetyAlert
     {
-        public static readonly string Title = "", Description = "";
+        public const string Title = "Safety", Description = "This device cannot run protected content.";
     }
 }
 
@@ -344,19 +349,7 @@ namespace ObroZa.Resx
 {
     public static class Resources
     {
-        public static readonly string AppName = "", ObroZa = "", OK = "", PaddlePurchase = "", Flow = "", FlowPurchase = "",
-            MessageErrorTitle = "";
-    }
-}
-
-namespace ObroZa.PageModels
-{
-    /// <summary>
-    /// The product screen, which the home screen opens. Its parts (ProductPageModel*.cs) are not
-    /// in the build yet; this empty part lets the home screen's pushes build, and the push reports
-    /// the missing page until they are.
-    /// </summary>
-    public partial class ProductPageModel : FreshMvvm.FreshBasePageModel
-    {
+        public const string AppName = "ObroZa", ObroZa = "ObroZa", OK = "OK", PaddlePurchase = "Buy", Flow = "Purchase",
+            FlowPurchase = "Complete the purchase in the shop.", MessageErrorTitle = "Error";
     }
 }

@@ -215,6 +215,16 @@ namespace ObroZa.Host
 
         public bool IsLaptop() => true;
 
+        public bool IsMobilePlatform() => false;
+
+        public bool IsTablet() => false;
+
+        /// <summary>No Bluetooth device of this machine stands in the way.</summary>
+        public bool CheckBluetoothConnectivity() => true;
+
+        /// <summary>A desktop opens every product, not only those marked for offline use.</summary>
+        public int DeviceLevel => 1;
+
         public string AppDir() => Xamarin.Essentials.FileSystem.AppDataDirectory;
 
         public string CreateDirectoryForCaptcha() => Directory.CreateDirectory(Path.Combine(AppDir(), "captcha")).FullName;
