@@ -24,7 +24,6 @@ namespace ObroZa.Host
 
         readonly StringBuilder _output = new();
         readonly List<object> _dialogs = new();
-        readonly Func<Application> _createApp;
         MainLoop _loop;
         Application _app;
         Page _shown;
@@ -35,12 +34,11 @@ namespace ObroZa.Host
         internal static Action<string> Print { get; private set; } = _ => { };
 
         /// <param name="dataFolder">The app-data folder; null takes OBROZA_DATA, else the user's local app data.</param>
-        public HostSession(string dataFolder = null, Func<Application> createApp = null)
+        public HostSession(string dataFolder = null)
         {
             dataFolder ??= Environment.GetEnvironmentVariable("OBROZA_DATA");
             if (!string.IsNullOrEmpty(dataFolder))
                 Xamarin.Essentials.Platform.AppDataDirectory = Path.GetFullPath(dataFolder);
-            _createApp = createApp ?? (() => (Application)Activator.CreateInstance(AppAssembly.GetType("ObroZa.App", true)));
         }
 
         /// <summary>Does the platform's part, starts the app and gives back its first page.</summary>
@@ -65,7 +63,7 @@ namespace ObroZa.Host
 
             return Run(() =>
             {
-                _app = _createApp();
+                _app = new App();
                 _app.SendStart();
             });
         }
