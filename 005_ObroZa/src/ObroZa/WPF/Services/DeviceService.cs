@@ -145,6 +145,11 @@ namespace ObroZa.WPF.Services
 
         public int DeviceLevel => 1;
 
+        public string CreateDirectoryForCaptcha()
+        {
+            return Directory.CreateDirectory(AppDir() + @"\Files\Captchaimages").FullName;
+        }
+
         public string AppDir()
         {
             var roamingFolder =
