@@ -77,7 +77,6 @@ namespace ObroZa.Models
 
 namespace ObroZa.Helpers
 {
-    /// <summary>The content cache of a product is the "contents{id}" collection, as ProductService.SetContents writes it.</summary>
     public static class EnumExtensions
     {
         /// <summary>
