@@ -132,5 +132,13 @@ namespace ObroZa
         public static string UnablockAndRegisterSerialKey = "HomeData/UnablockAndRegisterSerialKey";
         public static string ActivateCouponCode = "ActivateCouponCode/Activate";
         public static string ActivateCouponCodeRetrieve = "ActivateCouponCode/Retrieve";
+
+        /// <summary>
+        /// The privacy policy and the terms that the shop's register page links to; the terms address
+        /// takes the index as its page.
+        /// </summary>
+        public static string OpenLorviza_Privacy = "https://www.company.example/privacy-policy/";
+        public static string OpenLorviza_Terms = "https://www.app.example/{0}";
+        public static string OpenLorviza_Terms_Index = "terms";
     }
 }

@@ -336,7 +336,8 @@ namespace ObroZa
     {
         public const string no_internet_access = "No internet access.", error_view_content = "The content could not be opened.", ok = "OK",
             register_success_title = "Registered", register_success = "The product is registered on this device.",
-            error_register_title = "Not registered", error_register = "The product could not be registered on this device.";
+            error_register_title = "Not registered", error_register = "The product could not be registered on this device.",
+            Login = "Sign in", InvalidOTP = "The code is not valid.", TryAgain = "Try again";
     }
 
     public static class SafetyAlert

@@ -200,15 +200,17 @@ static class Routes
         {
             var phone = (string)Get(c["PhoneNumberConfirmation"] as JObject, "PhoneNumber");
             var email = (string)c["Email"];
-            if ((string)c["Password"] != (string)c["ConfirmPassword"]) return Json(Nop(false, "The passwords do not match", null));
+            // The register reply has no success field: the app takes an error status as the refusal.
+            if ((string)c["Password"] != (string)c["ConfirmPassword"]) return Refuse("Validation", "The passwords do not match");
             if (s.Find("users", "Email", email) != null || s.Find("users", "MobilePhoneNumber", phone) != null)
-                return Json(Nop(false, "This email or phone number is already registered", null));
+                return Refuse("Validation", "This email or phone number is already registered");
             var u = AddUser(email, $"{c["FirstName"]} {c["LastName"]}", phone, (string)c["Password"], null);
             var reply = Nop(true, "", u);
             reply["phonenumber"] = phone;
             reply["FirstName"] = c["FirstName"];
             reply["LastName"] = c["LastName"];
             reply["Email"] = email;
+            reply["Password"] = c["Password"];
             reply["selectedcountrytwoletterisocode"] = Get(c["PhoneNumberConfirmation"] as JObject, "SelectedCountryTwoLetterIsoCode");
             return Json(reply);
         });

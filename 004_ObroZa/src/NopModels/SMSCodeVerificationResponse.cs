@@ -17,5 +17,10 @@ namespace ObroZa.NopModels
 
         public Guid customerguid { get; set; }
 
+        /// <summary>
+        /// The reason of a refusal; none when the code was sent.
+        /// </summary>
+        public string ResponseException { get; set; }
+
     }
 }

@@ -17,5 +17,10 @@ namespace ObroZa.NopModels
         public int customerid { get; set; }
 
         public Guid customerguid { get; set; }
+
+        /// <summary>
+        /// The reason of a refusal; none when the sign-in went through.
+        /// </summary>
+        public string ResponseException { get; set; }
     }
 }

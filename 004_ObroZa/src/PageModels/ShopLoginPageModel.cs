@@ -9,13 +9,10 @@ using ObroZa.NopModels.Enums;
 using ObroZa.NopModels.QuareFen;
 using ObroZa.NopServices;
 using ObroZa.PageModels.Nop;
-using ObroZa.Resources;
 using ObroZa.Services.Identity;
 using ObroZa.Services.Navigation;
 using ObroZa.Services.Settings;
-using Serenity.ComponentModel;
 using Serenity.Services;
-using Syncfusion.DataSource.Extensions;
 using Syncfusion.Licensing;
 using Xamarin.Forms;
 
@@ -205,13 +202,13 @@ namespace ObroZa.PageModels
 
                     var signInResponse = await _nopAuthService.NopApi_SignIn(signInModel);
 
-                    if (signInResponse.Succeeded)
+                    if (signInResponse.success)
                     {
                         // 1. set login success, store customer
-                        _settingsService.NopCustomerId = signInResponse.CustomerId;
+                        _settingsService.NopCustomerId = signInResponse.customerid;
                         // The customer GUID must be stored before the token request, because
                         // GetNopGuid reads it back from settings.
-                        _settingsService.NopCustomerGuid = signInResponse.CustomerGuid;
+                        _settingsService.NopCustomerGuid = signInResponse.customerguid;
 
                         // 2. get quarefen access Token
                         var tokenRequest = new GenerateTokenRequest();
@@ -222,16 +219,16 @@ namespace ObroZa.PageModels
                         // yet navigation to the main stack still follows.
                         if (tokenResponse != null)
                         {
-                            if (!string.IsNullOrEmpty(tokenResponse.AccessToken.Token))
+                            if (!string.IsNullOrEmpty(tokenResponse.Token.Token))
                             {
-                                var user = await _identityService.GetUserData(tokenResponse.AccessToken.Token);
+                                var user = await _identityService.GetUserData(tokenResponse.Token.Token);
 
                                 _settingsService.Username = user.Entity.Username;
                                 // ServerDate and LoginDate are taken in UTC, while LastUpdateDate
                                 // below uses local time.
                                 _settingsService.ServerDate = DateTime.UtcNow;
                                 _settingsService.DisplayName = user.Entity.DisplayName;
-                                _settingsService.AuthAccessToken = tokenResponse.AccessToken.Token;
+                                _settingsService.AuthAccessToken = tokenResponse.Token.Token;
                                 _settingsService.UserId = user.Entity.UserId;
                                 _settingsService.MobilePhoneNumber = user.Entity.MobilePhoneNumber;
                                 // These static flags are set here, together with the stored
@@ -253,7 +250,7 @@ namespace ObroZa.PageModels
                     else
                     {
                         // 3. show failed dialog box
-                        await CoreMethods.DisplayAlert(LoginPageConstants.LoginErrorTitle, signInResponse.Message, LoginPageConstants.DialogOkButton);
+                        await CoreMethods.DisplayAlert(LoginPageConstants.LoginErrorTitle, signInResponse.message, LoginPageConstants.DialogOkButton);
                     }
                 }
                 else
@@ -280,15 +277,15 @@ namespace ObroZa.PageModels
                         // phone number and send a code.
                         var response = await _nopAuthService.PhoneNumberConfirmation(phoneNumber);
 
-                        if (response != null && response.Succeeded)
+                        if (response != null && response.success)
                         {
                             // 1. if Succeeded move to otp page
                             // 2. set dependecy for sent response in otp of phone nubmer for re upload otp veryfication
                             var confirmedCustomerAndPhoneNumber = new ConfirmedCustomerAndPhoneNumber {
-                                CallingCode = phoneNumber.CallingCode,
+                                CallingCode = phoneNumber.SelectedCountryTwoLetterIsoCode,
                                 PhoneNumber = phoneNumber.PhoneNumber,
-                                CustomerId = response.CustomerId,
-                                CustomerGuid = response.CustomerGuid
+                                CustomerId = response.customerid,
+                                CustomerGuid = response.customerguid
                             };
 
                             await CoreMethods.PushPageModel<ShopOtpPageModel>(confirmedCustomerAndPhoneNumber);
@@ -296,7 +293,7 @@ namespace ObroZa.PageModels
                         else
                         {
                             // 3. show failed dialog box
-                            await CoreMethods.DisplayAlert(LoginPageConstants.LoginErrorTitle, response.Message, LoginPageConstants.DialogOkButton);
+                            await CoreMethods.DisplayAlert(LoginPageConstants.LoginErrorTitle, response.message, LoginPageConstants.DialogOkButton);
                         }
 
                         phoneNumber = null;

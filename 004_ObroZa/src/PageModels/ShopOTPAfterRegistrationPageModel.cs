@@ -6,7 +6,6 @@ using System;
 using Xamarin.Forms;
 using System.Timers;
 using ObroZa.NopModels.Register;
-using ObroZa.NopModels.ApiTokenProvider;
 using System.Net.Http.Headers;
 using ObroZa.Services.Navigation;
 using ObroZa.Services.Settings;
@@ -71,9 +70,9 @@ namespace ObroZa.PageModels
                 });
             // A null result also lands here, and the alert then shows an empty message. No
             // countdown runs in this case.
-            if (result == null || result.IsError == true)
+            if (result == null || result.success == false)
             {
-                await this.CoreMethods.DisplayAlert("Thông báo", result?.ErrorMessage, "Đồng ý");
+                await this.CoreMethods.DisplayAlert("Thông báo", result?.message, "Đồng ý");
             } 
             else
             {

@@ -116,7 +116,7 @@ namespace ObroZa.PageModels
                 {
                     CustomerId = ConfirmedCustomerPhoneData.CustomerId,
                     PhoneNumber = ConfirmedCustomerPhoneData.PhoneNumber,
-                    SelectedCountryTwoLetterIsoCode = ConfirmedCustomerPhoneData.SelectedCountryTwoLetterIsoCode
+                    SelectedCountryTwoLetterIsoCode = ConfirmedCustomerPhoneData.CallingCode
                 };
                 SMSCodeVerificationResponse responseModel = await _nopAuthService.NopApi_SendOTP(model);
                 // The countdown starts only when the SMS send reports no exception. Otherwise no
@@ -168,7 +168,7 @@ namespace ObroZa.PageModels
                 NopModels.SignInModel model = new NopModels.SignInModel()
                 {
                     Credential = ConfirmedCustomerPhoneData.PhoneNumber,
-                    CountryCallingCode = _confirmedCustomerPhoneData.SelectedCountryTwoLetterIsoCode,
+                    CountryCallingCode = _confirmedCustomerPhoneData.CallingCode,
                     OTP = OTP,
                 };
                 SignInResponse = await _nopAuthService.NopApi_SignIn(model);
@@ -183,17 +183,17 @@ namespace ObroZa.PageModels
                     var request = new GenerateTokenRequest();
                     // The token request uses the GUID just stored in settings, so that assignment
                     // must come first.
-                    request.NopGuid = _settingsService.NopCustomerGuid.ToString();
+                    request.NopGuid = _settingsService.NopCustomerGuid;
                     TokenResponse data = await _nopAuthService.GetToken(request);
                     // Session values are stored only when a token comes back. Navigation to the
                     // main stack below still happens when it does not.
-                    if (data != null && !String.IsNullOrEmpty(data.id_token.ToString()))
+                    if (data != null && !String.IsNullOrEmpty(data.Token.Token))
                     {
-                        var usersvalues = await _identityService.GetUserData(data.id_token.ToString());
+                        var usersvalues = await _identityService.GetUserData(data.Token.Token);
                         _settingsService.MobilePhoneNumber = usersvalues.Entity.MobilePhone;
                         _settingsService.UserId = usersvalues.Entity.UserId;
                         // The token stored here is the same one used to fetch the user data above.
-                        _settingsService.AuthAccessToken = data.id_token.ToString();
+                        _settingsService.AuthAccessToken = data.Token.Token;
                         _settingsService.Email = usersvalues.Entity.Email;
                         // Marks the app as signed in for other parts of the app that read these
                         // flags.
@@ -201,7 +201,7 @@ namespace ObroZa.PageModels
                         _settingsService.LoginDate = DateTime.UtcNow;
                         _settingsService.Username = usersvalues.Entity.Username;
                         _settingsService.ServerDate = DateTime.UtcNow;
-                        App.AccessToken = true;
+                        AppSettings.LoggedIn = true;
                         _settingsService.TenantId = usersvalues.Entity.TenantId;
                         _settingsService.DisplayName = usersvalues.Entity.DisplayName;
                         // Local time, unlike the UTC login and server dates above.
@@ -215,7 +215,7 @@ namespace ObroZa.PageModels
                 else {
                     // Shown when the sign-in reports an exception; the entered code is left in
                     // place so the user can retry.
-                    await CoreMethods.DisplayAlert(Resources.Strings.Login, Resources.Strings.InvalidOTP, Resources.Strings.TryAgain);
+                    await CoreMethods.DisplayAlert(Strings.Login, Strings.InvalidOTP, Strings.TryAgain);
                 }
                 #endregion
             }

@@ -4,9 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using FreshMvvm;
-using ObroZa.BaseClass;
 using ObroZa.Contracts;
-using ObroZa.Controls;
 using ObroZa.NopModels.Register;
 using ObroZa.NopServices;
 using ObroZa.Services.RequestProvider;
@@ -432,7 +430,7 @@ namespace ObroZa.PageModels
                     // This field receives the same numeric dialling code as CountryCode, for
                     // example "44" for "United Kingdom", so whatever reads it gets digits rather
                     // than letters.
-                    Register.SelectedCountryTwoLetterIsoCode = $"{index}";
+                    Register.PhoneNumberConfirmation.SelectedCountryTwoLetterIsoCode = $"{index}";
                 }
 
                 RaisePropertyChanged(nameof(SelectedCountry));
@@ -484,12 +482,12 @@ namespace ObroZa.PageModels
 
             // A new captcha text is generated before the image, because the file name and the
             // drawn text both come from CaptchaCode.
-            CaptchaCode=  convert.GenerateCaptcha();
+            CaptchaCode=  convert.GetRandomText();
             // On iOS the image comes from a converter that takes no path, so the folder and path
             // computed in this branch are not passed on.
             if (Device.RuntimePlatform == Device.iOS)
             {
-                var folderPath = DependencyService.Get<IDeviceService>().GetPersonalFolderPath();
+                var folderPath = DependencyService.Get<IDeviceService>().AppDir();
                 var basepath = Path.Combine(folderPath, $"{CaptchaCode}.png");
                 BitmapFilePath = convert.Convert_Text_to_Image(CaptchaCode, "withoutEmoji", 24);
                 // Returning here keeps the iOS path from falling through to the other branches.
@@ -498,7 +496,7 @@ namespace ObroZa.PageModels
             }
             if (Device.RuntimePlatform == Device.Android)
             {
-                var folderPath = DependencyService.Get<IDeviceService>().GetPersonalFolderPath();
+                var folderPath = DependencyService.Get<IDeviceService>().AppDir();
                 var basepath = Path.Combine(folderPath, $"{CaptchaCode}.png");
                 // On Android the image is written to the personal folder under the captcha text
                 // plus ".png", and the returned value becomes the image source.
@@ -525,13 +523,13 @@ namespace ObroZa.PageModels
             var convert = new Utils();
             // Init builds the first captcha the same way RefreshCaptchaCommand does, so both must
             // be kept in step when the image logic changes.
-            CaptchaCode = convert.GenerateCaptcha();
+            CaptchaCode = convert.GetRandomText();
             // The backing field is set directly, so no change notification for Index is raised
             // during initialisation.
             _myVar = 0;
             if (Xamarin.Forms.Device.RuntimePlatform == Device.iOS)
             {
-                var folderPath = DependencyService.Get<IDeviceService>().GetPersonalFolderPath();
+                var folderPath = DependencyService.Get<IDeviceService>().AppDir();
                 var basepath = Path.Combine(folderPath, $"{CaptchaCode}.png");
                 BitmapFilePath = convert.Convert_Text_to_Image(CaptchaCode, "withoutEmoji", 24);
                 return;
@@ -539,7 +537,7 @@ namespace ObroZa.PageModels
 
             if (Xamarin.Forms.Device.RuntimePlatform == Device.Android)
             {
-                var folderPath = DependencyService.Get<IDeviceService>().GetPersonalFolderPath();
+                var folderPath = DependencyService.Get<IDeviceService>().AppDir();
                 var basepath = Path.Combine(folderPath, $"{CaptchaCode}.png");
                 BitmapFilePath = convert.Convert_Text_to_Image_Skia(CaptchaCode, "withoutEmoji", 24,
                     basepath);
@@ -592,9 +590,9 @@ namespace ObroZa.PageModels
             NopApi_RegisterRequest request = Register;
             try
             {
-                // The response is not inspected, so a call that returns without throwing leaves
-                // the user on this page.
-                var response = await _authService.RegisterCustomerRequestAsync(request);
+                // The new customer goes on to the code check of its phone number.
+                var response = await _authService.NopApi_Register(request);
+                await CoreMethods.PushPageModel<ShopOTPAfterRegistrationPageModel>(response);
 
             }
             catch (HttpRequestExceptionEx httpRequestExceptionEx)

@@ -13,6 +13,10 @@ namespace ObroZa.Services.RequestProvider
         private readonly HttpStatusCode _code;
         public HttpStatusCode HttpCode => _code;
 
+        public HttpRequestExceptionEx()
+        {
+        }
+
         public HttpRequestExceptionEx(HttpStatusCode code)
             : this(code, message: null, inner: null)
         {

@@ -56,6 +56,11 @@ namespace ObroZa.Services.Settings
         public string GuestKey { get; set; }
 
         /// <summary>
+        /// The shop channel the shop pages open with.
+        /// </summary>
+        public Models.Channel Channel { get; set; }
+
+        /// <summary>
         /// The default is returned when the key is absent.
         /// </summary>
         bool GetValueOrDefault(string key, bool defaultValue);
