@@ -132,5 +132,14 @@ namespace ObroZa
         public static string UnablockAndRegisterSerialKey = "HomeData/UnablockAndRegisterSerialKey";
         public static string ActivateCouponCode = "ActivateCouponCode/Activate";
         public static string ActivateCouponCodeRetrieve = "ActivateCouponCode/Retrieve";
+
+        /// <summary>
+        /// Texts of the live players' alerts.
+        /// </summary>
+        public static string Alert = "Alert";
+        public static string OKMessage = "OK";
+        public static string ScreenRecording = "Screen recording";
+        public static string ScreenRecordingIsNotAllowed = "The live class cannot be played while the screen may be recorded.";
+        public static string TransmissionMessage = "The live class is not being broadcast now.";
     }
 }

@@ -43,6 +43,8 @@ namespace ObroZa
         public static bool hme(IDeviceService device) => Check(device);
 
         public static bool IsSyncAllowed(IDeviceService device) => device.HasInternetAccess();
+
+        public static bool IsOnline(IDeviceService device) => device.HasInternetAccess();
     }
 
     public static class DeviceChecks2

@@ -75,5 +75,12 @@ namespace ObroZa
         /// False until the code sets it, so reading it earlier reports failure.
         /// </summary>
         public static bool Success = false;
+
+        /// <summary>
+        /// True while a playback step is under way; the live players open no chat meanwhile.
+        /// </summary>
+        public static bool IsBusy;
+        public static string ErrorPlayer = "The live class could not be played.";
+        public static string ErrorOk = "OK";
     }
 }

@@ -55,6 +55,9 @@ namespace ObroZa.Host
             Print = PrintLine;
             RegisterPlatformServices();
             GlobalSetting.BaseUrl = Environment.GetEnvironmentVariable("OBROZA_API_URL") is { Length: > 0 } url ? url : "http://127.0.0.1:5080/";
+            // The outside hosts that the code names (streaming, meeting, chat portals) are not called: a request to any
+            // host but this machine goes to a proxy address where nothing answers.
+            System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy("http://127.0.0.1:9", BypassOnLocal: true);
 
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (_, alert) => Ask(alert,
                 $"alert: {alert.Title}: {alert.Message} [{string.Join("] [", new[] { alert.Accept, alert.Cancel }.Where(b => b != null))}]"));

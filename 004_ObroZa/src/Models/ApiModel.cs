@@ -43,6 +43,8 @@ namespace ObroZa.Models
         /// </summary>
         public bool? IsHostJoined { get; set; }
         public string status { get; set; }
+        public string StatusAllowed { get; set; }
+        public string ResultMessage { get; set; }
     }
 
     /// <summary>

@@ -17,5 +17,10 @@ namespace ObroZa.Models
         public string TagName { get; set; }
         public string TagTimeStamp { get; set; }
         public string Note { get; set; }
+
+        /// <summary>
+        /// The tag list's search matches this text.
+        /// </summary>
+        public override string ToString() => TagName;
     }
 }

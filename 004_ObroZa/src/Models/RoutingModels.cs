@@ -43,6 +43,7 @@ namespace ObroZa.Models
         public int videoWidth { get; set; }
         public int audioBitrate { get; set; }
         public string videoCodec { get; set; }
+        public string Label { get; set; }
     }
 
     public class StudentUnblockData

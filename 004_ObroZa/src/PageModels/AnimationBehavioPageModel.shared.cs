@@ -8,7 +8,6 @@ namespace ObroZa.PageModels
     using ObroZa.Services.Products;
     using ObroZa.Services.RequestProvider;
     using ObroZa.Services.Settings;
-    using Serenity.Reporting;
     using System;
     using System.Net.Http;
     using System.Net.Http.Headers;

@@ -147,9 +147,9 @@ namespace ObroZa.PageModels
         }
         public async void OpenLive()
         {
-            if (!string.IsNullOrEmpty(productRetrive.Port))
+            if (!string.IsNullOrEmpty(productRetrive.ConfSettingsEncServerAddress))
             {
-                var endPoint = Decrptip(productRetrive.Port);
+                var endPoint = Decrptip(productRetrive.ConfSettingsEncServerAddress);
                 int productNumber = CurrentProduct.ProductId.Value;
                 streamStreamId = (100000 + productNumber).ToString();
                 string url = endPoint;
@@ -175,8 +175,8 @@ namespace ObroZa.PageModels
         }
         async Task<ProductRetrive> ProductResponse(string entityId, bool isrefresh = false)
         {
-            var retrivedetails = string.Format("{0}/{1}", GeneralConstants.server + AppConstants.Product_Retrieve_Url, entityId);
-            if (!Xamarin.Forms.DependencyService.Get<IDeviceService>().IsNetworkConnected())
+            var retrivedetails = string.Format("{0}/{1}", AppConstants.BaseUrl + AppConstants.Product_Retrieve_Url, entityId);
+            if (!Xamarin.Forms.DependencyService.Get<IDeviceService>().HasInternetAccess())
             {
                 ProductRetrive rtt = _barrel.Get<ProductRetrive>(retrivedetails);
                 return rtt;
@@ -238,9 +238,9 @@ namespace ObroZa.PageModels
         }
         async void StopBroadCast()
         {
-            string url = Decrptip(productRetrive.IPAddress);
-            var endPoint = Decrptip(productRetrive.Port);
-            string passvalue = Decrptip(productRetrive.Password);
+            string url = Decrptip(productRetrive.ConfSettingsEncRestUrl);
+            var endPoint = Decrptip(productRetrive.ConfSettingsEncServerAddress);
+            string passvalue = Decrptip(productRetrive.ConfSettingsEncApiSecretKey);
             string token = Jwttoken(passvalue);
             HttpClient client = new HttpClient();
             string statusUrl = string.Format("{0}:8585/Redirect?LiveStreamId={1}", url, streamStreamId);
@@ -258,7 +258,7 @@ namespace ObroZa.PageModels
                 statusResponse.EnsureSuccessStatusCode();
                 var statusText = await statusResponse.Content.ReadAsStringAsync();
                 StreamStatusResponse status = await Task.Run(() => JsonConvert.DeserializeObject<StreamStatusResponse>(statusText));
-                if (status.Status == "Live")
+                if (status.status == "Live")
                 {
                     string urlToPost = string.Format("{0}:8585/Redirect?LiveStreamId={1}&CustomerName={2}&endDate={3}",
                        url,
@@ -280,7 +280,7 @@ namespace ObroZa.PageModels
                         response.EnsureSuccessStatusCode();
                         var str = await response.Content.ReadAsStringAsync();
                         TokenResponse output = await Task.Run(() => JsonConvert.DeserializeObject<TokenResponse>(str));
-                        Token = output.Token;
+                        Token = output.token;
                         IsBroadCasting = true;
                     }
                 }

@@ -197,9 +197,17 @@ namespace ObroZa.PageModels
             get
             {
                 // Each read of the property builds a fresh Command, so a binding that reads it
-                // twice holds two separate instances.
+                // twice holds two separate instances. The typed tag is sent on the content being
+                // played, with the signed-in user and the playing position, before the stack unwinds.
                 return new Command(async () =>
                 {
+                    await _productService.CreateTag(new ContentTag
+                    {
+                        UserId = _settingsService.UserId, UserName = _settingsService.Username, TenantId = _settingsService.TenantId,
+                        ProductId = playMembers.product.ProductId.GetValueOrDefault(), ProductName = playMembers.product.Name,
+                        ContentId = playMembers.content.Id.GetValueOrDefault(), ContentName = playMembers.content.Name,
+                        TagName = TagName, TagTimeStamp = InitialData.timestamp.ToString()
+                    }, _settingsService.AuthAccessToken);
                     await CoreMethods.PopToRoot();
                 });
             }
@@ -214,8 +222,8 @@ namespace ObroZa.PageModels
             {
                 return new Command(async () =>
                 {
-                    // Cancel behaves the same as submit: it unwinds the whole stack to the root
-                    // page.
+                    // Cancel unwinds the whole stack to the root page, as submit does once the
+                    // tag is sent.
                     await CoreMethods.PopToRoot();
                 });
             }

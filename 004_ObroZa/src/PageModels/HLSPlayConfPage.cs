@@ -109,7 +109,7 @@ namespace ObroZa.PageModels
             currentProduct = (Product)initData;
             try
             {
-                productRetrive = await LoadProduct(Convert.ToString(currentProduct.EntityId.Value), false);
+                productRetrive = await LoadProduct(Convert.ToString(currentProduct.ProductId.Value), false);
                 // A null result means offline with no cached entry. In that case nothing is played
                 // and no alert is shown.
                 if (productRetrive != null)
@@ -119,7 +119,7 @@ namespace ObroZa.PageModels
             }
             catch (Exception)
             {
-                productRetrive = await LoadProduct(Convert.ToString(currentProduct.EntityId.Value), true);
+                productRetrive = await LoadProduct(Convert.ToString(currentProduct.ProductId.Value), true);
                 if (productRetrive != null)
                 {
                     initStream();
@@ -169,7 +169,7 @@ namespace ObroZa.PageModels
 
             // When online, the fetched result is always stored, which replaces any older entry and
             // restarts the 30-day window.
-            var productResult = await _productService.ProductResponse(productRetrive, _settingService.Token);
+            var productResult = await _productService.ProductResponse(productRetrive, _settingService.AuthAccessToken);
             barrel.Add<ProductRetrive>(key, productResult, TimeSpan.FromDays(30));
             return productResult;
         }
@@ -178,19 +178,19 @@ namespace ObroZa.PageModels
         {
             // The playback token comes from InitialData, not from the settings token used to fetch
             // the details.
-            Token = global::InitialData.Token;
+            Token = InitialData.Token;
 
             // An empty StreamUrl means the details carry no playable stream, so the user is asked
             // to sign in instead.
-            if (string.IsNullOrEmpty(productRetrive.StreamUrl))
+            if (string.IsNullOrEmpty(productRetrive.ConfSettingsEncServerAddress))
             {
                 await CoreMethods.DisplayAlert(TranslateExtension.StaticContent_signInRequiredTitle, TranslateExtension.StaticContent_signInRequiredMessage, MenuConstants.OK);
                 return;
             }
 
-            string streamUrl = DecryptProductId(productRetrive.StreamUrl);
+            string streamUrl = DecryptProductId(productRetrive.ConfSettingsEncServerAddress);
 
-            var streamId = currentProduct.EntityId.Value;
+            var streamId = currentProduct.ProductId.Value;
             // The stream id is the entity id offset by 100000. For example, EntityId 42 gives
             // "100042".
             var itemId = 100000 + streamId;
@@ -205,7 +205,7 @@ namespace ObroZa.PageModels
             // Every ".vtt" occurrence is removed, not only a trailing one.
             decryptedStreamUrl = decryptedStreamUrl.Replace(".vtt", "");
 
-            string serialKey = SerialKeyProvider.GetSerialKey(currentProduct);
+            string serialKey = SerialKeyProvider.hpw(currentProduct);
             // Format placeholders {0} to {3} receive the URL, token, stream id and serial key in
             // that order.
             string playUrl = string.Format(StringResources.Get(21346), decryptedStreamUrl, Token, streamStreamId, serialKey);

@@ -2,7 +2,6 @@ using FreshMvvm;
 using Newtonsoft.Json;
 using ObroZa.Contracts;
 using ObroZa.Models;
-using ObroZa.NopModels.QuareFen;
 using ObroZa.Pages;
 using ObroZa.Services;
 using Serenity;

@@ -110,11 +110,11 @@ namespace ObroZa.PageModels
 
                 // The decrypted product data forms the base of the stream address; the playlist
                 // path is that base, then the product id, then the fixed index.fmp4.m3u8 name.
-                string _key = _bcCrypt.AESDecryption(ProductRetrive.ProductData, GetKey(), false) ;
+                string _key = _bcCrypt.AESDecryption(ProductRetrive.ConfSettingsEncServerAddress, GetKey(), false) ;
                 string _endpoint = string.Format("{0}/{1}/index.fmp4.m3u8", _key, CurrentProduct.ProductId);
 
                 //this is policy signature
-                string _keys = _bcCrypt.AESDecryption(ProductRetrive.ProductKeys, GetKey(), false);
+                string _keys = _bcCrypt.AESDecryption(ProductRetrive.ConfSettingsEncHashSecretKey, GetKey(), false);
 
                 //this will get us the policy url with the specified expiry seconds from current time.
                 signed_policy_url_generator b = new signed_policy_url_generator(_endpoint, _keys, "YOUR_KEY_PAIR_ID", "YOUR_SIGNING_SECRET");
@@ -150,9 +150,9 @@ namespace ObroZa.PageModels
                     Id = Guid.NewGuid(),
                     DisplayName = _settingsService.DisplayName,
                     Email = _settingsService.Email,
-                    ProductName = CurrentProduct.ProductName,
+                    ProductName = CurrentProduct.Name,
                     PlayMode = playMode,
-                    MobileNumber = CurrentProduct.MobileNumber,
+                    MobileNumber = CurrentProduct.UserMobilePhoneNumber,
                     SerialiKey = InitialData.SERIALKEY,
                     TenantId = (int)CurrentProduct.TenantId,
                     InsertDate = DateTime.Now,
@@ -223,7 +223,7 @@ namespace ObroZa.PageModels
             {
                 // NetworkSpeed values above 1 count as weak here; the alert fires once because
                 // returning false ends the timer.
-                if (_deviceService.NetworkSpeed > 1)
+                if (_deviceService.DeviceLevel > 1)
                 {
                     CoreMethods.DisplayAlert("Connection Quality", "Sorry, your internet connection is weak, ensure you are connected to a very stable internet to enjoy the stream.", "Ok.");
                     return false;
@@ -248,10 +248,10 @@ namespace ObroZa.PageModels
 
             long expiryInMillis = startTimeSecs * 1000;
 
-            string _key = _bcCrypt.AESDecryption(ProductRetrive.ProductData, GetKey(), false);
+            string _key = _bcCrypt.AESDecryption(ProductRetrive.ConfSettingsEncServerAddress, GetKey(), false);
             string _endpoint = string.Format("{0}/{1}/index.fmp4.m3u8", _key, CurrentProduct.ProductId);
 
-            string _keys = _bcCrypt.AESDecryption(ProductRetrive.ProductKeys, GetKey(), false);
+            string _keys = _bcCrypt.AESDecryption(ProductRetrive.ConfSettingsEncHashSecretKey, GetKey(), false);
 
             signed_policy_url_generator b = new signed_policy_url_generator(_endpoint, _keys, "YOUR_KEY_PAIR_ID", "YOUR_SIGNING_SECRET");
             string _url = b.generate(expiryInMillis);

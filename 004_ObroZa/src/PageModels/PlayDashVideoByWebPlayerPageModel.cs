@@ -13,7 +13,6 @@ using Serenity;
 using Microsoft.AppCenter.Crashes;
 using System.Net.Http.Headers;
 using Microsoft.AppCenter.Analytics;
-using ObroZa.Services.Account;
 using ObroZa.Services.Settings;
 using ObroZa.Utilities;
 using JWT;
@@ -98,7 +97,7 @@ namespace ObroZa.PageModels
                 // The cast throws InvalidCastException if initData is not a PlayMembers.
                 PlayMembers result = (PlayMembers)initData;
 
-                CurrentProduct = result;
+                CurrentProduct = result.product;
 
 
                 ProductRetrive = Utilities.MemberUtility.GetProductFull(result);
@@ -216,7 +215,7 @@ namespace ObroZa.PageModels
                     ProductName = CurrentProduct.Name,
                     SerialiKey = InitialData.SERIALKEY,
                     TenantId = CurrentProduct.TenantId.Value,
-                    MobileNumber = CurrentProduct.MobileNumber,
+                    MobileNumber = CurrentProduct.UserMobilePhoneNumber,
                     Id = Guid.NewGuid()
                 };
                 data_request.Entity = conf;
@@ -309,9 +308,9 @@ namespace ObroZa.PageModels
             var encryptedKey = "";
             if (ProductRetrive != null)
             {
-                encryptedToken = ProductRetrive.SecKey;
-                encryptedDisplayName = ProductRetrive.Username;
-                encryptedStreamId = ProductRetrive.Password;
+                encryptedToken = ProductRetrive.ConfSettingsEncRestUrl;
+                encryptedDisplayName = ProductRetrive.ConfSettingsEncServerAddress;
+                encryptedStreamId = ProductRetrive.ConfSettingsEncApiSecretKey;
             }
             // The three AES decryptions overwrite the shared stream hosts and the signing key. If
             // ProductRetrive is null, all three inputs stay empty strings, and the catalog lookup

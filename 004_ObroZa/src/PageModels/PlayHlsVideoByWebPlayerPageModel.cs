@@ -119,15 +119,15 @@ namespace ObroZa.PageModels
                     Email = service.Email,
                     Id = Guid.NewGuid(),
                     InsertDate = DateTime.Now,
-                    InsertUserId = service.ClientID,
+                    InsertUserId = service.UserId,
                     IsActive = 1,
-                    MobileNumber = this.CurrentProduct.MobileNumber,
+                    MobileNumber = this.CurrentProduct.UserMobilePhoneNumber,
                     PlayMode = playMode,
-                    ProductName = this.CurrentProduct.ProductName,
+                    ProductName = this.CurrentProduct.Name,
                     SerialiKey = InitialData.SERIALKEY,
                     TenantId = this.CurrentProduct.TenantId.Value,
                     UpdateDate = DateTime.Now,
-                    UpdateUserId = service.ClientID
+                    UpdateUserId = service.UserId
                 };
                 var saveRequest = new SaveRequest<ConfUserLogs>();
                 saveRequest.Entity = userLog;
@@ -161,8 +161,8 @@ namespace ObroZa.PageModels
             if (initData != null)
             {
                 var secondaryData = (PlayMembers)initData;
-                this.CurrentProduct = secondaryData.Product;
-                this.ProductRetrive = secondaryData.ProductRetrive;
+                this.CurrentProduct = secondaryData.product;
+                this.ProductRetrive = secondaryData.productRetrive;
                 var token = InitialData.Token;
                 var streamId = InitialData.StreamId;
                 var host = InitialData.AMSURL1;
@@ -183,7 +183,7 @@ namespace ObroZa.PageModels
         {
             if (!this.CurrentProduct.IsOffline)
             {
-                int val = _deviceService.GetScreenShotProtection();
+                int val = _deviceService.DeviceLevel;
                 if (val > 1)
                 {
                     this.SourceUrl = "";
@@ -258,7 +258,7 @@ namespace ObroZa.PageModels
                 {
                     if (!InitialData.IsBusy)
                     {
-                        _webService.OpenChatv2(CurrentProduct.Id.Value.ToString(), service.ClientID.ToString());
+                        _webService.OpenChatv2(CurrentProduct.Id.ToString(), service.UserId.ToString());
                     }
                 });
             }
@@ -281,9 +281,9 @@ namespace ObroZa.PageModels
                     var _prod = this.ProductRetrive;
                     if (_prod != null)
                     {
-                        _country = _prod.StreamingRegion;
-                        _countryCode = _prod.StreamingRegionCode;
-                        _ipAddress = _prod.StreamingAccIP;
+                        _country = _prod.ConfSettingsEncRestUrl;
+                        _countryCode = _prod.ConfSettingsEncServerAddress;
+                        _ipAddress = _prod.ConfSettingsEncApiSecretKey;
                     }
                     InitialData.AMSURL = _crypt.AESDecryption(_country, MyToken(), false);
                     InitialData.AMSURL1 = _crypt.AESDecryption(_countryCode, MyToken(), false);
@@ -355,9 +355,9 @@ namespace ObroZa.PageModels
                     var _prod = this.ProductRetrive;
                     if (_prod != null)
                     {
-                        _country = _prod.StreamingRegion;
-                        _countryCode = _prod.StreamingRegionCode;
-                        _ipAddress = _prod.StreamingAccIP;
+                        _country = _prod.ConfSettingsEncRestUrl;
+                        _countryCode = _prod.ConfSettingsEncServerAddress;
+                        _ipAddress = _prod.ConfSettingsEncApiSecretKey;
                     }
                     InitialData.AMSURL = _crypt.AESDecryption(_country, MyToken(), false);
                     InitialData.AMSURL1 = _crypt.AESDecryption(_countryCode, MyToken(), false);
@@ -411,9 +411,9 @@ namespace ObroZa.PageModels
                                 this.ResolutionsList = _resolutionsList;
                                 foreach (var item in this.ResolutionsList)
                                 {
-                                    if (item.Height != 0 && item.Label == ApiConstants.DefaltName)
+                                    if (item.videoHeight != 0 && item.Label == ApiConstants.DefaltName)
                                     {
-                                        var _height = item.Height;
+                                        var _height = item.videoHeight;
                                         if (_height > 0 && _height < 199)
                                         {
                                             _height = 144;
@@ -503,9 +503,9 @@ namespace ObroZa.PageModels
                     var _prod = this.ProductRetrive;
                     if (_prod != null)
                     {
-                        _country = _prod.StreamingRegion;
-                        _countryCode = _prod.StreamingRegionCode;
-                        _ipAddress = _prod.StreamingAccIP;
+                        _country = _prod.ConfSettingsEncRestUrl;
+                        _countryCode = _prod.ConfSettingsEncServerAddress;
+                        _ipAddress = _prod.ConfSettingsEncApiSecretKey;
                     }
                     InitialData.AMSURL = _crypt.AESDecryption(_country, MyToken(), false);
                     InitialData.AMSURL1 = _crypt.AESDecryption(_countryCode, MyToken(), false);

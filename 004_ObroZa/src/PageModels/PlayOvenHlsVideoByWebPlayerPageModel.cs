@@ -152,7 +152,7 @@ namespace ObroZa.PageModels
           Email = EmailReader.GetEmail(settingsService),
           Id = Guid.NewGuid(),
           InsertDate = DateTime.Now,
-          InsertUserId = UserIdProvider.GetUserId(settingsService),
+          InsertUserId = UserIdProvider.Get(settingsService),
           IsActive = 1,
           MobileNumber = MobileNumberReader.GetMobileNumber(CurrentProduct),
           PlayMode = playMode,
@@ -160,7 +160,7 @@ namespace ObroZa.PageModels
           SerialiKey = InitialData.SERIALKEY,
           TenantId = TenantIdMapper.GetTenantId(CurrentProduct).Value,
           UpdateDate = DateTime.Now,
-          UpdateUserId = UserIdProvider.GetUserId(settingsService)
+          UpdateUserId = UserIdProvider.Get(settingsService)
         };
 
         var saveRequest = new SaveRequest<ConfUserLogs>();
@@ -349,7 +349,7 @@ namespace ObroZa.PageModels
         return;
       }
 
-      webService.OpenChatv2(IdExtractor.GetId(CurrentProduct).Value.ToString(), UserIdProvider.GetUserId(settingsService).ToString());
+      webService.OpenChatv2(IdExtractor.GetId(CurrentProduct).Value.ToString(), UserIdProvider.Get(settingsService).ToString());
     }
   }
 }

@@ -88,19 +88,19 @@ namespace ObroZa.PageModels
             {
                 ConfUserLogs userLog = new ConfUserLogs
                 {
-                    DisplayName = _settingsService.DisplayName(),
-                    Email = _settingsService.Email(),
+                    DisplayName = _settingsService.DisplayName,
+                    Email = _settingsService.Email,
                     Id = Guid.NewGuid(),
                     InsertDate = DateTime.Now,
-                    InsertUserId = _settingsService.UserId(),
+                    InsertUserId = _settingsService.UserId,
                     IsActive = 1,
-                    MobileNumber = CurrentProduct.MobileNumber,
+                    MobileNumber = CurrentProduct.UserMobilePhoneNumber,
                     PlayMode = playMode,
-                    ProductName = CurrentProduct.ProductName,
+                    ProductName = CurrentProduct.Name,
                     SerialiKey = InitialData.SERIALKEY,
                     TenantId = CurrentProduct.TenantId.Value,
                     UpdateDate = DateTime.Now,
-                    UpdateUserId = _settingsService.UserId()
+                    UpdateUserId = _settingsService.UserId
                 };
 
                 var saveRequest = new SaveRequest<ConfUserLogs>();
@@ -134,8 +134,8 @@ namespace ObroZa.PageModels
             if (initData != null)
             {
                 PlayMembers playMembers = (PlayMembers)initData;
-                CurrentProduct = playMembers.Product;
-                ProductRetrive = playMembers.ProductRetrive;
+                CurrentProduct = playMembers.product;
+                ProductRetrive = playMembers.productRetrive;
 
                 string token = InitialData.Token;
                 string streamId = InitialData.StreamId;
@@ -158,7 +158,7 @@ namespace ObroZa.PageModels
         {
             if (!CurrentProduct.IsOffline)
             {
-                int deviceTier = _deviceService.GetDeviceTier();
+                int deviceTier = _deviceService.DeviceLevel;
                 if (deviceTier > 1)
                 {
                     SourceUrl = "";
@@ -205,9 +205,9 @@ namespace ObroZa.PageModels
             ProductRetrive productRetrive = ProductRetrive;
             if (productRetrive != null)
             {
-                value = productRetrive.AMSKey;
-                value2 = productRetrive.AMSURL;
-                value3 = productRetrive.StreamStatus;
+                value = productRetrive.ConfSettingsEncRestUrl;
+                value2 = productRetrive.ConfSettingsEncServerAddress;
+                value3 = productRetrive.ConfSettingsEncApiSecretKey;
             }
             InitialData.AMSURL = bCCrypt.AESDecryption(value, decrypt(), false);
             InitialData.AMSURL1 = bCCrypt.AESDecryption(value2, decrypt(), false);
@@ -332,7 +332,7 @@ namespace ObroZa.PageModels
         {
             if (NetworkExtension.CheckNetworkAccess())
             {
-                _webservice.OpenChatv2(CurrentProduct.UserId.Value.ToString(), _settingsService.UserId().ToString());
+                _webservice.OpenChatv2(CurrentProduct.UserId.ToString(), _settingsService.UserId.ToString());
             }
         }
 

@@ -69,22 +69,22 @@ namespace ObroZa.PageModels
             if (initData != null)
             {
                 // initData must be a PlayMembers; any other non-null type throws
-                // InvalidCastException here. A null product or content makes the following lines
+                // InvalidCastException here. A null productRetrive makes the following lines
                 // throw NullReferenceException.
                 var playMembers = (PlayMembers)initData;
-                ProductRetrive = playMembers.product;
-                CurrentProduct = playMembers.product.product;
+                ProductRetrive = playMembers.productRetrive;
+                CurrentProduct = playMembers.product;
 
-                // content.url holds the encrypted meeting number, not an address. It and
-                // content.btn, the password, are decrypted with the same key.
-                var convertZoomMeetingIdDecrypt = _bcCrypt.AESDecryption(playMembers.product.content.url, GetKeyCommonCipher(), false);
+                // EncZoomMeetingID holds the encrypted meeting number, not an address. It and
+                // EncZoomMeetingPassword, the password, are decrypted with the same key.
+                var convertZoomMeetingIdDecrypt = _bcCrypt.AESDecryption(playMembers.productRetrive.EncZoomMeetingID, GetKeyCommonCipher(), false);
                 ZoomMeetingModel zoomMeetingModel = new ZoomMeetingModel();
                 // Every value is URL-encoded before it goes into the query string, so a space, '&'
                 // or '=' in a name, e-mail or password cannot split a value or add a parameter.
                 zoomMeetingModel.Username = HttpUtility.UrlEncode(_settingsService.Username);
                 zoomMeetingModel.UserEmail = HttpUtility.UrlEncode(_settingsService.Email);
                 zoomMeetingModel.MeetingNumber = HttpUtility.UrlEncode(convertZoomMeetingIdDecrypt);
-                var convertZoomPasswordDecrypt = _bcCrypt.AESDecryption(playMembers.product.content.btn, GetKeyCommonCipher(), false);
+                var convertZoomPasswordDecrypt = _bcCrypt.AESDecryption(playMembers.productRetrive.EncZoomMeetingPassword, GetKeyCommonCipher(), false);
                 zoomMeetingModel.Password = HttpUtility.UrlEncode(convertZoomPasswordDecrypt);
                 // The parameter names here must match what the meeting client page reads. The
                 // address is relative.

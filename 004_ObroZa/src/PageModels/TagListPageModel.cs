@@ -85,6 +85,16 @@ namespace ObroZa.PageModels
             _productService = productService;
         }
         /// <summary>
+        /// The signed-in user's tags, as the server holds them; the full list stays in ContentTagsList.
+        /// </summary>
+        public override async void Init(object initData)
+        {
+            base.Init(initData);
+            ContentTags = await _productService.ListTag(_settingsService.AuthAccessToken, _settingsService.UserId);
+            ContentTagsList = ContentTags;
+        }
+
+        /// <summary>
         /// A new Command is built on every read of this property.
         /// </summary>
         public Command BackCommand => new Command(GoBack);
