@@ -140,5 +140,14 @@ namespace ObroZa
         public static string OpenLorviza_Privacy = "https://www.company.example/privacy-policy/";
         public static string OpenLorviza_Terms = "https://www.app.example/{0}";
         public static string OpenLorviza_Terms_Index = "terms";
+
+        /// <summary>
+        /// Texts of the live players' alerts.
+        /// </summary>
+        public static string Alert = "Alert";
+        public static string OKMessage = "OK";
+        public static string ScreenRecording = "Screen recording";
+        public static string ScreenRecordingIsNotAllowed = "The live class cannot be played while the screen may be recorded.";
+        public static string TransmissionMessage = "The live class is not being broadcast now.";
     }
 }

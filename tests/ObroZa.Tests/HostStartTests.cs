@@ -30,13 +30,16 @@ public class HostStartTests : IClassFixture<ServerFixture>
         using (var first = new HostSession(data))
         {
             first.Start();
-            var signedIn = first.Send("open ShopLoginPageModel") + first.Send("type Username maria@example.com") +
-                first.Send("type Password maria-pass-1") + first.Send("tap Sign in");
-            Assert.Contains("tabs: [Shop] | Our Services | Activation | Local | Account | Resources", signedIn);
+            Assert.Contains("tabs: [Shop] | Our Services | Activation | Local | Account | Resources", SignIn(first));
             first.Send("quit");
         }
         using var host = new HostSession(data);
 
         Assert.Contains("tabs: [Curso] | Adquirir | Activar | Offline | Perfil | Acerca de", host.Start());
     }
+
+    /// <summary>The seed user signs in through the shop login screen; gives back what the host printed.</summary>
+    internal static string SignIn(HostSession host) =>
+        host.Send("open ShopLoginPageModel") + host.Send("type Username maria@example.com") +
+        host.Send("type Password maria-pass-1") + host.Send("tap Sign in");
 }
