@@ -8,6 +8,8 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Xamarin.Forms.Platform.WPF;
 
+[assembly: ExportRenderer(typeof(Syncfusion.ListView.XForms.ExtendedScrollView), typeof(Syncfusion.ListView.XForms.WPF.ExtendedScrollViewRenderer))]
+
 namespace Syncfusion.ListView.XForms.WPF
 {
     using ScrollView = System.Windows.Controls.ScrollViewer;

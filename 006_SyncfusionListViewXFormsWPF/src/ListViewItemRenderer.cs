@@ -1,3 +1,5 @@
+[assembly: Xamarin.Forms.Platform.WPF.ExportRenderer(typeof(Syncfusion.ListView.XForms.ListViewItem), typeof(Syncfusion.ListView.XForms.WPF.ListViewItemRenderer))]
+
 namespace Syncfusion.ListView.XForms.WPF
 {
     using global::System;

@@ -1,6 +1,8 @@
 using Syncfusion.ListView.XForms.WPF;
 
 
+[assembly: Xamarin.Forms.Dependency(typeof(Syncfusion.ListView.XForms.WPF.LocalizeText))]
+
 namespace Syncfusion.ListView.XForms.WPF
 {
     // This interface help to localize text in any language which is a implement in provided sample.

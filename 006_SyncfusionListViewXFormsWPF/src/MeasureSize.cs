@@ -7,6 +7,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.WPF;
 
+[assembly: Dependency(typeof(Syncfusion.ListView.XForms.WPF.MeasureSize))]
+
 namespace Syncfusion.ListView.XForms.WPF
 {
     /// <summary>

@@ -1,3 +1,5 @@
+[assembly: Xamarin.Forms.Platform.WPF.ExportRenderer(typeof(Syncfusion.ListView.XForms.SfListView), typeof(Syncfusion.ListView.XForms.WPF.SfListViewControlRenderer))]
+
 namespace Syncfusion.ListView.XForms.WPF
 {
     using Xamarin.Forms.Platform.WPF;

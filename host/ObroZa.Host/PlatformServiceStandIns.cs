@@ -225,6 +225,9 @@ namespace ObroZa.Host
         /// <summary>A desktop opens every product, not only those marked for offline use.</summary>
         public int DeviceLevel => 1;
 
+        /// <summary>This machine's display does not turn.</summary>
+        public Task SetDisplayOrientation(DisplayOrientation orientation) => Task.CompletedTask;
+
         public string AppDir() => Xamarin.Essentials.FileSystem.AppDataDirectory;
 
         public string CreateDirectoryForCaptcha() => Directory.CreateDirectory(Path.Combine(AppDir(), "captcha")).FullName;

@@ -4,5 +4,8 @@ namespace LibVLCSharp.WPF
     public class VideoView : System.Windows.Controls.ContentControl
     {
         public LibVLCSharp.Shared.MediaPlayer MediaPlayer { get; set; }
+
+        /// <summary>The native window the video is drawn in: none here.</summary>
+        public System.IntPtr Handle => System.IntPtr.Zero;
     }
 }

@@ -51,6 +51,12 @@ namespace MonkeyCache.LiteDB
         public void Add<T>(string key, T data, TimeSpan expireIn) =>
             Entries.Upsert(new Entry { Id = key, Contents = JsonConvert.SerializeObject(data), ExpirationDate = DateTime.UtcNow.Add(expireIn) });
 
+        public void Empty(params string[] key)
+        {
+            foreach (var k in key)
+                Entries.Delete(k);
+        }
+
         public bool IsExpired(string key)
         {
             var entry = Entries.FindById(key);

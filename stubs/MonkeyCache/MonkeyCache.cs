@@ -13,5 +13,8 @@ namespace MonkeyCache
 
         /// <summary>True when the entry's time has passed, or when nothing is stored under the key.</summary>
         bool IsExpired(string key);
+
+        /// <summary>Removes the entries of the keys given.</summary>
+        void Empty(params string[] key);
     }
 }

@@ -3,7 +3,7 @@ using Xamarin.Forms;
 
 namespace Syncfusion.ListView.XForms
 {
-    public class SfListView : Xamarin.Forms.ListView
+    public partial class SfListView : Xamarin.Forms.ListView
     {
         public static readonly BindableProperty IsBusyProperty = BindableProperty.Create(nameof(IsBusy), typeof(bool), typeof(SfListView), false);
 

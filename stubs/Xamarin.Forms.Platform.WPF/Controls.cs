@@ -8,3 +8,21 @@ namespace Xamarin.Forms.Platform.WPF.Controls
         protected virtual void Disappearing() { }
     }
 }
+
+namespace Xamarin.Forms.Platform.WPF
+{
+    /// <summary>The window that hosts a Forms application.</summary>
+    public class FormsApplicationPage : System.Windows.Window
+    {
+        public void LoadApplication(Xamarin.Forms.Application application) { }
+    }
+}
+
+namespace Xamarin.Forms
+{
+    /// <summary>Starts Forms on the WPF platform.</summary>
+    public static class Forms
+    {
+        public static void Init() { }
+    }
+}

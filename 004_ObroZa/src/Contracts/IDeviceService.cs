@@ -66,5 +66,16 @@ namespace ObroZa.Contracts
         /// Above 1, the device may open only products that are marked for offline use.
         /// </summary>
         int DeviceLevel { get; }
+
+        /// <summary>
+        /// Turns the display to the orientation given, where the device can turn.
+        /// </summary>
+        System.Threading.Tasks.Task SetDisplayOrientation(DisplayOrientation orientation);
+    }
+
+    public enum DisplayOrientation
+    {
+        Portrait,
+        Landscape
     }
 }

@@ -26,6 +26,8 @@ namespace ObroZa.Enums
 
         AppRequiredMandatoryUpdate,
 
-        Shop
+        Shop,
+
+        Home
     }
 }

@@ -18,5 +18,12 @@ namespace ObroZa.Models
         public string FileName { get; set; }
         /// <summary>video, audio, pdf or html.</summary>
         public string ContentType { get; set; }
+        /// <summary>What the container's file comments say of the user the file was made for.</summary>
+        public UserComments UserComments { get; set; }
+    }
+
+    public class UserComments
+    {
+        public long Uid { get; set; }
     }
 }

@@ -14,5 +14,7 @@ namespace ObroZa.Models
         public int TenantId { get; set; }
         public bool IsDevice { get; set; }
         public bool IsAdmin { get; set; }
+        public bool EmailVerified { get; set; }
+        public bool MobilePhoneVerified { get; set; }
     }
 }

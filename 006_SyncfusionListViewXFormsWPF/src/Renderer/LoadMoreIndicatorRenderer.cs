@@ -2,6 +2,8 @@ using System.ComponentModel;
 using Syncfusion.Windows.Controls.Notification;
 using Xamarin.Forms.Platform.WPF;
 
+[assembly: ExportRenderer(typeof(Syncfusion.ListView.XForms.LoadMoreIndicator), typeof(Syncfusion.ListView.XForms.WPF.Renderer.LoadMoreIndicatorRenderer))]
+
 namespace Syncfusion.ListView.XForms.WPF.Renderer
 {
     /// <summary>

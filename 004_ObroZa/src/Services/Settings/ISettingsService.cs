@@ -44,6 +44,11 @@ namespace ObroZa.Services.Settings
         /// </summary>
         public string DeviceJson { get; set; }
 
+        /// <summary>
+        /// The courses of this user with the code of the machine each was activated for.
+        /// </summary>
+        System.Collections.Generic.List<Models.AppMachineCourse> AllAppMachinesCourses { get; set; }
+
         public int PlayerType { get; set; }
 
         public bool ForceCloudRefresh { get; set; }

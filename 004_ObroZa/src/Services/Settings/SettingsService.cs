@@ -36,6 +36,7 @@ namespace ObroZa.Services.Settings
         readonly string _guestKeyKey = string.Format("{0}_{1}", nameof(SettingsService.GuestKey), VersionTracking.CurrentBuild);
         readonly string _localeKey = string.Format("{0}_{1}", "Locale", VersionTracking.CurrentBuild);
         readonly string _severDateKey = string.Format("{0}_{1}", nameof(SettingsService.ServerDate), VersionTracking.CurrentBuild);
+        readonly string _allAppMachinesCoursesKey = string.Format("{0}_{1}", nameof(SettingsService.AllAppMachinesCourses), VersionTracking.CurrentBuild);
         /// <summary>
         /// These two keys use the same name_build shape as the ones above.
         /// </summary>
@@ -199,6 +200,15 @@ namespace ObroZa.Services.Settings
             {
                 AddOrUpdateValue(_lastUpdateDateKey, value);
             }
+        }
+
+        /// <summary>
+        /// Kept as JSON; empty until set.
+        /// </summary>
+        public List<AppMachineCourse> AllAppMachinesCourses
+        {
+            get => Newtonsoft.Json.JsonConvert.DeserializeObject<List<AppMachineCourse>>(GetValueOrDefault(_allAppMachinesCoursesKey, "")) ?? new List<AppMachineCourse>();
+            set => AddOrUpdateValue(_allAppMachinesCoursesKey, Newtonsoft.Json.JsonConvert.SerializeObject(value));
         }
 
         public string DeviceJson

@@ -50,7 +50,7 @@ namespace ObroZa.WPF
                     {
                         WebClient client = new WebClient();
                         client.Headers.Clear();
-                        client.Headers.Add("Response", ContentId.ToString());
+                        client.Headers.Add("id", ContentId.ToString());
                         client.DownloadFileCompleted += Client_DownloadFileCompleted;
                         client.DownloadProgressChanged += Client_DownloadProgressChanged;
                         client.DownloadFileAsync(new Uri(url), _filepath);
@@ -76,11 +76,15 @@ namespace ObroZa.WPF
 
         private void Client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
+            var client = (WebClient)sender;
+            webClients.Remove(client);
+            IsActive = webClients.Count > 0;
+            handler?.Invoke(this, new DownloadEventArgs(Convert.ToInt32(client.Headers["id"]), !e.Cancelled && e.Error == null, e.Cancelled));
         }
 
         private void Client_DownloadProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-
+            _handler?.Invoke(this, new DownloadProgressEventArgs { ID = Convert.ToInt32(((WebClient)sender).Headers["id"]), DownloadPercentage = e.ProgressPercentage });
         }
 
         public void DeleteFile(string url, string folder, int ContentId)
@@ -130,7 +134,7 @@ namespace ObroZa.WPF
                 var _filepath = string.Empty;
                 try
                 {
-                    var path = Path.Combine(Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), folder, Path.GetFileName(url));
+                    var path = Path.Combine(Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), folder, Path.GetFileName(url));
 
                     _filepath = path;
                     FilePath = _filepath;

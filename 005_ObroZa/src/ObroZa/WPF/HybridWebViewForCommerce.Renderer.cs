@@ -7,6 +7,8 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.WPF;
 
+[assembly: ExportRenderer(typeof(HybridWebViewForCommerce), typeof(ObroZa.WPF.HybridWebViewForCommerceRenderer))]
+
 namespace ObroZa.WPF
 {
     /// <summary>

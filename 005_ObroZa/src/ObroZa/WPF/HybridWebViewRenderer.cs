@@ -7,6 +7,8 @@ using Xamarin.Forms;
 using Newtonsoft.Json.Linq;
 
 
+[assembly: ExportRenderer(typeof(HybridWebView), typeof(ObroZa.WPF.HybridWebViewRenderer))]
+
 namespace ObroZa.WPF
 {
     /// <summary>

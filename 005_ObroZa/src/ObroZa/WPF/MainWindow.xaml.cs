@@ -58,7 +58,8 @@ namespace ObroZa.WPF
          Xamarin.Forms.DependencyService.Register<IPdfService, PdfService>();
          Xamarin.Forms.DependencyService.Register<IWebService, WebService>();
          Xamarin.Forms.DependencyService.Register<IDeviceService, DeviceService>();
-         Xamarin.Forms.DependencyService.Register<IFilePickerService, global::FilePickerService>();
+         Xamarin.Forms.DependencyService.Register<IFilePickerService, FilePickerService>();
+         Xamarin.Forms.DependencyService.Register<ObroZa.Interfaces.IDownloader, Downloader_WPF>();
          BringToForeground();
          string version;
          try

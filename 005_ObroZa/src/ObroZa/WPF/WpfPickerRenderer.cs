@@ -1,6 +1,9 @@
 using Xamarin.Forms.Platform.WPF;
 using Xamarin.Forms;
 using System.Windows.Controls;
+using SelectionChangedEventArgs = System.Windows.Controls.SelectionChangedEventArgs;
+
+[assembly: ExportRenderer(typeof(Picker), typeof(ObroZa.WPF.WpfPickerRenderer))]
 
 namespace ObroZa.WPF
 {

@@ -3,10 +3,10 @@ using ObroZa.CustomControls;
 using WFrame = System.Windows.Controls.Border;
 using WThickness = System.Windows.Thickness;
 using WCornerRadius = System.Windows.CornerRadius;
-using ObroZa.Extensions;
 using System.Windows.Input;
 using Xamarin.Forms;
-using BrariNix.WPF.CustomControls;
+
+[assembly: ExportRenderer(typeof(CustomFrame), typeof(BrariNix.WPF.CustomControls1.CustomFrameRenderer))]
 
 namespace BrariNix.WPF.CustomControls1
 {

@@ -3,6 +3,8 @@ using ObroZa.CustomControls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.WPF;
 
+[assembly: ExportRenderer(typeof(ObroZa.Pages.ShopForgotPasswordPage), typeof(BrariNix.WPF.CustomRenderers.PlatformWPFShopForgotPasswordPageRenderer))]
+
 namespace BrariNix.WPF.CustomRenderers
 {
     public class PlatformWPFShopForgotPasswordPageRenderer : Xamarin.Forms.Platform.WPF.PageRenderer

@@ -2,6 +2,8 @@ using System.Reflection;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.WPF;
 
+[assembly: ExportRenderer(typeof(ObroZa.Pages.PlatformViewPdfPage), typeof(ObroZa.WPF.CustomRenderers.WpfViewPdfPageRenderer))]
+
 namespace ObroZa.WPF.CustomRenderers
 {
 	public class WpfViewPdfPageRenderer : PageRenderer

@@ -1,7 +1,4 @@
-using Syncfusion.UI.Xaml.Grid;
 using Syncfusion.Windows.Shared;
-using Syncfusion.UI.Xaml.TreeGrid;
-using Syncfusion.UI.Xaml.TreeGrid.Filtering;
 using ObroZa.Contracts;
 
 namespace ObroZa.WPF.PageModels

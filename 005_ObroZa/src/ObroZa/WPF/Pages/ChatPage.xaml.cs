@@ -1,6 +1,4 @@
 using ObroZa.Models;
-using ObroZa.Services.Web;
-using ObroZa.WPF.ViewModels;
 using System;
 using System.Windows;
 

@@ -13,7 +13,6 @@ using Newtonsoft.Json.Linq;
 using ObroZa.Models;
 using ObroZa.Services.Settings;
 using ObroZa.Utilities;
-using ObroZa.ViewModels;
 
 namespace ObroZa.WPF.Pages
 {
@@ -40,7 +39,7 @@ namespace ObroZa.WPF.Pages
         }
 
         readonly BCCrypt bCCrypt = new();
-        public McqExamPage(ExamAttemptList examAttemptList, Content content, Product product, ISettingsService settingsService, bool ForReport)
+        public McqExamPage(ExamAttemptList examAttemptList, Content content, Product product, ISettingsService settingsService, bool ForReport = false)
         {
             InitializeComponent();
             currentExamAttempList = examAttemptList;
@@ -72,10 +71,10 @@ namespace ObroZa.WPF.Pages
         {
             var productId = currentProduct.Id;
             var contentId = currentContent.Id;
-            var examId = currentExamAttempList.ExamId;
-            int examAttempId = (from ea in currentContent.ExamAttempts.Where(t => t.Status == 2) select ea.Id).FirstOrDefault();
+            var examId = currentContent.ExamId;
+            int examAttempId = (from ea in currentExamAttempList.ExamAttempts.Where(t => t.EStatus == 2) select ea.Id).FirstOrDefault();
             if (examAttempId == 0)
-                examAttempId = (from ea in currentContent.ExamAttempts.Where(t => t.Status == 0) select ea.Id).FirstOrDefault();
+                examAttempId = (from ea in currentExamAttempList.ExamAttempts.Where(t => t.EStatus == 0) select ea.Id).FirstOrDefault();
             var queryValue = productId + "-" + examId + "-" + contentId + "-" + examAttempId;
             try
             {
@@ -90,7 +89,7 @@ namespace ObroZa.WPF.Pages
         {
             var productId = currentProduct.Id;
             var contentId = currentContent.Id;
-            var examId = currentExamAttempList.ExamId;
+            var examId = currentContent.ExamId;
             int examAttempId = examattemptId;
             var appMachineCode = (from ap in _settingService.AllAppMachinesCourses where ap.ProductName.ToLower().Equals(currentProduct.Name.ToLower()) select ap.AppMachineCode).FirstOrDefault();
             var QsUrl = new JObject();

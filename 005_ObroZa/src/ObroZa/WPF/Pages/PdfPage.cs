@@ -2,7 +2,6 @@ using ObroZa.Models;
 using ObroZa.Services.Settings;
 using ObroZa.WPF;
 using ObroZa.WPF.Services;
-using Syncfusion.Pdf;
 using Syncfusion.SfSkinManager;
 using Syncfusion.Windows.PdfViewer;
 using static ObroZa.WPF.MainWindow;
@@ -177,7 +176,7 @@ namespace ObroZa.WPF.Pages
             {
                 // Offline, the file is loaded from the product's local path. Online, it is loaded
                 // by the product Id string.
-                if (Xamarin.Forms.DependencyService.Get<ObroZa.Contracts.IDeviceService>().WorkOffline())
+                if (!Xamarin.Forms.DependencyService.Get<ObroZa.Contracts.IDeviceService>().HasInternetAccess())
                 {
                     pdfviewer1.Load(this.CurrentProduct.ObroZaInfo.PhysicalPath);
                     pdfviewer1.PageTextSearchResultHighlighted += pdfviewer1_PageSearchTextHighlighted;

@@ -58,9 +58,9 @@ namespace ObroZa.WPF.Pages
                 // from the text box as typed, even when it is empty.
                 ContentTag item = new ContentTag{ UserId = settings.UserId,
                 UserName = settings.Username, TenantId = settings.TenantId,
-                ProductId = ObroZa.WPF.InitialData.ProductId, ProductName = ObroZa.WPF.InitialData.ProductName,
-                ContentId = ObroZa.WPF.InitialData.ContentId,ContentName = ObroZa.WPF.InitialData.ContentName,
-                TagName = textboxtags.Text,TagTimeStamp = ObroZa.WPF.InitialData.timestamp.ToString()};
+                ProductId = InitialData.ProductId, ProductName = InitialData.ProductName,
+                ContentId = InitialData.ContentId,ContentName = InitialData.ContentName,
+                TagName = textboxtags.Text,TagTimeStamp = InitialData.timestamp.ToString()};
 
                 // The success message is shown only after CreateTag completes without throwing.
                 await _productService.CreateTag(item, settings.AuthAccessToken);

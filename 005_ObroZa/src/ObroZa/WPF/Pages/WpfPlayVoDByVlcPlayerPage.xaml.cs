@@ -10,7 +10,6 @@ using MonkeyCache;
 using MonkeyCache.LiteDB;
 using ObroZa.Contracts;
 using ObroZa.PageModels;
-using ObroZa.Util;
 using LibVLCSharp.WPF;
 using System.Runtime.InteropServices;
 using ObroZa.WPF.Services;

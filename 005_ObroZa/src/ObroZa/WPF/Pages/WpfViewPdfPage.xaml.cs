@@ -120,7 +120,7 @@ namespace ObroZa.WPF.Pages
         {
             // This overwrites the demo watermark set on load, so which text shows depends on
             // whether a tick has happened yet.
-            sfPdfViewer.ViewModel.PdfColumnViewModel.Watermark = _deviceService.GetDeviceSerialNo().ToString();
+            sfPdfViewer.ViewModel.PdfColumnViewModel.Watermark = _deviceService.Id().ToString();
         }
 
         private void SfPdfViewer_DocumentLoaded(object sender, EventArgs e)

@@ -92,8 +92,7 @@ namespace ObroZa.WPF.Services
 		public long opens => GetInfo("opens", "15").ToInt64();
 
 		/// <summary>
-		/// This stays a string, unlike the other limits, because Product.MaxWatchTime is assigned
-		/// it as it is.
+		/// This stays a string, unlike the other limits; GetProduct parses it into Product.WatchTime.
 		/// </summary>
 		public string watchtime => GetInfo("watchtime", "10");
 
@@ -185,8 +184,8 @@ namespace ObroZa.WPF.Services
                 var mapping = JsonConvert.DeserializeObject<Mapping>(json);
                 ContentInfo aa = new ContentInfo
                 {
-                    Id = mapping.ContentId,
-                    Extension = mapping.Extension,
+                    ContentId = mapping.ContentId,
+                    ContentExtension = mapping.Extension,
                     UserComments = mapping.UserComments
                 };
                 if (aa.UserComments.Uid != 0)
@@ -270,22 +269,22 @@ namespace ObroZa.WPF.Services
         {
             return new Product
             {
-                Id = productid,
+                Id = (int)productid,
 
-                Code = productcode,
-                Title = productname,
+                ProductCode = (int)productcode,
+                Name = productname,
                 ContactName = contactname,
                 ContactEmail = contactemail,
                 ContactMobile = contactmobile,
 
-                EMaxOpens = eopens,
-                EMaxWatchTime = ewatchtime,
-                EValidity = evalidity,
-                MaxOpens = opens,
+                EOpens = (short)eopens,
+                EWatchTime = (short)ewatchtime,
+                EValidity = (short)evalidity,
+                Opens = (int)opens,
 
-                MaxWatchTime = watchtime,
-                Validity = validity,
-                TenantId = tenantid
+                WatchTime = float.Parse(watchtime),
+                ValidityInDays = (int)validity,
+                TenantId = (int)tenantid
             };
         }
 

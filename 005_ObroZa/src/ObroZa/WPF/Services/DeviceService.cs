@@ -145,6 +145,14 @@ namespace ObroZa.WPF.Services
 
         public int DeviceLevel => 1;
 
+        /// <summary>
+        /// A desktop's display does not turn.
+        /// </summary>
+        public System.Threading.Tasks.Task SetDisplayOrientation(DisplayOrientation orientation)
+        {
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+
         public string CreateDirectoryForCaptcha()
         {
             return Directory.CreateDirectory(AppDir() + @"\Files\Captchaimages").FullName;
@@ -337,6 +345,11 @@ namespace ObroZa.WPF.Services
         public string AppVer()
         {
             return $"WPF {AppSettings.WpfVersionMajor}.{AppSettings.WpfVersionMinor}.{AppSettings.WpfBuildNumber}.{AppSettings.WpfBuildVersion}";
+        }
+
+        public string GetAppVersion()
+        {
+            return $"{AppSettings.WpfVersionMajor}.{AppSettings.WpfVersionMinor}.{AppSettings.WpfBuildNumber}.{AppSettings.WpfBuildVersion}";
         }
 
         public int FreeTcpPort()

@@ -14,7 +14,7 @@ namespace ObroZa.WPF.Services
         public void OpenPdfViewer(string filePath, Product product)
         {
 
-            Pages.MainWindows viewer = new(filePath, product.ID, product.TotalItems, "Test");
+            Pages.MainWindows viewer = new(filePath, product.Id, product.TotalItems, "Test");
             viewer.Show();
         }
 

@@ -36,9 +36,9 @@ namespace ObroZa.WPF.Services
         {
             // No window opens when productRetrive or its ID is null, and the chat is given an
             // empty user id.
-            if ( productRetrive?.ID is not null)
+            if ( productRetrive?.EntityId is not null)
             {
-                ChatPage chatWindow = new(productRetrive.ID, string.Empty);
+                ChatPage chatWindow = new(productRetrive.EntityId, string.Empty);
                 chatWindow.Show();
             }            
         }
