@@ -6,6 +6,10 @@ namespace ObroZa
     public static class Constants
     {
         public const string LoginComplete = nameof(LoginComplete);
+
+        /// <summary>The storage keys file, served beside the app's API.</summary>
+        public const string S3KeysJson = "s3keys.json";
+        public static string S3KeysUrl => GlobalSetting.BaseUrl + S3KeysJson;
     }
 }
 

@@ -91,14 +91,15 @@ namespace ObroZa
     public static class ModuleCollectionNames
     {
         /// <summary>
-        /// The local store collection that holds a product's modules, as LocalProductService names it.
+        /// The product service's cache collection of a product's modules (ProductService.SetModules), which the
+        /// product screen reads.
         /// </summary>
-        public static string Get(int productId) => "Module_" + productId;
+        public static string Get(int productId) => "modules" + productId;
     }
 
     public static class ContentCollectionNames
     {
-        public static string Get(int productId) => "Content_" + productId;
+        public static string Get(int productId) => GetCollectionName(productId);
 
         /// <summary>
         /// The product service's cache collection of a product's contents.

@@ -18,7 +18,7 @@ namespace ObroZa.Host
     public sealed class HostSession : IDisposable
     {
         public const string Commands =
-            "commands: page | type <entry> <text> | tap <button> | item <n> | tab <title> | back | answer <button text> | open <PageModel> [json] | quit";
+            "commands: page | type <entry> <text> | tap <button> | item <n> [button] | tab <title> | back | answer <button text> | open <PageModel> [json] | quit";
 
         static readonly TimeSpan Quiet = TimeSpan.FromMilliseconds(300), Limit = TimeSpan.FromSeconds(60);
 
@@ -55,6 +55,7 @@ namespace ObroZa.Host
             Print = PrintLine;
             RegisterPlatformServices();
             GlobalSetting.BaseUrl = Environment.GetEnvironmentVariable("OBROZA_API_URL") is { Length: > 0 } url ? url : "http://127.0.0.1:5080/";
+            App.S3Key = Environment.GetEnvironmentVariable("OBROZA_S3_KEY");
 
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (_, alert) => Ask(alert,
                 $"alert: {alert.Title}: {alert.Message} [{string.Join("] [", new[] { alert.Accept, alert.Cancel }.Where(b => b != null))}]"));
@@ -206,13 +207,27 @@ namespace ObroZa.Host
             }
         }
 
-        void Item(string number)
+        /// <summary>Taps list item n, or with a button's number or text, that button inside the item.</summary>
+        void Item(string argument)
         {
+            var words = argument.Split(' ', 2);
+            var number = words[0];
             var list = TextRenderer.Find(TextRenderer.TopPage(_app), "list").FirstOrDefault(l => l is not WebView)
                 ?? throw new InvalidOperationException("no list on this page");
             var items = TextRenderer.Items(list is ListView l ? l.ItemsSource : ((ItemsView)list).ItemsSource);
             if (!int.TryParse(number, out var n) || n < 1 || n > items.Count)
                 throw new InvalidOperationException($"no item {number}: the list has {items.Count}");
+            if (words.Length > 1 && list is ListView withButtons)
+            {
+                // The list's own cell for the item, parented to the list as a platform's would be, so its bindings reach the page.
+                var cell = withButtons.TemplatedItems[n - 1];
+                var buttons = TextRenderer.Buttons(cell is ViewCell viewCell ? viewCell.View : cell);
+                var name = words[1].Trim();
+                var button = int.TryParse(name, out var b) && b >= 1 && b <= buttons.Count ? buttons[b - 1]
+                    : buttons.FirstOrDefault(e => Same(TextRenderer.ButtonText(e), name)) ?? throw new InvalidOperationException($"item {n} has no button \"{name}\"");
+                ((IButtonController)button).SendClicked();
+                return;
+            }
             if (list is ListView listView)
                 listView.NotifyRowTapped(n - 1, null);
             else if (list is SelectableItemsView selectable)

@@ -203,7 +203,9 @@ namespace ObroZa.Host
     /// <summary>This machine as the app sees it: a desktop with no screen, which the host cannot protect from capture.</summary>
     public class DeviceService : IDeviceService
     {
-        public string Id() => File.Exists("/etc/machine-id") ? File.ReadAllText("/etc/machine-id").Trim() : Environment.MachineName;
+        /// <summary>This machine's key; OBROZA_DEVICE_KEY, when set, names the device instead (e.g. the device of the seed's activations).</summary>
+        public string Id() => Environment.GetEnvironmentVariable("OBROZA_DEVICE_KEY") is { Length: > 0 } key ? key
+            : File.Exists("/etc/machine-id") ? File.ReadAllText("/etc/machine-id").Trim() : Environment.MachineName;
 
         public void SetSecure(string secureKey = "") { }
 
@@ -221,6 +223,8 @@ namespace ObroZa.Host
 
         /// <summary>No Bluetooth device of this machine stands in the way.</summary>
         public bool CheckBluetoothConnectivity() => true;
+
+        public bool CheckifDeviceisFoldable() => false;
 
         /// <summary>A desktop opens every product, not only those marked for offline use.</summary>
         public int DeviceLevel => 1;
@@ -316,7 +320,7 @@ namespace ObroZa.Host
                         await target.WriteAsync(buffer.AsMemory(0, read), cancel.Token);
                         done += read;
                         if (total > 0)
-                            OnFileDownloadProgressChanged?.Invoke(this, new DownloadProgressEventArgs { ID = ContentId, DownloadPercentage = 100.0 * done / total });
+                            OnFileDownloadProgressChanged?.Invoke(this, new DownloadProgressEventArgs { ID = ContentId, Type = nameof(Content), DownloadPercentage = 100.0 * done / total });
                     }
                 }
                 File.Move(path + ".part", path, true);

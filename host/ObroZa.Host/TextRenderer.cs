@@ -105,12 +105,16 @@ namespace ObroZa.Host
 
         static bool IsTappable(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
 
-        /// <summary>The texts of the labels under a view.</summary>
-        static IEnumerable<string> Texts(Element element)
+        /// <summary>The texts of the labels under a view; with <paramref name="buttons"/>, the visible buttons' texts too, in brackets.</summary>
+        static IEnumerable<string> Texts(Element element, bool buttons = false)
         {
+            if (element is VisualElement { IsVisible: false })
+                return Enumerable.Empty<string>();
             if (element is Label label)
                 return new[] { LabelText(label) }.Where(t => !string.IsNullOrWhiteSpace(t));
-            return ((IElementController)element).LogicalChildren.SelectMany(Texts);
+            if (buttons && element is Button button)
+                return new[] { $"[{button.Text}]" };
+            return ((IElementController)element).LogicalChildren.SelectMany(e => Texts(e, buttons));
         }
 
         static void RenderItems(IEnumerable source, DataTemplate template, BindableObject list, StringBuilder text, Dictionary<string, int> counts)
@@ -149,7 +153,7 @@ namespace ObroZa.Host
             if (view == null)
                 return item?.ToString();
             view.BindingContext = item;
-            return string.Join(" | ", Texts(view));
+            return string.Join(" | ", Texts(view, buttons: true));
         }
 
         /// <summary>The views of a kind on the page, in the order they are printed.</summary>
@@ -160,6 +164,14 @@ namespace ObroZa.Host
                 found.AddRange(page.ToolbarItems);
             if (page is ContentPage content && content.Content != null)
                 Find(content.Content, kind, found);
+            return found;
+        }
+
+        /// <summary>The visible buttons inside a list item's view, in the order they are printed.</summary>
+        public static List<Element> Buttons(Element view)
+        {
+            var found = new List<Element>();
+            Find(view, "button", found);
             return found;
         }
 

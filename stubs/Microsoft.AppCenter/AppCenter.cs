@@ -11,7 +11,10 @@ namespace Microsoft.AppCenter
 
 namespace Microsoft.AppCenter.Analytics
 {
-    public class Analytics { }
+    public class Analytics
+    {
+        public static void TrackEvent(string name) { }
+    }
 }
 
 namespace Microsoft.AppCenter.Crashes

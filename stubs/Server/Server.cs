@@ -40,8 +40,14 @@ sealed class Store
     public readonly Dictionary<string, string> Codes = new();
     public readonly Dictionary<string, byte[]> Uploads = new();
 
-    public Store(string seedPath) =>
+    /// <summary>The folder of the content files that the seed names: "files" beside the seed file.</summary>
+    public readonly string Files;
+
+    public Store(string seedPath)
+    {
         data = seedPath == null ? new JObject() : JObject.Parse(File.ReadAllText(seedPath));
+        Files = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(seedPath ?? ".")) ?? ".", "files");
+    }
 
     public JArray this[string name] => (JArray)(data[name] ??= new JArray());
 
@@ -145,6 +151,7 @@ static class Routes
 
     public static void Map(WebApplication app, Store s)
     {
+        ContentFiles.Map(app, s);
         void Post(string route, bool auth, Func<Call, IResult> handle) =>
             app.MapPost("/" + route, async (HttpContext http) =>
             {
@@ -360,7 +367,7 @@ static class Routes
             return Json(new { EntityId = a["Id"] });
         });
         app.MapGet("/Product/{productId}/Modules", (string productId) => { lock (s) return Json(s.Where("modules", "ProductId", productId)); });
-        app.MapGet("/Product/{productId}/Contents", (string productId) => { lock (s) return Json(s.Where("contents", "ProductId", productId)); });
+        app.MapGet("/Product/{productId}/Contents", (string productId, HttpContext http) => { lock (s) return Json(s.Where("contents", "ProductId", productId).Select(c => ContentFiles.WithUrl(c, http))); });
 
         // Activation (ProductActivationService). Serial-key and coupon activation is the licence check: refused.
         Post("Activationlog/Create", false, c => Refuse("SerialKeyNotValid", "The serial key is not valid"));

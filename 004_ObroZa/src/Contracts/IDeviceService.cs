@@ -63,6 +63,11 @@ namespace ObroZa.Contracts
         bool CheckBluetoothConnectivity();
 
         /// <summary>
+        /// True on a foldable device, where downloads are not supported.
+        /// </summary>
+        bool CheckifDeviceisFoldable();
+
+        /// <summary>
         /// Above 1, the device may open only products that are marked for offline use.
         /// </summary>
         int DeviceLevel { get; }

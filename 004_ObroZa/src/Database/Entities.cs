@@ -207,6 +207,8 @@ namespace ObroZa.Database
 			}
 		}
 
+		public System.DateTime ExpirationDateTime { get; set; }
+
 		/// <summary>
 		/// The null-conditional reads the event once, so a listener removed between the check and
 		/// the call cannot cause a null reference.

@@ -1370,5 +1370,14 @@ namespace ObroZa.Models
             return this;
         }
 
+        public string Author { get; set; }
+        public double Price { get; set; }
+        public double Rating { get; set; }
+
+        /// <summary>
+        /// 1 when the content's progress is shown from its analytics.
+        /// </summary>
+        public int Concurrent { get; set; }
+
     }
 }

@@ -93,7 +93,7 @@ namespace ObroZa.PageModels
         }
 
         /// <summary>
-        /// Held as a double because it is set from ConsumeOpens() plus one.
+        /// Held as a double because it is set from the opens debited plus one.
         /// </summary>
         private double _consumeOpens;
 
@@ -143,52 +143,52 @@ namespace ObroZa.PageModels
                 // The cast throws InvalidCastException when the caller passes anything other than
                 // an ActiveProductAndContent.
                 ActiveProductContent = (ActiveProductAndContent) initData;
-                // ProductId is read with .Value, so a null ProductId throws before any lookup
-                // runs.
-                var analytics21 = _localDataService.GetAnalytics21ById(ActiveProductContent.Content.ProductId.Value, ActiveProductContent.Content.locationId, ActiveProductContent.ActiveProduct.EduContentId, ActiveProductContent.ActiveProduct.ActivationId);
+                // The content's Id is read with .Value, so a content without an Id throws before
+                // any lookup runs.
+                var analytics21 = _localDataService.GetAnalytics21ById(ActiveProductContent.ActiveContent.Id.Value, ActiveProductContent.ActiveContent.ProductId, ActiveProductContent.ActiveProduct.UserId, ActiveProductContent.ActiveProduct.Id);
                 if (analytics21 == null)
                 {
                     // A missing analytics record is replaced by a default instance so the tracking
                     // model still gets values instead of a null reference.
                     analytics21 = new Analytics21();
                 }
-                var analyticsDetails21 = _localDataService.GetAnalyticsDetailsById(ActiveProductContent.Content.ProductId.Value, ActiveProductContent.Content.locationId, ActiveProductContent.ActiveProduct.EduContentId, ActiveProductContent.ActiveProduct.ActivationId);
+                var analyticsDetails21 = _localDataService.GetAnalyticsDetailsById(ActiveProductContent.ActiveContent.Id.Value, ActiveProductContent.ActiveContent.ProductId, ActiveProductContent.ActiveProduct.UserId, ActiveProductContent.ActiveProduct.Id);
                 if (analyticsDetails21 == null)
                 {
                     analyticsDetails21 = new AnalyticsDetails21();
                 }
                 // This debit total is looked up by activation id alone, not by product, location
                 // and content like the two records above.
-                var watchTimeInSecondsDebitForProductByActivationId = _localDataService.WatchTimeInSecondsDebitForProductByActivationId(ActiveProductContent.ActiveProduct.ActivationId);
+                var watchTimeInSecondsDebitForProductByActivationId = _localDataService.WatchTimeInSecondsDebitForProductByActivationId(ActiveProductContent.ActiveProduct.Id);
                 // StdTimeLength is taken as seconds; for example 3725 gives 1 hour, 2 minutes and
                 // 5 seconds.
-                var span = TimeSpan.FromSeconds(ActiveProductContent.Content.StdTimeLength);
+                var span = TimeSpan.FromSeconds(ActiveProductContent.ActiveContent.DurationInSeconds);
                 var conversionModel = new ContentValidationTrackingModel(
-                    ActiveProductContent.ActiveProduct.CreditDurationInSeconds,
-                    analytics21.WatchTimeInSeconds,
-                    analytics21.WatchTimeRequired,
-                    analyticsDetails21.WatchTimeInSecondsDebit,
-                    ActiveProductContent.ActiveProduct.CreditExpirationInMonths,
-                    analytics21.ValidUntil,
-                    ActiveProductContent.Content.StdTimeLength,
-                    analytics21.IsEduContentActivated,
-                    analyticsDetails21.IsEduContentActivated,
-                    ActiveProductContent.ActiveProduct.EduContentTimeInSeconds,
+                    ActiveProductContent.ActiveProduct.SerialKeyOpens,
+                    analytics21.AdditionalOpens,
+                    analytics21.ConsumedOpens,
+                    analyticsDetails21.OpensDetails,
+                    ActiveProductContent.ActiveProduct.SerialKeyWatchTime,
+                    analytics21.AdditionalWatchTime,
+                    ActiveProductContent.ActiveContent.DurationInSeconds,
+                    analytics21.ConsumedWatchTime,
+                    analyticsDetails21.WatchTimeInSecondsDetails,
+                    ActiveProductContent.ActiveProduct.SerialKeyTotalAllowedDuration,
                     watchTimeInSecondsDebitForProductByActivationId,
-                    ActiveProductContent.ActiveProduct.CreditExpiresInDays);
+                    ActiveProductContent.ActiveProduct.SerialKeyEWatchTimeType);
                 // The cast to int drops any fractional part of the product opens value.
-                ProductOpens = (int)conversionModel.ProductOpens();
-                // Shows one more opening than ConsumeOpens() returns, so the figure includes the
+                ProductOpens = (int)conversionModel.OpensCreditTotal;
+                // Shows one more opening than the opens debited, so the figure includes the
                 // next opening.
-                ConsumeOpens = conversionModel.ConsumeOpens() + 1;
-                FileSizeinString = ActiveProductContent.Content.FileSize;
+                ConsumeOpens = conversionModel.OpensDebitTotal + 1;
+                FileSizeinString = ActiveProductContent.ActiveContent.FileSizeinString;
                 // Only the Hours component is shown, so days are dropped: 90000 seconds shows as
                 // 1h:0m:0s, not 25 hours.
                 TimeConversion = string.Format("{0}h:{1}m:{2}s", span.Hours, span.Minutes, span.Seconds);
-                ProductWatchTimeInTime = conversionModel.ProductWatchTimeInTime();
-                ConsumeWatchTimeInTime = conversionModel.ConsumeWatchTimeInTime();
-                ProductOpensMessage = conversionModel.ProductOpensMessage();
-                ContentTitle = ActiveProductContent.Content.Title;
+                ProductWatchTimeInTime = conversionModel.WatchTimeInSecondsCreditTotalTimeSpan.ToString();
+                ConsumeWatchTimeInTime = conversionModel.WatchTimeInSecondsDebitTotalTimeSpan.ToString();
+                ProductOpensMessage = conversionModel.OpensBalanceTotalMessage;
+                ContentTitle = ActiveProductContent.ActiveContent.Title;
             }
         }
 

@@ -97,7 +97,7 @@ namespace ObroZa.PageModels
 
             // With nothing cached, only web is stopped here; everywhere else the empty cache is
             // filled from the product so that later counts of modules and contents exist.
-            if (oldCountModules + oldCountContents == 0 && !UtilityService.IsWeb(Xamarin.Forms.DependencyService.Get<IDeviceService>()))
+            if (oldCountModules + oldCountContents == 0 && UtilityService.IsWeb(Xamarin.Forms.DependencyService.Get<IDeviceService>()))
             {
                   await CoreMethods.DisplayAlert("Baixando produto ...", "Este produto ainda está baixando o material, tente novamente mais tarde.", Resx.Resources.OK);
                   return;

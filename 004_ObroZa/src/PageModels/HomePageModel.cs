@@ -258,10 +258,10 @@ namespace ObroZa.PageModels
         public Command TappedCommand => new Command<Product>(LoadProductDetailAsync);
 
         /// <summary>
-        /// The delegate body discards whatever OpenProductAsync returns, so its completion and
+        /// The delegate body discards whatever BuildMessage returns, so its completion and
         /// errors are not observed.
         /// </summary>
-        public Command ProductInfoCommand => new Command<Product>((product) => { OpenProductAsync(product); });
+        public Command ProductInfoCommand => new Command<Product>((product) => { BuildMessage(product); });
 
         /// <summary>
         /// Register and Deregister act on the tapped product and are started without waiting for
@@ -287,9 +287,9 @@ namespace ObroZa.PageModels
             set => fullName = value;
         }
 
-        async void OpenProductAsync(Product product) => await CoreMethods.PushPageModel<ProductPageModel>(product);
+        void OpenProductAsync(Product product) => BuyProduc(product);
 
-        void LoadProductDetailAsync(Product product) => OpenProductAsync(product);
+        void LoadProductDetailAsync(Product product) => ButtonClicked(product);
 
         void Register(Product product) => OnProdcutChanged(product);
 

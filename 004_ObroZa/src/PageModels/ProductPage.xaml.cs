@@ -2,34 +2,18 @@ using System;
 using System.Dynamic;
 using System.Net.Http;
 using Amazon;
-using Amazon.CognitoIdentity;
 using Amazon.Runtime;
 using Amazon.S3;
 using FreshMvvm;
 using Newtonsoft.Json;
-using Plugin.Connectivity;
-using Rg.Plugins.Popup.Extensions;
-using Rg.Plugins.Popup.Pages;
 using ObroZa.Database;
 using ObroZa.Helpers;
-using ObroZa.Helpers.Delegates;
 using ObroZa.Models;
-using ObroZa.Services.Courses;
-using ObroZa.Services.Courses.OldApiModels;
-using ObroZa.Services.Student;
-using ObroZa.Total.Messages;
 using Serenity;
 using Serenity.Data;
-using Syncfusion.XForms.PopupLayout;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using FreshIOC;
-using SearchResults = ObroZa.Models.SearchResults;
-using ObroZa.Total.Models.InputModels;
-using Syncfusion.XForms.ListView;
-using ObroZa.AWS;
 using ObroZa.PageModels;
-using Serenity.Data.Typed;
 
 namespace ObroZa.PageModels
 {
@@ -72,14 +56,14 @@ namespace ObroZa.PageModels
         {
             // Missing analytics rows are replaced by fresh empty objects below, so progress is
             // still computed with default values instead of failing on null.
-            Database.Analytics21 analytics21 = localDataService.GetAnalytics21ById(content.Id.Value, content.EntityId, CurrentProduct.ProductId, CurrentProduct.ActivationId);
+            Database.Analytics21 analytics21 = localDataService.GetAnalytics21ById(content.Id.Value, content.ProductId, settingsService.UserId, CurrentProduct.Id);
 
             if (analytics21 == null)
             {
                 analytics21 = new Analytics21();
             }
 
-            AnalyticsDetails21 analyticsDetails21 = localDataService.GetAnalyticsDetailsById(content.Id.Value, content.EntityId, CurrentProduct.ProductId, CurrentProduct.ActivationId);
+            AnalyticsDetails21 analyticsDetails21 = localDataService.GetAnalyticsDetailsById(content.Id.Value, content.ProductId, settingsService.UserId, CurrentProduct.Id);
 
             if (analyticsDetails21 == null)
             {
@@ -87,17 +71,17 @@ namespace ObroZa.PageModels
             }
 
             // Watch time is read for the whole activation, not for this content alone, and passed
-            // to the tracking model with the purchase date.
-            long completedSeconds = localDataService.WatchTimeInSecondsDebitForProductByActivationId(CurrentProduct.ActivationId);
+            // to the tracking model with the watch-time type.
+            long completedSeconds = localDataService.WatchTimeInSecondsDebitForProductByActivationId(CurrentProduct.Id);
 
-            ContentValidationTrackingModel obj = new ContentValidationTrackingModel(CurrentProduct.AppId,
-                analytics21.CourseId, analytics21.ContentType, analyticsDetails21.SpendTime, CurrentProduct.EntityId,
-                analytics21.ProductId, content.Version, analytics21.UserId,
-                analyticsDetails21.ModifiedDate, CurrentProduct.LicenceId, completedSeconds, CurrentProduct.PurchasedDate);
+            ContentValidationTrackingModel obj = new ContentValidationTrackingModel(CurrentProduct.SerialKeyOpens,
+                analytics21.AdditionalOpens, analytics21.ConsumedOpens, analyticsDetails21.OpensDetails, CurrentProduct.SerialKeyWatchTime,
+                analytics21.AdditionalWatchTime, content.DurationInSeconds, analytics21.ConsumedWatchTime,
+                analyticsDetails21.WatchTimeInSecondsDetails, CurrentProduct.SerialKeyTotalAllowedDuration, completedSeconds, CurrentProduct.SerialKeyEWatchTimeType);
 
             // Progress is a 0-to-1 fraction: zero consumed time gives 0 and avoids dividing by a
             // zero total, over-watching caps at 1, otherwise e.g. 45 of 180 seconds gives 0.25.
-            content.CoursePercentage = obj.ConsumeTime == 0d ? 0d : obj.ConsumeTime > obj.TotalSeconds ? 1d : (double)obj.ConsumeTime / (double)obj.TotalSeconds;
+            content.CoursePercentage = obj.WatchTimeInSecondsDebitTotal == 0d ? 0d : obj.WatchTimeInSecondsDebitTotal > obj.WatchTimeInSecondsCreditTotal ? 1d : (double)obj.WatchTimeInSecondsDebitTotal / (double)obj.WatchTimeInSecondsCreditTotal;
             // Set after the percentage so the progress display reads a computed value.
             content.IsProgress = true;
         }

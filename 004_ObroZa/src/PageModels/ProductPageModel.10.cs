@@ -22,18 +22,18 @@ namespace ObroZa.PageModels
         {
             // Both lookups use content, product, user and activation ids. ContentId.Value throws
             // if ContentId is null.
-            var analytics = localDataService.GetAnalytics21ById(item.ContentId.Value, item.ProductId, settingsService.UserId, AccountData.ActivationId);
-            var analyticsDetails = localDataService.GetAnalyticsDetailsById(item.ContentId.Value, item.ProductId, settingsService.UserId, AccountData.ActivationId);
+            var analytics = localDataService.GetAnalytics21ById(item.Id.Value, item.ProductId, settingsService.UserId, CurrentProduct.Id);
+            var analyticsDetails = localDataService.GetAnalyticsDetailsById(item.Id.Value, item.ProductId, settingsService.UserId, CurrentProduct.Id);
 
             if (analyticsDetails == null)
             {
                 // This default lives only in memory. Nothing in this method saves it.
                 analyticsDetails = new AnalyticsDetails21
                 {
-                    ContentId = item.ContentId.Value,
+                    ContentId = item.Id.Value,
                     ProductId = item.ProductId,
-                    TenantId = AccountData.TenantId.Value,
-                    ActivationId = AccountData.ActivationId,
+                    TenantId = CurrentProduct.TenantId.Value,
+                    ActivationId = CurrentProduct.Id,
                     UserId = settingsService.UserId,
                     OpensDetails = 0,
                     WatchTimeInSecondsDetails = 0,
@@ -48,10 +48,10 @@ namespace ObroZa.PageModels
             {
                 analytics = new Analytics21
                 {
-                    ContentId = item.ContentId.Value,
+                    ContentId = item.Id.Value,
                     ProductId = item.ProductId,
-                    TenantId = AccountData.TenantId.Value,
-                    ActivationId = AccountData.ActivationId,
+                    TenantId = CurrentProduct.TenantId.Value,
+                    ActivationId = CurrentProduct.Id,
                     LastPlayedAt = DateTime.Now,
                     UserId = settingsService.UserId,
                     ConsumedOpens = 0,
@@ -61,12 +61,12 @@ namespace ObroZa.PageModels
                 };
 
                 // The first open uses the item's raw seconds, with no add-on multiplier.
-                TotalWatchTimeinSeconds = Convert.ToInt32(item.WatchTimeInSeconds);
+                TotalWatchTimeinSeconds = Convert.ToInt32(item.DurationInSeconds);
 
-                var newDeviceType = DependencyService.Get<IDeviceService>().GetDevice();
+                var newDeviceType = DependencyService.Get<IDeviceService>().DeviceLevel;
                 if (newDeviceType > 1)
                 {
-                    if (!AccountData.UnamazonedMode)
+                    if (!CurrentProduct.IsOffline)
                     {
                         await this.CoreMethods.DisplayAlert("Not Allowed", "Mode not allowed for Amazon test readers", "OK");
                         IsValidate = false;
@@ -74,20 +74,20 @@ namespace ObroZa.PageModels
                     }
                 }
 
-                if (DependencyService.Get<IDeviceService>().IsTestMode)
+                if (DependencyService.Get<IDeviceService>().IsRunningOnVm())
                 {
                     await this.CoreMethods.DisplayAlert("Device Mode", "Please Switch off test mode", "OK");
                     IsValidate = false;
                     return false;
                 }
 
-                if (AccountData.ActivationRestriction == 2)
+                if (CurrentProduct.RestrictionType == 2)
                 {
-                    var newActivationIds = AccountData.ActivationIds;
+                    var newActivationIds = CurrentProduct.SerialKeyItems;
 
                     // The content id is matched by its string form against
-                    // AccountData.ActivationIds.
-                    if (!newActivationIds.Contains(item.ContentId.ToString()))
+                    // CurrentProduct.SerialKeyItems.
+                    if (!newActivationIds.Contains(item.Id.ToString()))
                     {
                         await CoreMethods.DisplayAlert("Device Restriction", "This device is already in use for a different product and cannot be used for this product in this edition", "OK");
                         IsValidate = false;
@@ -95,15 +95,15 @@ namespace ObroZa.PageModels
                     }
                 }
 
-                var newWatchTimeInSeconds = localDataService.WatchTimeInSecondsDebitForProductByActivationId(AccountData.ActivationId);
+                var newWatchTimeInSeconds = localDataService.WatchTimeInSecondsDebitForProductByActivationId(CurrentProduct.Id);
                 // This model is built here but not read on this path.
-                var newModel = new ContentValidationTrackingModel((long)AccountData.AllowedOpenAttempts, analytics.AccessibleAttempts, analytics.ConsumedOpens, analyticsDetails.OpensDetails, AccountData.AdditionalWatchTime
-                                           , analytics.AdditionalWatchTime, item.WatchTimeInSeconds, analytics.ConsumedWatchTime, analyticsDetails.WatchTimeInSecondsDetails
-                                           , (long)AccountData.ProductTotalAllowedDuration, newWatchTimeInSeconds, AccountData.TotalProductConsumedWatchTime);
+                var newModel = new ContentValidationTrackingModel((long)CurrentProduct.SerialKeyOpens, analytics.AdditionalOpens, analytics.ConsumedOpens, analyticsDetails.OpensDetails, CurrentProduct.SerialKeyWatchTime
+                                           , analytics.AdditionalWatchTime, item.DurationInSeconds, analytics.ConsumedWatchTime, analyticsDetails.WatchTimeInSecondsDetails
+                                           , (long)CurrentProduct.SerialKeyTotalAllowedDuration, newWatchTimeInSeconds, CurrentProduct.SerialKeyEWatchTimeType);
 
                 // A non-zero AllowedOpenAttempts makes playback start from zero and be marked as a
                 // first play.
-                if (AllowedOpenAttempts != 0)
+                if (CurrentProduct.SerialKeyOpens != 0)
                 {
                     InitialData.initialWatchTime = 0;
                     InitialData.IsFirstPlay = true;
@@ -117,16 +117,16 @@ namespace ObroZa.PageModels
             // updates it.
             await UpdateContent(item, "LastPlayedAt", DateTime.Now);
 
-            analytics.ActivationId = AccountData.ActivationId;
-            var productDuration = AccountData.ProductTotalAllowedDuration;
+            analytics.ActivationId = CurrentProduct.Id;
+            var productDuration = CurrentProduct.SerialKeyTotalAllowedDuration;
             // Hours to seconds. For example, 2 becomes 7200.
             ProductTotalAllowedDuration = productDuration * 3600;
 
-            if (AccountData.ActivationRestriction == 2)
+            if (CurrentProduct.RestrictionType == 2)
             {
-                var activationIds = AccountData.ActivationIds;
+                var activationIds = CurrentProduct.SerialKeyItems;
 
-                if (!activationIds.Contains(item.ContentId.ToString()))
+                if (!activationIds.Contains(item.Id.ToString()))
                 {
                     await CoreMethods.DisplayAlert("Device Restriction", "This device is already in use for a different product and cannot be used for this product in this edition", "OK");
                     IsValidate = false;
@@ -134,25 +134,25 @@ namespace ObroZa.PageModels
                 }
             }
 
-            var appconfigWatchTimeInSeconds = localDataService.WatchTimeInSecondsDebitForProductByActivationId(AccountData.ActivationId);
-            var model = new ContentValidationTrackingModel((long)AccountData.AllowedOpenAttempts, analytics.AccessibleAttempts, analytics.ConsumedOpens, analyticsDetails.OpensDetails, AccountData.AdditionalWatchTime
-                                       , analytics.AdditionalWatchTime, item.WatchTimeInSeconds, analytics.ConsumedWatchTime, analyticsDetails.WatchTimeInSecondsDetails
-                                       , (long)AccountData.ProductTotalAllowedDuration, appconfigWatchTimeInSeconds, AccountData.TotalProductConsumedWatchTime);
+            var appconfigWatchTimeInSeconds = localDataService.WatchTimeInSecondsDebitForProductByActivationId(CurrentProduct.Id);
+            var model = new ContentValidationTrackingModel((long)CurrentProduct.SerialKeyOpens, analytics.AdditionalOpens, analytics.ConsumedOpens, analyticsDetails.OpensDetails, CurrentProduct.SerialKeyWatchTime
+                                       , analytics.AdditionalWatchTime, item.DurationInSeconds, analytics.ConsumedWatchTime, analyticsDetails.WatchTimeInSecondsDetails
+                                       , (long)CurrentProduct.SerialKeyTotalAllowedDuration, appconfigWatchTimeInSeconds, CurrentProduct.SerialKeyEWatchTimeType);
 
             // The multiplier is the account add-on, plus the stored add-on when that is positive.
             // For example, 1.5 + 0.5 = 2, so a 600-second item gives 1200 seconds.
             float consumedWatchTimeAdOn = 0;
             if (analytics.AdditionalWatchTime > 0)
             {
-                consumedWatchTimeAdOn = AccountData.AdditionalWatchTime + analytics.AdditionalWatchTime;
+                consumedWatchTimeAdOn = CurrentProduct.SerialKeyWatchTime + analytics.AdditionalWatchTime;
             }
             else
             {
-                consumedWatchTimeAdOn = AccountData.AdditionalWatchTime;
+                consumedWatchTimeAdOn = CurrentProduct.SerialKeyWatchTime;
             }
 
             var productWatchtTime = item;
-            long runWatchtime = productWatchtTime.WatchTimeInSeconds;
+            long runWatchtime = productWatchtTime.DurationInSeconds;
             // The cast to int drops any fraction. For example, 600 × 1.25 = 750, and 601 × 1.25 =
             // 751.25 becomes 751.
             TotalWatchTimeinSeconds = (int)(runWatchtime * consumedWatchTimeAdOn);
@@ -171,10 +171,10 @@ namespace ObroZa.PageModels
                 return false;
             }
 
-            var deviceType = DependencyService.Get<IDeviceService>().GetDevice();
+            var deviceType = DependencyService.Get<IDeviceService>().DeviceLevel;
             if (deviceType > 1)
             {
-                if (!AccountData.UnamazonedMode)
+                if (!CurrentProduct.IsOffline)
                 {
                     await this.CoreMethods.DisplayAlert("Not Allowed", "Mode not allowed for Amazon test readers", "OK");
                     IsValidate = false;
@@ -183,7 +183,7 @@ namespace ObroZa.PageModels
                 }
             }
 
-            if (DependencyService.Get<IDeviceService>().IsTestMode)
+            if (DependencyService.Get<IDeviceService>().IsRunningOnVm())
             {
                 await this.CoreMethods.DisplayAlert("Device Mode", "Please Switch off test mode", "OK");
                 IsValidate = false;
@@ -192,9 +192,9 @@ namespace ObroZa.PageModels
 
             // The model supplies the alert title and message for a watch-time refusal. Zero or
             // below counts as used up.
-            if (model.RemainingWatchTime <= 0)
+            if (model.WatchTimeInSecondsBalanceTotal <= 0)
             {
-                await this.CoreMethods.DisplayAlert(model.AlertTitle, model.AlertMessage, "OK");
+                await this.CoreMethods.DisplayAlert(model.WatchTimeInSecondsBalanceTotalTitle, model.WatchTimeInSecondsBalanceTotalMessage, "OK");
                 IsValidate = false;
                 return false;
             }
@@ -214,10 +214,10 @@ namespace ObroZa.PageModels
                 analytics.LastPlayedAt = DateTime.Now;
             }
 
-            if (analytics.ConsumedWatchTime > AllowedOpenAttempts)
+            if (analytics.ConsumedWatchTime > CurrentProduct.SerialKeyOpens)
             {
                 // An AllowedOpenAttempts of zero skips this limit.
-                if (AllowedOpenAttempts != 0)
+                if (CurrentProduct.SerialKeyOpens != 0)
                 {
                     await this.CoreMethods.DisplayAlert("Attempt Limit Exhaused", "You have reached your limit of attempts to view this content", "OK");
                     IsValidate = false;
@@ -228,7 +228,7 @@ namespace ObroZa.PageModels
 
             // This add-on attempt limit is checked only while the model's ExpirationInDays is
             // positive.
-            if (model.ExpirationInDays > 0 && analytics.ConsumedWatchTime > model.AccessibleAttempts)
+            if (CurrentProduct.ValidityInDays > 0 && analytics.ConsumedWatchTime > model.OpensBalanceTotal)
             {
                 await this.CoreMethods.DisplayAlert("Attempt Limit Exhaused", "You have reached your limit via Add-on attempts to view this content", "OK");
                 IsValidate = false;

@@ -12,7 +12,6 @@ using LiteDB;
 using ObroZa.Contracts;
 using ObroZa.Models;
 using Serenity;
-using Serenity.Extensions;
 using Serenity.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -132,7 +131,7 @@ namespace ObroZa.PageModels
 
             if (!isRefresh)
             {
-                using (var reps = new LiteDB.LiteRepository(DatabaseLocations.hmg()))
+                using (var reps = new LiteDB.LiteRepository(AppConstants.DatabasePath))
                 {
                     if (!string.IsNullOrEmpty(key))
                     {
@@ -159,14 +158,14 @@ namespace ObroZa.PageModels
             if (isRefresh)
             {
                 // With no search value, refresh returns before anything is added to the list.
-                if (string.IsNullOrEmpty(ContentData.hyw(ActiveProductHelper.ila(this))))
+                if (string.IsNullOrEmpty(CurrentProduct.ProductS3FilePath))
                     return;
 
-                string search = ContentData.hyw(ActiveProductHelper.ila(this));
+                string search = CurrentProduct.ProductS3FilePath;
                 var list = await productService.GetContentsAsync(search);
                 contentList = list;
 
-                using (var reps = new LiteDB.LiteRepository(DatabaseLocations.hmg()))
+                using (var reps = new LiteDB.LiteRepository(AppConstants.DatabasePath))
                 {
                     try
                     {
@@ -177,7 +176,7 @@ namespace ObroZa.PageModels
                             if (reps.Database.CollectionExists(sortKey))
                                 reps.Database.DropCollection(sortKey);
 
-                            var rs = reps.Insert(contentList, sortKey);
+                            var rs = reps.Insert<Content>(contentList, sortKey);
 
                             // On refresh this counts every returned item across all modules,
                             // unlike the cache path, which counts only this module.
@@ -195,7 +194,7 @@ namespace ObroZa.PageModels
                 }
             }
 
-            PageSize = skip + take;
+            PageSize = CurrentPage + TotalPages;
             foreach (var item in contentList)
             {
                 // Progress is updated only for items whose Concurrent value is 1.
@@ -207,7 +206,7 @@ namespace ObroZa.PageModels
 
             // Items are appended, not replaced, so successive pages accumulate in the bound
             // collection.
-            TOnlineResources.AddRange(new ObservableCollection<IViewMapper>(contentList));
+            ModulesAndContents.AddRange(new ObservableCollection<IViewMapper>(contentList));
         }
     }
 }

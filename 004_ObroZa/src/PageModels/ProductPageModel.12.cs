@@ -16,7 +16,7 @@ namespace ObroZa.PageModels
 		public async Task<ExamAttemptList> GetAttemptResponse(GotoexamRequest req)
 		{
 			ExamAttemptList res = null;
-			res = await productService.AddExamResponse(req, ActivationKeys.hls(settingsService));
+			res = await productService.AddExamResponse(req, ActivationKeys.GetActivationKey(settingsService));
 			return res;
 		}
 
@@ -28,7 +28,7 @@ namespace ObroZa.PageModels
 			// from the remote service.
 			if (!isTopLevel)
 			{
-				using (var repository = new LiteRepository(DatabaseLocations.hmg(), null))
+				using (var repository = new LiteRepository(AppConstants.DatabasePath, null))
 				{
 					if (!string.IsNullOrEmpty(searchText))
 					{
@@ -65,12 +65,12 @@ namespace ObroZa.PageModels
 
 			// The top level is refreshed from the remote service only when a product key is
 			// available.
-			if (isTopLevel && !string.IsNullOrEmpty(ModuleData.hyu(ActiveProductHelper.ila(this))))
+			if (isTopLevel && !string.IsNullOrEmpty(CurrentProduct.ProductModuleS3FilePath))
 			{
-				string productKey = ModuleData.hyu(ActiveProductHelper.ila(this));
+				string productKey = CurrentProduct.ProductModuleS3FilePath;
 				modules = await productService.GetModulesAsync(productKey);
 
-				using (var repository = new LiteRepository(DatabaseLocations.hmg(), null))
+				using (var repository = new LiteRepository(AppConstants.DatabasePath, null))
 				{
 					try
 					{
@@ -101,19 +101,19 @@ namespace ObroZa.PageModels
 				}
 			}
 
-			PageSize = afi.inv(this) + afj.inx(this);
-			ExamCache.iku(this).AddRange(new ObservableCollection<IViewMapper>(modules));
+			PageSize = CurrentPage + TotalPages;
+			ModulesAndContents.AddRange(new ObservableCollection<IViewMapper>(modules));
 
 			// When the modules do not fill the page, the rest is filled with contents. For
 			// example, with a limit of 20 and 5 modules returned, 15 contents are requested.
-			if (afj.inx(this) > 0 && afi.inv(this) <= offset + modules.Count && modules.Count < limit)
+			if (TotalPages > 0 && CurrentPage <= offset + modules.Count && modules.Count < limit)
 			{
-				if (offset > afi.inv(this))
+				if (offset > CurrentPage)
 				{
-					offset -= afi.inv(this);
+					offset -= CurrentPage;
 				}
 				int remaining = limit - modules.Count;
-				await GetContents(aeo.img(this), isTopLevel, offset, remaining, ModuleKeyReader.iky(ActiveCourseReader.ikw(this)));
+				await GetCollections(searchText, CurrentModule.Id, isTopLevel, offset, remaining);
 			}
 		}
 

@@ -14,7 +14,7 @@ namespace ObroZa.PageModels
         /// </summary>
         public override async void Init(object initData)
         {
-            InitPage(initData);
+            base.Init(initData);
 
             // Without a product nothing is loaded and IsBusy stays unchanged.
             if (initData != null)
@@ -22,11 +22,11 @@ namespace ObroZa.PageModels
                 CurrentProduct = (Product)initData;
                 IsBusy = true;
 
-                filterText = ModuleCollectionNames.Get(ActivationIdResolver.Resolve(ActiveProductHelper.Read(this)));
-                sortKey = ContentCollectionNames.Get(ActivationIdResolver.Resolve(ActiveProductHelper.Read(this)));
+                filterText = ModuleCollectionNames.Get(ActivationIdResolver.GetActivationId(CurrentProduct));
+                sortKey = ContentCollectionNames.Get(ActivationIdResolver.GetActivationId(CurrentProduct));
 
                 // First load starts at offset 0 with a page of 12 and no module key.
-                await SyncProductAsync("", false, 0, 12, 0);
+                await LoadModules("", 0, false, 0, 12);
 
                 IsBusy = false;
             }
@@ -40,16 +40,16 @@ namespace ObroZa.PageModels
 
                 // Cached items are cleared before reloading so LoadMore offsets restart from zero
                 // for the picked module.
-                ExamCache.Read(this).Clear();
+                ModulesAndContents.Clear();
 
                 PageSize = 0;
 
                 CurrentPage = 0;
                 TotalPages = 0;
 
-                ModuleTrailReader.Read(this).Add(ActiveCourseReader.Read(this));
+                ModuleStack.Add(CurrentModule);
 
-                await SyncProductAsync(SearchTextReader.Read(this), false, 0, 12, ModuleKeyReader.Read(ActiveCourseReader.Read(this)));
+                await LoadModules(SearchedText, CurrentModule.Id, false, 0, 12);
             }
             else
             {
@@ -63,13 +63,13 @@ namespace ObroZa.PageModels
             // A non-Content value becomes null here.
             SelectedContent = item as Content;
 
-            if (DownloadableContentCheck.Applies(SelectedContentReader.Read(this)))
+            if (SelectedContent?.IsContentUrlAvailable == true)
             {
-                await IsContentDownloadedAsync(SelectedContentReader.Read(this));
+                await IsContentDownloadedAsync(SelectedContent);
             }
-            else if (ValidatableContentCheck.Applies(SelectedContentReader.Read(this)))
+            else if (SelectedContent?.IsStreamUrl == true)
             {
-                await ValidateContentAsync(SelectedContentReader.Read(this));
+                await ValidateContentAction(SelectedContent);
             }
         }
 
@@ -77,21 +77,21 @@ namespace ObroZa.PageModels
         {
             IsBusy = true;
 
-            int offset = ExamCache.Read(this).Count;
+            int offset = ModulesAndContents.Count;
             // Offset 20 with a total of 27 requests 7 items; otherwise a full page of 12.
-            int count = offset + 12 >= TotalCountReader.Read(this) ? TotalCountReader.Read(this) - offset : 12;
+            int count = offset + 12 >= PageSize ? PageSize - offset : 12;
 
-            await SyncProductAsync(SearchTextReader.Read(this), false, offset, count, ModuleKeyReader.Read(ActiveCourseReader.Read(this)));
+            await LoadModules(SearchedText, CurrentModule.Id, false, offset, count);
 
             IsBusy = false;
         }
 
         private async Task<ProductRetrive> ProductResponse(string id)
         {
-            string url = string.Format("{0}{1}?entityId={2}", ApiBaseUrlProvider.CodeApproot(), AppConstants.Product_Retrieve_Url, id);
+            string url = string.Format("{0}{1}?entityId={2}", ApiBaseUrlProvider.GetBaseUrl(), AppConstants.Product_Retrieve_Url, id);
             ProductRetrive pR = new ProductRetrive();
             pR.EntityId = id;
-            ProductRetrive everything = await productService.ProductResponse(pR, ActivationKeys.token(settingsService));
+            ProductRetrive everything = await productService.ProductResponse(pR, ActivationKeys.GetActivationKey(settingsService));
             return everything;
         }
     }

@@ -17,12 +17,12 @@ namespace ObroZa.PageModels
         public async Task<bool> ActivityContentServeyorRedirect(Content content)
         {
             // Sign-in is checked before role, so a user failing both sees only the login alert.
-            if (Product.IsLoginRequired)
+            if (settingsService.UserId == 0)
             {
                 await this.CoreMethods.DisplayAlert("Login Required", "In order to access learning activity you must login as User.", "OK");
                 return false;
             }
-            else if (Product.RoleId != Xamarin.Forms.DependencyService.Get<ObroZa.Contracts.IDeviceService>().GetRoleId())
+            else if (CurrentProduct.UserId != settingsService.UserId)
             {
                 await this.CoreMethods.DisplayAlert("Activity Access", "Your current role does not have access to the learning activity " + "", "OK");
                 return false;
@@ -42,13 +42,13 @@ namespace ObroZa.PageModels
             string currentDevice = Device.RuntimePlatform;
             // Allow is a comma list matched exactly per entry; "*" admits every platform, and
             // entries with spaces after commas will not match.
-            contentAllow = Product.Allow.Split(',');
+            contentAllow = CurrentProduct.SerialKeyAllowedDevices.Split(',');
             // playMembers is assigned before the platform checks, so it holds this content even
             // when the method later returns false.
             playMembers = new PlayMembers
             {
                 content = content,
-                product = Product,
+                product = CurrentProduct,
                 userDefinition = userDefinition
             };
             // Only UWP and "Windows" are checked against Allow; Android, WPF and other platforms
@@ -75,7 +75,7 @@ namespace ObroZa.PageModels
 
             if (Device.RuntimePlatform == Device.Android)
             {
-                if (content.DownloadUrl == null)
+                if (content.ContentUrl == null)
                 {
                     await this.CoreMethods.DisplayAlert("Download Required", "Please download the activity before opening it", "OK");
                     IsValidate = false;
@@ -83,7 +83,7 @@ namespace ObroZa.PageModels
                 }
                 // On Android a missing local file leaves filename as the empty string, whereas WPF
                 // and Windows set it to null, so the value passed to sync differs by platform.
-                string localPath = Path.Combine(FileSystem.CacheDirectory, "data", Path.GetFileName(content.DownloadUrl));
+                string localPath = Path.Combine(FileSystem.CacheDirectory, "data", Path.GetFileName(content.ContentUrl));
                 if (File.Exists(localPath))
                 {
                     var file = new FileInfo(localPath);
@@ -107,7 +107,7 @@ namespace ObroZa.PageModels
             }
             if (Device.RuntimePlatform == Device.WPF)
             {
-                if (content.DownloadUrl == null)
+                if (content.ContentUrl == null)
                 {
                     await this.CoreMethods.DisplayAlert("Download Required", "Please download the activity before opening it", "OK");
                     IsValidate = false;
@@ -115,7 +115,7 @@ namespace ObroZa.PageModels
                 }
                 string root = string.Empty;
                 string directory = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "data");
-                root = Path.Combine(directory, Path.GetFileName(content.DownloadUrl));
+                root = Path.Combine(directory, Path.GetFileName(content.ContentUrl));
                 if (File.Exists(root))
                 {
                     var file = new FileInfo(root);
@@ -140,7 +140,7 @@ namespace ObroZa.PageModels
             }
             if (Device.RuntimePlatform == Device.UWP || Device.RuntimePlatform == "Windows")
             {
-                if (content.DownloadUrl == null)
+                if (content.ContentUrl == null)
                 {
                     await this.CoreMethods.DisplayAlert("Download Required", "Please download the activity before opening it", "OK");
                     IsValidate = false;
@@ -148,7 +148,7 @@ namespace ObroZa.PageModels
                 }
                 string cachePath = string.Empty;
                 var file = Path.Combine(FileSystem.CacheDirectory, "data");
-                cachePath = Path.Combine(file, Path.GetFileName(content.DownloadUrl));
+                cachePath = Path.Combine(file, Path.GetFileName(content.ContentUrl));
                 if (File.Exists(cachePath))
                 {
                     var fileInfo = new FileInfo(cachePath);
@@ -175,7 +175,7 @@ namespace ObroZa.PageModels
             {
                 // Not awaited, so this method returns before the sync finishes and any exception
                 // from it is not observed here.
-                SyncProductAsync(filename, content, Product);
+                OnListSelected(filename, content);
             }
 
             return true;

@@ -17,7 +17,7 @@ namespace ObroZa.PageModels
         /// </summary>
         public async Task<bool> CheckContentAccess(Content value)
         {
-            if (ExamEligibility.IsBlocked(product))
+            if (!DependencyService.Get<IDeviceService>().HasInternetAccess())
             {
                 await CoreMethods.DisplayAlert("Oops", "Check your internet connection", "OK");
                 return false;
@@ -25,13 +25,13 @@ namespace ObroZa.PageModels
 
             // The serial read from the product must equal this device's identifier; any mismatch
             // blocks access.
-            if (SerialKeyReader.Read(product) != DependencyService.Get<IDeviceService>(DependencyFetchTarget.GlobalInstance).GetDevice())
+            if (SerialKeyReader.Get(CurrentProduct) != DeviceKeyProvider.GetDeviceKey(DependencyService.Get<IDeviceService>(DependencyFetchTarget.GlobalInstance)))
             {
                 await CoreMethods.DisplayAlert("Not this device ! ", StringResources.Get(57870), "OK");
                 return false;
             }
 
-            if (!DependencyService.Get<IDeviceService>(DependencyFetchTarget.GlobalInstance).isTablet())
+            if (!DependencyService.Get<IDeviceService>(DependencyFetchTarget.GlobalInstance).IsTablet())
             {
                 await CoreMethods.DisplayAlert("Sorry ! ", "Larger screen required.", "Got it");
                 return false;
@@ -39,9 +39,9 @@ namespace ObroZa.PageModels
 
             // Set only after the device and tablet checks pass, so a rejection before here leaves
             // playMembers unchanged.
-            playMembers = new PlayMembers { content = value, product = product };
+            playMembers = new PlayMembers { content = value, product = CurrentProduct };
 
-            var tags = ProductTagResolver.GetTags(product).Split(',');
+            var tags = CurrentProduct.ForeignProductCode.Split(',');
             var runtimePlat = Device.RuntimePlatform;
             switch (runtimePlat)
             {
@@ -69,19 +69,19 @@ namespace ObroZa.PageModels
             {
                 return response;
             }
-            Analytics21 analytics21 = localDataService.GetAnalytics21ById(value.key.Value, value.category, settingsService.UserId, product.KioskKey);
-            AnalyticsDetails21 analytics21Details = localDataService.GetAnalyticsDetailsById(value.key.Value, value.category, settingsService.UserId, product.KioskKey);
+            Analytics21 analytics21 = localDataService.GetAnalytics21ById(value.Id.Value, value.ProductId, settingsService.UserId, CurrentProduct.Id);
+            AnalyticsDetails21 analytics21Details = localDataService.GetAnalyticsDetailsById(value.Id.Value, value.ProductId, settingsService.UserId, CurrentProduct.Id);
 
-            if (value.AWSKeys != null)
+            if (value.FileKeyUrl != null)
             {
-                if (string.IsNullOrEmpty(value.S3BucketName))
+                if (string.IsNullOrEmpty(value.AppNameVod))
                 {
                     await CoreMethods.DisplayAlert(StringResources.Get(57810), StringResources.Get(57663), "OK");
                     return false;
                 }
                 // Returns false even after the download, so the caller treats a downloaded item as
                 // not yet opened.
-                await SaveDownloadedFileAsync(value.AWSKeys, value.category, value.GetS3Key(), value.S3BucketName, value);
+                CheckPermissionAndReadVideo(value);
                 return false;
             }
             else

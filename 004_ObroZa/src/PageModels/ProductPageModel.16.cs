@@ -8,7 +8,6 @@ using ObroZa.Contracts;
 using Xamarin.Forms;
 using ObroZa.Helpers;
 using ObroZa.Pages;
-using ObroZa.Service;
 using LiteDB;
 using Xamarin.Essentials;
  
@@ -31,12 +30,12 @@ namespace ObroZa.PageModels
             // The path is stored on SelectedContent before the extension check, so it is updated
             // even when no viewer opens.
             var extension = System.IO.Path.GetExtension(filePath).ToLower();
-            SelectedContent.filePath = filePath;
+            SelectedContent.downloadedFilePath = filePath;
             if (extension != StringResources.hlm(4483))
                 return;
 
             // Lowercased so the type matches regardless of its casing in the data.
-            var contentType = content.ContentType.ToLower();
+            var contentType = content.MimeType.ToLower();
             if (contentType == StringResources.hlm(4599) || contentType == StringResources.hlm(4594))
             {
                 string platform = Device.RuntimePlatform;
@@ -44,10 +43,10 @@ namespace ObroZa.PageModels
                 {
                     // Only AppMode 0 or 1 opens a player; any other value opens nothing on this
                     // platform.
-                    if (settingsService.AppMode == 0)
-                        await CoreMethods.PushPageModel<PlatformPlayLorvizaVideoByNativePlayerPageModel>(SelectedContent, true, false);
-                    else if (settingsService.AppMode == 1)
-                        await CoreMethods.PushPageModel<PlatformPlayLorvizaVideoByVlcPlayerPageModel>(SelectedContent, true, false);
+                    if (settingsService.PlayerType == 0)
+                        await CoreMethods.PushPageModel<PlatformRenvaNexxVideoByNativePlayerPageModel>(SelectedContent, true, false);
+                    else if (settingsService.PlayerType == 1)
+                        await CoreMethods.PushPageModel<PlatformRenvaNexxVideoByVlcPlayerPageModel>(SelectedContent, true, false);
                 }
                 else if (platform == StringResources.hlm(4575))
                     await CoreMethods.PushPageModel<VideoPageModel>(SelectedContent);
@@ -57,10 +56,10 @@ namespace ObroZa.PageModels
             else if (contentType == StringResources.hlm(4585))
             {
                 string platform = Device.RuntimePlatform;
-                // On this platform the PDF opens through the platform service rather than page
-                // navigation, titled with the bare file name, e.g. "docs/Intro.pdf" gives "Intro".
+                // On this platform the PDF opens through the platform service, with its product,
+                // rather than page navigation.
                 if (platform == StringResources.hlm(4579))
-                    DependencyService.Get<IPdfService>().OpenPdfViewer(SelectedContent.filePath, System.IO.Path.GetFileNameWithoutExtension(SelectedContent.filePath));
+                    DependencyService.Get<IPdfService>().OpenPdfViewer(SelectedContent.downloadedFilePath, CurrentProduct);
                 else if (platform == StringResources.hlm(4575) || platform == StringResources.hlm(4571) || platform == StringResources.hlm(4550))
                     await CoreMethods.PushPageModel<ViewPdfPageModel>(SelectedContent, true, false);
             }
@@ -78,9 +77,9 @@ namespace ObroZa.PageModels
         async Task TimeUpdateStudent(Content content, string grade, DateTime TimeCount)
         {
 
-            string finalExam = string.Format("ID:{0}", content.ID);
+            string finalExam = string.Format("ID:{0}", content.Id);
 
-            var db = new LiteRepository(DatabaseLocations.GetLitedb());
+            var db = new LiteRepository(AppConstants.DatabasePath);
             if (grade == "Final Exam")
             {
                 content.ExamPlayedDate = Convert.ToDateTime(TimeCount);

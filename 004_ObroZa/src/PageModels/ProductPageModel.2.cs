@@ -22,41 +22,11 @@ namespace ObroZa.PageModels
         {
             try
             {
-                await (CoreMethods.PushPageModel<ContentDetailsPageModel>((Content)obj));
+                await (CoreMethods.PushPageModel<ContentInfoPageModel>(new ActiveProductAndContent { ActiveProduct = CurrentProduct, ActiveContent = (Content)obj }));
             }
             catch (Exception ex)
             {
                 ex.ToString();
-            }
-        }
-
-        async Task RunOperationAsync(object obj)
-        {
-            try
-            {
-                IsBusy = true;
-                var Content = (Content)obj;
-
-                // Blocks on the secure storage read instead of awaiting it.
-                if (SecureStorage.GetAsync("loggedin").Result == "true")
-                {
-                    // Fills in the content's timeout fields before the player page opens, so the
-                    // player sees them.
-                    var o = await GetActivityDetails(Content);
-
-                    await CoreMethods.PushPageModel<RenvaNexxVideo>(Content);
-                }
-                else
-                {
-                    await CoreMethods.DisplayAlert("Sorry", "Please login to play content", "Ok");
-                    await CoreMethods.PushPageModel<LoginPageModel>();
-                }
-                IsBusy = false;
-            }
-            catch (Exception ex)
-            {
-                await CoreMethods.DisplayAlert("Sorry", ex.Message, "Ok");
-                IsBusy = true;
             }
         }
 
@@ -66,7 +36,7 @@ namespace ObroZa.PageModels
         {
             get
             {
-                return new Command<Content>(CheckContentAsync);
+                return new Command<Content>(EnrollToCourse);
             }
         }
         #endregion
@@ -84,7 +54,7 @@ namespace ObroZa.PageModels
 
         public Command PlayContentCommand1
         {
-            get { return new Command<Content>(SyncContentAsync); }
+            get { return new Command<Content>(c => _ = ActivityContentServeyorRedirect(c)); }
         }
 
         #region=====FILE DOWNLOAD
@@ -95,33 +65,33 @@ namespace ObroZa.PageModels
 
             // Matching uses both ID and Type, because different types may share an ID.
             ModulesAndContents
-                    .FirstOrDefault(a => a.ID == e.ID && a.Type == e.Type)
+                    .FirstOrDefault(a => a.Download_Id == e.ID && a.GetType().Name == e.Type)
                     .Download_DownloadPercentage = e.DownloadPercentage;
 
             ModulesAndContents
-                    .FirstOrDefault(a => a.ID == e.ID && a.Type == e.Type)
+                    .FirstOrDefault(a => a.Download_Id == e.ID && a.GetType().Name == e.Type)
                     .Download_DownloadBarPercentage = e.DownloadPercentage / 100d;
         }
         #endregion
 
         public Command CopyDownloadUrlCommand
         {
-            get { return new Command<Content>(SyncContentStatusAsync); }
+            get { return new Command<Content>(CopyContentUrl); }
         }
 
         public Command DownloadFileCommand
         {
-            get { return new Command<Content>(SaveContentAsync); }
+            get { return new Command<Content>(CheckPermissionAndReadVideo); }
         }
 
         public Command DeleteFileCommand
         {
-            get { return new Command<Content>(TrackContentAsync); }
+            get { return new Command<Content>(DeleteDownloadedContent); }
         }
 
         public Command CancelFileCommand
         {
-            get { return new Command<Content>(CancelDownload); }
+            get { return new Command<Content>(c => c.Downloader?.CancelAsync((int)c.Id)); }
         }
 
         #region ---UPDATE Progress
@@ -130,20 +100,7 @@ namespace ObroZa.PageModels
         {
             try
             {
-                await ProductRepository.UpdateProgress(new ProgressParam
-                {
-                    DEVICE_ID = content.DEVICE_ID,
-                    asof = String.Format("{0}", asof.ToString("yyyy-MM-ddTHH:mm:ss.fffZ")),
-                    IS_COMPLETE = (content.CONT_TYPE == "Rioxvideo") ? content.Is_Complete.ToString() : null,
-                    last_percent_update = (content.CONT_TYPE != "Rioxvideo") ? content.Is_Complete.ToString() : null,
-                    PERCENT_COMPLETE = content.Percent_Complete.ToString(),
-                    POSITION = content.LAST_OPEN_START_TIME.ToString(),
-                    SESSION_TIME = (Int32.Parse((((TimeSpan)DateTime.UtcNow.ToUniversalTime().Subtract(content.LAST_OPEN_START_TIME)).TotalSeconds.ToString().Split('.').First())) - content.LAST_SESSION_TIME).ToString(),
-                    TRACKING_JSON = new TrackingJson
-                    {
-                        TokenAuth = ((User)Application.Current.Properties["LoggedUser"]).TokenAuth
-                    }
-                }, api_url);
+                await productService.UpdateCoursePercetage(settingsService.AuthAccessToken, content.CoursePercentage * 100, CurrentProduct.Id);
             }
             catch (Exception SupportEx)
             {
@@ -185,17 +142,17 @@ namespace ObroZa.PageModels
 
         public static string Confkey()
         {
-            return RestApi.Confkey();
+            return HomePageModel.Confkey();
         }
 
         async Task<ExamAttemptList> FetchExamAttemptsAsync(GotoexamRequest gotoexamreq, string accept = "", bool forceRefresh = false)
         {
-            return await ProductRepository.GetAttempt(gotoexamreq);
+            return await GetAttemptResponse(gotoexamreq);
         }
 
         async Task<ProductRetrive> RetrieveProductAsync(string ccr, bool forceRefresh = true)
         {
-            return await ProductRepository.GetSingleProduct(ccr);
+            return await ProductResponse(ccr);
         }
 
         async Task<bool> IsContentDownloadedAsync(Content content)
@@ -219,25 +176,11 @@ namespace ObroZa.PageModels
             try
             {
                 GotoexamRequest gotoexamreq = new GotoexamRequest();
-                gotoexamreq.Type = "queryForUserAccessToProduct";
-                // Needs the logged-in User in application properties; without it the cast or
-                // lookup throws and the alert path is taken.
-                gotoexamreq.app_user_id = ((User)Application.Current.Properties["LoggedUser"]).casper_id;
-                gotoexamreq.course_key = content.CONT_LVL_OF_CNT;
-                gotoexamreq.CONT_ID = content.CONT_ID;
-                gotoexamreq.CONT_TYPE = content.CONT_TYPE;
+                gotoexamreq.ActivationId = CurrentProduct.Id;
+                gotoexamreq.ContentId = content.Id.Value;
 
                 var examList = await FetchExamAttemptsAsync(gotoexamreq, forceRefresh: true);
 
-                // Each field takes the first entry matching both CONT_ID and CONT_TYPE; with no
-                // match, each gets its type's default value.
-                content.main_timeout = (from s in examList where s.CONT_ID == content.CONT_ID && s.CONT_TYPE == content.CONT_TYPE select s.main_timeout).FirstOrDefault();
-                content.network_timeout = (from s in examList where s.CONT_ID == content.CONT_ID && s.CONT_TYPE == content.CONT_TYPE select s.network_timeout).FirstOrDefault();
-                // Initial_progress_timeout is filled from reload_timeout3, while progress_timeout
-                // comes from reload_timeout.
-                content.Initial_progress_timeout = (from s in examList where s.CONT_ID == content.CONT_ID && s.CONT_TYPE == content.CONT_TYPE select s.reload_timeout3).FirstOrDefault();
-                content.progress_timeout = (from s in examList where s.CONT_ID == content.CONT_ID && s.CONT_TYPE == content.CONT_TYPE select s.reload_timeout).FirstOrDefault();
-                content.timeout = (from s in examList where s.CONT_ID ==content.CONT_ID && s.CONT_TYPE == content.CONT_TYPE select s.timeout).FirstOrDefault();
 
                 return true;
             }

@@ -6,7 +6,6 @@ using ObroZa.Database;
 using ObroZa.Helpers;
 using ObroZa.Models;
 using ObroZa.Pages;
-using Syncfusion.DataSource;
 using Syncfusion.SfPdfViewer.XForms;
 
 namespace ObroZa.PageModels
@@ -20,9 +19,9 @@ namespace ObroZa.PageModels
 
         private async void OnCoopClicked(string searchCriteria, bool includeChildren)
         {
-            ProductsList.Clear();
+            ModulesAndContents.Clear();
             SearchedText = string.Empty;
-            await SyncProductAsync(String.Empty, false, 0, 12, _dataService.GetCoopId());
+            await LoadModules(String.Empty, CurrentModule.Id, false, 0, 12);
         }
         
         /// <summary>
@@ -36,19 +35,19 @@ namespace ObroZa.PageModels
             string betterhtmlString = null;
             // Hours wrap at 24, so a duration of 90061 seconds (1 day, 1 h, 1 min, 1 s) shows as
             // "01:01:01".
-            TimeSpan t = TimeSpan.FromSeconds(item.WiedergabeDauerInSekunden);
+            TimeSpan t = TimeSpan.FromSeconds(item.DurationInSeconds);
             string timeString = string.Format("{0:D2}:{1:D2}:{2:D2}", t.Hours, t.Minutes, t.Seconds);
             long pressedIntVarDauer = 0, pressedIntVarInhaltId = 0;
             
             // item.Id must have a value; Id.Value throws when it is null.
-            Analytics21 analytics21Existing = localDataService.GetAnalytics21ById(item.Id.Value, item.Datenbank, _dataService.GetModuleId(), _dataService.GetActivationId());
+            Analytics21 analytics21Existing = localDataService.GetAnalytics21ById(item.Id.Value, item.ProductId, settingsService.UserId, CurrentProduct.Id);
 
             if (analytics21Existing == null)
             {
                 analytics21Existing = new Analytics21();
             }
 
-            AnalyticsDetails21 analyticsDetailsExisting = localDataService.GetAnalyticsDetailsById(item.Id.Value, item.Datenbank, _dataService.GetModuleId(), _dataService.GetActivationId());
+            AnalyticsDetails21 analyticsDetailsExisting = localDataService.GetAnalyticsDetailsById(item.Id.Value, item.ProductId, settingsService.UserId, CurrentProduct.Id);
 
             if (analyticsDetailsExisting == null)
             {
@@ -56,50 +55,48 @@ namespace ObroZa.PageModels
             }
 
             // Watch time is read for the whole activation, not for this item.
-            long watchtime = localDataService.WatchTimeInSecondsDebitForProductByActivationId(_dataService.GetActivationId());
+            long watchtime = localDataService.WatchTimeInSecondsDebitForProductByActivationId(CurrentProduct.Id);
                 
-            model = new ContentValidationTrackingModel(_dataService.GetUserId(), analytics21Existing.Created, analytics21Existing.LastEditing,
-                analyticsDetailsExisting.ActionId, _dataService.GetActivationId(), analytics21Existing.ResultNumeric, item.WiedergabeDauerInSekunden, 
-                analytics21Existing.ResultText, analyticsDetailsExisting.AdditionalFree, _dataService.GetModuleId(), watchtime, _dataService.GetCoopId());
+            model = new ContentValidationTrackingModel(CurrentProduct.SerialKeyOpens, analytics21Existing.AdditionalOpens, analytics21Existing.ConsumedOpens,
+                analyticsDetailsExisting.OpensDetails, CurrentProduct.SerialKeyWatchTime, analytics21Existing.AdditionalWatchTime, item.DurationInSeconds, 
+                analytics21Existing.ConsumedWatchTime, analyticsDetailsExisting.WatchTimeInSecondsDetails, CurrentProduct.SerialKeyTotalAllowedDuration, watchtime, CurrentProduct.SerialKeyEWatchTimeType);
                 
             // The cast to int overflows for durations above int.MaxValue seconds before widening
             // back to long.
-            pressedIntVarDauer = (int)model.WiedergabeDauerInSekunden;
-            pressedIntVarInhaltId = (Int64)model.ContentId;
+            pressedIntVarDauer = (int)model.WatchTimeInSecondsFromContent;
+            pressedIntVarInhaltId = (Int64)item.Id;
                 
             // ToString never returns null, so the fallback to an empty string never applies.
-            betterhtmlString = model.WatchTimeInSeconds.ToString() ?? string.Empty;
+            betterhtmlString = model.WatchTimeInSecondsDebitTotal.ToString() ?? string.Empty;
 
-            string messageString = "Eintrag-Informationen: '" + item.Created + "'; " + item.LernzeitInSekunden + "; " + timeString + "; "
+            string messageString = "Eintrag-Informationen: '" + item.StartDate + "'; " + item.TotalWatchTimeInSeconds + "; " + timeString + "; "
                                    + string.Format("{0}", pressedIntVarDauer) + string.Format("; {0}", pressedIntVarInhaltId) + "; "
-                                   + betterhtmlString + "; " + model.ResultText;
+                                   + betterhtmlString + "; " + model.ToString();
 
-            await CoreMethods.DisplayAlert(item.Titel, messageString, "Ja");
+            await CoreMethods.DisplayAlert(item.Title, messageString, "Ja");
         }
 
         private async void LoadContentAsync(Content item)
         {
-            _appCenterService.TrackingModuleViewed("ContentClicked");
+            Analytics.TrackEvent("ContentClicked");
             // isPlaying is logged before it is set, so the event records the state from the
             // previous click.
-            Analytics.TrackEvent($"OnContentClicked: Title={item.Titel}, Type={item.Art}, ContentId={item.Id}, ActivityId={_dataService.GetActivationId()}, ModuleId={_dataService.GetModuleId()}, ModuleTitle={_dataService.GetTitle()}, isPlaying={isPlaying}");
+            Analytics.TrackEvent($"OnContentClicked: Title={item.Title}, Type={item.EContentType}, ContentId={item.Id}, ActivityId={CurrentProduct.Id}, ModuleId={CurrentModule.Id}, ModuleTitle={CurrentModule.Title}, isPlaying={isPlaying}");
             isPlaying = true;
-            
-            // Stored before navigating so the opened page can tell where it came from.
-            _dataService.SetPreviousPage(this.GetType().Name);
-            switch (item.Art)
+
+            switch (item.EContentType)
             {
                 case 1:
-                    await CoreMethods.PushPageModel<PDFViewerPageModel>(item, modal: false);
+                    await CoreMethods.PushPageModel<ViewPdfPageModel>(item, modal: false);
                     break;
                 case 2:
-                    await CoreMethods.PushPageModel<ArticlePageModel>(item, modal: false);
+                    await CoreMethods.PushPageModel<BrowserPageModel>(item, modal: false);
                     break;
                 case 3:
                     // Stored on App so the video page can be pushed again later with the same
                     // item.
                     App.rePushVideoPlayerPageModel = new RePushVideoPlayerPageModel() { PushPageModelString = "VideoPlayerPageModel", PushItem = item };
-                    await CoreMethods.PushPageModel<PlatformPlayVldVideoByAwsS3MediaPlayerPageModel>(item, modal: false);
+                    await CoreMethods.PushPageModel<M3U8PlayVideoPageModel>(item, modal: false);
                     break;
                 
                 // Unknown content types only show an alert and leave the current page in place.
@@ -110,12 +107,11 @@ namespace ObroZa.PageModels
         }
 
         /// <summary>
-        /// Opens the module's content list and records this page as the previous one.
+        /// Opens the module's content list: the list drills down into the module.
         /// </summary>
         private async void LoadModuleAsync(Module item)
         {
-            _dataService.SetPreviousPage(this.GetType().Name);
-            await CoreMethods.PushPageModel<ContentPageModel>(item, modal: false);
+            ReverseInit(item);
         }
     }
 }

@@ -17,7 +17,7 @@ namespace ObroZa.PageModels
         /// </summary>
         async void CopyContentUrl(Content content)
         {
-            if (SerialKeyReader.hxe(ActiveProductHelper.ila(this)) != DeviceKeyProvider.hww(DependencyService.Get<IDeviceService>()))
+            if (SerialKeyReader.Get(CurrentProduct) != DeviceKeyProvider.GetDeviceKey(DependencyService.Get<IDeviceService>()))
             {
                 await CoreMethods.DisplayAlert(
                       StringResources.hlm(1188),
@@ -27,20 +27,20 @@ namespace ObroZa.PageModels
             }
             // A null Url is skipped silently. The alert is awaited first, so the copy only happens
             // once the user dismisses it.
-            if (content.Url != null)
+            if (content.ContentUrl != null)
             {
                 await CoreMethods.DisplayAlert(
                      StringResources.hlm(1236),
-                     string.Format(StringResources.hlm(1216), content.Url),
+                     string.Format(StringResources.hlm(1216), content.ContentUrl),
                      StringResources.hlm(1243));
 
-                DependencyService.Get<IDeviceService>().CopyTextToClipboard(content.Url);
+                DependencyService.Get<IDeviceService>().CopyTextToClipboard(content.ContentUrl);
             }
         }
 
         protected async void DeleteDownloadedContent(Content content)
         {
-            if (content.Url == null)
+            if (content.ContentUrl == null)
             {
                 return;
             }
@@ -65,7 +65,7 @@ namespace ObroZa.PageModels
                     content.Downloader = DependencyService.Get<IDownloader>();
                 }
 
-                content.Downloader?.DeleteFile(content.Url, StringResources.hlm(3049), (int)content.ContentId);
+                content.Downloader?.DeleteFile(content.ContentUrl, StringResources.hlm(3049), (int)content.Id);
                 content.Download_IsDownloadComplete = false;
                 content.Download_IsFileDownloadStarted = false;
                 content.Download_IsFileAvailable = false;

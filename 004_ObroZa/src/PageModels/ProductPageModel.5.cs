@@ -23,12 +23,12 @@ namespace ObroZa.PageModels
         /// </summary>
         public async void CheckPermissionAndReadVideo(Content content)
         {
-            if (SelectedProduct.SerialKey != DependencyService.Get<IDeviceService>().GetDeviceKey())
+            if (SerialKeyReader.Get(CurrentProduct) != DeviceKeyProvider.GetDeviceKey(DependencyService.Get<IDeviceService>()))
             {
                 await CoreMethods.DisplayAlert("Unregistered device", "This product is not registered for this device.", "OK");
                 return;
             }
-            if (content.FileServerPath != null)
+            if (content.ContentUrl != null)
             {
                 // Any exception from the checks or from starting the download is swallowed here,
                 // so the user sees no message and no download begins.
@@ -36,13 +36,13 @@ namespace ObroZa.PageModels
                 {
                     // Only a PIN state of 2 limits access to the product's unlocked book list;
                     // other values skip this check.
-                    if (SelectedProduct.isEnteredPIN == 2)
+                    if (CurrentProduct.RestrictionType == 2)
                     {
-                        string[] pinnedBooks = SelectedProduct.unlockpinnedBookIDs;
+                        string[] pinnedBooks = CurrentProduct.SerialKeyItems;
                         // The book list holds IDs as strings, so the numeric ContentID is turned
                         // to text before matching. A null ContentID throws here and ends in the
                         // empty catch.
-                        if (!pinnedBooks.Contains(content.ContentID.Value.ToString()))
+                        if (!pinnedBooks.Contains(content.Id.Value.ToString()))
                         {
                             await CoreMethods.DisplayAlert("Unlock Access", "Access to this book has been restricted by your account administrator.", "OK");
                             return;
@@ -53,7 +53,7 @@ namespace ObroZa.PageModels
                         await CoreMethods.DisplayAlert("Unsupported device", "This device is not compatible in this version.", "OK");
                         return;
                     }
-                    if (Device.RuntimePlatform == Device.Android || Device.RuntimePlatform == DalvedorConstants.Android ||
+                    if (Device.RuntimePlatform == Device.Android || Device.RuntimePlatform == Device.WPF || Device.RuntimePlatform == DalvedorConstants.Android ||
                         Device.RuntimePlatform == DalvedorConstants.smasungGalaxyTabSNote || Device.RuntimePlatform == DalvedorConstants.Lenovo)
                     {
                         // Read and write are each checked first and requested only if not yet
@@ -85,10 +85,10 @@ namespace ObroZa.PageModels
                                 // Handlers are attached before DownloadFile is called, so progress
                                 // and completion events raised from the start are not missed.
                                 content.Downloader.OnFileDownloadProgressChanged += OnDownloadProgress;
-                                content.Downloader.OnFileDownloaded += OnDownloadEvent;
+                                content.Downloader.OnFileDownloaded += DownloadEvent_DownloadCompleted;
                                 // The cast throws if ContentID is null, which the catch below
                                 // absorbs.
-                                content.Downloader.DownloadFile(content.FileServerPath, DalvedorConstants.ARDownload, (Int32)content.ContentID);
+                                content.Downloader.DownloadFile(content.ContentUrl, DalvedorConstants.ARDownload, (Int32)content.Id);
                                 content.IsFileDownloadStarted = true;
                                 #endregion
                             }
@@ -107,8 +107,8 @@ namespace ObroZa.PageModels
                             #region File Download Code 
                             content.Downloader = DependencyService.Get<IDownloader>();
                             content.Downloader.OnFileDownloadProgressChanged += OnDownloadProgress;
-                            content.Downloader.OnFileDownloaded += OnDownloadEvent;
-                            content.Downloader.DownloadFile(content.FileServerPath, DalvedorConstants.ARDownload, (Int32)content.ContentID);
+                            content.Downloader.OnFileDownloaded += DownloadEvent_DownloadCompleted;
+                            content.Downloader.DownloadFile(content.ContentUrl, DalvedorConstants.ARDownload, (Int32)content.Id);
                             content.IsFileDownloadStarted = true;
                             #endregion
                         }
@@ -139,19 +139,19 @@ namespace ObroZa.PageModels
             string secondsText = "s";
             // The cast throws if Duration is null. Hours excludes whole days, so 90061 seconds (1
             // day 1h 1m 1s) shows as "1h 1m 1s".
-            TimeSpan duration = TimeSpan.FromSeconds((double)content.Duration);
+            TimeSpan duration = TimeSpan.FromSeconds((double)content.DurationInSeconds);
             TotalDurationinHHMMSS = string.Format("{0}{1} {2}{3} {4}{5}", duration.Hours, hoursText, duration.Minutes, minutesText, duration.Seconds, secondsText);
             string details = string.Concat(new string[]
             {
-                "Title: ", content.ContentName,
+                "Title: ", content.Title,
                 "\nAuthor: ", content.Author,
                 "\n", string.Format("Price: {0}", content.Price),
                 "\nDuration: ", TotalDurationinHHMMSS,
                 "\n", string.Format("Rating: {0}\n", content.Rating),
                 string.Format("Size: {0}", content.Size),
-                "\nURL: ", content.ContentURL
+                "\nURL: ", content.ContentUrl
             });
-            await CoreMethods.DisplayAlert(content.ContentName, details, "Close");
+            await CoreMethods.DisplayAlert(content.Title, details, "Close");
         }
 
         /// <summary>

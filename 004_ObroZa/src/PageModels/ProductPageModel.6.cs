@@ -4,13 +4,11 @@ using ObroZa.Contracts;
 using ObroZa.Helpers;
 using ObroZa.Models;
 using ObroZa.Pages;
-using ObroZa.SqliteDB;
 using System;
 using System.IO;
 using System.Linq;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static ObroZa.Helpers.MyAccelerator;
 using Formatting = Newtonsoft.Json.Formatting;
 
 namespace ObroZa.PageModels
@@ -24,11 +22,11 @@ namespace ObroZa.PageModels
         private async void HandleTapCommand(Content content)
         {
             // Exam products are refused here before any tenant, platform or file check runs.
-            if (CurrentProduct.IsExam)
+            if (content.IsExamContent)
             {
                 await CoreMethods.DisplayAlert(Languageresource.Notification,Languageresource.LoginRequired,Languageresource.cancel);
             }
-            else if (CurrentProduct.TenantId != Xamarin.Forms.DependencyService.Get<IDeviceService>().getTenantId())
+            else if (CurrentProduct.TenantId != settingsService.TenantId)
             {
                 await CoreMethods.DisplayAlert(Languageresource.AccessProhibtied, Languageresource.AccessProhibtied_two, Languageresource.cancel);
             }
@@ -45,7 +43,7 @@ namespace ObroZa.PageModels
                 // playMembers is assigned before the platform check, so it holds this content even
                 // when a later check returns early.
                 playMembers = new PlayMembers() { content = content, product = CurrentProduct, userDefinition = _user };
-                string tags = CurrentProduct.Tags;
+                string tags = CurrentProduct.ForeignProductCode;
                 // Tags are matched as exact, case-sensitive tokens with no trimming. For example,
                 // "ios, all" yields " all", which does not match "all".
                 string[] _channelStr = tags.Split(',');
@@ -81,7 +79,7 @@ namespace ObroZa.PageModels
                 {
                     // Content that has an ActivityFile stops here with a reminder, and IsValidate
                     // is cleared.
-                    if (content.ActivityFile != null)
+                    if (content.DownloadFilePath != null)
                     {
                         await CoreMethods.DisplayAlert(Languageresource.remindertitle, Languageresource.fileyoucanopen, Languageresource.cancel);
                         IsValidate = false;
@@ -89,10 +87,10 @@ namespace ObroZa.PageModels
                     }
                     else
                     {
-                        if (content.ActivityFile != null)
+                        if (content.DownloadFilePath != null)
                         {
                             string cachePath = "Obrozadata";
-                            string strPath = Path.Combine(FileSystem.CacheDirectory, cachePath, Path.GetFileName(content.ActivityFile));
+                            string strPath = Path.Combine(FileSystem.CacheDirectory, cachePath, Path.GetFileName(content.DownloadFilePath));
                             if (File.Exists(strPath))
                             {
                                 FileInfo info = new FileInfo(strPath);
@@ -101,7 +99,7 @@ namespace ObroZa.PageModels
                                 // 15,000,000 to 25,000,000.
                                 long largeSize = info.Length + 5000000;
                                 long smallSize = info.Length - 5000000;
-                                if (content.file_size <= largeSize && content.file_size >= smallSize)
+                                if (content.FileSize <= largeSize && content.FileSize >= smallSize)
                                 {
                                     filePath = strPath;
                                 }
@@ -120,7 +118,7 @@ namespace ObroZa.PageModels
                 }
                 else if (Device.RuntimePlatform == Device.UWP)
                 {
-                    if (content.ActivityFile != null)
+                    if (content.DownloadFilePath != null)
                     {
                         await CoreMethods.DisplayAlert(Languageresource.remindertitle, Languageresource.fileyoucanopen, Languageresource.cancel);
                         IsValidate = false;
@@ -128,14 +126,14 @@ namespace ObroZa.PageModels
                     }
                     else
                     {
-                        if (content.ActivityFile != null)
+                        if (content.DownloadFilePath != null)
                         {
                             string folderinfo = string.Empty;
                             string f = "Obrozadata";
                             // On UWP the cache folder sits under the user's Documents folder
                             // rather than FileSystem.CacheDirectory.
                             string combine = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), f);
-                            folderinfo = Path.Combine(combine, Path.GetFileName(content.ActivityFile));
+                            folderinfo = Path.Combine(combine, Path.GetFileName(content.DownloadFilePath));
                             if (File.Exists(folderinfo))
                             {
                                 FileInfo info = new FileInfo(folderinfo);
@@ -144,7 +142,7 @@ namespace ObroZa.PageModels
                                 // bytes. A 30,000,000-byte file accepts 20,000,000 to 40,000,000.
                                 long largeSize = info.Length - 10000000;
                                 long smallSize = info.Length + 10000000;
-                                if (content.file_size >= largeSize && content.file_size <= smallSize)
+                                if (content.FileSize >= largeSize && content.FileSize <= smallSize)
                                 {
                                     filePath = folderinfo;
                                 }
@@ -169,7 +167,7 @@ namespace ObroZa.PageModels
                 }
                 else if (Device.RuntimePlatform == Device.iOS || Device.RuntimePlatform == Device.macOS)
                 {
-                    if (content.ActivityFile != null)
+                    if (content.DownloadFilePath != null)
                     {
                         await CoreMethods.DisplayAlert(Languageresource.remindertitle, Languageresource.fileyoucanopen, Languageresource.cancel);
                         IsValidate = false;
@@ -177,12 +175,12 @@ namespace ObroZa.PageModels
                     }
                     else
                     {
-                        if (content.ActivityFile != null)
+                        if (content.DownloadFilePath != null)
                         {
                             string strPath = string.Empty;
                             string f = "Obrozadata";
                             string combine = Path.Combine(FileSystem.CacheDirectory, f);
-                            strPath = Path.Combine(combine, Path.GetFileName(content.ActivityFile));
+                            strPath = Path.Combine(combine, Path.GetFileName(content.DownloadFilePath));
                             if (File.Exists(strPath))
                             {
                                 FileInfo info = new FileInfo(strPath);
@@ -190,7 +188,7 @@ namespace ObroZa.PageModels
                                 // twice the Android tolerance.
                                 long largeSize = info.Length - 10000000;
                                 long smallSize = info.Length + 10000000;
-                                if (content.file_size >= largeSize && content.file_size <= smallSize)
+                                if (content.FileSize >= largeSize && content.FileSize <= smallSize)
                                 {
                                     filePath = strPath;
                                 }
@@ -218,7 +216,7 @@ namespace ObroZa.PageModels
                 // above skips it as well.
                 if (islogout)
                 {
-                    SyncProductAsync(filePath, content, CurrentProduct);
+                    OnListSelected(filePath, content);
                 }
             }
         }

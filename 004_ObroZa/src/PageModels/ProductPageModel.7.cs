@@ -3,7 +3,6 @@ using System.Linq;
 using FreshMvvm;
 using ObroZa.Models;
 using ObroZa.Pages;
-using ObroZa.Utils;
 using Xamarin.Forms;
 using static Xamarin.Forms.Device;
 using ObroZa.Contracts;
@@ -16,45 +15,45 @@ namespace ObroZa.PageModels
     {
         async void Reload_Clicked()
         {
-            Product.Clear();
+            ModulesAndContents.Clear();
             // The product is reloaded before the network check, so the later check only guards the
             // module and content saves.
-            await SyncProductAsync("", false, 0, 12, ActiveCourse.ModuleId);
-            if (!DependencyService.Get<IDeviceService>().IsNetworkAvailable())
+            await LoadModules("", CurrentModule.Id, false, 0, 12);
+            if (!DependencyService.Get<IDeviceService>().HasInternetAccess())
             {
                 await CoreMethods.DisplayAlert(AppResources.NetworkErrorTitle, AppResources.NetworkError, AppResources.Ok);
                 return;
             }
             // Modules are stored before contents, both keyed by the activation id.
-            await productService.SetModules(ActiveProduct.ActivationId, ActiveProduct.Modules);
-            await productService.SetContents(ActiveProduct.ActivationId, ActiveProduct.Contents);
+            await productService.SetModules(CurrentProduct.Id, CurrentProduct.ProductModuleS3FilePath);
+            await productService.SetContents(CurrentProduct.Id, CurrentProduct.ProductS3FilePath);
         }
 
-        async void CommandView_Clicked(Content_products content)
+        async void CommandView_Clicked(object content)
         {
-            await CoreMethods.PushPageModel<ViewDetailsPageModel>(ActiveProduct, true);
+            await CoreMethods.PushPageModel<ViewDetailsPageModel>(CurrentProduct, true);
         }
 
         public async void EnrollToCourse(Content content)
         {
-            if (ActiveProduct.IsLocked)
+            if (CurrentProduct.IsExpired)
             {
                 await CoreMethods.DisplayAlert(AppResources.NetworkErrorTitle, AppResources.NetworkError, AppResources.Ok);
                 return;
             }
             // The product may only be used on the device whose key matches its serial key.
-            if (ActiveProduct.SerialKey != DependencyService.Get<IDeviceService>().GetDeviceKey())
+            if (SerialKeyReader.Get(CurrentProduct) != DeviceKeyProvider.GetDeviceKey(DependencyService.Get<IDeviceService>()))
             {
                 await CoreMethods.DisplayAlert(AppResources.NetworkErrorTitle, AppResources.NetworkError, AppResources.Ok);
                 return;
             }
             // Content type 2 opens as a theory paper and skips the attempt lookup; every other
             // type goes through the online exam flow.
-            if (content.ContentTypeId == 2)
+            if (content.ExamEExamType == 2)
             {
                 var data1 = new ActiveProductAndContent()
                 {
-                    ActiveProduct = this.ActiveProduct,
+                    ActiveProduct = CurrentProduct,
                     ActiveContent = content
                 };
                 await CoreMethods.PushPageModel<TheoryPaperPageModel>(data1, true);
@@ -66,8 +65,8 @@ namespace ObroZa.PageModels
                 // content has no id.
                 GotoexamRequest goto_request = new GotoexamRequest()
                 {
-                    ActivationId = ActiveProduct.ActivationId,
-                    ContentId = content.ContentId.Value,
+                    ActivationId = CurrentProduct.Id,
+                    ContentId = content.Id.Value,
                     CourseName = null,
                     DurationRemain = 0,
                     EndDate = null,
@@ -97,35 +96,35 @@ namespace ObroZa.PageModels
                 {
                     // Status 7 and 8 never block a new attempt; any other status marks the exam as
                     // already attempted and stops it opening.
-                    if (item.StatusId == 7 || item.StatusId == 8)
+                    if (item.EStatus == 7 || item.EStatus == 8)
                     {
-                        if (item.StatusId == 8)
+                        if (item.EStatus == 8)
                         {
                             // Attempts are walked in list order, so the last matching attempt in
                             // the list sets Examattempted.
-                            content.Examattempted = item.ExamAttemptId;
+                            content.Examattempted = item.Id;
                         }
                     }
                     else
                     {
                         IsExamAlreadyAttempted = true;
-                        content.Examattempted = item.ExamAttemptId;
+                        content.Examattempted = item.Id;
                     }
                 }
                 // Unlike the loop, this takes the first attempt with status 7 or 8, which may
                 // differ from the one that set Examattempted.
-                var examattemptdata = examAttemptList.ExamAttempts.FirstOrDefault(m => (m.StatusId == 8 || m.StatusId == 7));
+                var examattemptdata = examAttemptList.ExamAttempts.FirstOrDefault(m => (m.EStatus == 8 || m.EStatus == 7));
                 if (examattemptdata == null)
                 {
                     content.IsExamPlayed = false;
                 }
-                else if (examattemptdata != null || examattemptdata.StartTime != default(DateTime))
+                else if (examattemptdata != null || examattemptdata.StartedAt != default(DateTime))
                 {
                     content.IsExamPlayed = true;
                     // The server record is updated before the local ExamPlayedDate, so a failed
                     // update leaves the local content unchanged.
-                    await this.UpdateContent(content, "UpdateLastExamAttempted", examattemptdata.StartTime);
-                    content.ExamPlayedDate = examattemptdata.StartTime;
+                    await this.UpdateContent(content, "UpdateLastExamAttempted", examattemptdata.StartedAt);
+                    content.ExamPlayedDate = examattemptdata.StartedAt;
                 }
                 else
                 {
@@ -135,7 +134,7 @@ namespace ObroZa.PageModels
                 var examactivation = new ActiveExamDetails
                 {
                     examAttemptList = examAttemptList,
-                    ActiveProduct = ActiveProduct,
+                    ActiveProduct = CurrentProduct,
                     ActiveContent = content
                 };
                 if (IsExamAlreadyAttempted == false)
@@ -144,7 +143,7 @@ namespace ObroZa.PageModels
                     // platforms push the in-app page with the attempt list.
                     if (Device.RuntimePlatform == Device.Android)
                     {
-                        DependencyService.Get<IWebService>().OpenMcqExam(examAttemptList, content, ActiveProduct, settingsService);
+                        DependencyService.Get<IWebService>().OpenMcqExam(examAttemptList, content, CurrentProduct, settingsService);
                     }
                     else
                     {

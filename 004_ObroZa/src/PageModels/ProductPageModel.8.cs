@@ -13,32 +13,32 @@ namespace ObroZa.PageModels
         private async void OnCoverPageImageTapped(object obj)
         {
             // Cached attempts are cleared so the refresh does not show stale exam results.
-            ExamAttemptsCache.Clear();
-            await SyncProductAsync(coverPageImage, false, 0, 12, CurrentModule.ModuleId);
+            ModulesAndContents.Clear();
+            await LoadModules(SearchedText, CurrentModule.Id, false, 0, 12);
         }
 
         private async void StartOrContinueButtonClicked(Content content)
         {
-            if (ActiveProduct.IsInActive)
+            if (CurrentProduct.IsExpired)
             {
                 await CoreMethods.DisplayAlert(MagicStrings.ActiveProductInActiveTitle, MagicStrings.ActiveProductInActiveMessage, MagicStrings.OkText);
                 return;
             }
 
             // The product may only be used on the device it was activated on.
-            if (ActiveProduct.SerialKey != DependencyService.Get<IDeviceService>().DeviceKey)
+            if (SerialKeyReader.Get(CurrentProduct) != DeviceKeyProvider.GetDeviceKey(DependencyService.Get<IDeviceService>()))
             {
                 await CoreMethods.DisplayAlert(MagicStrings.ProductCompleteTitle, MagicStrings.ProductFullyCompletedMessage, MagicStrings.OkText);
                 return;
             }
 
             // If MCQ Exam, fetch the exam attempts for the given content, then open the report.
-            if (content.ContentType == 1)
+            if (content.ExamEExamType == 1)
             {
                 GotoexamRequest request = new GotoexamRequest()
                 {
-                    ActivationId = ActiveProduct.ActivationId,
-                    ContentId = content.ContentId.Value,
+                    ActivationId = CurrentProduct.Id,
+                    ContentId = content.Id.Value,
                     CourseName = null,
                     DurationRemain = 0,
                     EndDate = null,
@@ -66,7 +66,7 @@ namespace ObroZa.PageModels
                 {
                     // Any attempt with finish reason 8 marks the content completed; the flag is
                     // only ever set here, never cleared.
-                    if (exam.ExamFinishReason == 8)
+                    if (exam.EStatus == 8)
                     {
                         content.IsExamCompleted = true;
                     }
@@ -75,7 +75,7 @@ namespace ObroZa.PageModels
                 ActiveExamDetails details = new ActiveExamDetails()
                 {
                     examAttemptList = examAttemptList,
-                    ActiveProduct = ActiveProduct,
+                    ActiveProduct = CurrentProduct,
                     ActiveContent = content,
                 };
                 // A report opens only for completed exams; otherwise the user gets an
@@ -86,7 +86,7 @@ namespace ObroZa.PageModels
                     // it is pushed as a page.
                     if (Xamarin.Forms.Device.RuntimePlatform != Xamarin.Forms.Device.iOS)
                     {
-                        DependencyService.Get<IWebService>().OpenMCQReport(examAttemptList, content, ActiveProduct, settingsService);
+                        DependencyService.Get<IWebService>().OpenMCQReport(examAttemptList, content, CurrentProduct, settingsService);
                     }
                     else
                     {
@@ -101,17 +101,22 @@ namespace ObroZa.PageModels
             }
 
             // If Theory, navigate to Theory Report Page.
-            if (content.ContentType == 2)
+            if (content.ExamEExamType == 2)
             {
                 ActiveProductAndContent details = new ActiveProductAndContent()
                 {
-                    ActiveProduct = ActiveProduct,
+                    ActiveProduct = CurrentProduct,
                     ActiveContent = content,
                 };
 
                 await CoreMethods.PushPageModel<ShowTheoryExamReportPageModel>(details, true, true);
             }
         }
+
+        /// <summary>
+        /// The breadcrumb: picking a module of the trail goes back to it.
+        /// </summary>
+        public Command NavigateToModuleCommand => new Command<Module>(NavigateToModule);
 
         private async void NavigateToModule(Module module)
         {
@@ -125,11 +130,11 @@ namespace ObroZa.PageModels
             // chosen one at index 1, currentIndex is 2 and indexes 4, 3 and 2 are removed, leaving
             // 2. If the module is not in the list, IndexOf gives -1, so currentIndex is 0 and the
             // whole trail is cleared.
-            int currentIndex = ProductProducts.IndexOf(module) + 1;
-            int lastIndex = ProductProducts.Count - 1;
-            while (ProductProducts.Count > currentIndex)
+            int currentIndex = ModuleStack.IndexOf(module) + 1;
+            int lastIndex = ModuleStack.Count - 1;
+            while (ModuleStack.Count > currentIndex)
             {
-                ProductProducts.RemoveAt(lastIndex);
+                ModuleStack.RemoveAt(lastIndex);
                 lastIndex--;
             }
             // The current module is set before the reload, because the sync reads
@@ -141,7 +146,7 @@ namespace ObroZa.PageModels
             PageSize = 0;
             CurrentPage = 0;
             TotalPages = 0;
-            await SyncProductAsync(coverPageImage, false, 0, 12, CurrentModule.ModuleId);
+            await LoadModules(SearchedText, CurrentModule.Id, false, 0, 12);
         }
     }
 }

@@ -15,7 +15,6 @@ using ObroZa.Database;
 using ObroZa.Models;
 using ObroZa.Pages;
 using ObroZa.Services;
-using ObroZa.ViewModels;
 using ClientConfig = Amazon.Runtime.ClientConfig;
 using Linq = System.Linq.Expressions;
 using ObroZa.Interfaces;
@@ -36,24 +35,24 @@ namespace ObroZa.PageModels
             {
                 // The entry lookup runs again on every assignment, so if duplicate file ids exist,
                 // all of these writes go to the first match.
-                if (this.AllDownloadsInfo.Any(x => x.downloadFileId == e.FileId) == true)
+                if (this.ModulesAndContents.Any(x => x.Download_Id == e.FileId) == true)
                 {
-                    this.AllDownloadsInfo.FirstOrDefault(x => x.downloadFileId == e.FileId).Download_IsFileDownloadStarted = false;
-                    this.AllDownloadsInfo.FirstOrDefault(x => x.downloadFileId == e.FileId).Download_IsDownloadComplete = true;
-                    this.AllDownloadsInfo.FirstOrDefault(x => x.downloadFileId == e.FileId).Download_IsFileAvailable = true;
+                    this.ModulesAndContents.FirstOrDefault(x => x.Download_Id == e.FileId).Download_IsFileDownloadStarted = false;
+                    this.ModulesAndContents.FirstOrDefault(x => x.Download_Id == e.FileId).Download_IsDownloadComplete = true;
+                    this.ModulesAndContents.FirstOrDefault(x => x.Download_Id == e.FileId).Download_IsFileAvailable = true;
                     // The saved path is read back from the downloader that raised the event, so
                     // the sender must implement IDownloader or this cast throws.
-                    this.AllDownloadsInfo.FirstOrDefault(x => x.downloadFileId == e.FileId).Download_downloadedFilePath = ((IDownloader)downloader).FilePath;
+                    this.ModulesAndContents.FirstOrDefault(x => x.Download_Id == e.FileId).Download_downloadedFilePath = ((IDownloader)downloader).FilePath;
                 }
             }
             else if (e.IsCancelled)
             {
-                if (this.AllDownloadsInfo.Any(x => x.downloadFileId == e.FileId) == true)
+                if (this.ModulesAndContents.Any(x => x.Download_Id == e.FileId) == true)
                 {
                     try
                     {
-                        this.AllDownloadsInfo.FirstOrDefault(x => x.downloadFileId == e.FileId).Download_IsFileDownloadStarted = false;
-                        this.AllDownloadsInfo.FirstOrDefault(x => x.downloadFileId == e.FileId).Download_IsDownloadComplete = false;
+                        this.ModulesAndContents.FirstOrDefault(x => x.Download_Id == e.FileId).Download_IsFileDownloadStarted = false;
+                        this.ModulesAndContents.FirstOrDefault(x => x.Download_Id == e.FileId).Download_IsDownloadComplete = false;
 
                         await CoreMethods.DisplayAlert("Download Failed", "Download Cancelled!", "OK");
                     }
@@ -66,7 +65,7 @@ namespace ObroZa.PageModels
             else
             {
                 // A failure without a matching entry still shows the alert below.
-                var downloadData = this.AllDownloadsInfo.FirstOrDefault(x => x.downloadFileId == e.FileId);
+                var downloadData = this.ModulesAndContents.FirstOrDefault(x => x.Download_Id == e.FileId);
                 if (downloadData != null)
                 {
                     downloadData.Download_IsFileDownloadStarted = false;
@@ -85,12 +84,12 @@ namespace ObroZa.PageModels
         {
             IS3Config s3Config = new TenantS3Config();
 
-            var product = GetActiveProduct();
-            var ProducttRetrive = await RetrieveProductAsync(product.Id.Value.ToString(), this.settingsService.IsOnline);
+            var product = CurrentProduct;
+            var ProducttRetrive = await RetrieveProductAsync(product.Id.ToString(), DependencyService.Get<ObroZa.Contracts.IDeviceService>().HasInternetAccess());
             // Any empty stored field stops playback before decryption, since an S3 client cannot
             // be built without all four.
-            if (string.IsNullOrEmpty(ProducttRetrive.AccessKey) || string.IsNullOrEmpty(ProducttRetrive.AccessSecret) || string.IsNullOrEmpty(ProducttRetrive.Endpoint)
-                || string.IsNullOrEmpty(ProducttRetrive.BucketName))
+            if (string.IsNullOrEmpty(ProducttRetrive.SignedUrlVODEncAccessKey) || string.IsNullOrEmpty(ProducttRetrive.SignedUrlVODEncSecretKey) || string.IsNullOrEmpty(ProducttRetrive.SignedUrlVODEncEndpointUrl)
+                || string.IsNullOrEmpty(ProducttRetrive.SignedUrlVODEncBucketName))
             {
                 await CoreMethods.DisplayAlert("Failed", "S3 Access configuration is invalid! Please contact your vendor to check the details.", "OK");
                 return;
@@ -100,15 +99,15 @@ namespace ObroZa.PageModels
 
             // Every stored storage field is encrypted with the same app-wide key, so each one is
             // decrypted before use.
-            s3Config.AccessKey = this.bcCrypt.AESDecryption(ProducttRetrive.AccessKey, App.S3Key, false);
-            s3Config.AccessSecret = this.bcCrypt.AESDecryption(ProducttRetrive.AccessSecret, App.S3Key, false);
-            s3Config.BucketName = this.bcCrypt.AESDecryption(ProducttRetrive.BucketName, App.S3Key, false);
-            s3Config.Endpoint = this.bcCrypt.AESDecryption(ProducttRetrive.Endpoint, App.S3Key, false);
+            s3Config.AccessKey = this.bcCrypt.AESDecryption(ProducttRetrive.SignedUrlVODEncAccessKey, App.S3Key, false);
+            s3Config.AccessSecret = this.bcCrypt.AESDecryption(ProducttRetrive.SignedUrlVODEncSecretKey, App.S3Key, false);
+            s3Config.BucketName = this.bcCrypt.AESDecryption(ProducttRetrive.SignedUrlVODEncBucketName, App.S3Key, false);
+            s3Config.Endpoint = this.bcCrypt.AESDecryption(ProducttRetrive.SignedUrlVODEncEndpointUrl, App.S3Key, false);
             var iv = this.bcCrypt.AESDecryption(key, App.S3Key, false);
 
             var amazonConfig = new AmazonS3Config
             {
-                ServiceURL = s3Config.ServiceURL
+                ServiceURL = s3Config.Endpoint
             };
             this.amazonS3Client = new AmazonS3Client(s3Config.AccessKey, s3Config.AccessSecret, amazonConfig);
             #endregion
@@ -124,7 +123,7 @@ namespace ObroZa.PageModels
             }
             string presignedkey;
 
-            presignedkey = await BuildAccessUrlAsync(fileKey);
+            presignedkey = await GenerateUrlAsync(fileKey);
             string m3u8Url = string.Empty; ;
             // Unlike the check above, this dereferences m3u8 without a null test, so a null
             // playlist URL throws here.

@@ -236,6 +236,8 @@ namespace ObroZa.PageModels
 
         private PlayMembers playMembersValue;
 
+        private bool isPlaying;
+
         public Command<object> LoadMoreItemsCommand
         {
             get
@@ -302,7 +304,7 @@ namespace ObroZa.PageModels
                     // the product's derived data refresh whenever the product is replaced. The
                     // change check uses Object.Equals, so assigning an equal product raises
                     // neither notification.
-                    RaisePropertyChanged(nameof(ProductDictionary));
+                    RaisePropertyChanged("ProductDictionary");
                     RaisePropertyChanged(nameof(CurrentProduct));
                 }
             }
@@ -397,9 +399,9 @@ namespace ObroZa.PageModels
             get
             {
                 return
-                         !CurrentProduct.Vhll()
+                         !CurrentProduct.IsDash
                          &&
-                         CurrentProduct.CheckHLS();
+                         CurrentProduct.IsHls;
             }
         }
 
@@ -430,7 +432,7 @@ namespace ObroZa.PageModels
             // This gives CurrentModule a non-null value from the start, so bindings and code that
             // read it before any module is opened never see null.
             CurrentModule = new Module();
-            LoadMoreItemsCommand = new Command<object>(LoadMoreItems, CanLoadMoreItems);
+            LoadMoreItemsCommand = new Command<object>(_ => LoadMore(), CanLoadMoreItems);
             ItemClickedCommand = new Command<object>(ItemClickedCommandImpl);
             this.productService = productService;
             this.settingsService = settingsService;
@@ -446,21 +448,6 @@ namespace ObroZa.PageModels
             this.localDataService = localDataService;
         }
 
-
-        /// <summary>
-        /// FreshMvvm calls this when a page further up the stack pops back with data. Null leaves
-        /// the current product as it is. Any non-null value that is not a Product throws
-        /// InvalidCastException at the cast.
-        /// </summary>
-        public override void ReverseInit(object returnedData)
-        {
-            base.ReverseInit(returnedData);
-            if (returnedData != null)
-            {
-                CurrentProduct = (Product)returnedData;
-            }
-        }
-
         #endregion
 
         #region Commands
@@ -472,33 +459,33 @@ namespace ObroZa.PageModels
         {
             get
             {
-                return new Command(LoadDataAsync);
+                return new Command<Content>(HandleTapCommand);
             }
         }
 
         /// <summary>
         /// Like the other expression-bodied commands, this builds a fresh instance on every access.
         /// </summary>
-        public Command SearchCommand => new Command(ReloadAsync);
+        public Command SearchCommand => new Command(() => OnCoverPageImageTapped(null));
 
         public Command RefreshCommand
         {
             get
             {
-                return new Command<object>(SaveAsync);
+                return new Command<object>(_ => Reload_Clicked());
             }
         }
 
-        public Command ClearCommand => new Command(ClearAsync);
+        public Command ClearCommand => new Command(() => OnCoopClicked(null, false));
 
-        public Command ProductInfoCommand => new Command(FlagAsync);
+        public Command ProductInfoCommand => new Command(CommandView_Clicked);
 
         /// <summary>
         /// This is a typed command. The bound CommandParameter must be a Content, or null.
         /// </summary>
-        public Command ExamInfoCommand => new Command<Content>(TrackProgressAsync);
+        public Command ExamInfoCommand => new Command<Content>(StartOrContinueButtonClicked);
 
-        public Command BackCommand => new Command(ReloadWithoutArgsAsync);
+        public Command BackCommand => new Command(PopPage);
 
         #endregion
 

@@ -81,7 +81,7 @@ namespace ObroZa.PageModels
             Product = (Product)initData as Product;
             // initData must be a non-null Product. Otherwise the "as" cast gives null and this
             // call throws.
-            SerialKeySysInfo = Product.GetActivationSysInfo();
+            SerialKeySysInfo = Product.SerialKeySysInfo;
         }
 
         private Product product;
@@ -108,10 +108,10 @@ namespace ObroZa.PageModels
         {
             get
             {
-                // Inverts Product.IsRegistered(), so the binding is true when the product is not
+                // Inverts Product.Registered, so the binding is true when the product is not
                 // registered. Product's setter raises change for this property because it has no
                 // field of its own.
-                return Product.IsRegistered() ? false : true;
+                return Product.Registered ? false : true;
             }
         }
 
@@ -172,18 +172,18 @@ namespace ObroZa.PageModels
                     // Both conditions must hold to stop here: activation status 2 with the
                     // activation count at or above the limit. Either one alone lets deregistration
                     // go ahead, and this branch only shows a warning without calling the service.
-                    if (Product.ActivationStatus == 2 && Product.ActivationCount >= Product.ActivationLimit)
+                    if (Product.SerialKeyEStatus == 2 && Product.SerialKeySwitchCount >= Product.SerialKeySwitichingDevice)
                     {
                         await CoreMethods.DisplayAlert("Attention", "Deregister the license configuration will reset all of the settings of the ObroZa App.", "Ok");
                         return;
                     }
                 
                     var serialkeyDeregister = new SerialkeyDeregister();
-                    serialkeyDeregister.DeviceKey = deviceService.GetDeviceKey();
-                    serialkeyDeregister.DeviceType = deviceService.GetDevicePlatformType();
-                    serialkeyDeregister.SysInfo = deviceService.GetSysInfo();
-                    serialkeyDeregister.SerialKey = Product.GetSerialKey();
-                    serialkeyDeregister.PublicIpAddress = Helpers.GetPublicIPAddress();
+                    serialkeyDeregister.DeviceKey = deviceService.Id();
+                    serialkeyDeregister.DeviceType = deviceService.DeviceType();
+                    serialkeyDeregister.SysInfo = deviceService.SysInfo();
+                    serialkeyDeregister.SerialKey = Product.SerialKeySerial;
+                    serialkeyDeregister.PublicIpAddress = "";
 
                     try
                     {   
@@ -237,7 +237,7 @@ namespace ObroZa.PageModels
             // The cache key joins the list URL with the session, so each session keeps its own
             // cached list. It must match the key built in GetProducts or the two methods will read
             // and write different entries.
-            string url = string.Concat(ObroZaAppSettings.ProductionProductListUrl, AppConstants.Product_ActivationList_Url, settingsService.AuthAccessToken);
+            string url = string.Concat(AppConstants.BaseUrl, AppConstants.Product_ActivationList_Url, settingsService.AuthAccessToken);
             this.Products = new ObservableCollection<Product>(productItems);
             // Entries live for 30 days. GetProducts only checks expiry when refreshing on the
             // mobile path.
@@ -247,7 +247,7 @@ namespace ObroZa.PageModels
 
         async Task GetProducts(string searchText = "", bool isRefreshCache = false)
         {
-            string url = string.Concat(ObroZaAppSettings.ProductionProductListUrl, AppConstants.Product_ActivationList_Url, settingsService.AuthAccessToken);
+            string url = string.Concat(AppConstants.BaseUrl, AppConstants.Product_ActivationList_Url, settingsService.AuthAccessToken);
            
             // When IsMobilePlatform() is false, the list always comes from the cache and is never
             // fetched, whatever isRefreshCache says. If no entry exists the cache returns null and

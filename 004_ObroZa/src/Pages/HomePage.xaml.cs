@@ -27,17 +27,21 @@ namespace ObroZa.Pages
         }
 
         /// <summary>
-        /// The list asks again whether more products can be loaded whenever the total changes.
+        /// The product info card is shown in the page's card frame; the list asks again whether more
+        /// products can be loaded whenever the total changes.
         /// </summary>
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
             if (BindingContext is HomePageModel pageModel)
+            {
+                pageModel.SetLabel(InfoCard);
                 pageModel.PropertyChanged += (sender, e) =>
                 {
                     if (e.PropertyName == nameof(HomePageModel.TotalProducts))
                         pageModel.LoadMoreItemsCommand.ChangeCanExecute();
                 };
+            }
         }
 
         void OnProductTapped(object sender, ItemTappedEventArgs e) => (BindingContext as HomePageModel)?.TappedCommand.Execute(e.Item);

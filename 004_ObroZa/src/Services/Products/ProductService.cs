@@ -298,7 +298,7 @@ namespace ObroZa.Services.Products
                         {
                             repository.Database.DropCollection(collectionName);
                         }
-                        repository.Insert(modules, collectionName);
+                        repository.Insert<Module>(modules, collectionName);
                     }
                 }
             }
@@ -324,7 +324,7 @@ namespace ObroZa.Services.Products
                         {
                             repository.Database.DropCollection(collectionName);
                         }
-                        int retCode = repository.Insert(contents, collectionName);
+                        int retCode = repository.Insert<Content>(contents, collectionName);
 
                     }
                 }

@@ -143,6 +143,8 @@ namespace ObroZa.WPF.Services
             return true;
         }
 
+        public bool CheckifDeviceisFoldable() => false;
+
         public int DeviceLevel => 1;
 
         public string CreateDirectoryForCaptcha()
