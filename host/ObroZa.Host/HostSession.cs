@@ -178,7 +178,7 @@ namespace ObroZa.Host
             var found = TextRenderer.Find(TextRenderer.TopPage(_app), kind);
             if (int.TryParse(name, out var n) && n >= 1 && n <= found.Count)
                 return found[n - 1];
-            return found.FirstOrDefault(e => Same(e is Entry entry ? entry.Placeholder : e is Editor editor ? editor.Placeholder : TextRenderer.ButtonText(e), name))
+            return found.FirstOrDefault(e => Same(e is Entry entry ? entry.Placeholder : e is Editor editor ? editor.Placeholder : e is Picker picker ? picker.Title : TextRenderer.ButtonText(e), name))
                 ?? throw new InvalidOperationException($"no {kind} \"{name}\" on this page");
         }
 
@@ -190,6 +190,9 @@ namespace ObroZa.Host
             {
                 case Entry entry: entry.Text = text; entry.SendCompleted(); break;
                 case Editor editor: editor.Text = text; break;
+                case Picker picker:
+                    picker.SelectedIndex = picker.Items.IndexOf(picker.Items.FirstOrDefault(i => Same(i, text)) ?? throw new InvalidOperationException($"no choice \"{text}\" in {picker.Title}"));
+                    break;
             }
         }
 
@@ -199,6 +202,7 @@ namespace ObroZa.Host
             {
                 case ToolbarItem item: ((IMenuItemController)item).Activate(); break;
                 case Button button: ((IButtonController)button).SendClicked(); break;
+                case Switch toggle: toggle.IsToggled = !toggle.IsToggled; break;
                 case View view:
                     foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>())
                         tap.SendTapped(view);

@@ -215,7 +215,9 @@ namespace ObroZa.Host
 
         public bool IsLaptop() => true;
 
-        public bool IsMobilePlatform() => false;
+        /// <summary>True, as the WPF head answers: the checks that call it let the desktop through (the details
+        /// screen refuses to deregister with "only available for Desktop Platform" when it is false).</summary>
+        public bool IsMobilePlatform() => true;
 
         public bool IsTablet() => false;
 

@@ -81,6 +81,12 @@ namespace ObroZa.Host
                 case Button button:
                     text.AppendLine($"button {Next(counts, "button")}: {button.Text}{(button.IsEnabled ? "" : " (disabled)")}");
                     return;
+                case Picker picker:
+                    text.AppendLine($"entry {Next(counts, "entry")} ({picker.Title}, pick): {(picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : "")}");
+                    return;
+                case Switch toggle:
+                    text.AppendLine($"button {Next(counts, "button")}: {ButtonText(toggle)}");
+                    return;
                 case WebView web:
                     text.AppendLine($"web: {(web.Source as UrlWebViewSource)?.Url}");
                     return;
@@ -170,8 +176,8 @@ namespace ObroZa.Host
             var elementKind = element switch
             {
                 Label label => IsTappable(label) && !string.IsNullOrWhiteSpace(LabelText(label)) ? "button" : "",
-                Entry or Editor => "entry",
-                Button => "button",
+                Entry or Editor or Picker => "entry",
+                Button or Switch => "button",
                 ListView or ItemsView or WebView => "list",
                 View view when IsTappable(view) => "button",
                 _ => null,
@@ -188,6 +194,7 @@ namespace ObroZa.Host
         {
             ToolbarItem item => item.Text,
             Button button => button.Text,
+            Switch toggle => toggle.IsToggled ? "switch on" : "switch off",
             Label label => LabelText(label),
             _ => string.Join(" ", Texts(element)),
         };

@@ -66,8 +66,11 @@ namespace FreshMvvm
             return Task.CompletedTask;
         }
 
-        /// <summary>The navigation container that holds this page model's page.</summary>
-        IFreshNavigationService Navigation => Ancestors().OfType<IFreshNavigationService>().First();
+        IFreshNavigationService _navigation;
+
+        /// <summary>The navigation container that holds this page model's page; once the page is popped, the one that held it last.</summary>
+        IFreshNavigationService Navigation => _navigation = Ancestors().OfType<IFreshNavigationService>().FirstOrDefault() ?? _navigation
+            ?? throw new System.InvalidOperationException("The page is in no navigation container.");
 
         System.Collections.Generic.IEnumerable<Element> Ancestors()
         {

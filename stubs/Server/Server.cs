@@ -255,12 +255,14 @@ static class Routes
         Post("User/GetUser/{token}", true, c => Json(new { Entity = UserView(c.User) }));
         Post("Client/Clientregister", false, c =>
         {
-            if (s.Find("users", "Email", c["Email"]) != null) return Refuse("Validation", "This email is already registered");
+            // The register screen reads Succeeded, and the messages of a refused field from ModelState.
+            if (s.Find("users", "Email", c["Email"]) != null)
+                return Json(new { Succeeded = false, ModelState = new { Email = new[] { "This email is already registered" } } });
             var u = AddUser((string)c["Email"], (string)c["DisplayName"], (string)c["MobileNumber"], (string)c["Password"], null);
             u["EmailVerificationCode"] = s.NewCode(u, (string)u["Email"]);
             u["SmsVerificationCode"] = RandomNumberGenerator.GetInt32(100000, 1000000).ToString();
             Console.WriteLine($"[server] code for {u["MobilePhoneNumber"]}: {u["SmsVerificationCode"]}");
-            return Json(new { });
+            return Json(new { Succeeded = true });
         });
         Post("User/ForgotPassword", false, c =>
         {

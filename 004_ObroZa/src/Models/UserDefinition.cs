@@ -14,5 +14,6 @@ namespace ObroZa.Models
         public int TenantId { get; set; }
         public bool IsDevice { get; set; }
         public bool IsAdmin { get; set; }
+        public bool IsActive { get; set; }
     }
 }

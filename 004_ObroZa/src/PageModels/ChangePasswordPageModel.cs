@@ -7,7 +7,6 @@ using ObroZa.Services.Identity;
 using ObroZa.Services.Navigation;
 using ObroZa.Services.RequestProvider;
 using ObroZa.Services.Settings;
-using Serenity.Reporting;
 using Xamarin.Forms;
 
 namespace ObroZa.PageModels
@@ -85,7 +84,7 @@ namespace ObroZa.PageModels
                 // Success is taken to mean this call returned without throwing; any exception goes
                 // to the error alert instead.
                 await
-                    _identityService.ChangePasswordAsync(changePassword.Username,changePassword.OldPassword,changePassword.NewPassword,changePassword.ConfirmPassword);
+                    _identityService.changePassword(changePassword, _settingsService.AuthAccessToken);
                 await CoreMethods.DisplayAlert("Change Password",
                     "Password updated,Please Login with new password", "OK");
                 // Navigation happens only after the user dismisses the alert, and returns to the

@@ -7,7 +7,6 @@ using ObroZa.Models;
 using ObroZa.Services.NewActivation;
 using ObroZa.Services.Settings;
 using ObroZa.Pages;
-using ObroZa.Pages.Base;
 
 namespace ObroZa.PageModels
 {
@@ -46,7 +45,7 @@ namespace ObroZa.PageModels
                         return;
                     }
 
-                    if (!DependencyService.Get<IDeviceService>().IsInternetAvailable())
+                    if (!DependencyService.Get<IDeviceService>().HasInternetAccess())
                     {
                         await CoreMethods.DisplayAlert("請檢查您的網路", "想要încăarcă videoclipurile, săte connesso a internetul", "OK");
                         CurrentPage.IsEnabled = true;

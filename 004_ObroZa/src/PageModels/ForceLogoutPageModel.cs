@@ -1,5 +1,4 @@
 using FreshMvvm;
-using ObroZa.Services.LocalDatabase;
 using ObroZa.Services.Settings;
 using System;
 using Xamarin.Essentials;

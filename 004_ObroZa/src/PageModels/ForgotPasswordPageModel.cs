@@ -57,6 +57,27 @@ namespace ObroZa.PageModels
             }
             System.Diagnostics.Process.Start("https://portal.example/forgot-password");
         });
+        /// <summary>
+        /// Sends the typed e-mail to the identity service's forgot-password route; as with a
+        /// password change, a call that returns without throwing counts as sent.
+        /// </summary>
+        public Command SubmitCommand => new Command(async () =>
+        {
+            IsRunning = true;
+            try
+            {
+                await identityService.forgetPassword(forgotPassword);
+                await CoreMethods.DisplayAlert("Forgot Password", "Please check your email to reset your password", "OK");
+            }
+            catch (Exception ex)
+            {
+                await CoreMethods.DisplayAlert("Forgot Password Failed", ex.Message, "OK");
+            }
+            finally
+            {
+                IsRunning = false;
+            }
+        });
         public Command BackToLogin => new Command(async () =>
         {
             // The true argument pushes the login page modally.

@@ -172,7 +172,31 @@ namespace ObroZa.PageModels
                 // receive a different instance.
                 return new Command(async () =>
                 {
-                    // Navigation happens without using LoginData or the identity service.
+                    // The typed details are exchanged for a token and the user's data, which are
+                    // stored as the session before the main page opens; a refusal keeps the user here.
+                    IsRunning = true;
+                    try
+                    {
+                        var token = await _identityService.GetAuthTokenAsync(LoginData);
+                        var user = (await _identityService.GetUserData(token.AccessToken)).Entity;
+                        _settingsService.AuthAccessToken = token.AccessToken;
+                        _settingsService.UserId = user.UserId;
+                        _settingsService.Username = user.Username;
+                        _settingsService.DisplayName = user.DisplayName;
+                        _settingsService.Email = user.Email;
+                        _settingsService.MobilePhoneNumber = user.MobilePhoneNumber;
+                        _settingsService.TenantId = user.TenantId;
+                        _settingsService.LoginDate = DateTime.UtcNow;
+                    }
+                    catch (Exception ex)
+                    {
+                        await CoreMethods.DisplayAlert("Login Failed", ex.Message, "OK");
+                        return;
+                    }
+                    finally
+                    {
+                        IsRunning = false;
+                    }
                     await _navigationService.NavigateToMainPage();
                 });
             }

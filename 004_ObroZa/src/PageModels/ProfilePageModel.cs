@@ -286,7 +286,7 @@ namespace ObroZa.PageModels
                     // credentials below are left as they were.
                     foreach (var item in productList)
                     {
-                        await _localSyncService.PostAnalyticsLog21AndAnalyticsDetails21ByActivationId(currentActivationId, (int)item.ProductId);
+                        await _localSyncService.PostAnalyticsLog21AndAnalyticsDetails21ByActivationId(currentActivationId, item.Id);
                     }                                        
 
                     // Stored identity and token values are cleared only after every log has been

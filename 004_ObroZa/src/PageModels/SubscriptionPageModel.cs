@@ -59,8 +59,8 @@ public class SubscriptionPageModel : FreshBasePageModel
 
         if (null != result)
         {
-            var tokenModel = result;
-            if (!string.IsNullOrEmpty(tokenModel.Token))
+            var tokenModel = result.Token;
+            if (!string.IsNullOrEmpty(tokenModel?.Token))
             {
                 var tenantData = await _identityService.GetUserData(tokenModel.Token);
                 // LoginDate is written before the IsActive check, so inactive accounts also update
@@ -88,7 +88,7 @@ public class SubscriptionPageModel : FreshBasePageModel
                     _settingsService.Username = userInfo.Username;
                     // Every setting and the login flag are written before switching to the Main
                     // stack, so the main screens see the full profile.
-                    await _navigationService.SwitchNavigation(Enums.ENavigationStacks.Main, this);
+                    _navigationService.SwitchNavigation(Enums.ENavigationStacks.Main, this);
                 }
             }
         }

@@ -56,6 +56,11 @@ namespace ObroZa.Services.Settings
         public string GuestKey { get; set; }
 
         /// <summary>
+        /// Whether the account was active when the subscription was last checked.
+        /// </summary>
+        public bool IsActive { get; set; }
+
+        /// <summary>
         /// The default is returned when the key is absent.
         /// </summary>
         bool GetValueOrDefault(string key, bool defaultValue);

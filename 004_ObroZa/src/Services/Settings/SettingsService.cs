@@ -34,6 +34,7 @@ namespace ObroZa.Services.Settings
         readonly string _autoCloseKey = string.Format("{0}_{1}", nameof(SettingsService.AutoClose), VersionTracking.CurrentBuild);
         readonly string _loginDateKey = string.Format("{0}_{1}", nameof(SettingsService.LoginDate), VersionTracking.CurrentBuild);
         readonly string _guestKeyKey = string.Format("{0}_{1}", nameof(SettingsService.GuestKey), VersionTracking.CurrentBuild);
+        readonly string _isActiveKey = string.Format("{0}_{1}", nameof(SettingsService.IsActive), VersionTracking.CurrentBuild);
         readonly string _localeKey = string.Format("{0}_{1}", "Locale", VersionTracking.CurrentBuild);
         readonly string _severDateKey = string.Format("{0}_{1}", nameof(SettingsService.ServerDate), VersionTracking.CurrentBuild);
         /// <summary>
@@ -100,6 +101,12 @@ namespace ObroZa.Services.Settings
         {
             get => GetValueOrDefault(_guestKeyKey, "");
             set => AddOrUpdateValue(_guestKeyKey, value);
+        }
+
+        public bool IsActive
+        {
+            get => GetValueOrDefault(_isActiveKey, false);
+            set => AddOrUpdateValue(_isActiveKey, value);
         }
 
         public int PlayerType

@@ -128,9 +128,13 @@ namespace ObroZa.WPF.Services
             return true;
         }
 
+        /// <summary>
+        /// True on this desktop head: the checks that call it let the desktop through (the details
+        /// screen refuses to deregister with "only available for Desktop Platform" when it is false).
+        /// </summary>
         public bool IsMobilePlatform()
         {
-            return false;
+            return true;
         }
 
         public bool IsTablet()

@@ -1,0 +1,13 @@
+using Xamarin.Forms;
+
+namespace ObroZa.Pages
+{
+    // The page of ChangePasswordPageModel: the password change.
+    public partial class ChangePasswordPage : ContentPage
+    {
+        public ChangePasswordPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
