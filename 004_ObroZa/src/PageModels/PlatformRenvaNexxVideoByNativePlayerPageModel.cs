@@ -121,7 +121,7 @@ namespace ObroZa.PageModels
         protected override void ViewIsAppearing(object sender, EventArgs e)
         {
             //Get Analytics21 Details
-            Analytics21 = localDataService.GetAnalytics21ById(PlayMember.ProductContent.ContentId.Value, PlayMember.ProductContent.TenantId.Value, _settingsService.LoginTenantId, PlayMember.Product.ActivationId);
+            Analytics21 = localDataService.GetAnalytics21ById(PlayMember.ProductContent.ContentId.Value, PlayMember.ProductContent.TenantId.Value, _settingsService.UserId, PlayMember.Product.ActivationId);
             // A missing record falls back to an empty instance, so the percent points passed to
             // the tracker below start from their defaults.
             if (Analytics21 == null)
@@ -130,7 +130,7 @@ namespace ObroZa.PageModels
             }
 
             //Get AnalyticsDetails21 Details
-            AnalyticsDetails21 = localDataService.GetAnalyticsDetailsById(PlayMember.ProductContent.ContentId.Value, PlayMember.ProductContent.TenantId.Value, _settingsService.LoginTenantId, PlayMember.Product.ActivationId);
+            AnalyticsDetails21 = localDataService.GetAnalyticsDetailsById(PlayMember.ProductContent.ContentId.Value, PlayMember.ProductContent.TenantId.Value, _settingsService.UserId, PlayMember.Product.ActivationId);
             // A new details record starts with zero opens and zero watch time; the open count is
             // only raised on disappearing.
             if (AnalyticsDetails21 == null)
@@ -142,7 +142,7 @@ namespace ObroZa.PageModels
                     ProductId = PlayMember.Product.ProductId,
                     ContentId = PlayMember.ProductContent.ContentId.Value,
                     TenantId = PlayMember.Product.TenantId.Value,
-                    UserId = _settingsService.LoginTenantId,
+                    UserId = _settingsService.UserId,
                     OpensDetails = 0,
                     WatchTimeInSecondsDetails = 0,
                     StartDateTimeDetails = DateTime.Now
@@ -173,7 +173,7 @@ namespace ObroZa.PageModels
                 SyncId = Guid.Empty,
                 SyncDate = DateTime.MinValue,
                 TenantId = PlayMember.Product.TenantId.Value,
-                UserId = _settingsService.LoginTenantId,
+                UserId = _settingsService.UserId,
                 DeviceName = deviceName,
                 DeviceIdeom = deviceIDiom,
                 DeviceType = deviceType,

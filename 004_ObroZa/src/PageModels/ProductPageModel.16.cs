@@ -42,11 +42,11 @@ namespace ObroZa.PageModels
                 string platform = Device.RuntimePlatform;
                 if (platform == StringResources.hlm(4579))
                 {
-                    // Only AppMode 0 or 1 opens a player; any other value opens nothing on this
+                    // Only player type 0 or 1 opens a player; any other value opens nothing on this
                     // platform.
-                    if (settingsService.AppMode == 0)
+                    if (settingsService.PlayerType == 0)
                         await CoreMethods.PushPageModel<PlatformPlayLorvizaVideoByNativePlayerPageModel>(SelectedContent, true, false);
-                    else if (settingsService.AppMode == 1)
+                    else if (settingsService.PlayerType == 1)
                         await CoreMethods.PushPageModel<PlatformPlayLorvizaVideoByVlcPlayerPageModel>(SelectedContent, true, false);
                 }
                 else if (platform == StringResources.hlm(4575))

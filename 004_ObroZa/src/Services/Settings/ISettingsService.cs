@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using ObroZa.Models;
 
 namespace ObroZa.Services.Settings
 {
@@ -59,6 +60,13 @@ namespace ObroZa.Services.Settings
         /// Whether the account was active when the subscription was last checked.
         /// </summary>
         public bool IsActive { get; set; }
+
+        public bool IsOnline { get; set; }
+
+        /// <summary>
+        /// The shop channel whose pages the shop view opens.
+        /// </summary>
+        public Channel Channel { get; set; }
 
         /// <summary>
         /// The default is returned when the key is absent.

@@ -35,6 +35,8 @@ namespace ObroZa.Services.Settings
         readonly string _loginDateKey = string.Format("{0}_{1}", nameof(SettingsService.LoginDate), VersionTracking.CurrentBuild);
         readonly string _guestKeyKey = string.Format("{0}_{1}", nameof(SettingsService.GuestKey), VersionTracking.CurrentBuild);
         readonly string _isActiveKey = string.Format("{0}_{1}", nameof(SettingsService.IsActive), VersionTracking.CurrentBuild);
+        readonly string _isOnlineKey = string.Format("{0}_{1}", nameof(SettingsService.IsOnline), VersionTracking.CurrentBuild);
+        readonly string _channelIdKey = string.Format("{0}_{1}", nameof(ObroZa.Models.Channel.ChannelId), VersionTracking.CurrentBuild);
         readonly string _localeKey = string.Format("{0}_{1}", "Locale", VersionTracking.CurrentBuild);
         readonly string _severDateKey = string.Format("{0}_{1}", nameof(SettingsService.ServerDate), VersionTracking.CurrentBuild);
         /// <summary>
@@ -107,6 +109,21 @@ namespace ObroZa.Services.Settings
         {
             get => GetValueOrDefault(_isActiveKey, false);
             set => AddOrUpdateValue(_isActiveKey, value);
+        }
+
+        public bool IsOnline
+        {
+            get => GetValueOrDefault(_isOnlineKey, false);
+            set => AddOrUpdateValue(_isOnlineKey, value);
+        }
+
+        /// <summary>
+        /// Kept as its ChannelId, the one value the callers read.
+        /// </summary>
+        public Channel Channel
+        {
+            get => new Channel { ChannelId = GetValueOrDefault(_channelIdKey, 0) };
+            set => AddOrUpdateValue(_channelIdKey, value?.ChannelId ?? 0);
         }
 
         public int PlayerType
