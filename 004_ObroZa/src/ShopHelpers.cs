@@ -42,14 +42,3 @@ namespace ObroZa
         public const string Shop = "https://account.shop.example/shop", Cart = "https://account.shop.example/shop/cartitem";
     }
 }
-
-namespace ObroZa.Models
-{
-    /// <summary>
-    /// The shop channel the shop pages are opened for.
-    /// </summary>
-    public class Channel
-    {
-        public int ChannelId { get; set; }
-    }
-}

@@ -38,8 +38,8 @@ public class HostStartTests : IClassFixture<ServerFixture>
         Assert.Contains("tabs: [Curso] | Adquirir | Activar | Offline | Perfil | Acerca de", host.Start());
     }
 
-    /// <summary>The seed user signs in through the shop login screen; gives back what the host printed.</summary>
-    internal static string SignIn(HostSession host) =>
-        host.Send("open ShopLoginPageModel") + host.Send("type Username maria@example.com") +
-        host.Send("type Password maria-pass-1") + host.Send("tap Sign in");
+    /// <summary>A user (the seed user unless named) signs in through the shop login screen; gives back what the host printed.</summary>
+    internal static string SignIn(HostSession host, string credential = "maria@example.com", string password = "maria-pass-1") =>
+        host.Send("open ShopLoginPageModel") + host.Send($"type Username {credential}") +
+        host.Send($"type Password {password}") + host.Send("tap Sign in");
 }

@@ -16,5 +16,6 @@ namespace ObroZa.Models
         public bool IsAdmin { get; set; }
         public bool EmailVerified { get; set; }
         public bool MobilePhoneVerified { get; set; }
+        public bool IsActive { get; set; }
     }
 }

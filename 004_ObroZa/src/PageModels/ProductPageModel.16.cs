@@ -41,7 +41,7 @@ namespace ObroZa.PageModels
                 string platform = Device.RuntimePlatform;
                 if (platform == StringResources.hlm(4579))
                 {
-                    // Only AppMode 0 or 1 opens a player; any other value opens nothing on this
+                    // Only player type 0 or 1 opens a player; any other value opens nothing on this
                     // platform.
                     if (settingsService.PlayerType == 0)
                         await CoreMethods.PushPageModel<PlatformRenvaNexxVideoByNativePlayerPageModel>(SelectedContent, true, false);

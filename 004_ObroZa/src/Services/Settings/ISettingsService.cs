@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using ObroZa.Models;
 
 namespace ObroZa.Services.Settings
 {
@@ -61,7 +62,14 @@ namespace ObroZa.Services.Settings
         public string GuestKey { get; set; }
 
         /// <summary>
-        /// The shop channel the shop pages open with.
+        /// Whether the account was active when the subscription was last checked.
+        /// </summary>
+        public bool IsActive { get; set; }
+
+        public bool IsOnline { get; set; }
+
+        /// <summary>
+        /// The shop channel whose pages the shop view opens.
         /// </summary>
         public Models.Channel Channel { get; set; }
 

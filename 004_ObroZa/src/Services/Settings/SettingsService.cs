@@ -35,6 +35,8 @@ namespace ObroZa.Services.Settings
         readonly string _loginDateKey = string.Format("{0}_{1}", nameof(SettingsService.LoginDate), VersionTracking.CurrentBuild);
         readonly string _guestKeyKey = string.Format("{0}_{1}", nameof(SettingsService.GuestKey), VersionTracking.CurrentBuild);
         readonly string _channelKey = string.Format("{0}_{1}", nameof(SettingsService.Channel), VersionTracking.CurrentBuild);
+        readonly string _isActiveKey = string.Format("{0}_{1}", nameof(SettingsService.IsActive), VersionTracking.CurrentBuild);
+        readonly string _isOnlineKey = string.Format("{0}_{1}", nameof(SettingsService.IsOnline), VersionTracking.CurrentBuild);
         readonly string _localeKey = string.Format("{0}_{1}", "Locale", VersionTracking.CurrentBuild);
         readonly string _severDateKey = string.Format("{0}_{1}", nameof(SettingsService.ServerDate), VersionTracking.CurrentBuild);
         readonly string _allAppMachinesCoursesKey = string.Format("{0}_{1}", nameof(SettingsService.AllAppMachinesCourses), VersionTracking.CurrentBuild);
@@ -102,6 +104,18 @@ namespace ObroZa.Services.Settings
         {
             get => GetValueOrDefault(_guestKeyKey, "");
             set => AddOrUpdateValue(_guestKeyKey, value);
+        }
+
+        public bool IsActive
+        {
+            get => GetValueOrDefault(_isActiveKey, false);
+            set => AddOrUpdateValue(_isActiveKey, value);
+        }
+
+        public bool IsOnline
+        {
+            get => GetValueOrDefault(_isOnlineKey, false);
+            set => AddOrUpdateValue(_isOnlineKey, value);
         }
 
         public Channel Channel
