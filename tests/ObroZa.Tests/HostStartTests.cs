@@ -47,7 +47,7 @@ public class HostStartTests : IClassFixture<ServerFixture>
     }
 
     /// <summary>A sign-in through the app's services, stored as the shop login page stores it.</summary>
-    static async Task SignIn(string credential, string password)
+    internal static async Task SignIn(string credential, string password)
     {
         var settings = FreshIOC.Container.Resolve<ISettingsService>();
         var nop = new NopAuthService(new RequestProvider());
@@ -62,5 +62,6 @@ public class HostStartTests : IClassFixture<ServerFixture>
         settings.UserId = user.Entity.UserId;
         settings.TenantId = user.Entity.TenantId;
         settings.Email = user.Entity.Email;
+        settings.LastUpdateDate = DateTime.Now;
     }
 }

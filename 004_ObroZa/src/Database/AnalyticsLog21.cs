@@ -7,7 +7,7 @@ namespace ObroZa.Database;
 /// Each instance records one viewing session and is mapped by SQLite-net, LiteDB and Json.NET at
 /// once, so attributes on a member affect every store that holds it.
 /// </summary>
-[SQLite.Table("AnalyticsLog")]
+[SQLite.Table("AnalyticsLog21")]
 public class AnalyticsLog21 : INotifyPropertyChanged
 {
     /// <summary>

@@ -10,10 +10,10 @@ namespace ObroZa.Database
 {
 	/// <summary>
 	/// Usage totals for one activation, product, content, tenant and user combination, held in the
-	/// "Analytics" table. Each setter returns early when the value is unchanged, so PropertyChanged
+	/// "Analytics21" table (the name the store's delete statements use). Each setter returns early when the value is unchanged, so PropertyChanged
 	/// fires only on a real change.
 	/// </summary>
-	[SQLite.Table("Analytics")]
+	[SQLite.Table("Analytics21")]
 	public class Analytics21 : INotifyPropertyChanged
 	{
 		private int rowId;
@@ -220,10 +220,10 @@ namespace ObroZa.Database
 	}
 
 	/// <summary>
-	/// Per-session detail rows in the "AnalyticsDetails" table, with the same local key and
+	/// Per-session detail rows in the "AnalyticsDetails21" table, with the same local key and
 	/// change-notification rules as Analytics21.
 	/// </summary>
-	[SQLite.Table("AnalyticsDetails")]
+	[SQLite.Table("AnalyticsDetails21")]
 	public class AnalyticsDetails21 : INotifyPropertyChanged
 	{
 		private int rowId;

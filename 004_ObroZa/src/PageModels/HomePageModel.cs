@@ -295,7 +295,7 @@ namespace ObroZa.PageModels
 
         void Deregister(Product product) => Product_ProductSelect(product);
 
-        void ForceDeregister(Product product) => Product_ProductSelect(product);
+        void ForceDeregister(Product product) => ActivateProduct(product);
 
         void RefreshAsync() => getproducts();
 

@@ -1,0 +1,174 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using FreshMvvm;
+using ObroZa.Database;
+using ObroZa.Host;
+using ObroZa.NopModels.QuareFen;
+using ObroZa.NopServices;
+using ObroZa.Services.Products;
+using ObroZa.Services.RequestProvider;
+using ObroZa.Services.Sync;
+using Xunit;
+
+namespace ObroZa.Tests;
+
+/// <summary>The Home list, the product screen, details, downloads, device registration and usage sync, through the host
+/// against the server stand-in; this device is the one the seed's Physics activation is registered on.</summary>
+public class ProductScreenTests : IClassFixture<ServerFixture>
+{
+    readonly string data = Path.Combine(Path.GetTempPath(), "obroza-" + Guid.NewGuid());
+
+    public ProductScreenTests(ServerFixture server)
+    {
+        Environment.SetEnvironmentVariable("OBROZA_API_URL", server.App.Urls.First() + "/");
+        Environment.SetEnvironmentVariable("OBROZA_DEVICE_KEY", "device-key-one");
+    }
+
+    /// <summary>The host on the Home tab, signed in as the user.</summary>
+    async Task<HostSession> Home(string credential = "maria@example.com", string password = "maria-pass-1")
+    {
+        using (var first = new HostSession(data))
+        {
+            first.Start();
+            await HostStartTests.SignIn(credential, password);
+            first.Send("quit");
+        }
+        var host = new HostSession(data);
+        host.Start();
+        return host;
+    }
+
+    static async Task<string> Token(string nopGuid = "6c1f3d2e-8a47-4b5e-9d10-2f7a6b3c9e01") =>
+        (await new NopAuthService(new RequestProvider()).GetToken(new GenerateTokenRequest { NopGuid = Guid.Parse(nopGuid) })).Token.Token;
+
+    static async Task<string> DeviceOnServer(string productName) =>
+        (await new ProductService(new RequestProvider(), null, null).GetActivatedProducts(await Token())).Single(p => p.Name == productName).DeviceKey;
+
+    [Fact]
+    public async Task SearchShowsTheMatchingProductAndClearShowsAll()
+    {
+        using var host = await Home();
+
+        host.Send("type Search Phys");
+        var found = host.Send("tap Search");
+        var all = host.Send("tap Clear");
+
+        Assert.Contains("item 1: Physics 1", found);
+        Assert.DoesNotContain("Literature 1", found);
+        Assert.Contains("Physics 1", all);
+        Assert.Contains("Literature 1", all);
+    }
+
+    [Fact]
+    public async Task ProductOpensWithItsModulesAndDrillsDownAndBack()
+    {
+        using var host = await Home();
+
+        var product = host.Send("item 1");
+        var module = host.Send("item 1");
+        var back = host.Send("tap Home /");
+
+        Assert.Contains("== Physics 1 ==", product);
+        Assert.Contains("item 1: Basics", product);
+        Assert.Contains("item 2: Exams", product);
+        Assert.Contains("button 2: Basics /", module);
+        Assert.Contains("item 3: Forces diagram", module);
+        Assert.Contains("item 1: Basics", back);
+        Assert.DoesNotContain("Basics /", back);
+    }
+
+    [Fact]
+    public async Task ProductsPassThePurchaseGatesAndExpiryBeforeTheyOpen()
+    {
+        string notForSale, expired;
+        using (var host = await Home())
+            notForSale = host.Send("item 2");
+        using (var host = await Home("luca@example.com", "luca-pass-2"))
+            expired = host.Send("item 1");
+
+        Assert.Contains("alert: Error: Literature 1 não possui requisitos para compra.", notForSale);
+        Assert.Contains("== HomePage ==", notForSale);
+        Assert.Contains("alert: Sorry: This product is not paid yet.", expired);
+        Assert.DoesNotContain("== Chemistry 1 ==", expired);
+    }
+
+    [Fact]
+    public async Task ContentDownloadsIntoTheAppDataFolder()
+    {
+        using var host = await Home();
+        host.Send("item 1");
+        host.Send("item 1");
+
+        var downloaded = host.Send("item 3 Download");
+
+        Assert.Contains("item 3: Forces diagram | downloaded", downloaded);
+        Assert.True(File.Exists(Path.Combine(data, "forces.png")));
+    }
+
+    [Fact]
+    public async Task DetailsShowTheActivationAndAContentItsUsage()
+    {
+        using var host = await Home();
+        host.Send("item 1");
+
+        var details = host.Send("tap Details");
+        host.Send("tap Back");
+        host.Send("item 1");
+        var content = host.Send("item 3");
+
+        Assert.Contains("Serial key: PHYS-0001-AAAA-BBBB", details);
+        Assert.Contains("Device: device-key-one", details);
+        Assert.Contains("== Forces diagram ==", content);
+        Assert.Contains("Opens: 1", content);
+    }
+
+    [Fact]
+    public async Task RegisterTakesTheDeviceOnTheServerAndDeregisterFreesIt()
+    {
+        using var host = await Home();
+
+        var registered = host.Send("item 2 Register");
+        host.Send("answer OK");
+        var onServer = await DeviceOnServer("Literature 1");
+        var deregistered = host.Send("item 2 Deregister");
+        host.Send("answer Ok");
+
+        Assert.Contains("alert: Registered:", registered);
+        Assert.Equal("device-key-one", onServer);
+        Assert.Contains("alert: Success:", deregistered);
+        Assert.Null(await DeviceOnServer("Literature 1"));
+    }
+
+    [Fact]
+    public async Task ProductOfAnotherDeviceCannotBeRegisteredHere()
+    {
+        Environment.SetEnvironmentVariable("OBROZA_DEVICE_KEY", "another-device");
+        using var host = await Home();
+        var physics = host.Send("page").Split('\n').First(l => l.Contains(": Physics 1")).Split(' ', ':')[1];
+
+        var refused = host.Send($"item {physics} Register");
+
+        Assert.Contains("The serial key is registered on another device", refused);
+        Assert.Equal("device-key-one", await DeviceOnServer("Physics 1"));
+    }
+
+    [Fact]
+    public async Task RefreshUploadsTheUsageOfThisDeviceToTheServer()
+    {
+        using var host = await Home();
+        var local = FreshIOC.Container.Resolve<ILocalDataService>();
+        local.SaveAnalyticsDetails(new AnalyticsDetails21
+        {
+            ActivationId = 11, ProductId = 1, ContentId = 1003, TenantId = 156, UserId = 1, OpensDetails = 1,
+            WatchTimeInSecondsDetails = 42, StartDateTimeDetails = DateTime.Now.AddMinutes(-1), EndDateTimeDetails = DateTime.Now,
+        });
+
+        host.Send("tap Refresh");
+
+        var onServer = await new SyncService(new RequestProvider(), null).GetAnalytics21ByActivationId(11, await Token());
+        Assert.Contains(onServer, a => a.ContentId == 1003);
+        Assert.Empty(local.GetAnalyticsDetailsByActivationId(11));
+    }
+}
