@@ -22,7 +22,7 @@ namespace ObroZa.PageModels
         {
             try
             {
-                await (CoreMethods.PushPageModel<ContentInfoPageModel>(new ActiveProductAndContent { ActiveProduct = CurrentProduct, ActiveContent = (Content)obj }));
+                await (CoreMethods.PushPageModel<ContentInfoPageModel>(new ActiveProductAndContent { ActiveProduct = CurrentProduct, ActiveContent = (Content)obj }, true));
             }
             catch (Exception ex)
             {
