@@ -20,53 +20,60 @@ public class LiveClassTests : IClassFixture<ServerFixture>
                               "\"productRetrive\":{\"EntityId\":\"2\"},\"content\":{\"Id\":2001,\"Name\":\"reader\"}}";
     readonly string data = Path.Combine(Path.GetTempPath(), "obroza-" + Guid.NewGuid());
 
-    public LiveClassTests(ServerFixture server) => Environment.SetEnvironmentVariable("OBROZA_API_URL", server.App.Urls.First() + "/");
+    public LiveClassTests(ServerFixture server)
+    {
+        Environment.SetEnvironmentVariable("OBROZA_API_URL", server.App.Urls.First() + "/");
+        Environment.SetEnvironmentVariable("OBROZA_DEVICE_KEY", "device-key-one");
+    }
 
-    /// <summary>A new start after the seed user signed in (and, if asked, registered the live class on this device).</summary>
-    async Task<HostSession> SignedIn(bool registerLiveClass = false)
+    /// <summary>A new start after the seed user signed in: Home lists Physics 1 and Literature 1, the live class.</summary>
+    async Task<HostSession> SignedIn()
     {
         using (var first = new HostSession(data))
         {
             first.Start();
             HostStartTests.SignIn(first);
-            if (registerLiveClass)
-                await FreshIOC.Container.Resolve<IProductService>().RegisterSerialKey(
-                    new SerialkeyRegister { SerialKey = "LITR-0002-CCCC-DDDD", DeviceKey = new DeviceService().Id() },
-                    FreshIOC.Container.Resolve<ISettingsService>().AuthAccessToken);
             first.Send("quit");
         }
         var host = new HostSession(data);
-        host.Start();
-        return host;
+        Assert.Contains("item 2: Literature 1", host.Start());
+        return await Task.FromResult(host);
     }
 
     static HomePageModel Home => (HomePageModel)TextRenderer.TopPage(Application.Current).BindingContext;
 
-    /// <summary>What the join button of a product on Home runs (its command, on the main thread), and what the host printed.</summary>
-    static string Join(HostSession host, Product product)
+    /// <summary>Registers the live class on this device, changes it as asked, taps its join button, and deregisters it again.</summary>
+    static string RegisteredAndJoined(HostSession host, Action<Product> change = null)
     {
-        Device.BeginInvokeOnMainThread(() => Home.JoinMeetingViaHls.Execute(product));
-        return host.Send("page");
+        host.Send("item 2 Register");
+        host.Send("answer OK");
+        change?.Invoke(Home.Products.Single(p => p.Name == "Literature 1"));
+        var joined = host.Send("item 2 Live class");
+        host.Send("item 2 Deregister");
+        host.Send("answer Ok");
+        return joined;
     }
 
     [Fact]
     public async Task JoiningTheLiveClassFromHomeOpensItsMeetingAddress()
     {
-        using var host = await SignedIn(registerLiveClass: true);
+        using var host = await SignedIn();
 
-        Assert.Contains("open: https://meet.example/literature-live-1", Join(host, Home.Products.Single(p => p.Name == "Literature 1")));
+        Assert.Contains("open: https://meet.example/literature-live-1", RegisteredAndJoined(host));
     }
 
     [Fact]
     public async Task JoiningIsRefusedOnAnotherDeviceAndOutsideTheClassTimes()
     {
-        using var host = await SignedIn(registerLiveClass: true);
-        var live = Home.Products.Single(p => p.Name == "Literature 1");
-        var elsewhere = Home.Products.Single(p => p.Name == "Physics 1");
-
-        var onOtherDevice = Join(host, elsewhere);
-        live.ProductBatchEndDate = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
-        var afterTheLastDay = Join(host, live);
+        using var host = await SignedIn();
+        var products = FreshIOC.Container.Resolve<IProductService>();
+        var token = FreshIOC.Container.Resolve<ISettingsService>().AuthAccessToken;
+        await products.RegisterSerialKey(new SerialkeyRegister { SerialKey = "LITR-0002-CCCC-DDDD", DeviceKey = "device-key-two" }, token);
+        host.Send("tap Refresh");
+        var onOtherDevice = host.Send("item 2 Live class");
+        await products.UnRegisterSerialKey(new SerialkeyDeregister { SerialKey = "LITR-0002-CCCC-DDDD", DeviceKey = "device-key-two" }, token);
+        host.Send("tap Refresh");
+        var afterTheLastDay = RegisteredAndJoined(host, live => live.ProductBatchEndDate = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd"));
 
         Assert.Contains("alert: Cambio de dispositivo", onOtherDevice);
         Assert.DoesNotContain("open:", onOtherDevice + afterTheLastDay);
