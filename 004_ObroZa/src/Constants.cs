@@ -10,6 +10,9 @@ namespace ObroZa
         /// <summary>The storage keys file, served beside the app's API.</summary>
         public const string S3KeysJson = "s3keys.json";
         public static string S3KeysUrl => GlobalSetting.BaseUrl + S3KeysJson;
+
+        /// <summary>The MCQ exam's web page, on the app's server; its query names the centre, user, exam and attempt.</summary>
+        public static string MCQWEB_LOCAL_HOST => GlobalSetting.BaseUrl + "MCQExam/Exam.html";
     }
 }
 

@@ -9,6 +9,12 @@ namespace Serenity.Services
     {
         public bool Succeeded { get; set; }
         public Dictionary<string, string[]> ModelState { get; set; }
+        public ServiceError Error { get; set; }
+    }
+
+    public class ServiceError
+    {
+        public string Details { get; set; }
     }
 
     public class SaveRequest<TEntity> : ServiceRequest

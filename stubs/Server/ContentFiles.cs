@@ -1,5 +1,6 @@
 // Part of the server stand-in: the content files of the seed. A content of the seed that names a "File" gets its
-// address (ContentUrl) on this server, and GET /Files/{name} serves that file from the "files" folder beside the seed.
+// address (ContentUrl) on this server, as do the papers of a theory exam, and GET /Files/{name} serves that file from
+// the "files" folder beside the seed.
 using Newtonsoft.Json.Linq;
 
 namespace ObroZa.Server;
@@ -16,10 +17,14 @@ static class ContentFiles
     /// <summary>The content with the address of its file on this server, when it names one.</summary>
     public static JObject WithUrl(JObject content, HttpContext http)
     {
-        if (content["File"] is not { Type: JTokenType.String } file)
-            return content;
         var copy = (JObject)content.DeepClone();
-        copy["ContentUrl"] = $"{http.Request.Scheme}://{http.Request.Host}/Files/{Uri.EscapeDataString((string)file)}";
+        string Url(JToken file) => $"{http.Request.Scheme}://{http.Request.Host}/Files/{Uri.EscapeDataString((string)file)}";
+        if (content["File"] is { Type: JTokenType.String } file)
+            copy["ContentUrl"] = Url(file);
+        // A theory exam's question paper and model answer, when the seed names their files.
+        foreach (var paper in new[] { "ExamQuestionPaperFile", "ExamModelAnswerFile" })
+            if (content[paper] is { Type: JTokenType.String } name)
+                copy[paper] = Url(name);
         return copy;
     }
 }

@@ -103,7 +103,7 @@ sealed record Call(JObject Body, JObject User, HttpContext Http)
     public string BaseUrl => $"{Http.Request.Scheme}://{Http.Request.Host}/";
 }
 
-static class Routes
+static partial class Routes
 {
     public static JToken Get(JObject o, string name) =>
         o?.Properties().FirstOrDefault(p => Key(p.Name) == Key(name))?.Value;
@@ -356,11 +356,6 @@ static class Routes
             var p = s.Find("productRetrieves", "EntityId", c["EntityId"]);
             return p == null ? Refuse("NotFound", "No such product") : Json(new { Entity = p, EntityId = p["EntityId"] });
         });
-        Post("TheoryExam/List", true, c => Json(new
-        {
-            ExamAttempts = s.Where("examAttempts", "UserId", c.UserId)
-                .Where(e => Store.Same(e["ContentId"], c["ContentId"]) && Store.Same(e["ActivationId"], c["ActivationId"])),
-        }));
         Post("Content/UpdateCourseCompletionPercentage", true, c =>
         {
             var a = Activation(c, c["EntityId"]);
@@ -450,46 +445,7 @@ static class Routes
             return Json(new { Entity = new { SerialUsed = true, ActivationId = a["Id"], DeviceKey = a["DeviceKey"], StudentUnblockCount = u["StudentUnblockCount"], StudentUnblockCountConsumed = u["StudentUnblockCountConsumed"] }, EntityId = a["Id"] });
         });
 
-        // Exam attempts (TheoryExamService) and the answer sheet upload (ExamPageModel).
-        JObject Attempt(Call c, JToken id) => s.Where("examAttempts", "Id", id).FirstOrDefault(e => Store.Same(e["UserId"], c.UserId));
-        Post("ExamAttempt/List", true, c => List(new[]
-        {
-            JObject.FromObject(new { ExamAttempts = s.Where("examAttempts", "UserId", c.UserId).Where(e => Matches(e, c.Filter)) }),
-        }));
-        Post("ExamAttempt/Update", true, c =>
-        {
-            var e = Attempt(c, c["EntityId"]);
-            if (e == null) return Refuse("NotFound", "No such exam attempt");
-            Merge(e, c.Entity);
-            return Json(new { EntityId = e["Id"] });
-        });
-        Post("ExamAttempt/ChangeStatusAndQuestionNo", true, c =>
-        {
-            var e = Attempt(c, c["ExamAttemptId"]);
-            if (e == null) return Refuse("NotFound", "No such exam attempt");
-            e["EStatus"] = c["Status"];
-            return Json(new { EntityId = e["Id"] });
-        });
-        Post("ExamAttempt/Retrieve", true, c =>
-        {
-            var e = Attempt(c, c["EntityId"]);
-            return e == null ? Refuse("NotFound", "No such exam attempt") : Json(new { Entity = e });
-        });
-        app.MapPost("/File/TemporaryUpload", async (HttpContext http) =>
-        {
-            var form = await http.Request.ReadFormAsync();
-            var file = form.Files.FirstOrDefault();
-            lock (s)
-            {
-                if (s.UserOf(http) == null) return Results.Unauthorized();
-                if (file == null) return Refuse("Validation", "No file was sent");
-                var name = $"temporary/{Guid.NewGuid():N}{Path.GetExtension(file.FileName)}";
-                using var bytes = new MemoryStream();
-                file.CopyTo(bytes);
-                s.Uploads[name] = bytes.ToArray();
-                return Json(new { TemporaryFile = name, Size = file.Length });
-            }
-        });
+        MapExams(app, s, Post);
 
         // Analytics (SyncService).
         Post("Analytics/ActivationDetail", true, c => Json(new

@@ -48,5 +48,16 @@ namespace ObroZa.Models
         public DateTime InsertDate { get; set; }
         public int UpdateUserId { get; set; }
         public DateTime UpdateDate { get; set; }
+
+        /// <summary>
+        /// The ends of an attempt that the theory report tells apart (EStatus). 8 is what the product screen
+        /// takes as a completed exam and this report as one to show; 7, the other end that lets a new attempt
+        /// start, is an attempt whose time ran out.
+        /// </summary>
+        public enum ExamState
+        {
+            EXPIRED = 7,
+            CANCELLED = 8,
+        }
     }
 }

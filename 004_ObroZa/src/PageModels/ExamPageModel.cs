@@ -287,7 +287,7 @@ namespace ObroZa.PageModels
         {
             // Every server action checks connectivity first and stops with a message, without
             // changing any state.
-            if (DependencyService.Get<IDeviceService>().IsConnected == false)
+            if (DependencyService.Get<IDeviceService>().HasInternetAccess() == false)
             {
                 await CoreMethods.DisplayAlert("No Internet",
                     "Kindly Check your Internet Connection", "Ok");
@@ -320,7 +320,7 @@ namespace ObroZa.PageModels
                         // Statuses above 4, except 6, are treated as already uploaded. The
                         // existing sheet is opened instead of sending a new one, and the local
                         // selection is dropped.
-                        if (activetheoryexam.m_Status > 4 && activetheoryexam.m_Status != 6)
+                        if (activetheoryexam.theoryexam.EStatus > 4 && activetheoryexam.theoryexam.EStatus != 6)
                         {
                             await RetriveUploadedFile();
                             pickfiles.Clear();
@@ -330,7 +330,7 @@ namespace ObroZa.PageModels
 
                         // Status 6 closes the paper to uploads, so the picked file is kept and
                         // nothing is sent.
-                        if (activetheoryexam.m_Status == 6)
+                        if (activetheoryexam.theoryexam.EStatus == 6)
                         {
                             await CoreMethods.DisplayAlert("Upload Closed", "This paper can no longer be uploaded", "Ok");
                             return;
@@ -342,13 +342,13 @@ namespace ObroZa.PageModels
 
                         var updatefile = new UpdatefileUpload()
                         {
-                            ActivationId = productAndContent.Id,
-                            ContentId = activetheoryexam.m_TheoryExamationId,
-                            EStatus = activetheoryexam.m_Status,
+                            ActivationId = activetheoryexam.ActiveProduct.Id,
+                            ContentId = activetheoryexam.theoryexam.ContentId,
+                            EStatus = activetheoryexam.theoryexam.EStatus,
                             StudentSheet = Tempfile
                         };
-                        var uploadfilestudent = await _theoryExamService.UpdateUploadedFile(ClientSettings.ApiKeys, updatefile,
-                            activetheoryexam.m_TheoryExamationId);
+                        var uploadfilestudent = await _theoryExamService.UpdateUploadedFile(_settingsService.AuthAccessToken, updatefile,
+                            activetheoryexam.theoryexam.Id);
 
                         // A non-null EntityId means the server saved the record. Otherwise the
                         // server's own error details are shown.
@@ -386,7 +386,7 @@ namespace ObroZa.PageModels
 
         private async Task RetriveUploadedFile()
         {
-            if(DependencyService.Get<IDeviceService>().IsConnected == false)
+            if(DependencyService.Get<IDeviceService>().HasInternetAccess() == false)
             {
                 await CoreMethods.DisplayAlert("No Internet",
                    "Kindly Check your Internet Connection to view the file", "Ok");
@@ -395,8 +395,8 @@ namespace ObroZa.PageModels
 
             // The server is asked for the stored sheet's location. A null StudentSheet means
             // nothing is stored for this attempt.
-            var filename =await _theoryExamService.RetriveUploadedFile(ClientSettings.ApiKeys,
-                activetheoryexam.m_TheoryExamationId);
+            var filename =await _theoryExamService.RetriveUploadedFile(_settingsService.AuthAccessToken,
+                activetheoryexam.theoryexam.Id);
             if(filename.StudentSheet==null)
             {
                 await CoreMethods.DisplayAlert("File Not Found",
@@ -421,7 +421,7 @@ namespace ObroZa.PageModels
 
         private async Task DeleteuploadedStudentsheet()
         {
-            if (DependencyService.Get<IDeviceService>().IsConnected == false)
+            if (DependencyService.Get<IDeviceService>().HasInternetAccess() == false)
             {
                 await CoreMethods.DisplayAlert("No Internet",
                    "Kindly Check your Internet Connection to delete the file", "Ok");
@@ -431,14 +431,14 @@ namespace ObroZa.PageModels
             // Deleting is sent as an update that puts the attempt back to status 1 with no sheet.
             var examination = new DeleteUploadedFile()
             {
-                ActivationId = productAndContent.Id,              
-                ContentId = activetheoryexam.m_TheoryExamationId,
+                ActivationId = activetheoryexam.ActiveProduct.Id,              
+                ContentId = activetheoryexam.theoryexam.ContentId,
                 EStatus = 1,
                 StudentSheet = null
             };
 
-            var uploadfilestudent = await _theoryExamService.DeleteUploadedFile(ClientSettings.ApiKeys,examination,
-                activetheoryexam.m_TheoryExamationId);
+            var uploadfilestudent = await _theoryExamService.DeleteUploadedFile(_settingsService.AuthAccessToken,examination,
+                activetheoryexam.theoryexam.Id);
 
             if (uploadfilestudent.EntityId != null)
                 await CoreMethods.DisplayAlert("Deleted", "Uploaded file is successfully deleted", "Ok");
@@ -448,7 +448,7 @@ namespace ObroZa.PageModels
 
         private async Task UploadupdateStatus()
         {
-            if (DependencyService.Get<IDeviceService>().IsConnected == false)
+            if (DependencyService.Get<IDeviceService>().HasInternetAccess() == false)
             {
                 await CoreMethods.DisplayAlert("No Internet",
                     "Kindly Check your Internet Connection to complete the uploading of file", "Ok");
@@ -458,10 +458,10 @@ namespace ObroZa.PageModels
             // Status 4 is what this page sends to mark the paper as completed.
             var update = new TheorypaperStatusUpdate()
             {
-                ExamAttemptId = activetheoryexam.m_TheoryExamationId,
+                ExamAttemptId = activetheoryexam.theoryexam.Id,
                 Status = 4
             };
-            var result =_theoryExamService.ChangeStatus(ClientSettings.ApiKeys, update);
+            var result = await _theoryExamService.ChangeStatus(_settingsService.AuthAccessToken, update);
             if (InitialData.Success)
             {
                 // Hiding the complete action stops the same paper from being completed twice from
@@ -499,7 +499,7 @@ namespace ObroZa.PageModels
                                 // The client is created per call, so the bearer header is added
                                 // exactly once per request.
                                 client.DefaultRequestHeaders.Add("Authorization",
-                                    "Bearer " + ObroZa.ClientSettings.ApiKeys);
+                                    "Bearer " + _settingsService.AuthAccessToken);
                                 // This content type applies to the file part only. The outer
                                 // multipart content keeps its own boundary header.
                                 byteArrayContent.Headers.ContentType =
@@ -510,7 +510,7 @@ namespace ObroZa.PageModels
                                 // The server returns a temporary storage name rather than a URL.
                                 // That name is what gets recorded against the attempt.
                                 var picfileresult = await Task.Run(() => JsonConvert.DeserializeObject<ObroZa.Models.UploadFileResponse>(result));
-                                Tempfile = picfileresult.TemptoS3Name;
+                                Tempfile = picfileresult.TemporaryFile;
                             }
 
                         }
@@ -546,9 +546,9 @@ namespace ObroZa.PageModels
             // an upload or size check clears it.
             IsRunning = true;
             IsActive = true;
-            if (Device.RuntimePlatform == "Android" || Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == "Android" || Device.RuntimePlatform == "iOS" || Device.RuntimePlatform == Device.WPF)
             {
-                pickedFile = await DependencyService.Get<IFilePickerService>().GetFile();
+                pickedFile = await DependencyService.Get<IFilePickerService>().GetFileAsync();
 
                 // Only PDF, JPEG and PNG are accepted. Any other type leaves the current selection
                 // unchanged.

@@ -1,10 +1,7 @@
 using FreshMvvm;
 using Microsoft.AppCenter.Crashes;
-using ObroZa.Authen;
-using ObroZa.Excel;
 using ObroZa.Pages;
 using ObroZa.Services;
-using ObroZa.Widget;
 using System.Net.Http;
 using Xamarin.Essentials;
 using Xamarin.Forms;

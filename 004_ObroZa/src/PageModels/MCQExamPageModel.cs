@@ -5,12 +5,10 @@ using ObroZa.Models;
 using ObroZa.Pages;
 using ObroZa.Services.Navigation;
 using ObroZa.Services.Settings;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using ContentPage = Xamarin.Forms.ContentPage;
 using ObroZa.Utilities;
-using ObroZa.Services.Media;
 
 namespace ObroZa.PageModels
 {
@@ -113,16 +111,16 @@ namespace ObroZa.PageModels
             {
                 // If no attempt is InProgress or Pending, examattemptId keeps its previous value,
                 // which starts at 0.
-                foreach (ExamAttempts examAttempt in ExamAttemptsReader.igw(abu.igu(abt.igs(this))))
+                foreach (ExamAttempts examAttempt in activeExamDetails.examAttemptList.ExamAttempts)
                 {
-                    if (examAttempt.Status == ExamattemptStatuses.Inprogress)
+                    if ((ExamAttemptStatusEnum)examAttempt.EStatus == ExamAttemptStatusEnum.Started)
                     {
                         // An InProgress attempt wins and ends the search.
                         examattemptId = examAttempt.Id;
                         break;
 
                     }
-                    else if (examAttempt.Status == ExamattemptStatuses.Pending)
+                    else if ((ExamAttemptStatusEnum)examAttempt.EStatus == ExamAttemptStatusEnum.Initial)
 
                     {
                         // Without an InProgress attempt, the last Pending attempt in the sequence
@@ -131,20 +129,20 @@ namespace ObroZa.PageModels
 
                     }
                 }
-                String accessKey = ActivationKeys.hls(_settingsService);
-                examPrimaryKey = ContentIds.hom(aby.ihc(abt.igs(this)));
-                encAccessKey = EncryptAccessToken(ProductSlugs.hqu(_settingsService));
+                String accessKey = ActivationKeys.GetActivationKey(_settingsService);
+                examPrimaryKey = activeExamDetails.ActiveContent.Id;
+                encAccessKey = EncryptAccessToken(_settingsService.AuthAccessToken);
                 baseUrl = StringResources.hlm(10466);
                 // If examPrimaryKey is null, .Value throws InvalidOperationException. The catch
                 // below then shows the alert, and url is left unset.
                 exam_id = examPrimaryKey.Value;
-                attempts = ActivationIdResolver.hoi(abz.ihe(abt.igs(this)));
+                attempts = ActivationIdResolver.hoi(activeExamDetails.ActiveProduct);
 
 
 
                 // The format string receives six arguments in the order base address, encrypted
                 // token, access key, exam id, attempts, and one more value.
-                url = string.Format(StringResources.hlm(10355), baseUrl, encAccessKey, accessKey, exam_id, attempts, aca.ihg(this));
+                url = string.Format(StringResources.hlm(10355), baseUrl, encAccessKey, accessKey, exam_id, attempts, examattemptId);
             }
             catch (Exception e)
             {

@@ -2,11 +2,9 @@ using System;
 using FreshMvvm;
 using ObroZa.Models;
 using ObroZa.Pages;
-using ObroZa.Services.Media;
 using ObroZa.Services.Navigation;
 using ObroZa.Services.Settings;
 using Syncfusion.SfPdfViewer.XForms;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
@@ -68,7 +66,7 @@ namespace ObroZa.PageModels
                 Currentcontent = (Content)initData;
                 // Only the Hours part of the TimeSpan is shown, so whole days are dropped: 90061
                 // seconds is 1 day 1:01:01 and displays as 1 hour, 1 minute, 1 second.
-                timeSpan = TimeSpan.FromSeconds(Currentcontent.Durationinsec);
+                timeSpan = TimeSpan.FromSeconds(Currentcontent.DurationInSeconds);
                 hours = StringResources.hlm(9537);
                 minutes = StringResources.hlm(9439);
                 seconds = StringResources.hlm(9499);

@@ -3,12 +3,7 @@ using System.Linq;
 using FreshMvvm;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using ObroZa.MessageBus;
-using ObroZa.MessageBus.Messages;
 using ObroZa.Models;
-using ObroZa.PageModels.Dialogs;
-using ObroZa.Services.Api;
-using ObroZa.Services.SqlLamaping;
 using ObroZa.Services.Settings;
 using ObroZa.Utilities;
 using Xamarin.Forms;
@@ -101,25 +96,23 @@ namespace ObroZa.PageModels
                 bool found = false;
                 // When several attempts qualify, the last one in the list wins, because each match
                 // overwrites examattemptId.
-                foreach (ExamAttempts attempt in _activeExamDetails.ExamAttempts.ToList())
+                foreach (ExamAttempts attempt in _activeExamDetails.examAttemptList.ExamAttempts.ToList())
                 {
                     // Attempts with status 7 or 8 are skipped and never supply the attempt id.
-                    if ((attempt.Status != 8) && (attempt.Status != 7))
+                    if ((attempt.EStatus != 8) && (attempt.EStatus != 7))
                     {
                         found = true;
-                        examattemptId = attempt.ExamAttemptId;
+                        examattemptId = attempt.Id;
                     }
                 }
 
                 if (found)
                 {
-                    string token = CoreSettings.GetToken(_settingsService);
+                    string token = ActivationKeys.GetActivationKey(_settingsService);
                     // The centre code is AES-encrypted with the key from Confkey before it goes
                     // into the address.
-                    string mCenterCode = getencodedvalue(CoreSettings.GetFranchiseCode(_settingsService));
-                    // This throws when ExamId is null. The catch below turns that into the alert,
-                    // and url is left unchanged.
-                    int exam = _activeExamDetails.ExamId.Value;
+                    string mCenterCode = getencodedvalue(_settingsService.TenantId.ToString());
+                    int exam = _activeExamDetails.ActiveContent.ExamId;
                     int questionCount = Convert.ToInt32(_activeExamDetails.NoOfQues);
 
                     // Example: exam 12 with 40 questions and attempt 7 gives

@@ -38,15 +38,6 @@ namespace ObroZa.PageModels
     {
     }
 
-    public partial class McqWebPageModel : FreshBasePageModel
-    {
-    }
 
-    public partial class TheoryPaperPageModel : FreshBasePageModel
-    {
-    }
 
-    public partial class ShowTheoryExamReportPageModel : FreshBasePageModel
-    {
-    }
 }

@@ -119,7 +119,7 @@ namespace ObroZa.PageModels
         /// </summary>
         private async void GetDataAsync(ActiveProductAndContent activeProductAndContent)
         {
-            if (!DependencyService.Get<IDeviceService>().CheckConnectivity())
+            if (!DependencyService.Get<IDeviceService>().HasInternetAccess())
             {
                 // With no connection the exam response is never submitted and nothing loads, so
                 // the page stays empty.
@@ -170,20 +170,20 @@ namespace ObroZa.PageModels
                 // EXPIRED. Any such attempt ends the method before the questions are listed, so
                 // questions appear only when every attempt is CANCELLED. A null ExamAttempt throws
                 // here and the exception is swallowed below.
-                foreach (var item in TheoryExams.ExamAttempt)
+                foreach (var item in TheoryExams.ExamAttempts)
                 {
                     // A CANCELLED attempt is what marks the exam as completed for this page. The
                     // flag is written onto the shared ActiveContent, so it persists for the rest
                     // of the app after this page is gone.
-                    if (item.ExamStatus == ExamAttempt.ExamState.CANCELLED)
+                    if ((ExamAttempt.ExamState)item.EStatus == ExamAttempt.ExamState.CANCELLED)
                     {
 
-                        if (item.ExamStatus == ExamAttempt.ExamState.CANCELLED)
+                        if ((ExamAttempt.ExamState)item.EStatus == ExamAttempt.ExamState.CANCELLED)
                         {
                             activeProductAndContent.ActiveContent.IsExamCompleted = true;
                         }
                     }
-                    else if (item.ExamStatus == ExamAttempt.ExamState.EXPIRED)
+                    else if ((ExamAttempt.ExamState)item.EStatus == ExamAttempt.ExamState.EXPIRED)
                     {
                         await CoreMethods.DisplayAlert(ResourceLanguage.AlertExamExpired, ResourceLanguage.subjectYouExamCompleted, ResourceLanguage.BtnOk);
 
@@ -204,7 +204,7 @@ namespace ObroZa.PageModels
                 {
                     // The questions always come from the first attempt, whatever its status. An
                     // empty attempt list throws here and is silently caught.
-                    Questions = TheoryExams.ExamAttempt[0].ExamAttemptQuestion;
+                    Questions = TheoryExams.ExamAttempts[0].ExamAttemptQuestions;
                     // Index numbering starts at 1 for display. Three questions get 1, 2 and 3. The
                     // objects in the list are changed in place.
                     for (int i = 0; i < Questions.Count; i++)
@@ -241,7 +241,7 @@ namespace ObroZa.PageModels
         {
 
 
-            if (!DependencyService.Get<IDeviceService>().CheckConnectivity())
+            if (!DependencyService.Get<IDeviceService>().HasInternetAccess())
             {
 
                 await CoreMethods.DisplayAlert(ResourceLanguage.AlertNoConnectivityTitle, ResourceLanguage.AlertYouNeedAnActiveInternetConnectionToViewModelAnswerPaper, ResourceLanguage.BtnOk);
@@ -250,7 +250,7 @@ namespace ObroZa.PageModels
 
             }
 
-            string fileUrl = activeProductAndContent.ActiveContent.ModelAnswerPaperUrl;
+            string fileUrl = activeProductAndContent.ActiveContent.ExamModelAnswerFile;
 
             if (!string.IsNullOrEmpty(fileUrl))
             {
@@ -294,7 +294,7 @@ namespace ObroZa.PageModels
         private async void SubmittedPaperExamAsync()
         {
 
-            if (!DependencyService.Get<IDeviceService>().CheckConnectivity())
+            if (!DependencyService.Get<IDeviceService>().HasInternetAccess())
             {
 
                 await CoreMethods.DisplayAlert(ResourceLanguage.AlertNoConnectivityTitle, ResourceLanguage.AlertYouNeedAnActiveInternetConnectionToViewSubmittedAnswerPaper, ResourceLanguage.BtnOk);
@@ -311,7 +311,7 @@ namespace ObroZa.PageModels
         {
             // Connectivity is checked again here because this method can be called on its own, not
             // just from SubmittedPaperExamAsync.
-            if (!DependencyService.Get<IDeviceService>().CheckConnectivity())
+            if (!DependencyService.Get<IDeviceService>().HasInternetAccess())
             {
                 await CoreMethods.DisplayAlert(ResourceLanguage.AlertNoConnectivityTitle, ResourceLanguage.AlertYouNeedAnActiveInternetConnectionToViewSubmittedAnswerPaper, ResourceLanguage.BtnOk);
                 return;
@@ -319,13 +319,13 @@ namespace ObroZa.PageModels
 
             // The submitted paper always comes from the first attempt. A null TheoryExams, a null
             // ExamAttempt or an empty list all fall through to the no-paper alert.
-            ExamAttempt examAttempt = TheoryExams?.ExamAttempt?.FirstOrDefault();
+            ExamAttempt examAttempt = TheoryExams?.ExamAttempts?.FirstOrDefault();
 
             // Only a null URL is rejected here. An empty string reaches new Uri, which throws
             // inside the try, and the user sees the download-failed alert.
-            if (examAttempt?.SubmittedPaperUrl != null)
+            if (examAttempt?.StudentSheet != null)
             {
-                string fileUrl = examAttempt.SubmittedPaperUrl;
+                string fileUrl = examAttempt.StudentSheet;
                 // The fixed file name means each download overwrites the previous submitted paper.
                 string localPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SubmittedPaper.pdf");
 

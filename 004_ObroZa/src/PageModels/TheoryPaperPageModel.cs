@@ -1,6 +1,5 @@
 using FreshMvvm;
 using ObroZa.Contracts;
-using ObroZa.Exceptions;
 using ObroZa.Models;
 using ObroZa.Services.Exam;
 using ObroZa.Services.Settings;
@@ -60,7 +59,7 @@ namespace ObroZa.PageModels
         {
             get
             {
-                if (!string.IsNullOrEmpty(activeProductAndContent.ActiveContent.RimDownloadUrl) == true)
+                if (!string.IsNullOrEmpty(activeProductAndContent.ActiveContent.ExamModelAnswerFile) == true)
                 {
                     return true;
                 }
@@ -72,7 +71,7 @@ namespace ObroZa.PageModels
         {
             get
             {
-                if (!string.IsNullOrEmpty(activeProductAndContent.ActiveContent.QuestionDownloadUrl) == true)
+                if (!string.IsNullOrEmpty(activeProductAndContent.ActiveContent.ExamQuestionPaperFile) == true)
                 {
                     return true;
                 }
@@ -87,7 +86,7 @@ namespace ObroZa.PageModels
                 var examAttempt1 = TheoryExams;
                 // The null-conditional stops at a null TheoryExams or a null first attempt, but
                 // indexing [0] still throws if ExamAttempts is null or empty.
-                var SubmittedUrl = examAttempt1?.ExamAttempts[0]?.SubmittedPaperUrl;
+                var SubmittedUrl = examAttempt1?.ExamAttempts[0]?.StudentSheet;
 
                 if (!string.IsNullOrEmpty(SubmittedUrl) == true)
                 { return true; }
@@ -104,7 +103,7 @@ namespace ObroZa.PageModels
             get
             {
                 var examAttempt1 = TheoryExams;
-                var SubmittedUrl = examAttempt1?.ExamAttempts[0]?.SubmittedPaperUrl;
+                var SubmittedUrl = examAttempt1?.ExamAttempts[0]?.StudentSheet;
                 
                 if (string.IsNullOrEmpty(SubmittedUrl) == true)
                 { return true; }
@@ -265,13 +264,13 @@ namespace ObroZa.PageModels
         /// </summary>
         public Command QuestionPaper => new Command(async () =>
         {
-            if (!DependencyService.Get<IDeviceService>().IsNetworkAvailable())
+            if (!DependencyService.Get<IDeviceService>().HasInternetAccess())
             {
                 await CoreMethods.DisplayAlert(Constant.NoNetworkErrorTitleAlert, Constant.NoNetworkErrorMsgAlert, "OK");
                 return;
             }
 
-            var downloadUrl = activeProductAndContent.ActiveContent.QuestionDownloadUrl;
+            var downloadUrl = activeProductAndContent.ActiveContent.ExamQuestionPaperFile;
             if (string.IsNullOrEmpty(downloadUrl))
             {
                 await CoreMethods.DisplayAlert(Constant.Oops, "Question Paper Not Found", "OK");
@@ -302,22 +301,22 @@ namespace ObroZa.PageModels
 
         public Command CopyQuestionPaperDownloadUrlCommand => new Command(async () =>
         {
-            if (!string.IsNullOrEmpty(activeProductAndContent.ActiveContent.QuestionDownloadUrl))
+            if (!string.IsNullOrEmpty(activeProductAndContent.ActiveContent.ExamQuestionPaperFile))
             {
-                DependencyService.Get<IDeviceService>().CopyTextToClipboard(activeProductAndContent.ActiveContent.QuestionDownloadUrl);
-                await CoreMethods.DisplayAlert("Download Url", string.Format("Download url {0} is copied to clipboard", activeProductAndContent.ActiveContent.QuestionDownloadUrl), "OK");
+                DependencyService.Get<IDeviceService>().CopyTextToClipboard(activeProductAndContent.ActiveContent.ExamQuestionPaperFile);
+                await CoreMethods.DisplayAlert("Download Url", string.Format("Download url {0} is copied to clipboard", activeProductAndContent.ActiveContent.ExamQuestionPaperFile), "OK");
             }
         });
 
         public Command ModelAnswerPaper => new Command(async () =>
         {
-            if (!DependencyService.Get<IDeviceService>().IsNetworkAvailable())
+            if (!DependencyService.Get<IDeviceService>().HasInternetAccess())
             {
                 await CoreMethods.DisplayAlert(Constant.NoNetworkErrorTitleAlert, Constant.NoNetworkErrorMsgAlert, "OK");
                 return;
             }
 
-            var downloadUrl = activeProductAndContent.ActiveContent.RimDownloadUrl;
+            var downloadUrl = activeProductAndContent.ActiveContent.ExamModelAnswerFile;
             if (string.IsNullOrEmpty(downloadUrl))
             {
                 // Shown when the model answer URL is empty, although the text names the question
@@ -344,10 +343,10 @@ namespace ObroZa.PageModels
 
         public Command CopyModelAnswerPaperDownloadUrlCommand => new Command(async () =>
         {
-            if (!string.IsNullOrEmpty(activeProductAndContent.ActiveContent.RimDownloadUrl))
+            if (!string.IsNullOrEmpty(activeProductAndContent.ActiveContent.ExamModelAnswerFile))
             {
-                DependencyService.Get<IDeviceService>().CopyTextToClipboard(activeProductAndContent.ActiveContent.RimDownloadUrl);
-                await CoreMethods.DisplayAlert("Download Url", string.Format("Download url {0} is copied to clipboard", activeProductAndContent.ActiveContent.RimDownloadUrl), "OK");
+                DependencyService.Get<IDeviceService>().CopyTextToClipboard(activeProductAndContent.ActiveContent.ExamModelAnswerFile);
+                await CoreMethods.DisplayAlert("Download Url", string.Format("Download url {0} is copied to clipboard", activeProductAndContent.ActiveContent.ExamModelAnswerFile), "OK");
             }
         }
         );
@@ -360,15 +359,13 @@ namespace ObroZa.PageModels
 
         public Command Report => new Command(async () =>
         {
-            if (!DependencyService.Get<IDeviceService>().IsNetworkAvailable())
+            if (!DependencyService.Get<IDeviceService>().HasInternetAccess())
             {
                 await CoreMethods.DisplayAlert(Constant.NoNetworkErrorTitleAlert, Constant.NoNetworkErrorMsgAlert, "OK");
                 return;
             }
 
-            // examAttemptList is never assigned in the code shown here, so this line throws unless
-            // it is set elsewhere.
-            var examList= examAttemptList.ExamAttempts.FirstOrDefault();
+            var examList= TheoryExams.ExamAttempts.FirstOrDefault();
             if (examList == null)
             {
                 await CoreMethods.DisplayAlert("Oops!", "Report Not Found Please Try Again", "OK");
@@ -381,7 +378,7 @@ namespace ObroZa.PageModels
 
         public Command UploadPaperCommand => new Command(async() =>
         {
-            if (!DependencyService.Get<IDeviceService>().IsNetworkAvailable())
+            if (!DependencyService.Get<IDeviceService>().HasInternetAccess())
             {
                 await CoreMethods.DisplayAlert(Constant.NoNetworkErrorTitleAlert, Constant.NoNetworkErrorMsgAlert, "OK");
                 return;
@@ -391,11 +388,11 @@ namespace ObroZa.PageModels
             {
                 // FirstOrDefault can return null, and the next line then throws; the empty catch
                 // swallows it, so the tap does nothing.
-                var examList = examAttemptList.ExamAttempts.FirstOrDefault();
+                var examList = TheoryExams.ExamAttempts.FirstOrDefault();
 
                 // An attempt with no submitted paper path may still be answered; any path, even an
                 // empty string, counts as already submitted.
-                if (examList.SubmittedPaperPath == null)
+                if (examList.StudentSheet == null)
                 {
                        // The exam page receives the content, the product and the first attempt
                        // together.
@@ -424,7 +421,7 @@ namespace ObroZa.PageModels
 
         public Command SubmittedPaper => new Command(async () =>
         {
-            if (!DependencyService.Get<IDeviceService>().IsNetworkAvailable())
+            if (!DependencyService.Get<IDeviceService>().HasInternetAccess())
             {
                 await CoreMethods.DisplayAlert(Constant.NoNetworkErrorTitleAlert, Constant.NoNetworkErrorMsgAlert, "OK");
                 return;
@@ -435,15 +432,15 @@ namespace ObroZa.PageModels
 
         public Command CopySubmittedPaperDownloadUrlCommand => new Command(async () =>
         {
-            var examAttempt = examAttemptList.ExamAttempts.FirstOrDefault();
+            var examAttempt = TheoryExams.ExamAttempts.FirstOrDefault();
             // The uploaded file is fetched from the service on every tap instead of reading the
-            // cached SubmittedPaperUrl; a null attempt throws here.
-            var uploadedFile = await theoryExamService.RetriveUploadedFile(settingsService.AuthAccessToken, examAttempt.ExamAttemptId);
+            // cached StudentSheet; a null attempt throws here.
+            var uploadedFile = await theoryExamService.RetriveUploadedFile(settingsService.AuthAccessToken, examAttempt.Id);
             // Only null counts as unavailable; an empty URL is still copied and shown.
-            if (uploadedFile.FileUrl != null)
+            if (uploadedFile.StudentSheet != null)
             {
-                DependencyService.Get<IDeviceService>().CopyTextToClipboard(uploadedFile.FileUrl);
-                await CoreMethods.DisplayAlert("Download Url", string.Format("Download url {0} is copied to clipboard", uploadedFile.FileUrl), "OK");
+                DependencyService.Get<IDeviceService>().CopyTextToClipboard(uploadedFile.StudentSheet);
+                await CoreMethods.DisplayAlert("Download Url", string.Format("Download url {0} is copied to clipboard", uploadedFile.StudentSheet), "OK");
             }
         });
 
@@ -454,7 +451,7 @@ namespace ObroZa.PageModels
         /// </summary>
         async void LoadData(ActiveProductAndContent activeProductAndContent)
         {
-            if (!DependencyService.Get<IDeviceService>().IsNetworkAvailable())
+            if (!DependencyService.Get<IDeviceService>().HasInternetAccess())
             {
                 await CoreMethods.DisplayAlert(Constant.NoNetworkErrorTitleAlert, Constant.NoNetworkErrorMsgAlert, "OK");
                 return;
@@ -466,8 +463,8 @@ namespace ObroZa.PageModels
                 // zero. ContentId.Value throws if the content has no id, and that is caught below.
                 GotoexamRequest addexamResponse = new GotoexamRequest()
                 {
-                    ActivationId = activeProductAndContent.ActiveProduct.ActivationId,
-                    ContentId = activeProductAndContent.ActiveContent.ContentId.Value,
+                    ActivationId = activeProductAndContent.ActiveProduct.Id,
+                    ContentId = activeProductAndContent.ActiveContent.Id.Value,
                     CourseName = null,
                     DurationRemain = 0,
                     EndDate = null,
@@ -495,7 +492,7 @@ namespace ObroZa.PageModels
                 TheoryExams = await theoryExamService.AddExamResponse(addexamResponse, settingsService.AuthAccessToken);
                 // Runs only after AddExamResponse succeeds; if the first call throws, the list is
                 // not requested.
-                TheoryExamsList = await theoryExamService.GetTheoryExam(settingsService.AuthAccessToken,activeProductAndContent.ActiveContent.ContentId.Value,activeProductAndContent.ActiveProduct.ActivationId);
+                TheoryExamsList = await theoryExamService.GetTheoryExam(settingsService.AuthAccessToken,activeProductAndContent.ActiveContent.Id.Value,activeProductAndContent.ActiveProduct.Id);
                
             }
             catch { }
@@ -507,17 +504,17 @@ namespace ObroZa.PageModels
         /// </summary>
         async Task LoadPaper()
         {
-            if (!DependencyService.Get<IDeviceService>().IsNetworkAvailable())
+            if (!DependencyService.Get<IDeviceService>().HasInternetAccess())
             {
                 await CoreMethods.DisplayAlert(Constant.NoNetworkErrorTitleAlert, Constant.NoNetworkErrorMsgAlert, "OK");
                 return;
             }
 
-            var examAttempt = examAttemptList.ExamAttempts.FirstOrDefault();
+            var examAttempt = TheoryExams.ExamAttempts.FirstOrDefault();
             // Runs outside the try block, so a null attempt or a service failure here is not
             // caught by this method.
-            var uploadedFile = await theoryExamService.RetriveUploadedFile(settingsService.AuthAccessToken, examAttempt.ExamAttemptId);
-            var submittedUrl = uploadedFile.FileUrl;
+            var uploadedFile = await theoryExamService.RetriveUploadedFile(settingsService.AuthAccessToken, examAttempt.Id);
+            var submittedUrl = uploadedFile.StudentSheet;
             if (submittedUrl == null)
             {
                 await CoreMethods.DisplayAlert("Oops!", "Download url is not available", "OK");

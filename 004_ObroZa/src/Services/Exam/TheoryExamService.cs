@@ -106,13 +106,10 @@ namespace ObroZa.Services.Exam
                 // header below.
                 var httpClientHandler = new HttpClientHandler { UseCookies = false };
                 var httpClient = new HttpClient( httpClientHandler);
-                // Unlike the other calls, the base URL is passed as the {0} argument of the
-                // endpoint format string, so ExamAttempt_Retrieve_Url must contain that
-                // placeholder.
                 var httpRequestMessage = new HttpRequestMessage
                 {
                     Method = HttpMethod.Post,
-                    RequestUri = new Uri(string.Format(AppConstants.ExamAttempt_Retrieve_Url, AppConstants.AppURL_Production)),
+                    RequestUri = new Uri(AppConstants.AppURL_Production + AppConstants.ExamAttempt_Retrieve_Url),
                     Headers =
                 {
                     {"Authorization", string.Format("Bearer {0}",token) }
@@ -185,7 +182,7 @@ namespace ObroZa.Services.Exam
             var httpRequestMessage = new HttpRequestMessage
             {
                 Method = HttpMethod.Post,
-                RequestUri = new Uri(string.Format(AppConstants.ExamAttempt_ChangeStatus_Url, AppConstants.AppURL_Production)),
+                RequestUri = new Uri(AppConstants.AppURL_Production + AppConstants.ExamAttempt_ChangeStatus_Url),
                 Headers =
                 {
                     { "Authorization", string.Format("Bearer {0}",token) }
