@@ -105,13 +105,14 @@ public class ExamTests : IAsyncLifetime
     }
 
     [Fact]
-    public void TheTheoryPaperOpensItsQuestionPaperAndModelAnswer()
+    public void TheTheoryPaperOpensItsQuestionPaperAndModelAnswerAndCancelClosesIt()
     {
         using var host = ExamsModule();
         host.Send("item 2 Exam");
 
         Assert.Matches("pdf viewer: .*paper.pdf", host.Send("tap Question paper"));
         Assert.Matches("pdf viewer: .*answers.pdf", host.Send("tap Model answer"));
+        Assert.Matches("^== Physics 1 ==(.|\n)*item 2: Mechanics paper", host.Send("tap Cancel"));
     }
 
     [Fact]

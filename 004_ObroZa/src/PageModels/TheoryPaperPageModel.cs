@@ -354,7 +354,7 @@ namespace ObroZa.PageModels
 
         public Command Cancel => new Command(async () =>
         {
-            await CoreMethods.PopPageModel(false, true);
+            await CoreMethods.PopPageModel(true, true);
         });
 
         public Command Report => new Command(async () =>
