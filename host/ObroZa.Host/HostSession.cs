@@ -18,7 +18,7 @@ namespace ObroZa.Host
     public sealed class HostSession : IDisposable
     {
         public const string Commands =
-            "commands: page | type <entry> <text> | tap <button> | item <n> [button] | tab <title> | back | answer <button text> | open <PageModel> [json] | quit";
+            "commands: page | type <entry> <text> | tap <button> | item <n> [button] | tab <title> | back | answer <button text> | open <PageModel> [json] | pick <path> | quit";
 
         static readonly TimeSpan Quiet = TimeSpan.FromMilliseconds(300), Limit = TimeSpan.FromSeconds(60);
 
@@ -52,6 +52,8 @@ namespace ObroZa.Host
             Xamarin.Essentials.Platform.OpenUri = uri => PrintLine($"open: {uri}");
             Xamarin.Essentials.Platform.BeginInvokeOnMainThread = _loop.BeginInvoke;
             Xamarin.Essentials.Platform.IsMainThread = () => _loop.IsMainThread;
+            FilePickerService.Forget();
+            Xamarin.Essentials.Platform.PickFile = FilePickerService.Next;
             Print = PrintLine;
             RegisterPlatformServices();
             GlobalSetting.BaseUrl = Environment.GetEnvironmentVariable("OBROZA_API_URL") is { Length: > 0 } url ? url : "http://127.0.0.1:5080/";
@@ -99,6 +101,7 @@ namespace ObroZa.Host
                 case "back": return Run(Back);
                 case "answer": return Run(() => Answer(argument));
                 case "open": return Run(() => Open(argument));
+                case "pick": return Run(() => FilePickerService.Give(argument));
                 case "quit":
                     HasQuit = true;
                     Run(() => _app?.SendSleep());

@@ -5,6 +5,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.NetworkInformation;
@@ -260,16 +261,33 @@ namespace ObroZa.Host
         public void CopyTextToClipboard(string text) => HostSession.Print($"clipboard: {text}");
     }
 
-    /// <summary>The host has no file dialog: every pick comes back cancelled, as WPF's does (an empty path).</summary>
+    /// <summary>
+    /// The host has no file dialog: a pick takes the next path given by the typed command <c>pick &lt;path&gt;</c> (one
+    /// pick each); with none given it comes back cancelled, as WPF's does (an empty path).
+    /// </summary>
     public class FilePickerService : IFilePickerService
     {
-        public Task<PickedFile> GetFileAsync() => Task.FromResult(new PickedFile { FilePath = string.Empty });
+        static readonly ConcurrentQueue<string> Picks = new();
 
-        public Task<List<PickedFile>> GetFilesAsync() => Task.FromResult(new List<PickedFile>());
+        public static void Give(string path) => Picks.Enqueue(Path.GetFullPath(path));
 
-        public Task<List<PickedFile>> GetFilesFromFolderAsync(bool Recursive = true, int MaxFiles = 100) => Task.FromResult(new List<PickedFile>());
+        public static void Forget() => Picks.Clear();
 
-        public Task<string> GetFolderAsync() => Task.FromResult(string.Empty);
+        /// <summary>The next given path; null is a cancelled pick.</summary>
+        public static string Next() => Picks.TryDequeue(out var path) ? path : null;
+
+        public Task<PickedFile> GetFileAsync() => Task.FromResult(new PickedFile { FilePath = Next() ?? string.Empty });
+
+        public Task<List<PickedFile>> GetFilesAsync() =>
+            Task.FromResult(Next() is { } path ? new List<PickedFile> { new PickedFile { FilePath = path } } : new List<PickedFile>());
+
+        /// <summary>The PDFs of the given folder, as WPF's folder pick gives them.</summary>
+        public Task<List<PickedFile>> GetFilesFromFolderAsync(bool Recursive = true, int MaxFiles = 100) => Task.FromResult(Next() is { } folder
+            ? Directory.GetFiles(folder, "*.pdf", Recursive ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly)
+                .Take(MaxFiles).Select(file => new PickedFile { FilePath = file }).ToList()
+            : new List<PickedFile>());
+
+        public Task<string> GetFolderAsync() => Task.FromResult(Next() ?? string.Empty);
     }
 
     /// <summary>Downloads into a folder under the app-data folder, reporting progress and the end through its events.</summary>
