@@ -37,7 +37,7 @@ namespace ObroZa
         /// <summary>
         /// The .pdf extension appears both in this list and in the plain media list above.
         /// </summary>
-        public static string[] AllowedEncryptedMediaExtensions = { ".pdf", ".doc" };
+        public static string[] AllowedEncryptedMediaExtensions = { ".pdf", ".doc", GlobalSetting.WelsatroExtension };
         public static string[] AllowedMediaExtensionsForMac = { ".mkv", ".txt", ".m2ts" };
         /// <summary>
         /// Licence markup for a component, kept as a verbatim string so its two elements stay on

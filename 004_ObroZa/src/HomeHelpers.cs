@@ -50,6 +50,11 @@ namespace ObroZa
     public static class DeviceChecks2
     {
         public static bool Check(IDeviceService device) => device.IsLaptop();
+
+        /// <summary>
+        /// True on a tablet, the idiom the players log.
+        /// </summary>
+        public static bool Get(IDeviceService device) => device.IsTablet();
     }
 
     public static class NetworkChecks
@@ -130,6 +135,8 @@ namespace ObroZa
         public static int GetActivationId(Product product) => product.Id;
 
         public static int hoi(Product product) => product.Id;
+
+        public static int Get(Product product) => product.Id;
     }
 
     public static class ActivationStatusProvider

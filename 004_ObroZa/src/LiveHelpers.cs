@@ -45,11 +45,15 @@ namespace ObroZa
     public static class TenantIdMapper
     {
         public static int? GetTenantId(Product product) => product.TenantId;
+
+        public static int? Get(Product product) => product.TenantId;
     }
 
     public static class IdExtractor
     {
         public static int? GetId(Product product) => product.ProductId;
+
+        public static int? Get(Product product) => product.ProductId;
     }
 
     public static class OfflineChecker

@@ -14,11 +14,18 @@ namespace EmbedIO
     {
         readonly HttpListener _listener = new HttpListener();
         readonly List<WebApiModule> _modules = new List<WebApiModule>();
+        readonly List<WebModuleBase> _webModules = new List<WebModuleBase>();
 
         /// <summary>Listens on <paramref name="urlPrefix"/> (a trailing slash is added when missing).</summary>
         public WebServer(HttpListenerMode mode, string urlPrefix)
         {
             _listener.Prefixes.Add(urlPrefix.EndsWith("/") ? urlPrefix : urlPrefix + "/");
+        }
+
+        public WebServer WithModule(WebModuleBase module)
+        {
+            _webModules.Add(module);
+            return this;
         }
 
         public WebServer WithWebApi(string baseRoute, Action<WebApiModule> configure)
@@ -29,7 +36,8 @@ namespace EmbedIO
             return this;
         }
 
-        /// <summary>Serves requests until cancelled or disposed. The controllers declare no routes, so every request gets 404.</summary>
+        /// <summary>Serves requests until cancelled or disposed: the first module whose base route starts the request's
+        /// path answers it. The controllers declare no routes, so a request that no module takes gets 404.</summary>
         public async Task RunAsync(CancellationToken cancellationToken = default)
         {
             _listener.Start();
@@ -46,13 +54,69 @@ namespace EmbedIO
                     {
                         return;
                     }
-                    context.Response.StatusCode = (int)HttpStatusCode.NotFound;
-                    context.Response.Close();
+                    _ = Answer(context);
                 }
             }
         }
 
+        async Task Answer(HttpListenerContext context)
+        {
+            var path = context.Request.Url.AbsolutePath;
+            var module = _webModules.Find(m => path.StartsWith(m.BaseRoute, StringComparison.Ordinal));
+            try
+            {
+                if (module == null)
+                    context.Response.StatusCode = (int)HttpStatusCode.NotFound;
+                else
+                    await module.HandleRequestAsync(new HttpContext(context, "/" + path.Substring(module.BaseRoute.Length).TrimStart('/'))).ConfigureAwait(false);
+            }
+            catch (Exception)
+            {
+                context.Response.StatusCode = (int)HttpStatusCode.InternalServerError;
+            }
+            context.Response.Close();
+        }
+
         public void Dispose() => _listener.Close();
+    }
+
+    /// <summary>A request as a module sees it: the path under the module's base route, the request and the response.</summary>
+    public interface IHttpContext
+    {
+        string RequestedPath { get; }
+
+        HttpListenerRequest Request { get; }
+
+        HttpListenerResponse Response { get; }
+    }
+
+    sealed class HttpContext : IHttpContext
+    {
+        readonly HttpListenerContext _context;
+
+        public HttpContext(HttpListenerContext context, string requestedPath)
+        {
+            _context = context;
+            RequestedPath = requestedPath;
+        }
+
+        public string RequestedPath { get; }
+
+        public HttpListenerRequest Request => _context.Request;
+
+        public HttpListenerResponse Response => _context.Response;
+    }
+
+    /// <summary>A module of the server, answering the requests under its base route.</summary>
+    public abstract class WebModuleBase
+    {
+        protected WebModuleBase(string baseRoute) => BaseRoute = baseRoute;
+
+        public string BaseRoute { get; }
+
+        public Task HandleRequestAsync(IHttpContext context) => OnRequestAsync(context);
+
+        protected abstract Task OnRequestAsync(IHttpContext context);
     }
 }
 

@@ -49,6 +49,9 @@ sealed class Store
         Files = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(seedPath ?? ".")) ?? ".", "files");
     }
 
+    /// <summary>The key that the storage fields of Product/Retrieve are encrypted with.</summary>
+    public string S3Key => (string)data["s3Key"];
+
     public JArray this[string name] => (JArray)(data[name] ??= new JArray());
 
     public int NextId(string name, string key = "Id") =>
@@ -152,6 +155,7 @@ static class Routes
     public static void Map(WebApplication app, Store s)
     {
         ContentFiles.Map(app, s);
+        Storage.Map(app, s);
         void Post(string route, bool auth, Func<Call, IResult> handle) =>
             app.MapPost("/" + route, async (HttpContext http) =>
             {
@@ -291,7 +295,7 @@ static class Routes
         {
             var p = (JObject)a.DeepClone();
             p["ProductModuleS3FilePath"] = $"{c.BaseUrl}Product/{a["ProductId"]}/Modules";
-            p["ProductS3FilePath"] = $"{c.BaseUrl}Product/{a["ProductId"]}/Contents";
+            p["ProductS3FilePath"] = p["ContentsUrl"] = $"{c.BaseUrl}Product/{a["ProductId"]}/Contents";
             return p;
         })));
         Post("ActivationDetail/List", true, c =>
@@ -354,7 +358,7 @@ static class Routes
         Post("Product/Retrieve", true, c =>
         {
             var p = s.Find("productRetrieves", "EntityId", c["EntityId"]);
-            return p == null ? Refuse("NotFound", "No such product") : Json(new { Entity = p, EntityId = p["EntityId"] });
+            return p == null ? Refuse("NotFound", "No such product") : Json(new { Entity = Storage.WithStorage(p, s, c.BaseUrl), EntityId = p["EntityId"] });
         });
         Post("TheoryExam/List", true, c => Json(new
         {

@@ -20,6 +20,11 @@ namespace ObroZa.FormsVideoLibrary
         public VideoStatus Status { get; set; }
 
         public TimeSpan Duration { get; set; }
+
+        /// <summary>
+        /// Asks the platform's player to pause.
+        /// </summary>
+        public void Pause() => Status = VideoStatus.Paused;
     }
 
     /// <summary>
@@ -35,5 +40,31 @@ namespace ObroZa.FormsVideoLibrary
     public class UriVideoSource : VideoSource
     {
         public string Uri { get; set; }
+    }
+}
+
+namespace ObroZa.FormsVideoLibrary
+{
+    /// <summary>
+    /// A video played from a file on this device.
+    /// </summary>
+    public class FileVideoSource : VideoSource
+    {
+        public string File { get; set; }
+    }
+
+    /// <summary>
+    /// A video played from a file of the app's own format, read through the platform's content reader.
+    /// </summary>
+    public class WelsatroVideoSource : VideoSource
+    {
+        public string WelsatroFile { get; set; }
+    }
+
+    /// <summary>
+    /// An HLS playlist.
+    /// </summary>
+    public class M3U8VideoSource : VideoSource
+    {
     }
 }

@@ -11,5 +11,10 @@ namespace ObroZa.Models
         public Content content { get; set; }
         public ProductRetrive productRetrive { get; set; }
         public UserDefinition userDefinition { get; set; }
+
+        /// <summary>
+        /// A message that keeps the PDF viewer from opening the content; nothing in these files sets it.
+        /// </summary>
+        public string param1 { get; set; }
     }
 }

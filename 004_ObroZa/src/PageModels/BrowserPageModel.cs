@@ -147,11 +147,10 @@ namespace ObroZa.PageModels
 
             _playMember = (PlayMembers)initData;
 
-            // Every lookup below reads the first product's Id through FirstOrDefault(), which
-            // would throw on an empty list, so the method stops here.
-            if (!_playMember.Product.Any())
+            // Every lookup below reads the product, so without one the method stops here.
+            if (_playMember.product == null)
             {
-                var payM = $"PlayMemberId: {_playMember.Id}";
+                var payM = $"PlayMemberId: {_playMember.content?.Id}";
                 CoreMethods.DisplayAlert("Content Validation Error", payM, "OK");
                 return;
             }
@@ -159,58 +158,58 @@ namespace ObroZa.PageModels
 
             // Records are keyed by content id, first product id, user and track. The same four
             // keys must be used when details are looked up below.
-            analytics21 = _localDataService.GetAnalytics21ById((int)_playMember.Id, _playMember.Product.FirstOrDefault().Id, _settingService.WelsatroUserId, _playMember.Track);
+            analytics21 = _localDataService.GetAnalytics21ById(_playMember.content.Id.Value, _playMember.content.ProductId, _settingService.UserId, _playMember.product.Id);
             if (analytics21 == null)
                 analytics21 = new Analytics21();
 
-            analyticsDetails21 = _localDataService.GetAnalyticsDetailsById((int)_playMember.Id, _playMember.Product.FirstOrDefault().Id, _settingService.WelsatroUserId, _playMember.Track);
+            analyticsDetails21 = _localDataService.GetAnalyticsDetailsById(_playMember.content.Id.Value, _playMember.content.ProductId, _settingService.UserId, _playMember.product.Id);
             // A missing details record starts with zero opens. Its SyncId stays empty until it is
             // synced.
             if (analyticsDetails21 == null)
                 analyticsDetails21 = new AnalyticsDetails21()
                 {
                     SyncId = Guid.Empty,
-                    ActivationId = _playMember.Track,
-                    ProductId = _playMember.Product.FirstOrDefault().Id,
-                    ContentId = (int)_playMember.Id,
-                    TenantId = (int)_playMember.Clients.Id,
-                    UserId = _settingService.WelsatroUserId,
+                    ActivationId = _playMember.product.Id,
+                    ProductId = _playMember.content.ProductId,
+                    ContentId = _playMember.content.Id.Value,
+                    TenantId = _playMember.product.TenantId.Value,
+                    UserId = _settingService.UserId,
                     OpensDetails = 0,
                     WatchTimeInSecondsDetails = 0,
                     StartDateTimeDetails = DateTime.Now
                 };
 
 
-            var DeviceType = _device.GetDeviceType();
-            var IsIpad = _device.GetIPad();
+            var DeviceType = _device.DeviceType();
+            var IsIpad = _device.IsTablet();
             var DeviceIdeom = IsIpad ? "Tablet" : "Phone";
 
             analyticsLog21 = new AnalyticsLog21()
             {
-                ActivationId = _playMember.Track,
-                ProductId = _playMember.Product.FirstOrDefault().Id,
-                ContentId = (int)_playMember.Id,
-                ContentKey = _playMember.KeyTable,
+                ActivationId = _playMember.product.Id,
+                ProductId = _playMember.content.ProductId,
+                ContentId = _playMember.content.Id.Value,
+                ContentKey = _playMember.content.ContentKey,
                 StartedAt = DateTime.Now,
                 Sync = false,
                 SyncId = Guid.Empty,
-                TenantId = (int)_playMember.Clients.Id,
-                UserId = _settingService.WelsatroUserId,
+                TenantId = _playMember.product.TenantId.Value,
+                UserId = _settingService.UserId,
                 DeviceName = Device.RuntimePlatform,
                 DeviceIdeom = DeviceIdeom,
                 DeviceType = DeviceType,
-                PublicIpAddress = newwip.IpInfoService.GetPublicAddressAsync()
+                PublicIpAddress = PublicIpProvider.GetPublicIpAddress()
             };
 
             // Validation is built from the stored open count before this opening is added, so the
-            // check sees how many earlier openings there were. A Result of zero or less blocks
-            // playback.
-            ContentValidationTrackingModel = new ContentValidationTrackingModel(_playMember.Product.FirstOrDefault()._id, analytics21.ProductId, analytics21.ContentId, analyticsDetails21.OpensDetails);
+            // check sees how many earlier openings there were. An opens balance of zero or less
+            // blocks playback.
+            ContentValidationTrackingModel = new ContentValidationTrackingModel(_playMember.product.SerialKeyOpens, analytics21.AdditionalOpens, analytics21.ConsumedOpens, analyticsDetails21.OpensDetails);
 
             // The alert is not awaited. Init returns straight after, without starting a server or
             // saving any analytics.
-            if (ContentValidationTrackingModel.Result <= 0)
-                _ = CoreMethods.DisplayAlert(ContentValidationTrackingModel.Title, ContentValidationTrackingModel.Description, "OK");
+            if (ContentValidationTrackingModel.OpensBalanceTotal <= 0)
+                _ = CoreMethods.DisplayAlert(ContentValidationTrackingModel.OpensBalanceTotalTitle, ContentValidationTrackingModel.OpensBalanceTotalMessage, "OK");
 
             else
             {
@@ -220,7 +219,7 @@ namespace ObroZa.PageModels
                 if (Device.RuntimePlatform == Device.iOS)
                 {
 
-                    var port = _device.SelectRandomPort();
+                    var port = _device.FreeTcpPort();
                     // The server task is not awaited. It keeps running until RunAsync finishes,
                     // and SourceUrl is set right after the start is requested.
                     Task.Factory.StartNew(() => WebServer(port));
@@ -261,7 +260,7 @@ namespace ObroZa.PageModels
         {
             var url = "http://127.0.0.1:4300/";
             using var webServer = new WebServer(HttpListenerMode.EmbedIO, url);
-            webServer.WithModule(new WelsatroIndexModule("/", HtmlRootPath.Folder));
+            webServer.WithModule(new WelsatroIndexModule("/", _playMember.filePath));
 
             await webServer.RunAsync();
 
@@ -274,7 +273,7 @@ namespace ObroZa.PageModels
             // listener address with 5123 in place.
             var url = string.Format(WelsatroSettings.WelsatroLocalWebServer, port);
             using var webServer = new WebServer(HttpListenerMode.EmbedIO, url);
-            webServer.WithModule(new WelsatroIndexModule("/", HtmlRootPath.Folder));
+            webServer.WithModule(new WelsatroIndexModule("/", _playMember.filePath));
 
             await webServer.RunAsync();
 

@@ -271,7 +271,7 @@ namespace ObroZa.PageModels
                 // The playlist download is synchronous and runs on the calling thread. Any network
                 // or HTTP error is thrown out of Init, so the page model does not finish
                 // initialising.
-                WebRequest webRequest = WebRequest.Create(m3u8fileDetails.SourceUrl);
+                WebRequest webRequest = WebRequest.Create(m3u8fileDetails.signedM3U8Url);
                 using (WebResponse response = webRequest.GetResponse())
                 using (Stream responseStream = response.GetResponseStream())
                 using (StreamReader reader = new StreamReader(responseStream))
@@ -279,8 +279,8 @@ namespace ObroZa.PageModels
                 // The playlist carries placeholder markers. One is replaced with the key address
                 // and the other with the access token, so the player gets a playlist it can use as
                 // written.
-                m3u8Content = m3u8Content.Replace("<#UronIP#>", m3u8fileDetails.KeyUrl);
-                m3u8Content = m3u8Content.Replace("<#CraxIP#>", m3u8fileDetails.Token);
+                m3u8Content = m3u8Content.Replace("<#UronIP#>", m3u8fileDetails.signedFileKeyUrl);
+                m3u8Content = m3u8Content.Replace("<#CraxIP#>", m3u8fileDetails.IV);
                 m3u8fileDetails.M3U8File = m3u8Content;
                 // The patched details are placed in InitialData.InitHls before the view appears,
                 // so anything reading them at playback start sees the filled-in playlist.
@@ -294,50 +294,50 @@ namespace ObroZa.PageModels
             base.ViewIsAppearing(sender, e);
             // ContentId and ProductId must have values here, because .Value throws on a null. The
             // same holds for TenantId below.
-            Analytics21 = _localDataService.GetAnalytics21ById(m3u8fileDetails.ContentId.Value, m3u8fileDetails.ProductId.Value, _settingsService.UserId, m3u8fileDetails.ActivationId);
+            Analytics21 = _localDataService.GetAnalytics21ById(m3u8fileDetails.activeContent.Id.Value, m3u8fileDetails.activeContent.ProductId, _settingsService.UserId, m3u8fileDetails.activeProduct.Id);
             // A missing summary row is treated as a first view, with a default record.
             if (Analytics21 == null)
                 Analytics21 = new Analytics21();
-            AnalyticsDetails21 = _localDataService.GetAnalyticsDetailsById(m3u8fileDetails.ContentId.Value, m3u8fileDetails.ProductId.Value, _settingsService.UserId, m3u8fileDetails.ActivationId);
+            AnalyticsDetails21 = _localDataService.GetAnalyticsDetailsById(m3u8fileDetails.activeContent.Id.Value, m3u8fileDetails.activeContent.ProductId, _settingsService.UserId, m3u8fileDetails.activeProduct.Id);
             // When no details row exists yet, a new one starts with zero opens and zero watch
             // time. Its start time is the moment of this appearance.
             if (AnalyticsDetails21 == null)
                 AnalyticsDetails21 = new AnalyticsDetails21
                 {
                     SyncId = Guid.Empty,
-                    ActivationId = m3u8fileDetails.ActivationId,
-                    ProductId = m3u8fileDetails.ProductId.Value,
-                    ContentId = m3u8fileDetails.ContentId.Value,
-                    TenantId = m3u8fileDetails.TenantId.Value,
+                    ActivationId = m3u8fileDetails.activeProduct.Id,
+                    ProductId = m3u8fileDetails.activeContent.ProductId,
+                    ContentId = m3u8fileDetails.activeContent.Id.Value,
+                    TenantId = m3u8fileDetails.activeProduct.TenantId.Value,
                     UserId = _settingsService.UserId,
                     OpensDetails = 0,
                     WatchTimeInSecondsDetails = 0,
                     StartDateTimeDetails = DateTime.Now
                 };
 
-            var deviceType = _deviceService.GetDevice();
+            var deviceType = _deviceService.DeviceType();
             var isTablet = _deviceService.IsTablet();
             string deviceIdeom = isTablet == true ? "Tablet" : "Mobile";
 
             // The watch time already debited for the whole product under this activation. The
             // limit check therefore covers every item in the product, not just this one.
-            watchTimeDebit = _localDataService.WatchTimeInSecondsDebitForProductByActivationId(m3u8fileDetails.ActivationId);
+            watchTimeDebit = _localDataService.WatchTimeInSecondsDebitForProductByActivationId(m3u8fileDetails.activeProduct.Id);
 
-            ContentValidationTrackingModel = new ContentValidationTrackingModel((Int64)m3u8fileDetails.ContentDuration, Analytics21.StartDateTime, Analytics21.AdditionalOpens, AnalyticsDetails21.OpensDetails, m3u8fileDetails.WatchTimeLimitInSeconds, Analytics21.AdditionalWatchTimeInSeconds, m3u8fileDetails.IsTrackingEnabled, Analytics21.Opens, AnalyticsDetails21.WatchTimeInSecondsDetails, (Int64)m3u8fileDetails.OpensLimit, watchTimeDebit, m3u8fileDetails.ContentTitle);
+            ContentValidationTrackingModel = new ContentValidationTrackingModel(m3u8fileDetails.activeProduct.SerialKeyOpens, Analytics21.AdditionalOpens, Analytics21.ConsumedOpens, AnalyticsDetails21.OpensDetails, m3u8fileDetails.activeProduct.SerialKeyWatchTime, Analytics21.AdditionalWatchTime, m3u8fileDetails.activeContent.DurationInSeconds, Analytics21.ConsumedWatchTime, AnalyticsDetails21.WatchTimeInSecondsDetails, m3u8fileDetails.activeProduct.SerialKeyTotalAllowedDuration, watchTimeDebit, m3u8fileDetails.activeProduct.SerialKeyEWatchTimeType);
 
             // A new log entry is started on every appearance. It is saved only when the view
             // disappears after enough watching.
             AnalyticsLog21 = new AnalyticsLog21
             {
-                ActivationId = m3u8fileDetails.ActivationId,
-                ProductId = m3u8fileDetails.ProductId.Value,
-                ContentId = m3u8fileDetails.ContentId.Value,
-                ContentKey = m3u8fileDetails.ContentKey,
+                ActivationId = m3u8fileDetails.activeProduct.Id,
+                ProductId = m3u8fileDetails.activeContent.ProductId,
+                ContentId = m3u8fileDetails.activeContent.Id.Value,
+                ContentKey = m3u8fileDetails.activeContent.ContentKey,
                 StartedAt = DateTime.Now,
                 Sync = false,
                 SyncId = Guid.Empty,
                 SyncDate = DateTime.MinValue,
-                TenantId = m3u8fileDetails.TenantId.Value,
+                TenantId = m3u8fileDetails.activeProduct.TenantId.Value,
                 UserId = _settingsService.UserId,
                 DeviceName = Device.RuntimePlatform,
                 DeviceIdeom = deviceIdeom,
@@ -348,15 +348,15 @@ namespace ObroZa.PageModels
             // Watch time is checked before opens, so at most one alert shows. While either limit
             // is reached, SourceUrl keeps its empty or previous value, so the player source is
             // never set.
-            if (ContentValidationTrackingModel.RemainingWatchTimeInSeconds <= 0)
+            if (ContentValidationTrackingModel.WatchTimeInSecondsBalanceTotal <= 0)
             {
-                base.CoreMethods.DisplayAlert("Validation", ContentValidationTrackingModel.ValidationErrorMessages, "Ok");
+                base.CoreMethods.DisplayAlert("Validation", ContentValidationTrackingModel.WatchTimeInSecondsBalanceTotalMessage, "Ok");
                 return;
             }
 
-            if (ContentValidationTrackingModel.RemainingOpens <= 0)
+            if (ContentValidationTrackingModel.OpensBalanceTotal <= 0)
             {
-                base.CoreMethods.DisplayAlert("Content", ContentValidationTrackingModel.OpensErrorMessages, "Ok");
+                base.CoreMethods.DisplayAlert("Content", ContentValidationTrackingModel.OpensBalanceTotalMessage, "Ok");
                 return;
             }
 
@@ -371,15 +371,15 @@ namespace ObroZa.PageModels
             SourceUrl = "";
             // Only views of at least 30 seconds count. A shorter view adds no open and writes
             // neither the details row nor the log entry.
-            if (ContentValidationTrackingModel.VideoTrackWatchtimeInSeconds >= 30)
+            if (ContentValidationTrackingModel.WatchTimeInSecondsDebitForAnalyticsLog >= 30)
             {
                 AnalyticsDetails21.OpensDetails = AnalyticsDetails21.OpensDetails + 1;
                 // The stored watch time is replaced with the debit figure held by the tracking
                 // model, not added to it.
-                AnalyticsDetails21.WatchTimeInSecondsDetails = ContentValidationTrackingModel.WatchTimeInSecondsDebitForAnalyticsDetails;
+                AnalyticsDetails21.WatchTimeInSecondsDetails = ContentValidationTrackingModel.WatchTimeInSecondsDebitFromAnalyticsDetails;
                 AnalyticsDetails21.EndDateTimeDetails = DateTime.Now;
                 _localDataService.SaveAnalyticsDetails(AnalyticsDetails21);
-                AnalyticsLog21.WatchDurationInSeconds = ContentValidationTrackingModel.VideoTrackWatchtimeInSeconds;
+                AnalyticsLog21.WatchDurationInSeconds = ContentValidationTrackingModel.WatchTimeInSecondsDebitForAnalyticsLog;
                 AnalyticsLog21.EndedAt = DateTime.Now;
                 _localDataService.SaveAnalyticsLog(AnalyticsLog21);
                 // Resetting the log debit keeps the next session's log from carrying this

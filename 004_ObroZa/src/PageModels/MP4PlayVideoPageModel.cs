@@ -8,7 +8,6 @@ using FreshMvvm;
 using ObroZa.Providers;
 using ObroZa.Models;
 using EmbedIO;
-using EmbedIO.WebSockets;
 using ObroZa.Pages;
 using Serenity.Data;
 
@@ -53,7 +52,7 @@ namespace ObroZa.PageModels
 
             PlayMember = (PlayMembers) initData;
 
-            var url = PlayMember.GetMP4PlaylistUrl();
+            var url = PlayMember.filePath;
 
            // The server runs in the background and nothing awaits or stops it, so each Init starts
            // another listener on the same port.

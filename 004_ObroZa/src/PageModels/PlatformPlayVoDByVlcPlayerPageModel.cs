@@ -132,6 +132,11 @@ namespace ObroZa.PageModels
 			}
 		}
 
+		/// <summary>
+		/// How much of the video was played, as the platform's player reports it when the video ends (hh:mm:ss).
+		/// </summary>
+		public string TotalInMinutesCompleted { get; set; }
+
 		public PlatformPlayVoDByVlcPlayerPageModel(
 			ILocalDataService localDataService,
 			ISettingsService settingsService)

@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using FreshMvvm;
 using ObroZa.Contracts;
 using ObroZa.Database;
@@ -87,6 +88,17 @@ namespace ObroZa.PageModels
         }
 
         /// <summary>
+        /// The video the platform's player is to play next; nothing in these files sets one, so the player keeps the
+        /// source it has.
+        /// </summary>
+        public LorvizaRequest CurrentLorvizaReq { get; set; }
+
+        /// <summary>
+        /// When a video ends: no next video is set, so the player page closes.
+        /// </summary>
+        public Task GetNextVideoOrGoBackAsync() => CurrentLorvizaReq == null ? CoreMethods.PopPageModel(true, true) : Task.CompletedTask;
+
+        /// <summary>
         /// Overwrites rather than adds to the stored watch time, so the caller must pass the
         /// running total for this session.
         /// </summary>
@@ -121,16 +133,16 @@ namespace ObroZa.PageModels
         protected override void ViewIsAppearing(object sender, EventArgs e)
         {
             //Get Analytics21 Details
-            Analytics21 = localDataService.GetAnalytics21ById(PlayMember.ProductContent.ContentId.Value, PlayMember.ProductContent.TenantId.Value, _settingsService.LoginTenantId, PlayMember.Product.ActivationId);
-            // A missing record falls back to an empty instance, so the percent points passed to
-            // the tracker below start from their defaults.
+            Analytics21 = localDataService.GetAnalytics21ById(PlayMember.content.Id.Value, PlayMember.content.ProductId, _settingsService.UserId, PlayMember.product.Id);
+            // A missing record falls back to an empty instance, so the figures passed to the
+            // tracker below start from their defaults.
             if (Analytics21 == null)
             {
                 Analytics21 = new Analytics21();
             }
 
             //Get AnalyticsDetails21 Details
-            AnalyticsDetails21 = localDataService.GetAnalyticsDetailsById(PlayMember.ProductContent.ContentId.Value, PlayMember.ProductContent.TenantId.Value, _settingsService.LoginTenantId, PlayMember.Product.ActivationId);
+            AnalyticsDetails21 = localDataService.GetAnalyticsDetailsById(PlayMember.content.Id.Value, PlayMember.content.ProductId, _settingsService.UserId, PlayMember.product.Id);
             // A new details record starts with zero opens and zero watch time; the open count is
             // only raised on disappearing.
             if (AnalyticsDetails21 == null)
@@ -138,11 +150,11 @@ namespace ObroZa.PageModels
                 AnalyticsDetails21 = new AnalyticsDetails21
                 {
                     SyncId = Guid.Empty,
-                    ActivationId = PlayMember.Product.ActivationId,
-                    ProductId = PlayMember.Product.ProductId,
-                    ContentId = PlayMember.ProductContent.ContentId.Value,
-                    TenantId = PlayMember.Product.TenantId.Value,
-                    UserId = _settingsService.LoginTenantId,
+                    ActivationId = PlayMember.product.Id,
+                    ProductId = PlayMember.content.ProductId,
+                    ContentId = PlayMember.content.Id.Value,
+                    TenantId = PlayMember.product.TenantId.Value,
+                    UserId = _settingsService.UserId,
                     OpensDetails = 0,
                     WatchTimeInSecondsDetails = 0,
                     StartDateTimeDetails = DateTime.Now
@@ -151,7 +163,7 @@ namespace ObroZa.PageModels
 
             // Get Device Details
             var deviceName = Device.RuntimePlatform;
-            var deviceType = deviceService.GetDeviceType();
+            var deviceType = deviceService.DeviceType();
             var deviceIDiom = deviceService.IsTablet() ? "" : "";
 
             // Get IP Addresses
@@ -159,21 +171,21 @@ namespace ObroZa.PageModels
 
             // Read before the tracker exists so the adjustment below runs only when the product
             // has a consume time.
-            var videoDuration = PlayMember.Product.ConsumeTime;
+            var videoDuration = PlayMember.product.ConsumeTime;
 
             // Safety: Gather all not sync data at database
             AnalyticsLog21 = new AnalyticsLog21
             {
-                ActivationId = PlayMember.Product.ActivationId,
-                ProductId = PlayMember.Product.ProductId,
-                ContentId = PlayMember.ProductContent.ContentId.Value,
-                ContentKey = PlayMember.ProductContent.ContentKey,
+                ActivationId = PlayMember.product.Id,
+                ProductId = PlayMember.content.ProductId,
+                ContentId = PlayMember.content.Id.Value,
+                ContentKey = PlayMember.content.ContentKey,
                 StartedAt = DateTime.Now,
                 Sync = false,
                 SyncId = Guid.Empty,
                 SyncDate = DateTime.MinValue,
-                TenantId = PlayMember.Product.TenantId.Value,
-                UserId = _settingsService.LoginTenantId,
+                TenantId = PlayMember.product.TenantId.Value,
+                UserId = _settingsService.UserId,
                 DeviceName = deviceName,
                 DeviceIdeom = deviceIDiom,
                 DeviceType = deviceType,
@@ -185,30 +197,30 @@ namespace ObroZa.PageModels
             var videoWatchTimeInSeconds = (Int64)0;
 
             // Get Video Watch Time
-            videoWatchTimeInSeconds = localDataService.WatchTimeInSecondsDebitForProductByActivationId(PlayMember.Product.ActivationId);
+            videoWatchTimeInSeconds = localDataService.WatchTimeInSecondsDebitForProductByActivationId(PlayMember.product.Id);
                         
             // Make ContentValidationTrackingModel
             ContentValidationTrackingModel = new ContentValidationTrackingModel(
-                PlayMember.Product.MinimumDuration.Value,
-                Analytics21.MediaPlayPercentPoint25,
-                Analytics21.MediaPlayPercentPoint50,
-                AnalyticsDetails21.WatchTimeInSecondsDetails,
-                PlayMember.ProductContent.ContentKey,
-                Analytics21.MediaPlayPercentPoint75,
-                PlayMember.Product.ContentId.Value,
-                Analytics21.MediaPlayPercentPoint100,
+                PlayMember.product.SerialKeyOpens,
+                Analytics21.AdditionalOpens,
+                Analytics21.ConsumedOpens,
                 AnalyticsDetails21.OpensDetails,
-                PlayMember.Product.NumberOfOpenings.Value,
+                PlayMember.product.SerialKeyWatchTime,
+                Analytics21.AdditionalWatchTime,
+                PlayMember.content.DurationInSeconds,
+                Analytics21.ConsumedWatchTime,
+                AnalyticsDetails21.WatchTimeInSecondsDetails,
+                PlayMember.product.SerialKeyTotalAllowedDuration,
                 videoWatchTimeInSeconds,
-                PlayMember.Product.PricingModeType
+                PlayMember.product.SerialKeyEWatchTimeType
             );
 
             // Removes the tracker's played time from the remaining consume time now;
             // ViewIsDisappearing adds the played time back, so the two steps must stay paired.
             if (videoDuration != null && ContentValidationTrackingModel != null)
             {
-                Product productModel = PlayMember.Product;
-                productModel.ConsumeTime = PlayMember.Product.ConsumeTime - ContentValidationTrackingModel.VideoPlayedTimeSpanDouble;
+                Product productModel = PlayMember.product;
+                productModel.ConsumeTime = PlayMember.product.ConsumeTime - (double)ContentValidationTrackingModel.WatchTimeInSecondsDebitForAnalyticsLog;
             }
         }
 
@@ -216,18 +228,18 @@ namespace ObroZa.PageModels
         {
             // Sessions shorter than thirty seconds store no opens, watch time or log, but still
             // update progress and consume time below.
-            if (ContentValidationTrackingModel.VideoPlayedTimeSpan >= 30)
+            if (ContentValidationTrackingModel.WatchTimeInSecondsDebitForAnalyticsLog >= 30)
             {
                 //AnalyticsDetails21: Calculate and persist analytics details
                 AnalyticsDetails21.OpensDetails = AnalyticsDetails21.OpensDetails + 1;
                 // Replaces the stored watch time with the tracker's played time instead of adding
                 // to it.
-                AnalyticsDetails21.WatchTimeInSecondsDetails = ContentValidationTrackingModel.VideoPlayedTimeSpan;
+                AnalyticsDetails21.WatchTimeInSecondsDetails = ContentValidationTrackingModel.WatchTimeInSecondsDebitFromAnalyticsDetails;
                 AnalyticsDetails21.EndDateTimeDetails = System.DateTime.Now;
                 localDataService.SaveAnalyticsDetails(AnalyticsDetails21);
 
                 //AnalyticsLog21: Calculate and persist Custom Analytics logs
-                AnalyticsLog21.WatchDurationInSeconds = ContentValidationTrackingModel.VideoPlayedTimeSpan;
+                AnalyticsLog21.WatchDurationInSeconds = ContentValidationTrackingModel.WatchTimeInSecondsDebitForAnalyticsLog;
                 AnalyticsLog21.EndedAt = System.DateTime.Now;
                 // The log's start time was set on appearing, so its span covers the whole
                 // on-screen session.
@@ -238,13 +250,13 @@ namespace ObroZa.PageModels
             }
 
             // Update Local Product
-            PlayMember.Product.CoursePercentage = ContentValidationTrackingModel.VideoPlayedTimeSpanDouble == 0 ? 0 :
-                (ContentValidationTrackingModel.VideoPlayedTimeSpanDouble > ContentValidationTrackingModel.VideoDuration ? 1 : (double)ContentValidationTrackingModel.VideoPlayedTimeSpanDouble / (double)ContentValidationTrackingModel.VideoDuration);
+            PlayMember.product.CoursePercentage = (double)ContentValidationTrackingModel.WatchTimeInSecondsDebitForAnalyticsLog == 0 ? 0 :
+                ((double)ContentValidationTrackingModel.WatchTimeInSecondsDebitForAnalyticsLog > ContentValidationTrackingModel.WatchTimeInSecondsFromContent ? 1 : (double)(double)ContentValidationTrackingModel.WatchTimeInSecondsDebitForAnalyticsLog / (double)ContentValidationTrackingModel.WatchTimeInSecondsFromContent);
 
             // Undoes the subtraction made on appearing; without that earlier step the remaining
             // time would grow by the played time on every close.
-            Product productModel = PlayMember.Product;
-            productModel.ConsumeTime = PlayMember.Product.ConsumeTime + ContentValidationTrackingModel.VideoPlayedTimeSpanDouble;
+            Product productModel = PlayMember.product;
+            productModel.ConsumeTime = PlayMember.product.ConsumeTime + (double)ContentValidationTrackingModel.WatchTimeInSecondsDebitForAnalyticsLog;
         }
     }
 }

@@ -80,6 +80,13 @@ namespace ObroZa.PageModels
             }
         }
 
+        /// <summary>
+        /// The text of the platform player's play button, and whether its stop button was pressed.
+        /// </summary>
+        public string PlayButtonText { get; set; }
+
+        public bool IsVideoStopButtonClicked { get; set; }
+
         private readonly ILocalDataService _localDataService;
         public readonly ISettingsService _settingsService;
         private readonly IDeviceService _deviceService;
@@ -126,12 +133,12 @@ namespace ObroZa.PageModels
         {
             // ContentId and TenantId must be set here, because .Value throws when they are null.
             // Init must have received a PlayMembers.
-            Analytics21 = _localDataService.GetAnalytics21ById(PlayMember.ContentId.Value, PlayMember.TenantId.Value, _settingsService.UserId, PlayMember.ActivationId);
+            Analytics21 = _localDataService.GetAnalytics21ById(PlayMember.content.Id.Value, PlayMember.content.ProductId, _settingsService.UserId, PlayMember.product.Id);
             // A missing record falls back to default values, so the tracking model below always
             // gets an instance.
             if (Analytics21 == null) Analytics21 = new Analytics21();
 
-            AnalyticsDetails21 = _localDataService.GetAnalyticsDetailsById(PlayMember.ContentId.Value, PlayMember.TenantId.Value, _settingsService.UserId, PlayMember.ActivationId);
+            AnalyticsDetails21 = _localDataService.GetAnalyticsDetailsById(PlayMember.content.Id.Value, PlayMember.content.ProductId, _settingsService.UserId, PlayMember.product.Id);
 
             // The first view of this content starts with zero opens and zero watch time. It is
             // only stored once a save runs.
@@ -140,10 +147,10 @@ namespace ObroZa.PageModels
                 AnalyticsDetails21 = new AnalyticsDetails21
                 {
                     SyncId = Guid.Empty,
-                    ActivationId = PlayMember.ActivationId,
-                    ProductId = PlayMember.ProductId,
-                    ContentId = PlayMember.ContentId.Value,
-                    TenantId = PlayMember.TenantId.Value,
+                    ActivationId = PlayMember.product.Id,
+                    ProductId = PlayMember.content.ProductId,
+                    ContentId = PlayMember.content.Id.Value,
+                    TenantId = PlayMember.product.TenantId.Value,
                     UserId = _settingsService.UserId,
                     OpensDetails = 0,
                     WatchTimeInSecondsDetails = 0,
@@ -151,46 +158,46 @@ namespace ObroZa.PageModels
                 };
             }
 
-            var deviceType = _deviceService.GetDeviceType();
+            var deviceType = _deviceService.DeviceType();
             var isTablet = _deviceService.IsTablet();
-            var deviceIdeom = isTablet == true? UserInterfaceIdiom.Tablet.ToString() : UserInterfaceIdiom.Phone.ToString();
+            var deviceIdeom = isTablet == true? TargetIdiom.Tablet.ToString() : TargetIdiom.Phone.ToString();
             
-            var watchTimeInSecondsDebitForProductByActivationId = _localDataService.WatchTimeInSecondsDebitForProductByActivationId(PlayMember.ActivationId);
+            var watchTimeInSecondsDebitForProductByActivationId = _localDataService.WatchTimeInSecondsDebitForProductByActivationId(PlayMember.product.Id);
             
             // Seeded with the stored opens and watch time, so the counts carry over from earlier
             // sessions.
             ContentValidationTrackingModel = new ContentValidationTrackingModel(
-                    PlayMember.ActivationId,
-                    Analytics21.DurationInSeconds,
-                    Analytics21.AttemptsLeft,
+                    PlayMember.product.SerialKeyOpens,
+                    Analytics21.AdditionalOpens,
+                    Analytics21.ConsumedOpens,
                     AnalyticsDetails21.OpensDetails,
-                    PlayMember.TenantId,
-                    Analytics21.UnlimitedAttempts,
-                    PlayMember.ContentId,
-                    Analytics21.AttemptRule,
+                    PlayMember.product.SerialKeyWatchTime,
+                    Analytics21.AdditionalWatchTime,
+                    PlayMember.content.DurationInSeconds,
+                    Analytics21.ConsumedWatchTime,
                     AnalyticsDetails21.WatchTimeInSecondsDetails,
-                    (long)PlayMember.CoursePercentage,
+                    PlayMember.product.SerialKeyTotalAllowedDuration,
                     watchTimeInSecondsDebitForProductByActivationId,
-                    PlayMember.Duration
+                    PlayMember.product.SerialKeyEWatchTimeType
                 );
 
             //Salvar AnalyticsLog21
             var analytics = new AnalyticsLog21
             {
-                ActivationId = PlayMember.ActivationId,
-                ProductId = PlayMember.ProductId,
-                ContentId = PlayMember.ContentId.Value,
-                ContentKey = PlayMember.ContentKey,
+                ActivationId = PlayMember.product.Id,
+                ProductId = PlayMember.content.ProductId,
+                ContentId = PlayMember.content.Id.Value,
+                ContentKey = PlayMember.content.ContentKey,
                 StartedAt = DateTime.Now,
                 Sync = false,
                 SyncId = Guid.Empty,
                 SyncDate = DateTime.MinValue,
-                TenantId = PlayMember.TenantId.Value,
+                TenantId = PlayMember.product.TenantId.Value,
                 UserId = _settingsService.UserId,
                 DeviceName = Device.RuntimePlatform,
                 DeviceIdeom = deviceIdeom,
                 DeviceType = deviceType,
-                PublicIpAddress = Helpers.Settings.Settings.PublicIpAddressGet
+                PublicIpAddress = PublicIpProvider.GetPublicIpAddress()
             };
             // The log is built on appearing so that StartedAt marks when the page opened. It is
             // written only on disappearing.
@@ -201,19 +208,19 @@ namespace ObroZa.PageModels
         {
             // A session counts as an open only once 30 seconds are reached. Shorter sessions save
             // no details and no log, but still update the course percentage below.
-            if (ContentValidationTrackingModel.WatchTimeInSeconds >= 30)
+            if (ContentValidationTrackingModel.WatchTimeInSecondsDebitForAnalyticsLog >= 30)
             {
                 AnalyticsDetails21.OpensDetails += 1;
 
                 // This overwrites rather than adds, so the tracking model is expected to hold the
                 // running total, seeded from the stored details.
-                AnalyticsDetails21.WatchTimeInSecondsDetails = ContentValidationTrackingModel.WatchTimeInSeconds;
+                AnalyticsDetails21.WatchTimeInSecondsDetails = ContentValidationTrackingModel.WatchTimeInSecondsDebitFromAnalyticsDetails;
                 AnalyticsDetails21.EndDateTimeDetails = DateTime.Now;
 
                 _localDataService.SaveAnalyticsDetails(AnalyticsDetails21);
 
                 //Salvar AnalyticsLog21
-                AnalyticsLog21.WatchDurationInSeconds = ContentValidationTrackingModel.WatchTimeInSeconds;
+                AnalyticsLog21.WatchDurationInSeconds = ContentValidationTrackingModel.WatchTimeInSecondsDebitForAnalyticsLog;
                 AnalyticsLog21.EndedAt = DateTime.Now;
 
                 _localDataService.SaveAnalyticsLog(AnalyticsLog21);
@@ -223,12 +230,12 @@ namespace ObroZa.PageModels
                 ContentValidationTrackingModel.WatchTimeInSecondsDebitForAnalyticsLog = 0;
             }
 
-            var watchedSeconds = ContentValidationTrackingModel.WatchTimeInSeconds;
-            var durationInSeconds = ContentValidationTrackingModel.DurationInSeconds;
+            var watchedSeconds = ContentValidationTrackingModel.WatchTimeInSecondsDebitFromAnalyticsDetails;
+            var durationInSeconds = ContentValidationTrackingModel.WatchTimeInSecondsFromContent;
             // Progress is a 0..1 fraction, capped at 1. Example: 45 s watched of 180 s gives 0.25.
             // If the duration is 0 and some time was watched, the cap gives 1 rather than dividing
             // by zero.
-            PlayMember.CoursePercentage = watchedSeconds == 0
+            PlayMember.content.CoursePercentage = watchedSeconds == 0
                 ? 0d
                 : watchedSeconds > durationInSeconds ? 1d : (double)watchedSeconds / (double)durationInSeconds;
         }

@@ -108,6 +108,16 @@ namespace ObroZa.PageModels
                 RaisePropertyChanged(nameof(analyticsDetails21));
             }
         }
+
+        /// <summary>
+        /// The text the viewer lays over the document: the serial key of the product it belongs to.
+        /// </summary>
+        public string WatermarkText
+        {
+            get => _watermarkText ?? _playMember?.product?.SerialKeySerial;
+            set => _watermarkText = value;
+        }
+        private string _watermarkText;
         #endregion properties
 
         #region construtor
@@ -136,9 +146,9 @@ namespace ObroZa.PageModels
 
                 // ParentId is converted with ToString before the check, so this branch is taken
                 // only when that conversion yields null or an empty string.
-                if (string.IsNullOrEmpty(_playMember.ParentId.ToString()))
+                if (string.IsNullOrEmpty(_playMember.content.ParentId.ToString()))
                 {
-                    var mensagem = string.Format(Resources.Strings.Validate_Content_Member, _playMember.ParentId.ToString());
+                    var mensagem = string.Format(Resources.Strings.Validate_Content_Member, _playMember.content.ParentId.ToString());
 
                     await CoreMethods.DisplayAlert(Resources.Strings.Msg_Warning, mensagem, Resources.Strings.Msg_Ok);
                     // Returning before the analytics objects are assigned makes ViewIsDisappearing
@@ -147,18 +157,18 @@ namespace ObroZa.PageModels
                 }
 
                 //balizador de acessos
-                analytics21 = _localDataService.GetAnalytics21ById(_playMember.ContentId,
-                    _playMember.ProductId, _settingsService.UserId,
-                    _playMember.ActivationId);
+                analytics21 = _localDataService.GetAnalytics21ById(_playMember.content.Id.Value,
+                    _playMember.content.ProductId, _settingsService.UserId,
+                    _playMember.product.Id);
 
                 if (analytics21 == null)
                 {
                     analytics21 = new Analytics21();
                 }
                 //balizador de consumo
-                analyticsDetails21 = _localDataService.GetAnalyticsDetailsById(_playMember.ContentId,
-                    _playMember.ProductId, _settingsService.UserId,
-                    _playMember.ActivationId);
+                analyticsDetails21 = _localDataService.GetAnalyticsDetailsById(_playMember.content.Id.Value,
+                    _playMember.content.ProductId, _settingsService.UserId,
+                    _playMember.product.Id);
 
                 if (analyticsDetails21 == null)
                 {
@@ -167,10 +177,10 @@ namespace ObroZa.PageModels
                     analyticsDetails21 = new AnalyticsDetails21
                     {
                         SyncId = Guid.Empty,
-                        ActivationId = _playMember.ActivationId,
-                        ProductId = _playMember.ProductId,
-                        ContentId = (Int64) _playMember.ContentId,
-                        TenantId = (Int64) _playMember.TenantId,
+                        ActivationId = _playMember.product.Id,
+                        ProductId = _playMember.content.ProductId,
+                        ContentId = _playMember.content.Id.Value,
+                        TenantId = _playMember.product.TenantId.Value,
                         UserId = _settingsService.UserId,
                         OpensDetails = 0,
                         WatchTimeInSecondsDetails = 0,
@@ -179,22 +189,22 @@ namespace ObroZa.PageModels
                 }
 
                 //criando log de abertura do conteudo.
-                var deviceType = _deviceService.DeviceType;
-                var deviceIOS = _deviceService.IsIOS;
+                var deviceType = _deviceService.DeviceType();
+                var deviceIOS = Device.RuntimePlatform == Device.iOS;
                 // The platform label is taken from IsIOS; every other platform is labelled as
                 // Android.
                 var deviceName = deviceIOS ? Resources.Settings.DeviceIOS : Resources.Settings.DeviceAndroid;
 
                 analyticsLog21 = new AnalyticsLog21
                 {
-                    ActivationId = _playMember.ActivationId,
-                    ContentId = (Int64) _playMember.ContentId,
-                    ContentKey = _playMember.ContentKey,
-                    ProductId = _playMember.ProductId,
+                    ActivationId = _playMember.product.Id,
+                    ContentId = _playMember.content.Id.Value,
+                    ContentKey = _playMember.content.ContentKey,
+                    ProductId = _playMember.content.ProductId,
                     StartedAt = System.DateTime.Now,
                     Sync = false,
                     SyncId = Guid.Empty,
-                    TenantId = (Int64) _playMember.TenantId,
+                    TenantId = _playMember.product.TenantId.Value,
                     UserId = _settingsService.UserId,
                     DeviceName = Device.RuntimePlatform,
                     DeviceIdeom = deviceName,
@@ -205,16 +215,15 @@ namespace ObroZa.PageModels
                 // the page disappears, so the current opening is not yet counted when the limit is
                 // checked.
                 ContentValidationTrackingModel = new ContentValidationTrackingModel(
-                    (long) _playMember.ActivationId,
-                    _playMember.ContentKey,
-                    _playMember.ContentId.ToString(),
+                    _playMember.product.SerialKeyOpens,
+                    analytics21.AdditionalOpens,
+                    analytics21.ConsumedOpens,
                     analyticsDetails21.OpensDetails);
 
-                // The view limit applies only when TotalViewsAllowed is above zero; a freshly
-                // created Analytics21 with no stored record leaves the limit unset, so the
-                // document opens without a cap.
-                if (ContentValidationTrackingModel.TotalContentViewed >=
-                    analytics21.TotalViewsAllowed && analytics21.TotalViewsAllowed>0)
+                // The view limit applies only when the opens credit is above zero; a product
+                // with no opens credit opens the document without a cap.
+                if (ContentValidationTrackingModel.OpensDebitTotal >=
+                    ContentValidationTrackingModel.OpensCreditTotal && ContentValidationTrackingModel.OpensCreditTotal>0)
                 {
                     var mensagem = Resources.Strings.Launch_Execed_Plays;
 
@@ -226,11 +235,11 @@ namespace ObroZa.PageModels
                     return;
                 }
 
-                Message = analytics21.MessageSystem;
-                _containerService.Open(_playMember.FileUrl, Resources.Strings.Msg_Mensagem, false);
-                // Open must run first; OpenFile reads the FileExtension that the container holds
+                Message = ContentValidationTrackingModel.OpensBalanceTotalMessage;
+                _containerService.Open(_playMember.filePath, Resources.Strings.Msg_Mensagem, false);
+                // Open must run first; OpenFile reads the filename that the container holds
                 // for the file just opened.
-                DocumentStream = _containerService.OpenFile(_containerService.FileExtension,
+                DocumentStream = _containerService.OpenFile(_containerService.filename,
                     Resources.Strings.Msg_Mensagem, "");
             }
         }
@@ -265,9 +274,9 @@ namespace ObroZa.PageModels
         private async void ExportPdf(object obj)
         {
             var documentStream = (Stream) obj;
-            var path = string.Format(Resources.Settings.PathGeneric, _containerService.FileExtension);
-            // The target path depends only on the file extension, so an earlier copy with the same
-            // extension is removed before writing.
+            var path = string.Format(Resources.Settings.PathGeneric, _containerService.filename);
+            // The target path depends only on the container's filename, so the earlier copy of that
+            // file is removed before writing.
             _containerService.DeleteFile(path);
             // The viewer may have read the stream to its end; the copy starts from position zero
             // so the saved file is complete.

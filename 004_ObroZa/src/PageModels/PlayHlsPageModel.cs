@@ -1,6 +1,5 @@
 using System;
 using EmbedIO;
-using EmbedIO.Actions;
 using EmbedIO.WebApi;
 using FreshMvvm;
 using ObroZa.Controllers;

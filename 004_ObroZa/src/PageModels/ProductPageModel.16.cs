@@ -27,10 +27,11 @@ namespace ObroZa.PageModels
                 await CoreMethods.DisplayAlert("Content is Not Available Please Download File", "", "OK");
                 return;
             }
-            // The path is stored on SelectedContent before the extension check, so it is updated
-            // even when no viewer opens.
+            // The path is stored on SelectedContent and the play members handed to the viewer before
+            // the extension check, so it is updated even when no viewer opens.
             var extension = System.IO.Path.GetExtension(filePath).ToLower();
             SelectedContent.downloadedFilePath = filePath;
+            playMembers.filePath = filePath;
             if (extension != StringResources.hlm(4483))
                 return;
 
@@ -44,14 +45,14 @@ namespace ObroZa.PageModels
                     // Only AppMode 0 or 1 opens a player; any other value opens nothing on this
                     // platform.
                     if (settingsService.PlayerType == 0)
-                        await CoreMethods.PushPageModel<PlatformRenvaNexxVideoByNativePlayerPageModel>(SelectedContent, true, false);
+                        await CoreMethods.PushPageModel<PlatformRenvaNexxVideoByNativePlayerPageModel>(playMembers, true, false);
                     else if (settingsService.PlayerType == 1)
-                        await CoreMethods.PushPageModel<PlatformRenvaNexxVideoByVlcPlayerPageModel>(SelectedContent, true, false);
+                        await CoreMethods.PushPageModel<PlatformRenvaNexxVideoByVlcPlayerPageModel>(playMembers, true, false);
                 }
                 else if (platform == StringResources.hlm(4575))
-                    await CoreMethods.PushPageModel<VideoPageModel>(SelectedContent);
+                    await CoreMethods.PushPageModel<VideoPageModel>(playMembers);
                 else if (platform == StringResources.hlm(4550) || platform == StringResources.hlm(4546))
-                    await CoreMethods.PushPageModel<MP4PlayVideoPageModel>(SelectedContent, true, false);
+                    await CoreMethods.PushPageModel<MP4PlayVideoPageModel>(playMembers, true, false);
             }
             else if (contentType == StringResources.hlm(4585))
             {
@@ -61,11 +62,11 @@ namespace ObroZa.PageModels
                 if (platform == StringResources.hlm(4579))
                     DependencyService.Get<IPdfService>().OpenPdfViewer(SelectedContent.downloadedFilePath, CurrentProduct);
                 else if (platform == StringResources.hlm(4575) || platform == StringResources.hlm(4571) || platform == StringResources.hlm(4550))
-                    await CoreMethods.PushPageModel<ViewPdfPageModel>(SelectedContent, true, false);
+                    await CoreMethods.PushPageModel<ViewPdfPageModel>(playMembers, true, false);
             }
             else if (contentType == StringResources.hlm(4580))
             {
-                await CoreMethods.PushPageModel<BrowserPageModel>(SelectedContent, true);
+                await CoreMethods.PushPageModel<BrowserPageModel>(playMembers, true);
                 
             }  
         }

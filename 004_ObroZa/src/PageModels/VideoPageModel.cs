@@ -88,7 +88,7 @@ namespace ObroZa.PageModels
                 // The cast yields null for a non-PlayMembers argument, so the next line then
                 // throws a NullReferenceException.
                 playMembers = initData as PlayMembers;
-                FilePath = playMembers.FilePath;
+                FilePath = playMembers.filePath;
 
                 // The lower-cased extension makes the match case-insensitive; an extension outside
                 // both lists leaves VideoSource unchanged.

@@ -149,7 +149,7 @@ namespace ObroZa.PageModels
 				}
 				else
 				{
-					this.analytics21 = this._localDataService.GetAnalytics21ById(this._playMember.CompleteId, this._playMember.ProductId, this._settingsService.UserId, this._playMember.PurchaseId);
+					this.analytics21 = this._localDataService.GetAnalytics21ById(this._playMember.content.Id.Value, this._playMember.content.ProductId, this._settingsService.UserId, this._playMember.product.Id);
 					bool flag2 = this.analytics21 == null;
 					// Fall back to an empty record so the contract fields passed to
 					// ContentValidationTrackingModel below are read from an object rather than
@@ -158,7 +158,7 @@ namespace ObroZa.PageModels
 					{
 						this.analytics21 = new Analytics21();
 					}
-					this.analyticsDetails21 = this._localDataService.GetAnalyticsDetailsById(this._playMember.CompleteId, this._playMember.ProductId, this._settingsService.UserId, this._playMember.PurchaseId);
+					this.analyticsDetails21 = this._localDataService.GetAnalyticsDetailsById(this._playMember.content.Id.Value, this._playMember.content.ProductId, this._settingsService.UserId, this._playMember.product.Id);
 					bool flag3 = this.analyticsDetails21 == null;
 					if (flag3)
 					{
@@ -168,31 +168,31 @@ namespace ObroZa.PageModels
 						this.analyticsDetails21 = new AnalyticsDetails21
 						{
 							SyncId = Guid.Empty,
-							ActivationId = this._playMember.PurchaseId,
-							ProductId = this._playMember.ProductId,
-							ContentId = this._playMember.CompleteId,
-							TenantId = this._playMember.TenantId,
+							ActivationId = this._playMember.product.Id,
+							ProductId = this._playMember.content.ProductId,
+							ContentId = this._playMember.content.Id.Value,
+							TenantId = this._playMember.product.TenantId.Value,
 							UserId = this._settingsService.UserId,
 							OpensDetails = 0L,
 							WatchTimeInSecondsDetails = 0L,
 							StartDateTimeDetails = DateTime.Now
 						};
 					}
-					string deviceType = this._deviceService.GetDeviceType();
-					bool flag4 = this._deviceService.GetDeideom();
+					string deviceType = this._deviceService.DeviceType();
+					bool flag4 = this._deviceService.IsTablet();
 					// The device service reports a boolean; it is stored as the text "Tablet" or
 					// "Phone".
 					string CastDeideomToType = flag4 ? "Tablet" : "Phone";
 					this.analyticsLog21 = new AnalyticsLog21
 					{
-						ActivationId = this._playMember.PurchaseId,
-						ProductId = this._playMember.ProductId,
-						ContentId = this._playMember.CompleteId,
-						ContentKey = this._playMember.ContentKey,
+						ActivationId = this._playMember.product.Id,
+						ProductId = this._playMember.content.ProductId,
+						ContentId = this._playMember.content.Id.Value,
+						ContentKey = this._playMember.content.ContentKey,
 						StartedAt = DateTime.Now,
 						Sync = false,
 						SyncId = Guid.Empty,
-						TenantId = this._playMember.TenantId,
+						TenantId = this._playMember.product.TenantId.Value,
 						UserId = this._settingsService.UserId,
 						DeviceName = Device.RuntimePlatform,
 						DeviceIdeom = CastDeideomToType,
@@ -201,17 +201,17 @@ namespace ObroZa.PageModels
 					};
 					// The tracking model receives the current open count before it is incremented,
 					// so the viewing decision reflects the opens already recorded.
-					this.ContentValidationTrackingModel = new ContentValidationTrackingModel((long)this._playMember.TenantId, this.analytics21.StudentContract, this.analytics21.ClientContract, this.analyticsDetails21.OpensDetails);
-					// Only a positive EnterpriseSubscription allows viewing; zero or a negative
-					// value shows the contract texts as an alert and saves nothing.
-					bool flag5 = this.ContentValidationTrackingModel.EnterpriseSubscription > 0L;
+					this.ContentValidationTrackingModel = new ContentValidationTrackingModel(this._playMember.product.SerialKeyOpens, this.analytics21.AdditionalOpens, this.analytics21.ConsumedOpens, this.analyticsDetails21.OpensDetails);
+					// Only a positive opens balance allows viewing; zero or a negative balance
+					// shows the opens texts as an alert and saves nothing.
+					bool flag5 = this.ContentValidationTrackingModel.OpensBalanceTotal > 0L;
 					if (flag5)
 					{
-						this.Message = this.ContentValidationTrackingModel.ClientContract;
+						this.Message = this.ContentValidationTrackingModel.OpensBalanceTotalMessage;
 						// The container must be opened on the item's local location first; the
 						// stream is then taken from the filename the container reports.
-						this._containerService.Open(this._playMember.FinalLocalLocation, "application/pdf", false);
-						this.DocumentStream = this._containerService.OpenFile(this._containerService.GetFilenameLocalLocation(), "application/pdf", "");
+						this._containerService.Open(this._playMember.filePath, "application/pdf", false);
+						this.DocumentStream = this._containerService.OpenFile(this._containerService.filename, "application/pdf", "");
 						AnalyticsDetails21 analyticsDetails = this.analyticsDetails21;
 						// Example: a record with OpensDetails 3 is saved with 4 on this open.
 						analyticsDetails.OpensDetails = this.analyticsDetails21.OpensDetails + 1L;
@@ -224,7 +224,7 @@ namespace ObroZa.PageModels
 					}
 					else
 					{
-						await this.CoreMethods.DisplayAlert(this.ContentValidationTrackingModel.StudentContract, this.ContentValidationTrackingModel.ClientContract, "System.Object[]");
+						await this.CoreMethods.DisplayAlert(this.ContentValidationTrackingModel.OpensBalanceTotalTitle, this.ContentValidationTrackingModel.OpensBalanceTotalMessage, "System.Object[]");
 					}
 				}
 			}
@@ -281,7 +281,7 @@ namespace ObroZa.PageModels
 			// The command parameter must be the document stream; any other type makes this cast
 			// throw.
 			Stream sourceStream = (Stream)obj;
-			string iRemovedMSG = string.Format((string)Application.Current.Resources["RxdpfnmPopupMsg2189"], this._containerService.GetFilenameLocalLocation());
+			string iRemovedMSG = string.Format((string)Application.Current.Resources["RxdpfnmPopupMsg2189"], this._containerService.filename);
 			// Any existing copy at the target name is deleted first so the new file starts empty.
 			this._containerService.DeleteFile(iRemovedMSG);
 			// Rewind because the viewer may have left the stream anywhere; the copy must start at

@@ -63,7 +63,7 @@ namespace ObroZa.Pages
             // The page model and its play details must be bound before the first timer tick,
             // because the tick handlers read both.
             pageModel = BindingContext as M3U8PlayVideoPageModel;
-            M3U8PlayDetails = pageModel.M3U8PlayDetails;
+            M3U8PlayDetails = pageModel.m3u8fileDetails;
         }
         protected override void OnDisappearing()
         {
@@ -220,7 +220,7 @@ namespace ObroZa.Pages
             Device.BeginInvokeOnMainThread(() =>
             {
                 // If more than one device is active, playback is stopped and the page is popped.
-                if (deviceService.GetActiveDevices() > 1)
+                if (deviceService.ActiveScreens() > 1)
                 {
                     mediaElement.Pause();
                     pageModel.CoreMethods.DisplayAlert("MESSAGE", "Hey! you cant use multiple streaming services!", "OK");
@@ -238,9 +238,9 @@ namespace ObroZa.Pages
             // interval blocks run in the same tick.
             if (seconds % 30 == 0 && mediaElement.CurrentState == MediaElementState.Playing) /* REAL TIME Tracking */
             {
-                // When the online flag is 1, each period is debited as a flat 30 seconds.
+                // While online, each period is debited as a flat 30 seconds.
                 // Otherwise the debit is scaled by playback speed.
-                if (pageModel.ContentValidationTrackingModel.IsOnPingGoogleInternetAvailable == 1)
+                if (Connectivity.NetworkAccess == NetworkAccess.Internet)
                 {
                     pageModel.ContentValidationTrackingModel.WatchTimeInSecondsDebitFromAnalyticsDetails = pageModel.ContentValidationTrackingModel.WatchTimeInSecondsDebitFromAnalyticsDetails + 30;
                     pageModel.ContentValidationTrackingModel.WatchTimeInSecondsDebitForAnalyticsLog = pageModel.ContentValidationTrackingModel.WatchTimeInSecondsDebitForAnalyticsLog + 30;
@@ -257,21 +257,21 @@ namespace ObroZa.Pages
                 }
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    // This check applies only while opens remain. Once the active media count
-                    // falls to zero, playback stops and the page is popped.
-                    if (pageModel.ContentValidationTrackingModel.RemainingOpens > 0 && pageModel.ContentValidationTrackingModel.ActiveMediaCount <= 0)
+                    // This check applies only while opens remain. Once the content's watch time
+                    // is used up, playback stops and the page is popped.
+                    if (pageModel.ContentValidationTrackingModel.OpensBalanceTotal > 0 && pageModel.ContentValidationTrackingModel.WatchTimeInSecondsBalanceTotal <= 0)
                     {
                         mediaElement.Pause();
-                        pageModel.CoreMethods.DisplayAlert(pageModel.ContentValidationTrackingModel.ErrorMessageFromPost, pageModel.ContentValidationTrackingModel.ErrorTextResultFromPost, "OK");
+                        pageModel.CoreMethods.DisplayAlert(pageModel.ContentValidationTrackingModel.WatchTimeInSecondsBalanceTotalTitle, pageModel.ContentValidationTrackingModel.WatchTimeInSecondsBalanceTotalMessage, "OK");
                         mediaElement.Stop();
                         pageModel.CoreMethods.PopPageModel(true, true);
                     }
                     // This check is separate from the one above, so both alerts can fire in the
                     // same tick if both limits are reached.
-                    if (pageModel.ContentValidationTrackingModel.ProductConcurrencyDurationMediaCount <= 0)
+                    if (pageModel.ContentValidationTrackingModel.WatchTimeInSecondsBalanceForProduct <= 0)
                     {
                         mediaElement.Pause();
-                        pageModel.CoreMethods.DisplayAlert(pageModel.ContentValidationTrackingModel.ProductConcurrencyErrorMessage, pageModel.ContentValidationTrackingModel.ProductConcurrencyErrorText, "OK");
+                        pageModel.CoreMethods.DisplayAlert(pageModel.ContentValidationTrackingModel.WatchTimeInSecondsBalanceForProductTitle, pageModel.ContentValidationTrackingModel.WatchTimeInSecondsBalanceForProductMessage, "OK");
                         mediaElement.Stop();
                         pageModel.CoreMethods.PopPageModel(true, true);
                     }
@@ -296,7 +296,7 @@ namespace ObroZa.Pages
                 Dispatcher.BeginInvokeOnMainThread(() =>
                 {
                     // The watermark text is refreshed from the active license key on each move.
-                    SerialNumber.Text = M3U8PlayDetails.ActiveLicenseKeys.LicenseKey;
+                    SerialNumber.Text = M3U8PlayDetails.activeProduct.SerialKeySerial;
                 });
             }
         }
@@ -343,18 +343,18 @@ namespace ObroZa.Pages
                 // Watch time for the log is the growth since the initial value. For example, a
                 // total of 1500 with an initial value of 1200 gives 300 seconds. Convert.ToInt32
                 // throws if the difference does not fit in an int.
-                long spentTime = analytics21.TotalWatchTimeInSeconds - InitialData.initialWatchTime;
+                long spentTime = analytics21.ConsumedWatchTime - InitialData.initialWatchTime;
                 string deviceType = DeviceInfo.DeviceType.ToString();
                 string deviceIdiom = DeviceInfo.Idiom.ToString();
 
                 AnalyticsLog21 analyticsLog21 = new AnalyticsLog21
                 {
-                    ActivationId = productDetails.ActivationId,
-                    ContentId = M3U8PlayDetails.LiveStreamingContent.ContentId.Value,
-                    ContentKey = M3U8PlayDetails.LiveStreamingContent.ContentKey,
+                    ActivationId = productDetails.Id,
+                    ContentId = M3U8PlayDetails.activeContent.Id.Value,
+                    ContentKey = M3U8PlayDetails.activeContent.ContentKey,
                     DeviceType = deviceType,
-                    ProductId = M3U8PlayDetails.ActiveLicenseKeys.ProductId.Value,
-                    PublicIpAddress = M3U8PlayVideoPageModel.getPublicIp(),
+                    ProductId = M3U8PlayDetails.activeProduct.ProductId.Value,
+                    PublicIpAddress = PublicIpProvider.GetPublicIpAddress(),
                     StartedAt = StartPlayback,
                     EndedAt = DateTime.Now,
                     WatchDurationInSeconds = Convert.ToInt32(spentTime),
@@ -412,7 +412,7 @@ namespace ObroZa.Pages
 
             Device.BeginInvokeOnMainThread(() =>
             {
-                if (deviceService.GetActiveDevices() > 1)
+                if (deviceService.ActiveScreens() > 1)
                 {
                     mediaElement.Pause();
                     pageModel.CoreMethods.DisplayAlert("MESSAGE", "Hey! multiple streaming is not supported in emulator.", "OK");

@@ -5,7 +5,6 @@ using ObroZa.PageModels;
 using ObroZa.Services.Settings;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using System.Timers;
 using Microsoft.AppCenter.Analytics;
@@ -13,7 +12,6 @@ using Microsoft.AppCenter.Crashes;
 
 using MonkeyCache.LiteDB;
 using Newtonsoft.Json;
-using Xamarin.CommunityToolkit.UI.Views.Options;
 
 namespace ObroZa.Pages
 {
@@ -204,7 +202,7 @@ namespace ObroZa.Pages
         {
             var lsLabel = videoPlayer.BindingContext as  VideoPageModel;
 
-            PlayMember = lsLabel.PlayMember;
+            PlayMember = lsLabel.playMembers;
 
             if (videoPlayer.Status == FormsVideoLibrary.VideoStatus.Playing)
             {
@@ -226,17 +224,17 @@ namespace ObroZa.Pages
 
             count = 0;
 
-            productDetails = Enums.GetValues(PlayMember);
-            analytics21 = localDataService.GetAnalytics21ById(PlayMember.ContentId.Value,
-                productDetails.ProductId.Value, InitialData.LoggedInUserId(settingsService),
-                Enums.GetLseHashCode(productDetails));
+            productDetails = PlayMember.product;
+            analytics21 = localDataService.GetAnalytics21ById(PlayMember.content.Id.Value,
+                productDetails.ProductId.Value, settingsService.UserId,
+                productDetails.Id);
 
-            analyticsDetails21 = localDataService.GetAnalyticsDetailsById(PlayMember.ContentId.Value,
-                productDetails.ProductId.Value, InitialData.LoggedInUserId(settingsService),
-                Enums.GetLseHashCode(productDetails));
+            analyticsDetails21 = localDataService.GetAnalyticsDetailsById(PlayMember.content.Id.Value,
+                productDetails.ProductId.Value, settingsService.UserId,
+                productDetails.Id);
             // Runs once per 30 counted ticks, so 30 seconds of actual playback are added at a
             // time. A session that closes at 29 counted seconds adds nothing here.
-            analytics21.ConsumedWatchTime = analytics21.GetConsumedWatchTime() + 30;
+            analytics21.ConsumedWatchTime = analytics21.ConsumedWatchTime + 30;
             analyticsDetails21.WatchTimeInSecondsDetails = analyticsDetails21.WatchTimeInSecondsDetails + 30;
             localDataService.SaveAnalyticsDetails(analyticsDetails21);
 
@@ -245,7 +243,7 @@ namespace ObroZa.Pages
                 // The limit is reached when consumed time meets TotalWatchTimeinSecond, or when
                 // TotalWatchTimeinSecond is over the product's allowed duration. This check only
                 // applies when an allowed duration greater than zero is set.
-                if (analytics21.GetConsumedWatchTime() >= TotalWatchTimeinSecond ||
+                if (analytics21.ConsumedWatchTime >= TotalWatchTimeinSecond ||
                     TotalWatchTimeinSecond > ProductTotalAllowedDuration)
                 {
                     Dispatcher.BeginInvokeOnMainThread(async () =>
@@ -263,7 +261,7 @@ namespace ObroZa.Pages
 
             // This check does not depend on ProductTotalAllowedDuration. When both conditions
             // hold, the page is closed and an alert is queued twice.
-            if (analytics21.GetConsumedWatchTime()  >= TotalWatchTimeinSecond)
+            if (analytics21.ConsumedWatchTime  >= TotalWatchTimeinSecond)
             {
                 Dispatcher.BeginInvokeOnMainThread(async () =>
                 {
@@ -286,7 +284,7 @@ namespace ObroZa.Pages
 
             Dispatcher.BeginInvokeOnMainThread(() =>
             {
-                Viss.Text = Enums.GetValues(lsLabel.PlayMember).SerialKey;
+                Viss.Text = lsLabel.playMembers.product.SerialKeySerial;
             });
         }
         
@@ -332,19 +330,19 @@ namespace ObroZa.Pages
 
                     // The logged duration is the total consumed time minus the value held in
                     // InitialData.initialWatchTime.
-                    var diff = analytics21.GetConsumedWatchTime() - InitialData.initialWatchTime;
+                    var diff = analytics21.ConsumedWatchTime - InitialData.initialWatchTime;
                     
                     var deviceType = DeviceInfo.DeviceType.ToString();
                     var deviceIdeom = DeviceInfo.Idiom.ToString();
                 
                     var analyticsLog21 = new AnalyticsLog21
                     {
-                        ActivationId = productDetails.GetLseHashCode(),
-                        ContentId = (PlayMember.ContentId).Value,
-                        ContentKey = PlayMember.Filename.GetBase64(),
+                        ActivationId = productDetails.Id,
+                        ContentId = (PlayMember.content.Id).Value,
+                        ContentKey = PlayMember.content.ContentKey,
                         DeviceType = deviceType,
-                        ProductId = (Enums.GetValues(PlayMember).ProductId).Value,
-                        PublicIpAddress = Enums.FindIP(),
+                        ProductId = (PlayMember.product.ProductId).Value,
+                        PublicIpAddress = PublicIpProvider.GetPublicIpAddress(),
                         StartedAt = StartPlayback,
                         EndedAt = DateTime.Now,
                         WatchDurationInSeconds = Convert.ToInt32(diff),
@@ -352,7 +350,7 @@ namespace ObroZa.Pages
                         TenantId = (productDetails.TenantId).Value,
                         DeviceIdeom = deviceIdeom,
                         DeviceName = deviceType,
-                        UserId = InitialData.LoggedInUserId(settingsService),
+                        UserId = settingsService.UserId,
                     };
                     localDataService.SaveAnalyticsLog(analyticsLog21);
                 }

@@ -34,9 +34,9 @@ namespace ObroZa.Pages
             {
                 // Closes the model's source stream before saving, so the viewer's saved copy is
                 // what gets uploaded.
-                viewModel.PdfStream.Close();
+                viewModel.DocumentStream.Close();
                 Stream stream = this.sfPdfViewer.SaveDocument();
-                viewModel.UploadCommand.Execute(stream);
+                viewModel.SaveCommand.Execute(stream);
             }
         }
     }

@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace ObroZa.Pages
+{
+    public partial class MP4PlayVideoPage : ContentPage
+    {
+        public MP4PlayVideoPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
