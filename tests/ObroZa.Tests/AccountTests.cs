@@ -107,15 +107,8 @@ public class AccountTests : IClassFixture<ServerFixture>
     [Fact]
     public void LogoutUploadsTheUsageAndLeavesForTheShop()
     {
-        using (var first = new HostSession(data))
+        using (var host = HostStartTests.SignedInStart(data))
         {
-            first.Start();
-            HostStartTests.SignIn(first);
-            first.Send("quit");
-        }
-        using (var host = new HostSession(data))
-        {
-            host.Start();
             var local = FreshIOC.Container.Resolve<ILocalDataService>();
             local.SaveAnalyticsDetails(new AnalyticsDetails21 { ActivationId = 12, ProductId = 2, ContentId = 5, UserId = 1, TenantId = 156, StartDateTimeDetails = DateTime.Now });
 

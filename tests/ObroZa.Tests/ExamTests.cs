@@ -46,15 +46,11 @@ public class ExamTests : IAsyncLifetime
     /// <summary>A new start after the seed user signed in (in the first start of the test), on Physics' Exams module (item 1 the MCQ exam, item 2 the theory paper).</summary>
     HostSession ExamsModule()
     {
+        HostSession host;
         if (!Directory.Exists(data))
-        {
-            using var first = new HostSession(data);
-            first.Start();
-            HostStartTests.SignIn(first);
-            first.Send("quit");
-        }
-        var host = new HostSession(data);
-        host.Start();
+            host = HostStartTests.SignedInStart(data);
+        else
+            (host = new HostSession(data)).Start();
         host.Send("item 1");
         host.Send("item 2");
         return host;

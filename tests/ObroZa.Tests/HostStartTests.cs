@@ -42,4 +42,18 @@ public class HostStartTests : IClassFixture<ServerFixture>
     internal static string SignIn(HostSession host, string credential = "maria@example.com", string password = "maria-pass-1") =>
         host.Send("open ShopLoginPageModel") + host.Send($"type Username {credential}") +
         host.Send($"type Password {password}") + host.Send("tap Sign in");
+
+    /// <summary>A new start on the data folder after a user (the seed user unless named) signed in there through the shop login screen.</summary>
+    internal static HostSession SignedInStart(string data, string credential = "maria@example.com", string password = "maria-pass-1")
+    {
+        using (var first = new HostSession(data))
+        {
+            first.Start();
+            SignIn(first, credential, password);
+            first.Send("quit");
+        }
+        var host = new HostSession(data);
+        host.Start();
+        return host;
+    }
 }

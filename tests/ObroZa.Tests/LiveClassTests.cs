@@ -27,17 +27,11 @@ public class LiveClassTests : IClassFixture<ServerFixture>
     }
 
     /// <summary>A new start after the seed user signed in: Home lists Physics 1 and Literature 1, the live class.</summary>
-    async Task<HostSession> SignedIn()
+    HostSession SignedIn()
     {
-        using (var first = new HostSession(data))
-        {
-            first.Start();
-            HostStartTests.SignIn(first);
-            first.Send("quit");
-        }
-        var host = new HostSession(data);
-        Assert.Contains("item 2: Literature 1", host.Start());
-        return await Task.FromResult(host);
+        var host = HostStartTests.SignedInStart(data);
+        Assert.Contains("item 2: Literature 1", host.Send("page"));
+        return host;
     }
 
     static HomePageModel Home => (HomePageModel)TextRenderer.TopPage(Application.Current).BindingContext;
@@ -55,9 +49,9 @@ public class LiveClassTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
-    public async Task JoiningTheLiveClassFromHomeOpensItsMeetingAddress()
+    public void JoiningTheLiveClassFromHomeOpensItsMeetingAddress()
     {
-        using var host = await SignedIn();
+        using var host = SignedIn();
 
         Assert.Contains("open: https://meet.example/literature-live-1", RegisteredAndJoined(host));
     }
@@ -65,7 +59,7 @@ public class LiveClassTests : IClassFixture<ServerFixture>
     [Fact]
     public async Task JoiningIsRefusedOnAnotherDeviceAndOutsideTheClassTimes()
     {
-        using var host = await SignedIn();
+        using var host = SignedIn();
         var products = FreshIOC.Container.Resolve<IProductService>();
         var token = FreshIOC.Container.Resolve<ISettingsService>().AuthAccessToken;
         await products.RegisterSerialKey(new SerialkeyRegister { SerialKey = "LITR-0002-CCCC-DDDD", DeviceKey = "device-key-two" }, token);
@@ -80,9 +74,9 @@ public class LiveClassTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
-    public async Task LivePlayersShowTheAddressTheyBuildFromTheStream()
+    public void LivePlayersShowTheAddressTheyBuildFromTheStream()
     {
-        using var host = await SignedIn();
+        using var host = SignedIn();
         InitialData.AMSURL1 = "https://live.example:5443/LiveApp";
         InitialData.StreamId = "physics-live-1";
         InitialData.Token = "play-token";
@@ -100,9 +94,9 @@ public class LiveClassTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
-    public async Task TagAndQueryOnAContentAreHeldAndTheTagListShowsTheTag()
+    public void TagAndQueryOnAContentAreHeldAndTheTagListShowsTheTag()
     {
-        using var host = await SignedIn();
+        using var host = SignedIn();
 
         host.Send("open ContentTagPageModel " + Literature);
         host.Send("type Tag chapter-2 summary");
@@ -118,9 +112,9 @@ public class LiveClassTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
-    public async Task DiscussionShowsTheAddressItIsOpenedWith()
+    public void DiscussionShowsTheAddressItIsOpenedWith()
     {
-        using var host = await SignedIn();
+        using var host = SignedIn();
 
         Assert.Contains("web: Discussions?Id=t&UserId=1&DiscussionCode=41", host.Send("open ShowDiscussionPageModel \"Discussions?Id=t&UserId=1&DiscussionCode=41\""));
     }

@@ -37,18 +37,7 @@ public class PlayerTests : IClassFixture<ServerFixture>, IDisposable
     public void Dispose() => Environment.SetEnvironmentVariable("OBROZA_DEVICE_KEY", null);
 
     /// <summary>A new start after the seed user signed in on the device that Physics is registered on.</summary>
-    HostSession SignedIn()
-    {
-        using (var first = new HostSession(data))
-        {
-            first.Start();
-            HostStartTests.SignIn(first);
-            first.Send("quit");
-        }
-        var host = new HostSession(data);
-        host.Start();
-        return host;
-    }
+    HostSession SignedIn() => HostStartTests.SignedInStart(data);
 
     static T Top<T>() where T : class => TextRenderer.TopPage(Application.Current).BindingContext as T;
 

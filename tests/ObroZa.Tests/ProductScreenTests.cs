@@ -27,18 +27,8 @@ public class ProductScreenTests : IClassFixture<ServerFixture>
     }
 
     /// <summary>The host on the Home tab, signed in as the user.</summary>
-    Task<HostSession> Home(string credential = "maria@example.com", string password = "maria-pass-1")
-    {
-        using (var first = new HostSession(data))
-        {
-            first.Start();
-            HostStartTests.SignIn(first, credential, password);
-            first.Send("quit");
-        }
-        var host = new HostSession(data);
-        host.Start();
-        return Task.FromResult(host);
-    }
+    HostSession Home(string credential = "maria@example.com", string password = "maria-pass-1") =>
+        HostStartTests.SignedInStart(data, credential, password);
 
     static async Task<string> Token(string nopGuid = "6c1f3d2e-8a47-4b5e-9d10-2f7a6b3c9e01") =>
         (await new NopAuthService(new RequestProvider()).GetToken(new GenerateTokenRequest { NopGuid = Guid.Parse(nopGuid) })).Token.Token;
@@ -47,9 +37,9 @@ public class ProductScreenTests : IClassFixture<ServerFixture>
         (await new ProductService(new RequestProvider(), null, null).GetActivatedProducts(await Token())).Single(p => p.Name == productName).DeviceKey;
 
     [Fact]
-    public async Task SearchShowsTheMatchingProductAndClearShowsAll()
+    public void SearchShowsTheMatchingProductAndClearShowsAll()
     {
-        using var host = await Home();
+        using var host = Home();
 
         host.Send("type Search Phys");
         var found = host.Send("tap Search");
@@ -62,9 +52,9 @@ public class ProductScreenTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
-    public async Task ProductOpensWithItsModulesAndDrillsDownAndBack()
+    public void ProductOpensWithItsModulesAndDrillsDownAndBack()
     {
-        using var host = await Home();
+        using var host = Home();
 
         var product = host.Send("item 1");
         var module = host.Send("item 1");
@@ -80,12 +70,12 @@ public class ProductScreenTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
-    public async Task ProductsPassThePurchaseGatesAndExpiryBeforeTheyOpen()
+    public void ProductsPassThePurchaseGatesAndExpiryBeforeTheyOpen()
     {
         string notForSale, expired;
-        using (var host = await Home())
+        using (var host = Home())
             notForSale = host.Send("item 2");
-        using (var host = await Home("luca@example.com", "luca-pass-2"))
+        using (var host = Home("luca@example.com", "luca-pass-2"))
             expired = host.Send("item 1");
 
         Assert.Contains("alert: Error: Literature 1 não possui requisitos para compra.", notForSale);
@@ -95,9 +85,9 @@ public class ProductScreenTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
-    public async Task ContentDownloadsIntoTheAppDataFolder()
+    public void ContentDownloadsIntoTheAppDataFolder()
     {
-        using var host = await Home();
+        using var host = Home();
         host.Send("item 1");
         host.Send("item 1");
 
@@ -108,9 +98,9 @@ public class ProductScreenTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
-    public async Task DetailsShowTheActivationAndAContentItsUsage()
+    public void DetailsShowTheActivationAndAContentItsUsage()
     {
-        using var host = await Home();
+        using var host = Home();
         host.Send("item 1");
 
         var details = host.Send("tap Details");
@@ -127,7 +117,7 @@ public class ProductScreenTests : IClassFixture<ServerFixture>
     [Fact]
     public async Task RegisterTakesTheDeviceOnTheServerAndDeregisterFreesIt()
     {
-        using var host = await Home();
+        using var host = Home();
 
         var registered = host.Send("item 2 Register");
         host.Send("answer OK");
@@ -145,7 +135,7 @@ public class ProductScreenTests : IClassFixture<ServerFixture>
     public async Task ProductOfAnotherDeviceCannotBeRegisteredHere()
     {
         Environment.SetEnvironmentVariable("OBROZA_DEVICE_KEY", "another-device");
-        using var host = await Home();
+        using var host = Home();
         var physics = host.Send("page").Split('\n').First(l => l.Contains(": Physics 1")).Split(' ', ':')[1];
 
         var refused = host.Send($"item {physics} Register");
@@ -157,7 +147,7 @@ public class ProductScreenTests : IClassFixture<ServerFixture>
     [Fact]
     public async Task RefreshUploadsTheUsageOfThisDeviceToTheServer()
     {
-        using var host = await Home();
+        using var host = Home();
         var local = FreshIOC.Container.Resolve<ILocalDataService>();
         local.SaveAnalyticsDetails(new AnalyticsDetails21
         {
