@@ -112,10 +112,13 @@ public class LiveClassTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
-    public void DiscussionShowsTheAddressItIsOpenedWith()
+    public void DiscussionOpensFromHomeWithItsAddress()
     {
         using var host = SignedIn();
 
-        Assert.Contains("web: Discussions?Id=t&UserId=1&DiscussionCode=41", host.Send("open ShowDiscussionPageModel \"Discussions?Id=t&UserId=1&DiscussionCode=41\""));
+        var discussion = host.Send("item 2 Discussion");
+
+        Assert.Contains("== ShowDiscussionPage ==", discussion);
+        Assert.Contains("&UserId=1&UserName=maria@example.com&Email=maria@example.com&AppId=156&DiscussionCode=41&", discussion);
     }
 }

@@ -232,7 +232,7 @@ namespace ObroZa.PageModels
 
         /// <summary>
         /// Each read builds a new Command. A tap stores the product's password as the current key
-        /// and does nothing else.
+        /// and opens the product's discussion.
         /// </summary>
         public Command startDiscussion
         {
@@ -240,8 +240,11 @@ namespace ObroZa.PageModels
             {
                 // return a Command object with a new Command
                 return new Command<Product>((product) =>
-                                             // do work in delegate
-                                             InitialData.SERIALKEY = product.SerialKeySerial);
+                {
+                    // do work in delegate
+                    InitialData.SERIALKEY = product.SerialKeySerial;
+                    ShowNotification(product);
+                });
             }
         }
 
