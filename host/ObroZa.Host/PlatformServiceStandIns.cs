@@ -232,6 +232,12 @@ namespace ObroZa.Host
         /// <summary>A desktop opens every product, not only those marked for offline use.</summary>
         public int DeviceLevel => 1;
 
+        /// <summary>This machine keeps no role of its own: 0, the role of a product open to every user.</summary>
+        public int GetRoleId() => 0;
+
+        /// <summary>On a network the connection counts as good; with no network it is weak.</summary>
+        public int NetworkSpeed => System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable() ? 1 : 2;
+
         /// <summary>This machine's display does not turn.</summary>
         public Task SetDisplayOrientation(DisplayOrientation orientation) => Task.CompletedTask;
 

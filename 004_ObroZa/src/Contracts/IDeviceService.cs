@@ -73,6 +73,16 @@ namespace ObroZa.Contracts
         int DeviceLevel { get; }
 
         /// <summary>
+        /// The connection's quality: above 1, too weak for a live stream.
+        /// </summary>
+        int NetworkSpeed { get; }
+
+        /// <summary>
+        /// The role of this device's user, which a product's activities must be open to.
+        /// </summary>
+        int GetRoleId();
+
+        /// <summary>
         /// Turns the display to the orientation given, where the device can turn.
         /// </summary>
         System.Threading.Tasks.Task SetDisplayOrientation(DisplayOrientation orientation);

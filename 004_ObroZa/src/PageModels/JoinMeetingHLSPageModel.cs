@@ -223,7 +223,7 @@ namespace ObroZa.PageModels
             {
                 // NetworkSpeed values above 1 count as weak here; the alert fires once because
                 // returning false ends the timer.
-                if (_deviceService.DeviceLevel > 1)
+                if (_deviceService.NetworkSpeed > 1)
                 {
                     CoreMethods.DisplayAlert("Connection Quality", "Sorry, your internet connection is weak, ensure you are connected to a very stable internet to enjoy the stream.", "Ok.");
                     return false;

@@ -17,12 +17,12 @@ namespace ObroZa.PageModels
         public async Task<bool> ActivityContentServeyorRedirect(Content content)
         {
             // Sign-in is checked before role, so a user failing both sees only the login alert.
-            if (settingsService.UserId == 0)
+            if (CurrentProduct.IsLoginRequired)
             {
                 await this.CoreMethods.DisplayAlert("Login Required", "In order to access learning activity you must login as User.", "OK");
                 return false;
             }
-            else if (CurrentProduct.UserId != settingsService.UserId)
+            else if (CurrentProduct.RoleId != Xamarin.Forms.DependencyService.Get<ObroZa.Contracts.IDeviceService>().GetRoleId())
             {
                 await this.CoreMethods.DisplayAlert("Activity Access", "Your current role does not have access to the learning activity " + "", "OK");
                 return false;
@@ -42,7 +42,7 @@ namespace ObroZa.PageModels
             string currentDevice = Device.RuntimePlatform;
             // Allow is a comma list matched exactly per entry; "*" admits every platform, and
             // entries with spaces after commas will not match.
-            contentAllow = CurrentProduct.SerialKeyAllowedDevices.Split(',');
+            contentAllow = CurrentProduct.Allow.Split(',');
             // playMembers is assigned before the platform checks, so it holds this content even
             // when the method later returns false.
             playMembers = new PlayMembers

@@ -183,7 +183,7 @@ namespace ObroZa.PageModels
                     serialkeyDeregister.DeviceType = deviceService.DeviceType();
                     serialkeyDeregister.SysInfo = deviceService.SysInfo();
                     serialkeyDeregister.SerialKey = Product.SerialKeySerial;
-                    serialkeyDeregister.PublicIpAddress = "";
+                    serialkeyDeregister.PublicIpAddress = PublicIpProvider.GetPublicIpAddress();
 
                     try
                     {   

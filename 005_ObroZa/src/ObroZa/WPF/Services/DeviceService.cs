@@ -152,6 +152,16 @@ namespace ObroZa.WPF.Services
         public int DeviceLevel => 1;
 
         /// <summary>
+        /// A desktop keeps no role of its own: 0, the role of a product open to every user.
+        /// </summary>
+        public int GetRoleId() => 0;
+
+        /// <summary>
+        /// A desktop on a network counts its connection as good; with no network it is weak.
+        /// </summary>
+        public int NetworkSpeed => System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable() ? 1 : 2;
+
+        /// <summary>
         /// A desktop's display does not turn.
         /// </summary>
         public System.Threading.Tasks.Task SetDisplayOrientation(DisplayOrientation orientation)
