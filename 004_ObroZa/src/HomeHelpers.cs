@@ -352,7 +352,7 @@ namespace ObroZa
 
     public static class SafetyAlert
     {
-        public const string Title = "Safety", Description = "This device cannot run protected content.";
+        public const string Title = "Check the date", Description = "The date on this device is earlier than the last update. Set the correct date and time.";
     }
 }
 

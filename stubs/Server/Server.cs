@@ -469,7 +469,20 @@ static partial class Routes
             return Json(new { Entity = c["Entity"] });
         }
         Post("Analytics/AnalyticsLogGenerate", true, c => Upload("analyticsLogs", c));
-        Post("Analytics/AnalyticsDetailsGenerate", true, c => Upload("analytics", c));
+        // The uploaded details add their opens and watch time to the consumed ones of their activation's content, which
+        // Analytics/ActivationDetail hands back.
+        Post("Analytics/AnalyticsDetailsGenerate", true, c =>
+        {
+            foreach (var d in (c["Entity"] as JArray ?? new JArray()).OfType<JObject>())
+            {
+                var row = s.Where("analytics", "ActivationId", d["ActivationId"]).FirstOrDefault(e => Store.Same(e["ContentId"], d["ContentId"]))
+                    ?? (JObject)s["analytics"].AddAndReturn(new JObject { ["Id"] = s.NextId("analytics"), ["ActivationId"] = d["ActivationId"],
+                        ["ProductId"] = d["ProductId"], ["ContentId"] = d["ContentId"], ["TenantId"] = d["TenantId"], ["UserId"] = c.UserId });
+                row["ConsumedOpens"] = ((long?)row["ConsumedOpens"] ?? 0) + ((long?)d["OpensDetails"] ?? 0);
+                row["ConsumedWatchTime"] = ((long?)row["ConsumedWatchTime"] ?? 0) + ((long?)d["WatchTimeInSecondsDetails"] ?? 0);
+            }
+            return Json(new { Entity = c["Entity"] });
+        });
     }
 
     static JToken AddAndReturn(this JArray array, JToken item)

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using FreshMvvm;
 using ObroZa.Database;
@@ -9,7 +10,12 @@ using ObroZa.NopModels.QuareFen;
 using ObroZa.NopServices;
 using ObroZa.Services.Products;
 using ObroZa.Services.RequestProvider;
+using ObroZa.Services.Settings;
 using ObroZa.Services.Sync;
+using ObroZa.Server;
+using Microsoft.AspNetCore.Builder;
+using Newtonsoft.Json.Linq;
+using ObroZa.Models;
 using Xunit;
 
 namespace ObroZa.Tests;
@@ -145,20 +151,110 @@ public class ProductScreenTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
-    public async Task RefreshUploadsTheUsageOfThisDeviceToTheServer()
+    public async Task RefreshUploadsTheUsageOfThisDeviceToTheServerAndKeepsItCounted()
     {
         using var host = Home();
         var local = FreshIOC.Container.Resolve<ILocalDataService>();
         local.SaveAnalyticsDetails(new AnalyticsDetails21
         {
-            ActivationId = 11, ProductId = 1, ContentId = 1003, TenantId = 156, UserId = 1, OpensDetails = 1,
+            ActivationId = 11, ProductId = 1, ContentId = 1002, TenantId = 156, UserId = 1, OpensDetails = 1,
             WatchTimeInSecondsDetails = 42, StartDateTimeDetails = DateTime.Now.AddMinutes(-1), EndDateTimeDetails = DateTime.Now,
         });
+        string Usage() => host.Send("item 1") + host.Send("item 1") + host.Send("item 2") + host.Send("tap Back") + host.Send("back");
+        var before = Usage();
 
         host.Send("tap Refresh");
+        var after = Usage();
 
         var onServer = await new SyncService(new RequestProvider(), null).GetAnalytics21ByActivationId(11, await Token());
-        Assert.Contains(onServer, a => a.ContentId == 1003);
+        Assert.Contains(onServer, a => a.ContentId == 1002 && a.ConsumedOpens == 1 && a.ConsumedWatchTime == 42);
         Assert.Empty(local.GetAnalyticsDetailsByActivationId(11));
+        Assert.Contains("Opens: 2", before);
+        Assert.Contains("Watched: 00:00:42", before);
+        Assert.Contains("Opens: 2", after);
+        Assert.Contains("Watched: 00:00:42", after);
+    }
+
+    [Fact]
+    public async Task RefreshShowsAProductRegisteredElsewhere()
+    {
+        using var host = Home();
+        var products = new ProductService(new RequestProvider(), null, null);
+        await products.RegisterSerialKey(new SerialkeyRegister { SerialKey = "LITR-0002-CCCC-DDDD", DeviceKey = "device-key-one", DeviceType = "WPF", Channel = 1 }, await Token());
+
+        var refreshed = host.Send("tap Refresh");
+        await products.UnRegisterSerialKey(new SerialkeyDeregister { SerialKey = "LITR-0002-CCCC-DDDD", DeviceKey = "device-key-one", DeviceType = "WPF" }, await Token());
+
+        Assert.Contains("[Deregister]", refreshed.Split('\n').Single(l => l.Contains(": Literature 1")));
+    }
+
+    [Fact]
+    public async Task AReloadStartsFromTheFirstProductAndMoreLoadsTheRestOnce()
+    {
+        await using var server = await ServerWith(seed =>
+        {
+            var activations = (JArray)seed["activations"];
+            for (var i = 1; i <= 15; i++)
+                activations.Add(new JObject { ["Id"] = 100 + i, ["ProductId"] = 100 + i, ["Name"] = $"Course {i}", ["ProductTitle"] = $"Course {i}", ["UserId"] = 1,
+                    ["SerialKeySerial"] = $"KEY-{i}", ["Unregistered"] = true, ["ValidFrom"] = "2026-01-01T00:00:00", ["ValidTo"] = "2027-12-31T00:00:00" });
+        });
+        using var host = new HostSession(data);
+        host.Start();
+
+        var first = HostStartTests.SignIn(host);
+        host.Send("item 1 Deregister");
+        var reloaded = host.Send("answer Ok");
+        host.Send("tap More");
+        // The list waits two and a half seconds before it loads a page.
+        Thread.Sleep(3000);
+        var more = host.Send("page");
+        host.Send("tap More");
+        Thread.Sleep(3000);
+        var again = host.Send("page");
+
+        Assert.Contains("item 12:", first);
+        Assert.DoesNotContain("item 13:", first);
+        Assert.Contains("item 12:", reloaded);
+        Assert.DoesNotContain("item 13:", reloaded);
+        Assert.Contains("item 17:", more);
+        Assert.Contains("More (disabled)", more);
+        Assert.DoesNotContain("item 18:", again);
+    }
+
+    [Fact]
+    public async Task NewerMandatoryVersionLeadsToTheUpdateScreen()
+    {
+        await using var server = await ServerWith(seed =>
+        {
+            seed["versions"][0]["WindowsAppVersion"] = "9.0.0";
+            seed["versions"][0]["MandatoryUpdate"] = true;
+        });
+        using (var first = new HostSession(data))
+        {
+            first.Start();
+            HostStartTests.SignIn(first);
+            first.Send("quit");
+        }
+        // The last check a day or more ago, so this start checks again.
+        FreshIOC.Container.Resolve<ISettingsService>().ServerDate = DateTime.Now.AddDays(-2);
+        using var host = new HostSession(data);
+
+        var start = host.Start();
+        var update = host.Send("answer OK");
+
+        Assert.Contains("alert: Important Update: A new version 9.0.0 is available.", start);
+        Assert.StartsWith("== AppUpdatePage ==", update);
+    }
+
+    /// <summary>A server of its own over a copy of the seed that <paramref name="change"/> alters; the app is pointed at it.</summary>
+    static async Task<WebApplication> ServerWith(Action<JObject> change)
+    {
+        var seed = JObject.Parse(File.ReadAllText("seed.json"));
+        change(seed);
+        var path = Path.Combine(Path.GetTempPath(), "seed-" + Guid.NewGuid() + ".json");
+        File.WriteAllText(path, seed.ToString());
+        var server = await StubServer.Start("http://127.0.0.1:0", path);
+        Environment.SetEnvironmentVariable("OBROZA_API_URL", server.Urls.First() + "/");
+        return server;
     }
 }

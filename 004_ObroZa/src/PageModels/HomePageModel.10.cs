@@ -24,6 +24,8 @@ namespace ObroZa.PageModels
         {
             base.Init(initData);
             HeightCache2 = new Dictionary<int, double[]>();
+            // Read before the session refresh below sets it to now.
+            DateTime oldDate = settingsService.ServerDate;
             if (settingsService.NopCustomerGuid != null && settingsService.NopCustomerGuid != Guid.Empty && !string.IsNullOrEmpty(settingsService.Username))
             {
                 // Refreshes the session only when a stored user GUID and username exist. The token
@@ -82,7 +84,6 @@ namespace ObroZa.PageModels
             {
                 AddProduct(sender);
             });
-            DateTime oldDate = settingsService.ServerDate;
             await GetTopSellers();
 
             // Any failure in the update check is swallowed, so a network or parsing error never
@@ -109,7 +110,7 @@ namespace ObroZa.PageModels
                             // appears only when both versions parse and the installed one is
                             // lower, for example 1.4.2 below 1.5.0.
                             if ((Version.TryParse(appNewVersion.CurrentVersion, out Version latestVersion)
-                                    & Version.TryParse(DependencyService.Get<IDeviceService>().AppVer(), out Version currentVersion))
+                                    & Version.TryParse(DependencyService.Get<IDeviceService>().GetAppVersion(), out Version currentVersion))
                                 && currentVersion.CompareTo(latestVersion) < 0)
                             {
                                 if (appNewVersion.MandatoryUpdate)

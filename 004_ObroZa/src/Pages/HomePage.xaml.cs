@@ -1,3 +1,4 @@
+using System.Collections.Specialized;
 using ObroZa.PageModels;
 using Xamarin.Forms;
 
@@ -28,7 +29,7 @@ namespace ObroZa.Pages
 
         /// <summary>
         /// The product info card is shown in the page's card frame; the list asks again whether more
-        /// products can be loaded whenever the total changes.
+        /// products can be loaded whenever the list or the total changes.
         /// </summary>
         protected override void OnBindingContextChanged()
         {
@@ -36,9 +37,13 @@ namespace ObroZa.Pages
             if (BindingContext is HomePageModel pageModel)
             {
                 pageModel.SetLabel(InfoCard);
+                void ListChanged(object sender, NotifyCollectionChangedEventArgs e) => pageModel.LoadMoreItemsCommand.ChangeCanExecute();
+                pageModel.Products.CollectionChanged += ListChanged;
                 pageModel.PropertyChanged += (sender, e) =>
                 {
-                    if (e.PropertyName == nameof(HomePageModel.TotalProducts))
+                    if (e.PropertyName == nameof(HomePageModel.Products))
+                        pageModel.Products.CollectionChanged += ListChanged;
+                    if (e.PropertyName == nameof(HomePageModel.TotalProducts) || e.PropertyName == nameof(HomePageModel.Products))
                         pageModel.LoadMoreItemsCommand.ChangeCanExecute();
                 };
             }

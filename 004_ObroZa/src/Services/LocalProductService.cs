@@ -108,7 +108,7 @@ namespace ObroZa.Services
                             // Resetting the shared cursor after a reload makes the next
                             // LoadProducts call start again from the first page of the first
                             // GroupId bucket.
-                            skip = queryIndex = 0;
+                            LocalProductService.skip = queryIndex = 0;
                             datas = await LoadProducts(take, filter);
                         }
                     }
