@@ -98,6 +98,22 @@ public class ProductScreenTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
+    public void PlayAndOpenOfAContentReachTheViewerChoiceWithNoFile()
+    {
+        using var host = Home();
+        host.Send("item 1");
+        host.Send("item 1");
+
+        var play = host.Send("item 1 Play");
+        host.Send("answer OK");
+        var open = host.Send("item 1 Open");
+
+        // Play passes the activity check (the product's Allow) but finds no download where WPF looks; Open has no WPF branch.
+        Assert.Contains("alert: Content is Not Available Please Download File", play);
+        Assert.Contains("alert: Content is Not Available Please Download File", open);
+    }
+
+    [Fact]
     public void DetailsShowTheActivationAndAContentItsUsage()
     {
         using var host = Home();
