@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace ObroZa.Pages
+{
+    public partial class PlayHlsPage : ContentPage
+    {
+        public PlayHlsPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
