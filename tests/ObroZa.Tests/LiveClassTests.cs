@@ -94,20 +94,25 @@ public class LiveClassTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
-    public void TagAndQueryOnAContentAreHeldAndTheTagListShowsTheTag()
+    public void TagsAndQueryOnAContentAreHeldAndTheTagListSearchFindsTheTag()
     {
         using var host = SignedIn();
 
         host.Send("open ContentTagPageModel " + Literature);
         host.Send("type Tag chapter-2 summary");
         host.Send("tap Submit");
-        var tags = host.Send("open TagListPageModel");
+        host.Send("open ContentTagPageModel " + Literature);
+        host.Send("tap Submit");
+        host.Send("open TagListPageModel");
+        host.Send("type Search CHAPTER");
+        var tags = host.Send("tap Search");
         host.Send("back");
         host.Send("open AskQueryPageModel " + Literature);
         host.Send("type Query What does chapter 2 argue?");
         var query = host.Send("tap Submit");
 
         Assert.Contains("item 1: chapter-2 summary", tags);
+        Assert.DoesNotContain("item 2", tags);
         Assert.Contains("alert: Submit Query: Your query has been submitted.", query);
     }
 

@@ -21,6 +21,6 @@ namespace ObroZa.Models
         /// <summary>
         /// The tag list's search matches this text.
         /// </summary>
-        public override string ToString() => TagName;
+        public override string ToString() => TagName ?? string.Empty;
     }
 }
