@@ -117,12 +117,14 @@ public class LiveClassTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
-    public void DiscussionOpensFromHomeWithItsAddress()
+    public void DiscussionOpensFromHomeWithItsAddressOnlyForAProductThatHasOne()
     {
         using var host = SignedIn();
 
+        var physics = host.Send("item 1 Discussion");
         var discussion = host.Send("item 2 Discussion");
 
+        Assert.Contains("item 1 has no button \"Discussion\"", physics);
         Assert.Contains("== ShowDiscussionPage ==", discussion);
         Assert.Contains("&UserId=1&UserName=maria@example.com&Email=maria@example.com&AppId=156&DiscussionCode=41&", discussion);
     }
