@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using ObroZa.CustomControls;
 using Xamarin.Forms;
 
 namespace ObroZa.Host
@@ -86,6 +87,9 @@ namespace ObroZa.Host
                     return;
                 case Switch toggle:
                     text.AppendLine($"button {Next(counts, "button")}: {ButtonText(toggle)}");
+                    return;
+                case HybridWebViewForCommerce commerce:
+                    text.AppendLine($"web: {commerce.Uri}");
                     return;
                 case WebView web:
                     text.AppendLine($"web: {(web.Source as UrlWebViewSource)?.Url}");
