@@ -94,30 +94,37 @@ public class LiveClassTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
-    public void TagAndQueryOnAContentAreHeldAndTheTagListShowsTheTag()
+    public void TagsAndQueryOnAContentAreHeldAndTheTagListSearchFindsTheTag()
     {
         using var host = SignedIn();
 
         host.Send("open ContentTagPageModel " + Literature);
         host.Send("type Tag chapter-2 summary");
         host.Send("tap Submit");
-        var tags = host.Send("open TagListPageModel");
+        host.Send("open ContentTagPageModel " + Literature);
+        host.Send("tap Submit");
+        host.Send("open TagListPageModel");
+        host.Send("type Search CHAPTER");
+        var tags = host.Send("tap Search");
         host.Send("back");
         host.Send("open AskQueryPageModel " + Literature);
         host.Send("type Query What does chapter 2 argue?");
         var query = host.Send("tap Submit");
 
         Assert.Contains("item 1: chapter-2 summary", tags);
+        Assert.DoesNotContain("item 2", tags);
         Assert.Contains("alert: Submit Query: Your query has been submitted.", query);
     }
 
     [Fact]
-    public void DiscussionOpensFromHomeWithItsAddress()
+    public void DiscussionOpensFromHomeWithItsAddressOnlyForAProductThatHasOne()
     {
         using var host = SignedIn();
 
+        var physics = host.Send("item 1 Discussion");
         var discussion = host.Send("item 2 Discussion");
 
+        Assert.Contains("item 1 has no button \"Discussion\"", physics);
         Assert.Contains("== ShowDiscussionPage ==", discussion);
         Assert.Contains("&UserId=1&UserName=maria@example.com&Email=maria@example.com&AppId=156&DiscussionCode=41&", discussion);
     }
