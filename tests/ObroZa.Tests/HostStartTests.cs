@@ -1,13 +1,31 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
 using ObroZa.Host;
+using ObroZa.Server;
 using Xunit;
 
 // Xamarin.Forms' current application, the IoC container and the app's base address are one per process.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace ObroZa.Tests;
+
+/// <summary>The server stand-in, started in-process on a free loopback port with the sample seed, and the
+/// app's base address pointed at it.</summary>
+public sealed class ServerFixture : IAsyncLifetime
+{
+    public WebApplication App { get; private set; }
+
+    public async Task InitializeAsync()
+    {
+        App = await StubServer.Start("http://127.0.0.1:0", "seed.json");
+        GlobalSetting.BaseUrl = App.Urls.First() + "/";
+    }
+
+    public Task DisposeAsync() => App.DisposeAsync().AsTask();
+}
 
 /// <summary>The start of the app through the host, against the server stand-in.</summary>
 public class HostStartTests : IClassFixture<ServerFixture>
