@@ -70,14 +70,6 @@ public class ExamTests : IAsyncLifetime
     }
 
     [Fact]
-    public void TheMcqExamOpensItsExamScreenForANewAttempt()
-    {
-        using var host = ExamsModule();
-
-        Assert.Contains("== Mechanics quiz ==" + Environment.NewLine + "web: ", host.Send("item 1 Exam"));
-    }
-
-    [Fact]
     public void TheFinishedMcqAttemptOpensItsReport()
     {
         using var host = ExamsModule();

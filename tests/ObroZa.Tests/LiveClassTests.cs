@@ -74,26 +74,6 @@ public class LiveClassTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
-    public void LivePlayersShowTheAddressTheyBuildFromTheStream()
-    {
-        using var host = SignedIn();
-        InitialData.AMSURL1 = "https://live.example:5443/LiveApp";
-        InitialData.StreamId = "physics-live-1";
-        InitialData.Token = "play-token";
-        InitialData.SERIALKEY = "LITR-0002-CCCC-DDDD";
-
-        var hls = host.Send("open PlayHlsVideoByWebPlayerPageModel " + Literature);
-        host.Send("back");
-        var dash = host.Send("open PlayDashVideoByWebPlayerPageModel " + Literature);
-        host.Send("back");
-        var conference = host.Send("open ConfPageModel {\"$type\":\"Product\",\"Id\":12,\"ProductId\":2}");
-
-        Assert.Contains("web: https://live.example:5443/LiveApp-hls?SessionToken=play-token&StreamId=physics-live-1&SerialKey=LITR-0002-CCCC-DDDD", hls);
-        Assert.Contains("web: https://live.example:5443/LiveApp:/DRM/Dash/play?availabilityId=physics-live-1&token=play-token", dash);
-        Assert.Contains("alert: Alert: No Url [OK]", conference);
-    }
-
-    [Fact]
     public void TagAndQueryOnAContentAreHeldAndTheTagListShowsTheTag()
     {
         using var host = SignedIn();

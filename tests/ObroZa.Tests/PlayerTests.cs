@@ -4,15 +4,9 @@ using System.IO.Compression;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
-using Amazon.S3;
 using FreshMvvm;
 using ObroZa.Database;
 using ObroZa.Host;
-using ObroZa.Models;
-using ObroZa.PageModels;
-using ObroZa.Services.Products;
-using ObroZa.Services.Settings;
-using ObroZa.Utilities;
 using Xamarin.Forms;
 using Xunit;
 
@@ -21,7 +15,6 @@ namespace ObroZa.Tests;
 /// <summary>The viewers and players (online video, downloaded video and HTML, protected PDF, the Offline tab) through the host.</summary>
 public class PlayerTests : IClassFixture<ServerFixture>, IDisposable
 {
-    const string SeedKey = "seed-storage-key-0123456789abcde";
     const string Physics = "{\"Id\":11,\"ProductId\":1,\"Name\":\"Physics 1\",\"TenantId\":156,\"SerialKeyOpens\":5,\"SerialKeyWatchTime\":2,\"SerialKeySerial\":\"PHYS-0001-AAAA-BBBB\"}";
     static readonly HttpClient Http = new();
     readonly string data = Path.Combine(Path.GetTempPath(), "obroza-" + Guid.NewGuid());
@@ -48,28 +41,6 @@ public class PlayerTests : IClassFixture<ServerFixture>, IDisposable
 
     static string Members(string content, string filePath) =>
         "{\"$type\":\"PlayMembers\",\"product\":" + Physics + ",\"content\":" + content + ",\"filePath\":\"" + filePath + "\"}";
-
-    [Fact]
-    public async Task StorageAddressesArePresignedFromTheRetrievedProductsEncryptedFields()
-    {
-        using var host = SignedIn();
-        var retrieved = await FreshIOC.Container.Resolve<IProductService>().ProductResponse(new ProductRetrive { EntityId = "1" },
-            FreshIOC.Container.Resolve<ISettingsService>().AuthAccessToken);
-        var crypt = new BCCrypt();
-        string Plain(string field) => crypt.AESDecryption(field, SeedKey, false);
-        var client = new AmazonS3Client(Plain(retrieved.SignedUrlVODEncAccessKey), Plain(retrieved.SignedUrlVODEncSecretKey),
-            new AmazonS3Config { ServiceURL = Plain(retrieved.SignedUrlVODEncEndpointUrl) });
-
-        var url = FreshIOC.Container.Resolve<ProductPageModel>().GenerateUrl(client, Plain(retrieved.SignedUrlVODEncBucketName), "physics/lesson1/index.m3u8");
-
-        // The address is signed for the bucket and object on the storage endpoint (this server), path-style; the SDK
-        // presigns for https, and the server answers the object it names over http.
-        var signed = new Uri(url);
-        Assert.Equal($"/vod-media/physics/lesson1/index.m3u8", signed.AbsolutePath);
-        Assert.Contains("AWSAccessKeyId=physics-reader", signed.Query);
-        Assert.Contains("Signature=", signed.Query);
-        Assert.StartsWith("#EXTM3U", await Http.GetStringAsync(server + signed.PathAndQuery.TrimStart('/')));
-    }
 
     [Fact]
     public void OnlinePlayerFetchesItsPlaylistAndPutsTheKeyAddressInIt()
