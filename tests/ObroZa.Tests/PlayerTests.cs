@@ -69,10 +69,12 @@ public class PlayerTests : IClassFixture<ServerFixture>, IDisposable
     public void LeavingTheOnlinePlayerBeforeThirtySecondsCountsNoOpen()
     {
         using var host = SignedIn();
-        host.Send("open M3U8PlayVideoPageModel " + Online());
+        var opened = host.Send("open M3U8PlayVideoPageModel " + Online());
 
-        host.Send("back");
+        var left = host.Send("back");
 
+        Assert.StartsWith("== M3U8PlayVideoPage ==", opened);
+        Assert.StartsWith("== HomePage ==", left);
         Assert.Null(FreshIOC.Container.Resolve<ILocalDataService>().GetAnalyticsDetailsById(1006, 1, 1, 11));
     }
 
