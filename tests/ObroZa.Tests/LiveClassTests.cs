@@ -70,6 +70,9 @@ public class LiveClassTests : IClassFixture<ServerFixture>
         var afterTheLastDay = RegisteredAndJoined(host, live => live.ProductBatchEndDate = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd"));
 
         Assert.Contains("alert: Cambio de dispositivo", onOtherDevice);
+        // After the last day the code shows its refusal alert, whose texts are hidden strings (empty here); Xamarin.Forms
+        // refuses an alert with an empty button, and the host prints that.
+        Assert.StartsWith("error: Value cannot be null. (Parameter 'cancel')", afterTheLastDay);
         Assert.DoesNotContain("open:", onOtherDevice + afterTheLastDay);
     }
 
