@@ -62,8 +62,10 @@ public sealed class ShopAccountTests : IClassFixture<ServerFixture>, IDisposable
 
         var confirmed = Send("type Code " + CodeFor("3009876543"), "tap Verify");
         var signedIn = Send("open ShopLoginPageModel", "type Username ana@example.com", "type Password ana-pass-2", "tap Sign in");
+        var notMade = Send("open ShopLoginPageModel", "type Username 3007770000", "type Password p1", "tap Sign in");
 
         Assert.StartsWith("== ShopLoginPage ==", Top(taken));
+        Assert.Contains("alert: Sign in: No such customer [OK]", notMade);
         Assert.Contains("tabs: [Our Services] | Activation", confirmed);
         Assert.Contains(MainTabs, signedIn);
     }
