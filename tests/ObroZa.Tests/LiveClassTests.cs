@@ -14,17 +14,20 @@ using Xunit;
 namespace ObroZa.Tests;
 
 /// <summary>Live classes, tags, queries and discussions through the host, against the server stand-in.</summary>
-public class LiveClassTests : IClassFixture<ServerFixture>
+public class LiveClassTests : IClassFixture<ServerFixture>, IDisposable
 {
     const string Literature = "{\"$type\":\"PlayMembers\",\"product\":{\"Id\":12,\"ProductId\":2,\"Name\":\"Literature 1\",\"TenantId\":156}," +
                               "\"productRetrive\":{\"EntityId\":\"2\"},\"content\":{\"Id\":2001,\"Name\":\"reader\"}}";
     readonly string data = Path.Combine(Path.GetTempPath(), "obroza-" + Guid.NewGuid());
+    readonly string deviceKey = Environment.GetEnvironmentVariable("OBROZA_DEVICE_KEY");
 
     public LiveClassTests(ServerFixture server)
     {
         Environment.SetEnvironmentVariable("OBROZA_API_URL", server.App.Urls.First() + "/");
         Environment.SetEnvironmentVariable("OBROZA_DEVICE_KEY", "device-key-one");
     }
+
+    public void Dispose() => Environment.SetEnvironmentVariable("OBROZA_DEVICE_KEY", deviceKey);
 
     /// <summary>A new start after the seed user signed in: Home lists Physics 1 and Literature 1, the live class.</summary>
     HostSession SignedIn()

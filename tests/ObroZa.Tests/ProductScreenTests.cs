@@ -16,15 +16,18 @@ namespace ObroZa.Tests;
 
 /// <summary>The Home list, the product screen, details, downloads, device registration and usage sync, through the host
 /// against the server stand-in; this device is the one the seed's Physics activation is registered on.</summary>
-public class ProductScreenTests : IClassFixture<ServerFixture>
+public class ProductScreenTests : IClassFixture<ServerFixture>, IDisposable
 {
     readonly string data = Path.Combine(Path.GetTempPath(), "obroza-" + Guid.NewGuid());
+    readonly string deviceKey = Environment.GetEnvironmentVariable("OBROZA_DEVICE_KEY");
 
     public ProductScreenTests(ServerFixture server)
     {
         Environment.SetEnvironmentVariable("OBROZA_API_URL", server.App.Urls.First() + "/");
         Environment.SetEnvironmentVariable("OBROZA_DEVICE_KEY", "device-key-one");
     }
+
+    public void Dispose() => Environment.SetEnvironmentVariable("OBROZA_DEVICE_KEY", deviceKey);
 
     /// <summary>The host on the Home tab, signed in as the user.</summary>
     HostSession Home(string credential = "maria@example.com", string password = "maria-pass-1") =>
