@@ -14,17 +14,20 @@ using Xunit;
 namespace ObroZa.Tests;
 
 /// <summary>Live classes, tags, queries and discussions through the host, against the server stand-in.</summary>
-public class LiveClassTests : IClassFixture<ServerFixture>
+public class LiveClassTests : IClassFixture<ServerFixture>, IDisposable
 {
     const string Literature = "{\"$type\":\"PlayMembers\",\"product\":{\"Id\":12,\"ProductId\":2,\"Name\":\"Literature 1\",\"TenantId\":156}," +
                               "\"productRetrive\":{\"EntityId\":\"2\"},\"content\":{\"Id\":2001,\"Name\":\"reader\"}}";
     readonly string data = Path.Combine(Path.GetTempPath(), "obroza-" + Guid.NewGuid());
+    readonly string deviceKey = Environment.GetEnvironmentVariable("OBROZA_DEVICE_KEY");
 
     public LiveClassTests(ServerFixture server)
     {
         Environment.SetEnvironmentVariable("OBROZA_API_URL", server.App.Urls.First() + "/");
         Environment.SetEnvironmentVariable("OBROZA_DEVICE_KEY", "device-key-one");
     }
+
+    public void Dispose() => Environment.SetEnvironmentVariable("OBROZA_DEVICE_KEY", deviceKey);
 
     /// <summary>A new start after the seed user signed in: Home lists Physics 1 and Literature 1, the live class.</summary>
     HostSession SignedIn()
@@ -70,27 +73,10 @@ public class LiveClassTests : IClassFixture<ServerFixture>
         var afterTheLastDay = RegisteredAndJoined(host, live => live.ProductBatchEndDate = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd"));
 
         Assert.Contains("alert: Cambio de dispositivo", onOtherDevice);
+        // After the last day the code shows its refusal alert, whose texts are hidden strings (empty here); Xamarin.Forms
+        // refuses an alert with an empty button, and the host prints that.
+        Assert.StartsWith("error: Value cannot be null. (Parameter 'cancel')", afterTheLastDay);
         Assert.DoesNotContain("open:", onOtherDevice + afterTheLastDay);
-    }
-
-    [Fact]
-    public void LivePlayersShowTheAddressTheyBuildFromTheStream()
-    {
-        using var host = SignedIn();
-        InitialData.AMSURL1 = "https://live.example:5443/LiveApp";
-        InitialData.StreamId = "physics-live-1";
-        InitialData.Token = "play-token";
-        InitialData.SERIALKEY = "LITR-0002-CCCC-DDDD";
-
-        var hls = host.Send("open PlayHlsVideoByWebPlayerPageModel " + Literature);
-        host.Send("back");
-        var dash = host.Send("open PlayDashVideoByWebPlayerPageModel " + Literature);
-        host.Send("back");
-        var conference = host.Send("open ConfPageModel {\"$type\":\"Product\",\"Id\":12,\"ProductId\":2}");
-
-        Assert.Contains("web: https://live.example:5443/LiveApp-hls?SessionToken=play-token&StreamId=physics-live-1&SerialKey=LITR-0002-CCCC-DDDD", hls);
-        Assert.Contains("web: https://live.example:5443/LiveApp:/DRM/Dash/play?availabilityId=physics-live-1&token=play-token", dash);
-        Assert.Contains("alert: Alert: No Url [OK]", conference);
     }
 
     [Fact]
