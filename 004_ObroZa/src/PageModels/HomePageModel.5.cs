@@ -14,10 +14,10 @@ namespace ObroZa.PageModels
     public partial class HomePageModel : FreshBasePageModel
     {
         /// <summary>
-        /// Rebuilds the whole list from local storage, so items added earlier are dropped before
-        /// the new page is added.
+        /// Rebuilds the whole list from local storage, or from the server when asked to refresh, so
+        /// items added earlier are dropped before the new page is added.
         /// </summary>
-        public async void LoadProducts()
+        public async void LoadProducts(bool forceRefresh = false)
         {
             var products = new List<Product>();
             Products.Clear();
@@ -26,7 +26,7 @@ namespace ObroZa.PageModels
             LocalProductService.queryIndex = 0;
             LocalProductService.skip = 0;
 
-            var result = await this.localProductService.GetProducts();
+            var result = await this.localProductService.GetProducts("", forceRefresh);
             products = result.Item1;
             TotalProducts = result.Item2;
 

@@ -307,8 +307,7 @@ namespace ObroZa.PageModels
         async void SyncAsync()
         {
             await RetrieveServerInfo();
-            await localProductService.GetProducts("", true, 0, 12);
-            LoadProducts();
+            LoadProducts(true);
         }
 
         void SaveAsync() => PushNewActivation();
