@@ -38,8 +38,8 @@ namespace ObroZa
     /// </summary>
     public static class DalvedorConstants
     {
-        /// <summary>The folder under the downloader's root: none, so files land in the app-data folder itself.</summary>
-        public const string ARDownload = "";
+        /// <summary>The folder under the downloader's root (WPF: the user's documents folder) that the activity check reads a download from.</summary>
+        public const string ARDownload = "data";
 
         public const string Android = Device.Android, smasungGalaxyTabSNote = "SamsungGalaxyTabSNote", Lenovo = "Lenovo";
     }

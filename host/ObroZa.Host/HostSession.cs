@@ -39,6 +39,8 @@ namespace ObroZa.Host
             dataFolder ??= Environment.GetEnvironmentVariable("OBROZA_DATA");
             if (!string.IsNullOrEmpty(dataFolder))
                 Xamarin.Essentials.Platform.AppDataDirectory = Path.GetFullPath(dataFolder);
+            // The user's documents folder (SpecialFolder.Personal, MyDocuments), where downloads go, is the app-data folder.
+            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Xamarin.Essentials.FileSystem.AppDataDirectory);
         }
 
         /// <summary>Does the platform's part, starts the app and gives back its first page.</summary>

@@ -298,7 +298,7 @@ namespace ObroZa.Host
         public Task<string> GetFolderAsync() => Task.FromResult(Next() ?? string.Empty);
     }
 
-    /// <summary>Downloads into a folder under the app-data folder, reporting progress and the end through its events.</summary>
+    /// <summary>Downloads into a folder under the user's documents folder, as the WPF head's downloader does, reporting progress and the end through its events.</summary>
     public class Downloader : IDownloader
     {
         readonly ConcurrentDictionary<int, CancellationTokenSource> _downloads = new();
@@ -312,7 +312,7 @@ namespace ObroZa.Host
         public event EventHandler<DownloadProgressEventArgs> OnFileDownloadProgressChanged;
 
         static string PathOf(string url, string folder) =>
-            Path.Combine(Directory.CreateDirectory(Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, folder)).FullName, Path.GetFileName(new Uri(url).LocalPath));
+            Path.Combine(Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), folder)).FullName, Path.GetFileName(new Uri(url).LocalPath));
 
         public Task<string> DownloadedFilePath(string url, string folder)
         {

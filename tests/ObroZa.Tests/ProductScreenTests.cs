@@ -94,16 +94,19 @@ public class ProductScreenTests : IClassFixture<ServerFixture>, IDisposable
     }
 
     [Fact]
-    public void ContentDownloadsIntoTheAppDataFolder()
+    public void ContentDownloadsIntoTheDocumentsDataFolder()
     {
         using var host = Home();
         host.Send("item 1");
         host.Send("item 1");
 
         var downloaded = host.Send("item 3 Download");
+        var play = host.Send("item 3 Play");
 
         Assert.Contains("item 3: Forces diagram | downloaded", downloaded);
-        Assert.True(File.Exists(Path.Combine(data, "forces.png")));
+        // Play's check finds the download, of the size the server gave, and keeps it.
+        Assert.DoesNotContain("alert:", play);
+        Assert.True(File.Exists(Path.Combine(data, "data", "forces.png")));
     }
 
     [Fact]
