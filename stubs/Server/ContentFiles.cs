@@ -10,19 +10,22 @@ static class ContentFiles
     public static void Map(WebApplication app, Store s) =>
         app.MapGet("/Files/{name}", (string name) =>
         {
-            var path = Path.Combine(s.Files, Path.GetFileName(name));
+            var path = PathOf(s, name);
             return File.Exists(path) ? Results.File(path, "application/octet-stream") : Results.NotFound();
         });
 
+    /// <summary>Where the file of the given name lies: in the "files" folder, whatever folders the name gives.</summary>
+    static string PathOf(Store s, string name) => Path.Combine(s.Files, Path.GetFileName(name));
+
     /// <summary>The content with the address and size of its file on this server, when it names one.</summary>
-    public static JObject WithUrl(JObject content, HttpContext http, string files)
+    public static JObject WithUrl(JObject content, HttpContext http, Store s)
     {
         var copy = (JObject)content.DeepClone();
         string Url(JToken file) => $"{http.Request.Scheme}://{http.Request.Host}/Files/{Uri.EscapeDataString((string)file)}";
         if (content["File"] is { Type: JTokenType.String } file)
         {
             copy["ContentUrl"] = Url(file);
-            if (new FileInfo(Path.Combine(files, Path.GetFileName((string)file))) is { Exists: true } info)
+            if (new FileInfo(PathOf(s, (string)file)) is { Exists: true } info)
                 copy["FileSize"] = info.Length;
         }
         // A theory exam's question paper and model answer, when the seed names their files.

@@ -370,7 +370,7 @@ static partial class Routes
             return Json(new { EntityId = a["Id"] });
         });
         app.MapGet("/Product/{productId}/Modules", (string productId) => { lock (s) return Json(s.Where("modules", "ProductId", productId)); });
-        app.MapGet("/Product/{productId}/Contents", (string productId, HttpContext http) => { lock (s) return Json(s.Where("contents", "ProductId", productId).Select(c => ContentFiles.WithUrl(c, http, s.Files))); });
+        app.MapGet("/Product/{productId}/Contents", (string productId, HttpContext http) => { lock (s) return Json(s.Where("contents", "ProductId", productId).Select(c => ContentFiles.WithUrl(c, http, s))); });
 
         // Activation (ProductActivationService). Serial-key and coupon activation is the licence check: refused.
         Post("Activationlog/Create", false, c => Refuse("SerialKeyNotValid", "The serial key is not valid"));
