@@ -106,6 +106,7 @@ public class ProductScreenTests : IClassFixture<ServerFixture>, IDisposable
         Assert.Contains("item 3: Forces diagram | downloaded", downloaded);
         // Play's check finds the download, of the size the server gave, and keeps it.
         Assert.DoesNotContain("alert:", play);
+        Assert.DoesNotContain("error:", play);
         Assert.True(File.Exists(Path.Combine(data, "data", "forces.png")));
     }
 

@@ -30,6 +30,7 @@ namespace ObroZa.PageModels
             // The path is stored on SelectedContent and the play members handed to the viewer before
             // the extension check, so it is updated even when no viewer opens.
             var extension = System.IO.Path.GetExtension(filePath).ToLower();
+            SelectedContent = content;
             SelectedContent.downloadedFilePath = filePath;
             playMembers.filePath = filePath;
             if (extension != StringResources.hlm(4483))
