@@ -198,6 +198,7 @@ namespace CbfsMemDrive {
                 return 0;
             }
             Thread.BeginThreadAffinity();
+            try {
             switch (id) {
                 case 500:
                 {
@@ -405,7 +406,13 @@ namespace CbfsMemDrive {
                     break;
                 }
             }
-            Thread.EndThreadAffinity();
+            } catch (CbfsException ex) {
+                ob.ReportException(ex);
+            } catch (Exception ex) {
+                ob.ReportException(new CbfsException(-1, ex.Message));
+            } finally {
+                Thread.EndThreadAffinity();
+            }
             return (int)ob.GetEventErrorCode(ob.nativeHandle);
         }
 
