@@ -159,6 +159,7 @@ namespace CbfsMemDrive {
             // pair must stay balanced, so any new early return placed after this line needs a
             // matching EndThreadAffinity.
             System.Threading.Thread.BeginThreadAffinity();
+            try {
             switch (eventId) {
                 // Stream read. lengths[1] holds the requested byte count on entry and is
                 // overwritten with the count that Read returned.
@@ -188,7 +189,7 @@ namespace CbfsMemDrive {
                     var stream = owner.ResolveStream(args[0]);
                     var position = Marshal.ReadInt64(args[1]);
                     var origin = (System.IO.SeekOrigin)System.Runtime.InteropServices.Marshal.ReadInt32(args[2]);
-                    Marshal.WriteIntPtr(args[1], (IntPtr)stream.Seek(position, origin));
+                    Marshal.WriteInt64(args[1], stream.Seek(position, origin));
                     break;
                 }
 
@@ -435,7 +436,13 @@ namespace CbfsMemDrive {
                     break;
                 }
             }
+            } catch (CbfsException e) {
+                owner.SetEventError(e);
+            } catch (Exception e) {
+                SetEventErrorAndCode(owner.nativeHandle, e.HResult, e.Message);
+            } finally {
             System.Threading.Thread.EndThreadAffinity();
+            }
             return owner.GetEventErrorCode(owner.nativeHandle);
         }
 
