@@ -255,6 +255,7 @@ namespace CbfsMemDrive {
 			System.Int32 errorCode;
 			System.String description;
 			System.Int64[] diskSize;
+			try {
 			switch (eventId) {
 			// sizes[1] holds the requested count on entry and the count actually read on exit. The
 			// whole buffer is copied out: with 4096 requested and 100 read, sizes[1] becomes 100
@@ -352,7 +353,13 @@ namespace CbfsMemDrive {
 			case 505:
 				break;
 			}
-			System.Threading.Thread.EndThreadAffinity();
+			} catch (CbfsException ex) {
+				core.SetEventError(ex);
+			} catch (System.Exception ex) {
+				core.SetEventError(new CbfsException(-1, ex.Message));
+			} finally {
+				System.Threading.Thread.EndThreadAffinity();
+			}
 			// Read after the sink has run, so a code set through SetEventError inside a handler is
 			// what the engine receives.
 			return core.GetEventErrorCode(core.handle);
