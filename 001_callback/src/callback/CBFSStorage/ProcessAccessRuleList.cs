@@ -147,7 +147,7 @@ namespace callback.CBFSStorage {
       // carried over.
       CbfsMemDrive.NativeObjectList res = new CbfsMemDrive.NativeObjectList();
       for (int i = 0; i < (int)this.Count; i++) {
-        res.Add((ProcessAccessRule)this[i].Clone());
+        res.Add(UnwrapHelper((ProcessAccessRule)this[i].Clone()));
       }
       return new ProcessAccessRuleList(res, readOnly);
     }
