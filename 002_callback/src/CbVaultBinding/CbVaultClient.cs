@@ -311,7 +311,8 @@ namespace CbVaultBinding
           myobj = IntPtr.Zero;
           // Freeing the handle makes the pointer that native code holds invalid. No callbacks may
           // arrive after this point.
-          handle.Free();
+          if (handle.IsAllocated)
+            handle.Free();
         }
       }
       closed = true;
@@ -350,6 +351,7 @@ namespace CbVaultBinding
       // The events may call back into native code, so the managed thread stays pinned to its OS
       // thread for the duration of the handler.
       Thread.BeginThreadAffinity();
+      try {
       switch (eventId) {
         case 500: { // stream read
           Stream strmStreamRW = thisObject.GetStreamByHandle(args[0]);
@@ -484,7 +486,11 @@ namespace CbVaultBinding
           break;
         }
       }
-      Thread.EndThreadAffinity();
+      } catch {
+        return -1;
+      } finally {
+        Thread.EndThreadAffinity();
+      }
       // The handler's outcome goes back to native code as the event error code. That code is set
       // through SetEventError, and 0 means success.
       return thisObject.EventErrorCodeOf(thisObject.myobj);
