@@ -190,7 +190,7 @@ namespace CBFS_Storage
 							CheckCB();
 
 							//	Open an storage via callback			
-							OpenCB(fileName);
+							OpenCB(fileName, openReadOnly);
         }
         
         
@@ -1895,6 +1895,8 @@ namespace CBFS_Storage
 		//	Main logic method
 		protected void PreOpen()
         {
+			if(m_This == IntPtr.Zero)
+				CreateHash();
         }
 
         /// <summary>
@@ -1905,6 +1907,8 @@ namespace CBFS_Storage
         {
 			m_Storage= storageHandle;
             m_Active= true;
+			try
+			{
 		
 			// A maximum size is pushed only to a newly created storage. For an existing file the
 			// stored value is read back by GetSizes at the end.
@@ -1965,6 +1969,12 @@ namespace CBFS_Storage
 			ulong fixedSize = 0, size = 0;
 			// Also updates m_FixedSize and m_MaxSize from the open storage.
 			CheckStorageResult(SolFSImport.Storage6GetSizes(m_Storage, out m_FixedSize, out fixedSize, out size, out m_MaxSize));
+			}
+			catch
+			{
+				try { Close(); } catch { }
+				throw;
+			}
 		}
 
 		protected void Create(string fileName, bool overwrite, uint pageSize, string logo)
@@ -2104,7 +2114,7 @@ namespace CBFS_Storage
 					}
 					else
 					{
-						OpenCB(m_FileName);
+						OpenCB(m_FileName, m_ReadOnly);
 					}
 				}
 				else
@@ -2258,7 +2268,7 @@ namespace CBFS_Storage
 			CheckClosed();
 			CheckNotActive();
 
-			CheckAndRepair(m_FileName, m_PageSize, 0, m_StoragePassword);
+			CheckAndRepair(m_FileName, m_PageSize, (uint)Flags, m_StoragePassword);
 		}
 
 		/// <summary>
