@@ -34,9 +34,9 @@ namespace ObroZa.Converters
                     break;
                 }
 
-                // Text that is not a whole number, e.g. "5.5" or "abc", throws here rather than
-                // giving false; "0" and negative values give false.
-                if (int.Parse(value.ToString()) >= 1)
+                // Text that is not a whole number, e.g. "5.5" or "abc", gives false;
+                // "0" and negative values give false.
+                if (int.TryParse(value.ToString(), out int height) && height >= 1)
                 {
                     isHeight = true;
                     break;
