@@ -152,8 +152,8 @@ namespace ObroZa.CustomControls
             else
             {
                 // The lambda reads the field when it runs, so a Cleanup that happens first can
-                // leave it null at that point.
-                MainThread.BeginInvokeOnMainThread(() => action(data));
+                // leave it null at that point, and the message is then dropped.
+                MainThread.BeginInvokeOnMainThread(() => action?.Invoke(data));
             }
         }
         #endregion
