@@ -153,7 +153,7 @@ namespace ObroZa.CustomControls
             {
                 // The lambda reads the field when it runs, so a Cleanup that happens first can
                 // leave it null at that point.
-                MainThread.BeginInvokeOnMainThread(() => action(data));
+                MainThread.BeginInvokeOnMainThread(() => action?.Invoke(data));
             }
         }
         #endregion
