@@ -55,19 +55,18 @@ namespace ObroZa.Models
         public int ExamAttemptTeacherId { get; set; }
         
         /// <summary>
-        /// Typed float, unlike the string Comment on ExamAttempts, so a text value in the JSON will
-        /// not bind to it.
+        /// Typed string, like the Comment on ExamAttempts, so a text value in the JSON binds to it.
         /// </summary>
-        public float ExamAttemptComment { get; set; }
+        public string ExamAttemptComment { get; set; }
         
         public int ExamAttemptDurationRemainedInSeconds { get; set; }
         
         /// <summary>
-        /// Typed int, unlike the string StudentSheet and TeacherSheet on ExamAttempts.
+        /// Typed string, like the StudentSheet and TeacherSheet on ExamAttempts.
         /// </summary>
-        public int ExamAttemptStudentSheet { get; set; }
+        public string ExamAttemptStudentSheet { get; set; }
         
-        public int ExamAttemptTeacherSheet { get; set; }
+        public string ExamAttemptTeacherSheet { get; set; }
         
         public string ExamAttemptComments { get; set; }
         
