@@ -45,8 +45,7 @@ namespace ObroZa.PageModels
         }
 
         /// <summary>
-        /// Android calls Process.Start with the URL and skips Browser.OpenAsync; every other
-        /// platform opens the system preferred browser and returns.
+        /// Every platform opens the forgot-password page in the system preferred browser.
         /// </summary>
         public Command TapCommand => new Command(async () =>
         {
@@ -55,7 +54,7 @@ namespace ObroZa.PageModels
                 await Browser.OpenAsync("https://portal.example/forgot-password", BrowserLaunchMode.SystemPreferred);
                 return;
             }
-            System.Diagnostics.Process.Start("https://portal.example/forgot-password");
+            await Browser.OpenAsync("https://portal.example/forgot-password", BrowserLaunchMode.SystemPreferred);
         });
         /// <summary>
         /// Sends the typed e-mail to the identity service's forgot-password route; as with a
