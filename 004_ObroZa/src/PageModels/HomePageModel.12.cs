@@ -32,11 +32,9 @@ namespace ObroZa.PageModels
                 if (lastUpdateDate > now)
                     await CoreMethods.DisplayAlert(SafetyAlert.Title, SafetyAlert.Description, AppResources.Ok);
 
-                var timeSpan = now - lastUpdateDate;
-
-                // Either six hours since the last update or a live connection triggers the
-                // refresh, e.g. a 2-hour gap while online still refreshes.
-                if (timeSpan.TotalHours >= 6 || NetworkChecks.IsConnected())
+                // A live connection triggers the refresh, whatever the time since the last update;
+                // offline nothing is sent.
+                if (NetworkChecks.IsConnected())
                 {
                     var productos = new List<Product>();
                     productos = await localProductService.GetProducts(ProductQueries.GetProductFilter(this));
