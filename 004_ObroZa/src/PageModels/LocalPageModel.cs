@@ -243,8 +243,9 @@ namespace ObroZa.PageModels
                     }
 
                     path = Path.Combine(folderPath, pickedFile.FileName);
-                    // A same-named file already in the cache folder is reused and not copied
-                    // again, so a newer picked file with that name does not replace it.
+                    // A same-named file already in the cache folder is removed first, so the
+                    // newly picked file always replaces it.
+                    File.Delete(path);
                     if (!File.Exists(path))
                     {
                         using (var fileStream = File.Create(path))
