@@ -22,6 +22,8 @@ namespace Xamarin.Essentials
 
     public static class Launcher
     {
+        public static Task OpenAsync(string uri) => Browser.OpenAsync(uri);
+
         /// <summary>False when nothing takes links.</summary>
         public static Task<bool> TryOpenAsync(Uri uri)
         {

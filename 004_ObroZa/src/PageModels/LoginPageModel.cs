@@ -235,15 +235,15 @@ namespace ObroZa.PageModels
             {
                 return new Command(async () =>
                 {
-                    // On non-Android platforms the listing opens through Xamarin.Essentials; on
-                    // Android it goes through Process.Start with the same address.
+                    // On non-Android platforms the listing opens through the Essentials browser; on
+                    // Android it goes through the Essentials launcher with the same address.
                     if (Device.RuntimePlatform != "Android")
                     {
                         await Browser.OpenAsync("https://play.google.com/store/apps/details?id=com.zendalio.ObroZa");
                     }
                     else
                     {
-                        Process.Start("https://play.google.com/store/apps/details?id=com.zendalio.ObroZa");
+                        await Launcher.OpenAsync("https://play.google.com/store/apps/details?id=com.zendalio.ObroZa");
                     }
                 });
             }
