@@ -10,6 +10,9 @@ namespace FreshMvvm
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
+        /// <summary>Raised when this page model's page is popped off its navigation container.</summary>
+        public event EventHandler PageWasPopped;
+
         public IPageModelCoreMethods CoreMethods { get; set; }
 
         public Page CurrentPage { get; set; }
@@ -31,6 +34,8 @@ namespace FreshMvvm
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
+
+        internal void RaisePageWasPopped() => PageWasPopped?.Invoke(this, EventArgs.Empty);
 
         internal void WirePage(Page page)
         {

@@ -19,14 +19,29 @@ namespace FreshMvvm
         {
             if (navigationContainerName != null)
                 FreshIOC.Container.RegisterNavigation(navigationContainerName, this);
+            Popped += (sender, e) => RaisePageWasPopped(e.Page);
+        }
+
+        static void RaisePageWasPopped(Page page) => (page.BindingContext as FreshBasePageModel)?.RaisePageWasPopped();
+
+        /// <summary>A modal container's pages are popped with it, however the modal page goes.</summary>
+        void OnModalPopped(object sender, ModalPoppedEventArgs e)
+        {
+            if (e.Modal != this)
+                return;
+            Application.Current.ModalPopped -= OnModalPopped;
+            foreach (var page in Navigation.NavigationStack)
+                RaisePageWasPopped(page);
         }
 
         /// <summary>A modal page comes in a container of its own, so that it can push further pages.</summary>
         public Task PushPage(Page page, bool modal, bool animate)
         {
-            return modal
-                ? Application.Current.MainPage.Navigation.PushModalAsync(new FreshNavigationContainer(page, null), animate)
-                : Navigation.PushAsync(page, animate);
+            if (!modal)
+                return Navigation.PushAsync(page, animate);
+            var container = new FreshNavigationContainer(page, null);
+            Application.Current.ModalPopped += container.OnModalPopped;
+            return Application.Current.MainPage.Navigation.PushModalAsync(container, animate);
         }
 
         public Task PopPage(bool modal, bool animate)

@@ -2,6 +2,7 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using System.Windows;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Timers;
 using FreshMvvm;
@@ -29,6 +30,8 @@ namespace ObroZa.PageModels
             }
         }
 
+        private readonly CancellationTokenSource serverCts = new CancellationTokenSource();
+
         private PlayMembers playMember;
         public PlayMembers PlayMember
         {
@@ -54,17 +57,18 @@ namespace ObroZa.PageModels
 
             var url = PlayMember.filePath;
 
-           // The server runs in the background and nothing awaits or stops it, so each Init starts
-           // another listener on the same port.
+           // The server runs in the background and is stopped when this page is popped, which
+           // frees the port for the next listener.
+           PageWasPopped += (sender, e) => serverCts.Cancel();
            _ = Task.Factory.StartNew(async () =>
              {
-                 // Port 9951 here must match the port in SourceUrl; the listener binds all
-                 // interfaces, and the server is disposed only when RunAsync returns.
-                 using var server = new WebServer(HttpListenerMode.EmbedIO, "http://*:9951/");
+                 // Port 9951 here must match the port in SourceUrl; the listener binds localhost
+                 // only, and the server is disposed only when RunAsync returns.
+                 using var server = new WebServer(HttpListenerMode.EmbedIO, "http://localhost:9951/");
 
                  server.WithModule(new WelsatroIndexMp4Module("/", url));
 
-                 await server.RunAsync();
+                 await server.RunAsync(serverCts.Token);
 
              });
 
