@@ -299,9 +299,9 @@ namespace ObroZa.PageModels
                     else
                         count = buffersize;
 
-                    // The amount that Read returns is not checked; the loop ends only when the
+                    // Only the amount that Read returns is written; the loop ends only when the
                     // stream Position reaches its Length.
-                    documentStream.Read(buffer, 0, (int) count);
+                    count = documentStream.Read(buffer, 0, (int) count);
                     fileStream.Write(buffer, 0, (int) count);
                     counttotal += count;
                 }
