@@ -19,5 +19,8 @@ namespace Microsoft.AppCenter.Analytics
 
 namespace Microsoft.AppCenter.Crashes
 {
-    public class Crashes { }
+    public class Crashes
+    {
+        public static void TrackError(Exception exception) { }
+    }
 }

@@ -79,6 +79,8 @@ namespace ObroZa.PageModels
         private readonly IWebService webOperation;
         private readonly ISettingsService _settingsService;
         private readonly BCCrypt bCCrypt;
+        private bool _pageHidden;
+        private bool _timerPaused;
 
         public PlayDashVideoByWebPlayerPageModel(ISettingsService settingsService)
         {           
@@ -121,9 +123,9 @@ namespace ObroZa.PageModels
 
                 SourceUrl = _url;
 
-                // The check runs every 10 seconds on the UI thread for as long as it returns true.
-                // Returning false stops the timer for good, and a second Init would start a second
-                // timer.
+                // The check runs every 10 seconds on the UI thread while the page is shown, and
+                // resumes when it appears again. A stop on a detected threat is final, and a second
+                // Init would start a second timer.
                 Device.StartTimer(TimeSpan.FromSeconds(10), RefreshTokenLoopTimer);
 
                 // Logging runs in the background without being awaited, so page setup never waits
@@ -140,10 +142,28 @@ namespace ObroZa.PageModels
             // An empty argument is passed to SetSecure each time the page appears, not only on the
             // first load.
             deviceOperation.SetSecure(string.Empty);
+            _pageHidden = false;
+            if (_timerPaused)
+            {
+                _timerPaused = false;
+                Device.StartTimer(TimeSpan.FromSeconds(10), RefreshTokenLoopTimer);
+            }
+        }
+
+        protected override void ViewIsDisappearing(object sender, EventArgs e)
+        {
+            base.ViewIsDisappearing(sender, e);
+            _pageHidden = true;
         }
 
         private bool RefreshTokenLoopTimer()
         {
+            if (_pageHidden)
+            {
+                _timerPaused = true;
+                return false;
+            }
+
             if (CurrentProduct != null)
             {
                 // Any count above 1 stops playback. A count of 0 or 1 lets playback continue.
@@ -302,6 +322,8 @@ namespace ObroZa.PageModels
         }
         private async void Reconnect()
         {
+            try
+            {
             var encryptedToken = "";
             var encryptedDisplayName = "";
             var encryptedStreamId = "";
@@ -386,6 +408,12 @@ namespace ObroZa.PageModels
 
                     await InsertLogs(4);
                 }
+            }
+            }
+            catch (Exception ex)
+            {
+                Crashes.TrackError(ex);
+                await CoreMethods.DisplayAlert(InitialData.ProductName, InitialData.ErrorPlayer, InitialData.ErrorOk);
             }
         }
         private string GenerateJwtToken(string secret)
