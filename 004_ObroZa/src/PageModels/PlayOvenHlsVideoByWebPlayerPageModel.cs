@@ -126,6 +126,7 @@ namespace ObroZa.PageModels
     readonly IWebService webService;
     readonly ISettingsService settingsService;
     readonly BCCrypt bcCrypt;
+    int timerGeneration;
 
     public PlayOvenHlsVideoByWebPlayerPageModel(ISettingsService settingsService)
     {
@@ -203,9 +204,9 @@ namespace ObroZa.PageModels
         CurrentProduct = ProductMapper.ToProduct(playMmebers);
         ProductRetrive = ProductRetriveMapper.ToProductRetrive(playMmebers);
         SourceUrl = BuildSourceUrl();
-        // This runs every 10 seconds for as long as StartTimer returns true. Returning false stops
-        // the timer for good, and the next Init starts a new one.
-        Device.StartTimer(TimeSpan.FromSeconds(10), StartTimer);
+        // This runs every 10 seconds for as long as StartTimer returns true and the page is shown.
+        // Returning false stops the timer for good, and the next Init starts a new one.
+        StartPlaybackTimer();
         // The log is sent off the UI thread and not awaited, so the page shows without waiting for
         // the server.
         Task.Run(() => PostUserLog(2));
@@ -234,6 +235,12 @@ namespace ObroZa.PageModels
     string GetDecryptionKey()
     {
       return "YOUR_DECRYPTION_KEY";
+    }
+
+    void StartPlaybackTimer()
+    {
+      var generation = ++timerGeneration;
+      Device.StartTimer(TimeSpan.FromSeconds(10), () => generation == timerGeneration && StartTimer());
     }
 
     bool StartTimer()
@@ -285,6 +292,10 @@ namespace ObroZa.PageModels
     {
       base.ViewIsAppearing(sender, e);
       deviceService.SetSecure("");
+      if (CurrentProduct != null)
+      {
+        StartPlaybackTimer();
+      }
     }
 
     protected override void ViewIsDisappearing(object sender, EventArgs e)
@@ -292,6 +303,7 @@ namespace ObroZa.PageModels
       // The address is cleared before the page goes away so the player stops streaming in the
       // background.
       SourceUrl = "";
+      timerGeneration++;
       base.ViewIsDisappearing(sender, e);
     }
 
