@@ -149,9 +149,17 @@ namespace ObroZa.PageModels
 
                 SourceUrl = string.Format("{0}/WebRTCPlayersList.html?video={1}&token={2}&autoplay=1&muted=0&displayName={3}&subscriberId={4}&subscriberCode={5}&controls=1&controlsBar=1&fullscreen=1&fullscreenButton=1&seekbar=0&pictureInPicture=1&floatingWindow=1&playerSelectButton=1&subscriberIdButton=1&stretchToFit=1&nativeVideoControl=0&keepSession=1&sessionRecovery=1", amsurl, streamId, token, displayName, serialKey, serialKey);
 
-                Device.StartTimer(TimeSpan.FromSeconds(10), CheckPlayback);
+                StartPlaybackCheck();
                 Task.Run(async () => await SaveUserLog(1));
             }
+        }
+
+        private int playbackCheckGeneration;
+
+        private void StartPlaybackCheck()
+        {
+            int generation = ++playbackCheckGeneration;
+            Device.StartTimer(TimeSpan.FromSeconds(10), () => generation == playbackCheckGeneration && CheckPlayback());
         }
 
         private bool CheckPlayback()
@@ -303,10 +311,15 @@ namespace ObroZa.PageModels
         protected override void ViewIsAppearing(object sender, EventArgs e)
         {
             _deviceService.SetSecure("");
+            if (CurrentProduct != null)
+            {
+                StartPlaybackCheck();
+            }
         }
 
         protected override void ViewIsDisappearing(object sender, EventArgs e)
         {
+            playbackCheckGeneration++;
             SourceUrl = "";
         }
 
@@ -336,6 +349,16 @@ namespace ObroZa.PageModels
             }
         }
 
-        public Command ReconnectCommand => new Command(async () => await LoadStream());
+        public Command ReconnectCommand => new Command(async () =>
+        {
+            try
+            {
+                await LoadStream();
+            }
+            catch (Exception)
+            {
+                await CoreMethods.DisplayAlert("注意!", $"与服务器主机连线失败，请联系客服解决此问题!", "确认");
+            }
+        });
     }
 }
