@@ -98,7 +98,7 @@ namespace ObroZa.PageModels
 
             var config = new AmazonS3Config
             {
-                ServiceURL = setting.S3Provider
+                ServiceURL = setting.Endpoint
             };
                 
             IAmazonS3 s3Client = new AmazonS3Client(setting.AccessKey, setting.AccessSecret, config);
