@@ -71,6 +71,7 @@ namespace ObroZa.PageModels
             // Single throws if no entry, or more than one, has an Index equal to the stored player
             // type, so the stored value must match exactly one enum entry.
             SelectedPlayerType = EPlayerTypes.Single(a => a.Index == _settingsService.PlayerType);
+            ForceCloudRefresh = _settingsService.ForceCloudRefresh;
         }
 
 
