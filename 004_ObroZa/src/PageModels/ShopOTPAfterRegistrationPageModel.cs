@@ -82,6 +82,8 @@ namespace ObroZa.PageModels
                 aTimer.Interval = 1000;
                 aTimer.Elapsed += OnTimedEvent;
                 aTimer.Enabled = true;
+                // Leaving the page ends the countdown, so it cannot pop another page later.
+                PageWasPopped += (sender, e) => aTimer.Dispose();
                 // This count is in seconds, so 120 gives the two-minute window. It is set right
                 // after the timer starts, which is before the first tick one second later.
                 countDown = 120;
@@ -188,8 +190,10 @@ namespace ObroZa.PageModels
                     NopApi_SubmitSMSCodeVerificationResponse = await nopAuthService.NopApi_SubmitSMSCodeVerification(nopApi_SubmitSMSCodeVerificationRequest);
                     // Any response that is not explicitly successful is shown as a generic error,
                     // and the customer can enter the code again.
-                    if (NopApi_SubmitSMSCodeVerificationResponse.IsSuccess == true)
+                    if (NopApi_SubmitSMSCodeVerificationResponse?.IsSuccess == true)
                     {
+                        aTimer?.Stop();
+                        aTimer?.Dispose();
                         // The customer ids are saved before the stacks are switched, so the main
                         // screens can read them.
                         _settingsService.NopCustomerId = NopApi_RegisterResponse.CustomerID;
