@@ -175,7 +175,7 @@ namespace ObroZa.PageModels
                 #endregion
 
                 #region Sync UserData From Nop to Serenity
-                if (SignInResponse?.ResponseException == null && String.IsNullOrEmpty(SignInResponse.ResponseException) )
+                if (SignInResponse != null && SignInResponse.ResponseException == null && String.IsNullOrEmpty(SignInResponse.ResponseException) )
                 {
                     //Save Guid and Nopcommerce Customer Id
                     _settingsService.NopCustomerId = ConfirmedCustomerPhoneData.CustomerId;
@@ -209,6 +209,8 @@ namespace ObroZa.PageModels
                     }
                     // Replaces the sign-in stack with the main stack once the code has been
                     // accepted.
+                    timer?.Dispose();
+                    timer = null;
                     _navigationService.SwitchNavigation(ENavigationStacks.Main, this);
                     data = null;
                 }
@@ -219,8 +221,21 @@ namespace ObroZa.PageModels
                 }
                 #endregion
             }
+            protected override void ViewIsAppearing(object sender, EventArgs e)
+            {
+                base.ViewIsAppearing(sender, e);
+                if (timer != null && _sec > 0)
+                    timer.Start();
+            }
+            protected override void ViewIsDisappearing(object sender, EventArgs e)
+            {
+                base.ViewIsDisappearing(sender, e);
+                timer?.Stop();
+            }
             private async void BackButtonPressed()
             {
+                timer?.Dispose();
+                timer = null;
                 // Pops this page without animation; the second argument marks it as modal.
                 await CoreMethods.PopPageModel(false, true);
             }
