@@ -57,14 +57,15 @@ public sealed class ShopAccountTests : IClassFixture<ServerFixture>, IDisposable
     {
         Send("open ShopLoginPageModel", "tap Register");
         var taken = Send("type Email maria@example.com", "type Phone 3007770000", "type Password p1", "type ConfirmPassword p1", "tap Register");
-        Send("tap Register", "type FirstName Ana", "type LastName Ruiz", "type Email ana@example.com", "type Phone 3009876543",
+        Send("answer OK", "type FirstName Ana", "type LastName Ruiz", "type Email ana@example.com", "type Phone 3009876543",
             "type Password ana-pass-2", "type ConfirmPassword ana-pass-2", "tap Register");
 
         var confirmed = Send("type Code " + CodeFor("3009876543"), "tap Verify");
         var signedIn = Send("open ShopLoginPageModel", "type Username ana@example.com", "type Password ana-pass-2", "tap Sign in");
         var notMade = Send("open ShopLoginPageModel", "type Username 3007770000", "type Password p1", "tap Sign in");
 
-        Assert.StartsWith("== ShopLoginPage ==", Top(taken));
+        Assert.Contains("alert: Error: ", taken);
+        Assert.StartsWith("== ShopRegisterPage ==", Top(taken));
         Assert.Contains("alert: Sign in: No such customer [OK]", notMade);
         Assert.Contains("tabs: [Our Services] | Activation", confirmed);
         Assert.Contains(MainTabs, signedIn);

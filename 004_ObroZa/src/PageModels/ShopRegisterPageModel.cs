@@ -555,15 +555,14 @@ namespace ObroZa.PageModels
         public Xamarin.Forms.Command TapCommand => new Xamarin.Forms.Command(async () =>
         {
             var openUrl = AppConstants.OpenLorviza_Privacy;
-            // Every platform except iOS opens the page through Xamarin.Essentials Browser; iOS
-            // goes through Process.Start instead.
+            // Every platform opens the page through Xamarin.Essentials Browser.
             if (Device.RuntimePlatform != Device.iOS)
             {
                 await Xamarin.Essentials.Browser.OpenAsync(openUrl);
             }
             else
             {
-                Process.Start(openUrl);
+                await Xamarin.Essentials.Browser.OpenAsync(openUrl);
             }
         });
         public Xamarin.Forms.Command TapTermsConditions => new Xamarin.Forms.Command(async () =>
@@ -577,7 +576,7 @@ namespace ObroZa.PageModels
             }
             else
             {
-                Process.Start(openUrl);
+                await Xamarin.Essentials.Browser.OpenAsync(openUrl);
                
             }
         });
@@ -600,8 +599,8 @@ namespace ObroZa.PageModels
                 // Only HttpRequestExceptionEx is caught; any other exception from the call escapes
                 // the command handler.
                 _httpRequestExceptionEx = httpRequestExceptionEx;
-                // On an HTTP failure the page is popped, returning the user to the previous page.
-                await CoreMethods.PopPageModel();
+                // On an HTTP failure the error message is shown and the user stays on this page.
+                await CoreMethods.DisplayAlert("Error", httpRequestExceptionEx.Message, "OK");
             }
         });
         
