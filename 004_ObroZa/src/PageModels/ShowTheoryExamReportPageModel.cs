@@ -169,7 +169,7 @@ namespace ObroZa.PageModels
                 // Walks every attempt and stops at the first one that is neither CANCELLED nor
                 // EXPIRED. Any such attempt ends the method before the questions are listed, so
                 // questions appear only when every attempt is CANCELLED. A null ExamAttempt throws
-                // here and the exception is swallowed below.
+                // here and the exception is reported to the user below.
                 foreach (var item in TheoryExams.ExamAttempts)
                 {
                     // A CANCELLED attempt is what marks the exam as completed for this page. The
@@ -203,7 +203,7 @@ namespace ObroZa.PageModels
                 if (activeProductAndContent.ActiveContent.IsExamCompleted)
                 {
                     // The questions always come from the first attempt, whatever its status. An
-                    // empty attempt list throws here and is silently caught.
+                    // empty attempt list throws here and is reported by the catch below.
                     Questions = TheoryExams.ExamAttempts[0].ExamAttemptQuestions;
                     // Index numbering starts at 1 for display. Three questions get 1, 2 and 3. The
                     // objects in the list are changed in place.
@@ -222,7 +222,7 @@ namespace ObroZa.PageModels
             }
             catch (Exception E)
             {
-
+                await CoreMethods.DisplayAlert(ResourceLanguage.AlertExam, ResourceLanguage.Error + E.Message, ResourceLanguage.BtnOk);
             }
 
 
@@ -265,9 +265,9 @@ namespace ObroZa.PageModels
                     string fileName = Path.GetFileName(uri.LocalPath);
                     string folder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
                     string localPath = Path.Combine(folder, fileName);
-                    // The download is synchronous and blocks the calling thread until the file is
-                    // written. An existing file with the same name is replaced.
-                    c.DownloadFile(uri, localPath);
+                    // The download is awaited, so the calling thread is not blocked while the file
+                    // is written. An existing file with the same name is replaced.
+                    await c.DownloadFileTaskAsync(uri, localPath);
                     DependencyService.Get<IPdfService>().OpenPdfViewer(localPath);
                 }
                 catch (Exception e)
