@@ -111,18 +111,16 @@ namespace ObroZa.PageModels
         public Command SearchContentCommand => new Command(SearchButtonAction);
         private void SearchButtonAction()
         {
-            // A null or empty term leaves the shown list as it is. The ContentTags setter returns
-            // early when given the same instance.
+            // A null or empty term shows the full list again.
             if (string.IsNullOrEmpty(SearchedTag)) {
 
-                ContentTags = ContentTags;
+                ContentTags = ContentTagsList;
                 return;
             }
 
             // Matching uses each tag's ToString text, lowercased on both sides, so case is
-            // ignored. Each search filters the list currently shown, so a later term only narrows
-            // what the previous one left.
-            ContentTags = contentTags.Where(o => o.ToString().ToLower().Contains(SearchedTag.ToLower())).ToList();
+            // ignored. Each search filters the full list, ContentTagsList.
+            ContentTags = ContentTagsList.Where(o => o.ToString().ToLower().Contains(SearchedTag.ToLower())).ToList();
         }
     }
 }
