@@ -522,14 +522,15 @@ namespace ObroZa.PageModels
             }
             WebClient client = new WebClient();
 
-            // DownloadFile is given this folder path as the target file, and fileName from the
-            // next line is computed but not used in the path.
+            // The paper is saved in this folder under the file name taken from the URL.
             string folderpath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SubmittedPapers");
             string fileName = Path.GetFileName(new Uri(submittedUrl).LocalPath);
+            string filePath = Path.Combine(folderpath, fileName);
             try
             {
-                client.DownloadFile(new Uri(submittedUrl), folderpath);
-                DependencyService.Get<IPdfService>().OpenPdfViewer(folderpath);
+                Directory.CreateDirectory(folderpath);
+                client.DownloadFile(new Uri(submittedUrl), filePath);
+                DependencyService.Get<IPdfService>().OpenPdfViewer(filePath);
             }
             catch (Exception e)
             {
