@@ -308,7 +308,7 @@ namespace ObroZa.PageModels
 					{
 						bytesDealt = 1048576L;
 					}
-					sourceStream.Read(buffer, 0, (int)bytesDealt);
+					bytesDealt = sourceStream.Read(buffer, 0, (int)bytesDealt);
 					iRemovedMSG2.Write(buffer, 0, (int)bytesDealt);
 					totalBytes += bytesDealt;
 				}
