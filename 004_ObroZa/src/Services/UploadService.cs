@@ -113,9 +113,9 @@ namespace ObroZa.Services
                 
                 await fileTransferUtility.UploadAsync(fileTransferUtilityRequest);
                 
-                // The template gets BucketName as {0} and KeyName as {1}. Escaping then encodes
+                // The template gets BucketName as {0} and the object key as {1}. Escaping then encodes
                 // characters such as spaces so the result can be used as an address.
-                response = string.Format(uploadUrl, BucketName, KeyName);
+                response = string.Format(uploadUrl, BucketName, KeyName + KeyValue);
                 response = Uri.EscapeUriString(response);
                 
             }
