@@ -36,7 +36,7 @@ namespace ObroZa.Utilities
             var randomProvider = new SecureRandom();
             value = new byte[16];
             randomProvider.NextBytes(value);
-            result = Encoding.UTF8.GetString(value, 0, value.Length);
+            result = System.Convert.ToBase64String(value, 0, value.Length);
             return result;
         }
     }
