@@ -117,9 +117,9 @@ namespace ObroZa.WPF
         {
             try
             {
-                // Location is allowed only for this exact local page; all other requests are
-                // denied.
-                if (args.PermissionKind == CoreWebView2PermissionKind.Geolocation && Element != null && Element.Uri == "ms-appx-web:///AppXLessContent/location.html")
+                // Location is allowed only while this exact local page is shown; all other requests
+                // are denied.
+                if (args.PermissionKind == CoreWebView2PermissionKind.Geolocation && Element != null && Element.Uri == "ms-appx-web:///AppXLessContent/location.html" && Control.CoreWebView2.Source == Element.Uri)
                 {
                     args.State = CoreWebView2PermissionState.Allow;
                 }
