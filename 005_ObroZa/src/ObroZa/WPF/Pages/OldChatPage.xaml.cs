@@ -188,6 +188,7 @@ namespace ObroZa.WPF.Pages
             }
             catch (Exception)
             {
+                MessageBox.Show("Unable to open live chat. Please try again later.", "Error");
             }
         }
 
