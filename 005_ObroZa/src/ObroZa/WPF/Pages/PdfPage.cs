@@ -103,6 +103,7 @@ namespace ObroZa.WPF.Pages
             w = new DeviceService();
 
             InitializeComponent();
+            dispatcherTimer_Tick(this, EventArgs.Empty);
         }
 
         /// <summary>
