@@ -63,13 +63,21 @@ namespace ObroZa.WPF.Pages
 
         /// <summary>
         /// Runs on every Loaded event, fetching the list with the stored access token and user id;
-        /// an exception here is not caught, since the handler is async void.
+        /// a failed request is caught and reported here, since the handler is async void.
         /// </summary>
         private async void TaggingListPage_Loaded(object sender, RoutedEventArgs e)
         {
             // ListTag must return before the assignment, so the list view stays empty until the
             // service answers.
-            ContentTags = await _productService.ListTag(settings.AuthAccessToken, settings.UserId);
+            try
+            {
+                ContentTags = await _productService.ListTag(settings.AuthAccessToken, settings.UserId);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message);
+                return;
+            }
             // Both properties end up referring to the same list instance, so a change through one
             // is seen through the other.
             ContentTagsList = ContentTags;
