@@ -217,7 +217,7 @@ namespace ObroZa.WPF.Pages
             if (vm != null) vm.TotalInMinutesCompleted = AppSettings.PlaylistDurationHHmmss;
             MediaPlaying = false;
             MediaEnded = true;
-            OnPlayerEndedAsync();
+            Application.Current.Dispatcher.BeginInvoke(new Action(OnPlayerEndedAsync));
         }
         private void appliedMedia_Opening(object? sender, EventArgs e)
         {
