@@ -201,6 +201,8 @@ namespace ObroZa.WPF.Pages
 
 
             _mp.Stop();
+            PlayButton.Visibility = Visibility.Visible;
+            PauseButton.Visibility = Visibility.Collapsed;
             ViewModel.PlayButtonText = "Play";
         }
 
@@ -420,6 +422,8 @@ namespace ObroZa.WPF.Pages
 
 
             disptimer.Stop();
+            PlayButton.Visibility = Visibility.Visible;
+            PauseButton.Visibility = Visibility.Collapsed;
             ViewModel.PlayButtonText = "Play";
         }
 
@@ -450,7 +454,7 @@ namespace ObroZa.WPF.Pages
 
         private void _mp_PositionChanged(object? sender, MediaPlayerPositionChangedEventArgs e)
         {
-            Dispatcher.Invoke(() =>
+            Dispatcher.InvokeAsync(() =>
             {
                 // The progress bar works in milliseconds. Maximum is refreshed on each position
                 // change because Length can still be 0 early in playback.
