@@ -118,9 +118,8 @@ namespace ObroZa.WPF.Services
         }
 
         /// <summary>
-        /// Slot 1 of the storage comments holds the library number. When that number is present, it
-        /// is written back through SetLibVer, so a container opened read-only relies on the vault
-        /// accepting that write.
+        /// Slot 1 of the storage comments holds the library number. When that number is present and
+        /// the container is not opened read-only, it is written back through SetLibVer.
         /// </summary>
         public void Open(string filePath, string key, bool readOnly = false)
 		{
@@ -138,7 +137,8 @@ namespace ObroZa.WPF.Services
                     // int.Parse throws if LibNumber is not numeric, and the exception leaves the
                     // vault already open.
                     int ver = int.Parse((string)j["LibNumber"]);
-                    this.SetLibVer(ver);
+                    if (!readOnly)
+                        this.SetLibVer(ver);
                 }
             }
         }
