@@ -216,14 +216,14 @@ namespace Syncfusion.ListView.XForms.WPF
 
             if (this.ListView.Orientation == Orientation.Vertical)
             {
-                this.ScrollView.ScrollToVerticalOffset(verticalOffset - e_delta);
+                this.ScrollView.ScrollToVerticalOffset(verticalOffset);
             }
             else
             {
-                this.ScrollView.ScrollToHorizontalOffset(verticalOffset - e_delta);
+                this.ScrollView.ScrollToHorizontalOffset(verticalOffset);
             }
             
-            // Records the clamped target, not the value passed to the viewer, as where this scroll
+            // Records the clamped target, the value passed to the viewer, as where this scroll
             // ends.
             this.ExtendedScrollView.ScrollEndPosition = verticalOffset;
 
@@ -340,9 +340,9 @@ namespace Syncfusion.ListView.XForms.WPF
             // the LayoutUpdated event will be invoked.
             if (!this.ListView.IsNativeScrollViewLoaded && this.ListView.IsViewLoaded)
             {
-                // The event is raised from a thread-pool thread, so its handlers run off the UI
+                // The event is queued on the viewer's dispatcher, so its handlers run on the UI
                 // thread.
-                await Task.Run(
+                await this.ScrollView.Dispatcher.InvokeAsync(
                   () =>
                     {
                         if (this.Element != null)
