@@ -233,11 +233,13 @@ namespace Syncfusion.ListView.XForms.WPF
 
         void WireEvents()
         {
+            UnWireEvents();
             Control.MouseLeftButtonDown += Control_MouseLeftButtonDown;
             Control.MouseLeftButtonUp += Control_MouseLeftButtonUp;
 
             // A new timer is created each time events are wired; 400 ms is the hold time for a
             // long press.
+            StopLongPressTimer();
             longPressTimer = new DispatcherTimer();
             longPressTimer.Interval = new TimeSpan(0, 0, 0, 0, 400);
         }
