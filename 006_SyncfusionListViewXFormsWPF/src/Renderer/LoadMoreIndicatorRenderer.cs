@@ -66,11 +66,10 @@ namespace Syncfusion.ListView.XForms.WPF.Renderer
                 return;
             }
 
-            // Any change to IsRunning keeps the indicator busy; it is never switched off from
-            // here.
+            // Any change to IsRunning is copied to the indicator's busy state.
             if (e.PropertyName == "IsRunning")
             {
-                this.progressRing.IsBusy = true;
+                this.progressRing.IsBusy = this.indicator.IsRunning;
             }
 
             if (e.PropertyName == "Color")
