@@ -222,7 +222,7 @@ namespace CbfsMemDrive {
                     Stream r = ob.GetStreamByHandle(*p1);
                     long offset = Marshal.ReadInt64(p1[1]);
                     System.IO.SeekOrigin origin = (System.IO.SeekOrigin)Marshal.ReadInt32(p1[2]);
-                    Marshal.WriteIntPtr(p1[1], (IntPtr)r.Seek(offset, origin));
+                    Marshal.WriteInt64(p1[1], r.Seek(offset, origin));
                     break;
                 }
                 case 503:

@@ -274,13 +274,13 @@ namespace CbfsMemDrive {
 				stream.Write(buffer, 0, buffer.Length);
 				*(sizes + 1) = buffer.Length;
 				break;
-			// args[1] points to a 64-bit offset on entry and receives the new position,
-			// pointer-sized, on exit. args[2] points to a 32-bit SeekOrigin value.
+			// args[1] points to a 64-bit offset on entry and receives the new position, also
+			// 64 bits, on exit. args[2] points to a 32-bit SeekOrigin value.
 			case 502:
 				stream = core.GetStreamByHandle(*args);
 				offset = System.Runtime.InteropServices.Marshal.ReadInt64(args[1]);
 				System.IO.SeekOrigin origin = (System.IO.SeekOrigin)System.Runtime.InteropServices.Marshal.ReadInt32(args[2]);
-				System.Runtime.InteropServices.Marshal.WriteIntPtr(args[1], (System.IntPtr)stream.Seek(offset, origin));
+				System.Runtime.InteropServices.Marshal.WriteInt64(args[1], stream.Seek(offset, origin));
 				break;
 			case 503:
 				stream = core.GetStreamByHandle(*args);

@@ -379,7 +379,7 @@ namespace CbVaultBinding
           // output. args[2] holds a SeekOrigin value.
           long offset = Marshal.ReadInt64(args[1]);
           SeekOrigin origin = (SeekOrigin)Marshal.ReadInt32(args[2]);
-          Marshal.WriteIntPtr(args[1], (IntPtr)(strmStreamRW.Seek(offset, origin)));
+          Marshal.WriteInt64(args[1], strmStreamRW.Seek(offset, origin));
           break;
         }
         case 503: { // stream flush
