@@ -169,7 +169,8 @@ namespace CbfsMemDrive {
                         DestroyNative(nativeHandle);
                     }
                     nativeHandle = IntPtr.Zero;
-                    selfHandle.Free();
+                    if (selfHandle.IsAllocated)
+                        selfHandle.Free();
                 }
             }
             disposed = true;

@@ -122,7 +122,7 @@ namespace CbfsMemDrive {
                     nativeHandle = IntPtr.Zero;
                     // Once the handle is freed, any later callback that still carries this context
                     // cannot resolve the instance.
-                    selfHandle.Free();
+                    if (selfHandle.IsAllocated) selfHandle.Free();
                 } finally {
                     if (lockTaken) System.Threading.Monitor.Exit(this);
                 }

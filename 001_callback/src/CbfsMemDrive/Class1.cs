@@ -205,7 +205,7 @@ namespace CbfsMemDrive {
 					// callbacks resolve their user data through that handle.
 					if (handle != System.IntPtr.Zero) DestroyNative(handle);
 					handle = System.IntPtr.Zero;
-					selfHandle.Free();
+					if (selfHandle.IsAllocated) selfHandle.Free();
 				} finally {
 					if (lockTaken) System.Threading.Monitor.Exit(this);
 				}

@@ -219,7 +219,7 @@ namespace CbfsMemDrive {
         if (hObj != IntPtr.Zero) CBFSStorage_CBMemDrive_Destroy(hObj);
         this.hObj = IntPtr.Zero;
 
-        hGC.Free();
+        if (hGC.IsAllocated) hGC.Free();
       } finally {
         if (lockTaken) System.Threading.Monitor.Exit(this);
       }
