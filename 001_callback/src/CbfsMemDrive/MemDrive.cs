@@ -257,13 +257,14 @@ namespace CbfsMemDrive {
       // stay paired.
       if (!(cppObj != null && cppObj.eventSink != null)) return 0;
       
-      // Affinity is begun here and ended only after the switch. An exception thrown by a handler
-      // skips EndThreadAffinity, because there is no finally block.
+      // Affinity is begun here and ended in the finally block. An exception thrown by a handler
+      // or a stream is reported to the engine as the event error, not thrown into native code.
       System.Threading.Thread.BeginThreadAffinity();
       
       Stream stream;
       byte[] array;
 
+      try {
       switch(id) {
         // Stream read. lpcbparam[1] is the requested byte count on entry and the count actually
         // read on exit.
@@ -374,8 +375,13 @@ namespace CbfsMemDrive {
       
         default: break;
       }
-      
-      System.Threading.Thread.EndThreadAffinity();
+      } catch (CbfsException ex) {
+        cppObj.SetError(ex);
+      } catch (Exception ex) {
+        cppObj.SetError(new CbfsException(-1, ex.Message));
+      } finally {
+        System.Threading.Thread.EndThreadAffinity();
+      }
             
       // Read after the handler has run, so an error set through SetError during the event is
       // reported back to the native caller.
