@@ -173,10 +173,19 @@ namespace ObroZa.PageModels
                 var serialKey = InitialData.SERIALKEY;
                 SourceUrl = string.Format("{0}-hls?SessionToken={2}&StreamId={1}&SerialKey={3}", host, streamId, token, serialKey, serialKey);
 
-                Device.StartTimer(TimeSpan.FromSeconds(10), CheckOSVersion);
+                StartOSVersionCheck();
 
                 System.Threading.Tasks.Task.Run(RunStartupTasks);
             }
+        }
+
+        private int osVersionCheckGeneration;
+
+        /// <summary>The check runs every 10 seconds while the page is shown, until it finds a threat.</summary>
+        private void StartOSVersionCheck()
+        {
+            int generation = ++osVersionCheckGeneration;
+            Device.StartTimer(TimeSpan.FromSeconds(10), () => generation == osVersionCheckGeneration && CheckOSVersion());
         }
 
         private bool CheckOSVersion()
@@ -220,9 +229,14 @@ namespace ObroZa.PageModels
         {
             base.ViewIsAppearing(sender, e);
             _deviceService.SetSecure("");
+            if (CurrentProduct != null)
+            {
+                StartOSVersionCheck();
+            }
         }
         protected override void ViewIsDisappearing(object sender, EventArgs e)
         {
+            osVersionCheckGeneration++;
             this.SourceUrl = "";
             base.ViewIsDisappearing(sender, e);
         }
