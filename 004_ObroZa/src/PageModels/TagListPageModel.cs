@@ -86,11 +86,20 @@ namespace ObroZa.PageModels
         }
         /// <summary>
         /// The signed-in user's tags, as the server holds them; the full list stays in ContentTagsList.
+        /// A failed request is shown in an alert, since Init is async void.
         /// </summary>
         public override async void Init(object initData)
         {
             base.Init(initData);
-            ContentTags = await _productService.ListTag(_settingsService.AuthAccessToken, _settingsService.UserId);
+            try
+            {
+                ContentTags = await _productService.ListTag(_settingsService.AuthAccessToken, _settingsService.UserId);
+            }
+            catch (Exception ex)
+            {
+                await CoreMethods.DisplayAlert("Error", ex.Message, "OK");
+                return;
+            }
             ContentTagsList = ContentTags;
         }
 
