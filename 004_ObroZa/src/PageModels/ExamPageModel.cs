@@ -410,9 +410,9 @@ namespace ObroZa.PageModels
             // previous sheet.
             var pdfpath = Path.Combine(System.Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "TheoryExamai.pdf");
             WebClient client = new WebClient();
-            // DownloadFile blocks until the whole file is written, so the viewer never opens a
-            // partial file.
-            client.DownloadFile(new Uri(url), pdfpath);
+            // The download is awaited until the whole file is written, so the viewer never opens
+            // a partial file.
+            await client.DownloadFileTaskAsync(new Uri(url), pdfpath);
             await Task.Delay(1000);
 
             DependencyService.Get<IPdfService>().OpenPdfViewer(pdfpath);

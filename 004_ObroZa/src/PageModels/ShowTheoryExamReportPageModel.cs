@@ -332,7 +332,7 @@ namespace ObroZa.PageModels
                 try
                 {
                     WebClient c = new WebClient();
-                    c.DownloadFile(new Uri(fileUrl), localPath);
+                    await c.DownloadFileTaskAsync(new Uri(fileUrl), localPath);
                     DependencyService.Get<IPdfService>().OpenPdfViewer(localPath);
                 }
                 catch (Exception)

@@ -279,7 +279,7 @@ namespace ObroZa.PageModels
 
             try
             {
-                // DownloadFile is synchronous and blocks the calling thread until the whole file
+                // The download is awaited, so the calling thread is not blocked while the file
                 // is written.
                 WebClient client = new WebClient();
                 Uri uri = new Uri(downloadUrl);
@@ -290,7 +290,7 @@ namespace ObroZa.PageModels
                 string filePath = Path.Combine(folderpath, fileName);
                 // The PDF viewer is opened only after the download finishes; any download or URI
                 // failure goes to the catch and shows the exception message.
-                client.DownloadFile(uri, filePath);
+                await client.DownloadFileTaskAsync(uri, filePath);
                 DependencyService.Get<IPdfService>().OpenPdfViewer(filePath);
             }
             catch (Exception ex)
@@ -332,7 +332,7 @@ namespace ObroZa.PageModels
                 string fileName = Path.GetFileName(uri.LocalPath);
                 string folderpath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
                 string filePath = Path.Combine(folderpath, fileName);
-                client.DownloadFile(uri, filePath);
+                await client.DownloadFileTaskAsync(uri, filePath);
                 DependencyService.Get<IPdfService>().OpenPdfViewer(filePath);
             }
             catch (Exception ex)
@@ -529,7 +529,7 @@ namespace ObroZa.PageModels
             try
             {
                 Directory.CreateDirectory(folderpath);
-                client.DownloadFile(new Uri(submittedUrl), filePath);
+                await client.DownloadFileTaskAsync(new Uri(submittedUrl), filePath);
                 DependencyService.Get<IPdfService>().OpenPdfViewer(filePath);
             }
             catch (Exception e)
