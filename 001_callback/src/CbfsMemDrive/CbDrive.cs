@@ -169,7 +169,8 @@ namespace CbfsMemDrive {
                         DestroyNative(nativeHandle);
                     }
                     nativeHandle = IntPtr.Zero;
-                    selfHandle.Free();
+                    if (selfHandle.IsAllocated)
+                        selfHandle.Free();
                 }
             }
             disposed = true;
@@ -198,6 +199,7 @@ namespace CbfsMemDrive {
                 return 0;
             }
             Thread.BeginThreadAffinity();
+            try {
             switch (id) {
                 case 500:
                 {
@@ -221,7 +223,7 @@ namespace CbfsMemDrive {
                     Stream r = ob.GetStreamByHandle(*p1);
                     long offset = Marshal.ReadInt64(p1[1]);
                     System.IO.SeekOrigin origin = (System.IO.SeekOrigin)Marshal.ReadInt32(p1[2]);
-                    Marshal.WriteIntPtr(p1[1], (IntPtr)r.Seek(offset, origin));
+                    Marshal.WriteInt64(p1[1], r.Seek(offset, origin));
                     break;
                 }
                 case 503:
@@ -405,7 +407,13 @@ namespace CbfsMemDrive {
                     break;
                 }
             }
-            Thread.EndThreadAffinity();
+            } catch (CbfsException ex) {
+                ob.ReportException(ex);
+            } catch (Exception ex) {
+                ob.ReportException(new CbfsException(-1, ex.Message));
+            } finally {
+                Thread.EndThreadAffinity();
+            }
             return (int)ob.GetEventErrorCode(ob.nativeHandle);
         }
 

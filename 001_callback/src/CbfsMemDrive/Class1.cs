@@ -205,7 +205,7 @@ namespace CbfsMemDrive {
 					// callbacks resolve their user data through that handle.
 					if (handle != System.IntPtr.Zero) DestroyNative(handle);
 					handle = System.IntPtr.Zero;
-					selfHandle.Free();
+					if (selfHandle.IsAllocated) selfHandle.Free();
 				} finally {
 					if (lockTaken) System.Threading.Monitor.Exit(this);
 				}
@@ -255,6 +255,7 @@ namespace CbfsMemDrive {
 			System.Int32 errorCode;
 			System.String description;
 			System.Int64[] diskSize;
+			try {
 			switch (eventId) {
 			// sizes[1] holds the requested count on entry and the count actually read on exit. The
 			// whole buffer is copied out: with 4096 requested and 100 read, sizes[1] becomes 100
@@ -273,13 +274,13 @@ namespace CbfsMemDrive {
 				stream.Write(buffer, 0, buffer.Length);
 				*(sizes + 1) = buffer.Length;
 				break;
-			// args[1] points to a 64-bit offset on entry and receives the new position,
-			// pointer-sized, on exit. args[2] points to a 32-bit SeekOrigin value.
+			// args[1] points to a 64-bit offset on entry and receives the new position, also
+			// 64 bits, on exit. args[2] points to a 32-bit SeekOrigin value.
 			case 502:
 				stream = core.GetStreamByHandle(*args);
 				offset = System.Runtime.InteropServices.Marshal.ReadInt64(args[1]);
 				System.IO.SeekOrigin origin = (System.IO.SeekOrigin)System.Runtime.InteropServices.Marshal.ReadInt32(args[2]);
-				System.Runtime.InteropServices.Marshal.WriteIntPtr(args[1], (System.IntPtr)stream.Seek(offset, origin));
+				System.Runtime.InteropServices.Marshal.WriteInt64(args[1], stream.Seek(offset, origin));
 				break;
 			case 503:
 				stream = core.GetStreamByHandle(*args);
@@ -352,7 +353,13 @@ namespace CbfsMemDrive {
 			case 505:
 				break;
 			}
-			System.Threading.Thread.EndThreadAffinity();
+			} catch (CbfsException ex) {
+				core.SetEventError(ex);
+			} catch (System.Exception ex) {
+				core.SetEventError(new CbfsException(-1, ex.Message));
+			} finally {
+				System.Threading.Thread.EndThreadAffinity();
+			}
 			// Read after the sink has run, so a code set through SetEventError inside a handler is
 			// what the engine receives.
 			return core.GetEventErrorCode(core.handle);

@@ -86,11 +86,20 @@ namespace ObroZa.PageModels
         }
         /// <summary>
         /// The signed-in user's tags, as the server holds them; the full list stays in ContentTagsList.
+        /// A failed request is shown in an alert, since Init is async void.
         /// </summary>
         public override async void Init(object initData)
         {
             base.Init(initData);
-            ContentTags = await _productService.ListTag(_settingsService.AuthAccessToken, _settingsService.UserId);
+            try
+            {
+                ContentTags = await _productService.ListTag(_settingsService.AuthAccessToken, _settingsService.UserId);
+            }
+            catch (Exception ex)
+            {
+                await CoreMethods.DisplayAlert("Error", ex.Message, "OK");
+                return;
+            }
             ContentTagsList = ContentTags;
         }
 
@@ -111,18 +120,16 @@ namespace ObroZa.PageModels
         public Command SearchContentCommand => new Command(SearchButtonAction);
         private void SearchButtonAction()
         {
-            // A null or empty term leaves the shown list as it is. The ContentTags setter returns
-            // early when given the same instance.
+            // A null or empty term shows the full list again.
             if (string.IsNullOrEmpty(SearchedTag)) {
 
-                ContentTags = ContentTags;
+                ContentTags = ContentTagsList;
                 return;
             }
 
             // Matching uses each tag's ToString text, lowercased on both sides, so case is
-            // ignored. Each search filters the list currently shown, so a later term only narrows
-            // what the previous one left.
-            ContentTags = contentTags.Where(o => o.ToString().ToLower().Contains(SearchedTag.ToLower())).ToList();
+            // ignored. Each search filters the full list, ContentTagsList.
+            ContentTags = ContentTagsList.Where(o => o.ToString().ToLower().Contains(SearchedTag.ToLower())).ToList();
         }
     }
 }

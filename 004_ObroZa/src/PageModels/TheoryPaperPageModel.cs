@@ -279,7 +279,7 @@ namespace ObroZa.PageModels
 
             try
             {
-                // DownloadFile is synchronous and blocks the calling thread until the whole file
+                // The download is awaited, so the calling thread is not blocked while the file
                 // is written.
                 WebClient client = new WebClient();
                 Uri uri = new Uri(downloadUrl);
@@ -290,7 +290,7 @@ namespace ObroZa.PageModels
                 string filePath = Path.Combine(folderpath, fileName);
                 // The PDF viewer is opened only after the download finishes; any download or URI
                 // failure goes to the catch and shows the exception message.
-                client.DownloadFile(uri, filePath);
+                await client.DownloadFileTaskAsync(uri, filePath);
                 DependencyService.Get<IPdfService>().OpenPdfViewer(filePath);
             }
             catch (Exception ex)
@@ -332,7 +332,7 @@ namespace ObroZa.PageModels
                 string fileName = Path.GetFileName(uri.LocalPath);
                 string folderpath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
                 string filePath = Path.Combine(folderpath, fileName);
-                client.DownloadFile(uri, filePath);
+                await client.DownloadFileTaskAsync(uri, filePath);
                 DependencyService.Get<IPdfService>().OpenPdfViewer(filePath);
             }
             catch (Exception ex)
@@ -522,14 +522,15 @@ namespace ObroZa.PageModels
             }
             WebClient client = new WebClient();
 
-            // DownloadFile is given this folder path as the target file, and fileName from the
-            // next line is computed but not used in the path.
+            // The paper is saved in this folder under the file name taken from the URL.
             string folderpath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SubmittedPapers");
             string fileName = Path.GetFileName(new Uri(submittedUrl).LocalPath);
+            string filePath = Path.Combine(folderpath, fileName);
             try
             {
-                client.DownloadFile(new Uri(submittedUrl), folderpath);
-                DependencyService.Get<IPdfService>().OpenPdfViewer(folderpath);
+                Directory.CreateDirectory(folderpath);
+                await client.DownloadFileTaskAsync(new Uri(submittedUrl), filePath);
+                DependencyService.Get<IPdfService>().OpenPdfViewer(filePath);
             }
             catch (Exception e)
             {
