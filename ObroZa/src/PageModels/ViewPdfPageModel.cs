@@ -22,8 +22,7 @@ namespace ObroZa.PageModels
 			{
 				// Setters raise PropertyChanged only when the value actually changes, so bindings
 				// are not refreshed for the same reference.
-				bool flag = object.Equals(this._documentStream, value);
-				if (!flag)
+				if (!object.Equals(this._documentStream, value))
 				{
 					this._documentStream = value;
 					base.RaisePropertyChanged("DocumentStream");
@@ -38,8 +37,7 @@ namespace ObroZa.PageModels
 			{
 				// Ordinal comparison: a message differing only in case or culture still counts as
 				// a change.
-				bool flag = string.Equals(this._message, value, StringComparison.Ordinal);
-				if (!flag)
+				if (!string.Equals(this._message, value, StringComparison.Ordinal))
 				{
 					this._message = value;
 					base.RaisePropertyChanged("Message");
@@ -52,8 +50,7 @@ namespace ObroZa.PageModels
 			get => this._playMembers;
 			set
 			{
-				bool flag = object.Equals(this._playMembers, value);
-				if (!flag)
+				if (!object.Equals(this._playMembers, value))
 				{
 					this._playMembers = value;
 					base.RaisePropertyChanged("_playMember");
@@ -66,8 +63,7 @@ namespace ObroZa.PageModels
 			get => this._contentValidationTrackingModel;
 			set
 			{
-				bool flag = object.Equals(this._contentValidationTrackingModel, value);
-				if (!flag)
+				if (!object.Equals(this._contentValidationTrackingModel, value))
 				{
 					this._contentValidationTrackingModel = value;
 					base.RaisePropertyChanged("ContentValidationTrackingModel");
@@ -80,8 +76,7 @@ namespace ObroZa.PageModels
 			get => this._analytics;
 			set
 			{
-				bool flag = object.Equals(this._analytics, value);
-				if (!flag)
+				if (!object.Equals(this._analytics, value))
 				{
 					this._analytics = value;
 					base.RaisePropertyChanged("analytics21");
@@ -94,8 +89,7 @@ namespace ObroZa.PageModels
 			get => this._analyticsLog;
 			set
 			{
-				bool flag = object.Equals(this._analyticsLog, value);
-				if (!flag)
+				if (!object.Equals(this._analyticsLog, value))
 				{
 					this._analyticsLog = value;
 					base.RaisePropertyChanged("analyticsLog21");
@@ -108,8 +102,7 @@ namespace ObroZa.PageModels
 			get => this._analyticsDetails;
 			set
 			{
-				bool flag = object.Equals(this._analyticsDetails, value);
-				if (!flag)
+				if (!object.Equals(this._analyticsDetails, value))
 				{
 					this._analyticsDetails = value;
 					base.RaisePropertyChanged("analyticsDetails21");
@@ -131,8 +124,7 @@ namespace ObroZa.PageModels
 			base.Init(initData);
 			// Without init data there is no item to show, so the page stays empty and nothing is
 			// logged.
-			bool iRemovedMSG = initData == null;
-			if (iRemovedMSG)
+			if (initData == null)
 			{
 				return;
 			}
@@ -141,26 +133,23 @@ namespace ObroZa.PageModels
 				this._playMember = (PlayMembers)initData;
 				// A non-empty param1 short-circuits everything: the user is only alerted, and no
 				// analytics rows are read, created or saved.
-				bool flag = !string.IsNullOrEmpty(this._playMember.param1);
-				if (flag)
+				if (!string.IsNullOrEmpty(this._playMember.param1))
 				{
-					string iRemovedMSG2 = string.Format("System.Object[]", this._playMember.param1);
-					await this.CoreMethods.DisplayAlert("System.Object[]", iRemovedMSG2, "System.Object[]");
+					string message = string.Format("System.Object[]", this._playMember.param1);
+					await this.CoreMethods.DisplayAlert("System.Object[]", message, "System.Object[]");
 				}
 				else
 				{
 					this.analytics21 = this._localDataService.GetAnalytics21ById(this._playMember.content.Id.Value, this._playMember.content.ProductId, this._settingsService.UserId, this._playMember.product.Id);
-					bool flag2 = this.analytics21 == null;
 					// Fall back to an empty record so the contract fields passed to
 					// ContentValidationTrackingModel below are read from an object rather than
 					// from null.
-					if (flag2)
+					if (this.analytics21 == null)
 					{
 						this.analytics21 = new Analytics21();
 					}
 					this.analyticsDetails21 = this._localDataService.GetAnalyticsDetailsById(this._playMember.content.Id.Value, this._playMember.content.ProductId, this._settingsService.UserId, this._playMember.product.Id);
-					bool flag3 = this.analyticsDetails21 == null;
-					if (flag3)
+					if (this.analyticsDetails21 == null)
 					{
 						// First open of this item for this user and purchase: counters start at
 						// zero and the start time is taken now. SyncId stays empty until the
@@ -179,10 +168,9 @@ namespace ObroZa.PageModels
 						};
 					}
 					string deviceType = this._deviceService.DeviceType();
-					bool flag4 = this._deviceService.IsTablet();
 					// The device service reports a boolean; it is stored as the text "Tablet" or
 					// "Phone".
-					string CastDeideomToType = flag4 ? "Tablet" : "Phone";
+					string CastDeideomToType = this._deviceService.IsTablet() ? "Tablet" : "Phone";
 					this.analyticsLog21 = new AnalyticsLog21
 					{
 						ActivationId = this._playMember.product.Id,
@@ -204,17 +192,15 @@ namespace ObroZa.PageModels
 					this.ContentValidationTrackingModel = new ContentValidationTrackingModel(this._playMember.product.SerialKeyOpens, this.analytics21.AdditionalOpens, this.analytics21.ConsumedOpens, this.analyticsDetails21.OpensDetails);
 					// Only a positive opens balance allows viewing; zero or a negative balance
 					// shows the opens texts as an alert and saves nothing.
-					bool flag5 = this.ContentValidationTrackingModel.OpensBalanceTotal > 0L;
-					if (flag5)
+					if (this.ContentValidationTrackingModel.OpensBalanceTotal > 0L)
 					{
 						this.Message = this.ContentValidationTrackingModel.OpensBalanceTotalMessage;
 						// The container must be opened on the item's local location first; the
 						// stream is then taken from the filename the container reports.
 						this._containerService.Open(this._playMember.filePath, "application/pdf", false);
 						this.DocumentStream = this._containerService.OpenFile(this._containerService.filename, "application/pdf", "");
-						AnalyticsDetails21 analyticsDetails = this.analyticsDetails21;
 						// Example: a record with OpensDetails 3 is saved with 4 on this open.
-						analyticsDetails.OpensDetails = this.analyticsDetails21.OpensDetails + 1L;
+						this.analyticsDetails21.OpensDetails = this.analyticsDetails21.OpensDetails + 1L;
 						this.analyticsDetails21.EndDateTimeDetails = DateTime.Now;
 						this._localDataService.SaveAnalyticsDetails(this.analyticsDetails21);
 						// The log's end time is set at open time, so it marks when the document
@@ -234,14 +220,12 @@ namespace ObroZa.PageModels
 		{
 						// Close the viewer's stream before closing the container that produced it.
 						Stream documentStream = this.DocumentStream;
-						bool flag = documentStream != null;
-						if (flag)
+						if (documentStream != null)
 						{
 							documentStream.Close();
 						}
 			IContainerService containerService = this._containerService;
-			bool flag2 = containerService != null;
-			if (flag2)
+			if (containerService != null)
 			{
 				containerService.Close(false);
 			}
@@ -281,13 +265,13 @@ namespace ObroZa.PageModels
 			// The command parameter must be the document stream; any other type makes this cast
 			// throw.
 			Stream sourceStream = (Stream)obj;
-			string iRemovedMSG = string.Format((string)Application.Current.Resources["RxdpfnmPopupMsg2189"], this._containerService.filename);
+			string path = string.Format((string)Application.Current.Resources["RxdpfnmPopupMsg2189"], this._containerService.filename);
 			// Any existing copy at the target name is deleted first so the new file starts empty.
-			this._containerService.DeleteFile(iRemovedMSG);
+			this._containerService.DeleteFile(path);
 			// Rewind because the viewer may have left the stream anywhere; the copy must start at
 			// byte 0.
 			sourceStream.Position = 0L;
-			Stream iRemovedMSG2 = this._containerService.CreateFileEx(iRemovedMSG);
+			Stream fileStream = this._containerService.CreateFileEx(path);
 			try
 			{
 				// Copy in 1 MiB chunks. Example: a 2.5 MiB file takes reads of 1 MiB, 1 MiB and
@@ -298,9 +282,8 @@ namespace ObroZa.PageModels
 				{
 					// The last chunk is trimmed to the bytes left, so the cast to int never
 					// exceeds the buffer size.
-					bool flag = sourceStream.Length - sourceStream.Position < 1048576L;
 					long bytesDealt;
-					if (flag)
+					if (sourceStream.Length - sourceStream.Position < 1048576L)
 					{
 						bytesDealt = sourceStream.Length - sourceStream.Position;
 					}
@@ -309,18 +292,17 @@ namespace ObroZa.PageModels
 						bytesDealt = 1048576L;
 					}
 					bytesDealt = sourceStream.Read(buffer, 0, (int)bytesDealt);
-					iRemovedMSG2.Write(buffer, 0, (int)bytesDealt);
+					fileStream.Write(buffer, 0, (int)bytesDealt);
 					totalBytes += bytesDealt;
 				}
-				iRemovedMSG2.Flush();
-				iRemovedMSG2.Close();
+				fileStream.Flush();
+				fileStream.Close();
 			}
 			finally
 			{
-				bool flag2 = iRemovedMSG2 != null;
-				if (flag2)
+				if (fileStream != null)
 				{
-					((IDisposable)iRemovedMSG2).Dispose();
+					fileStream.Dispose();
 				}
 			}
 			// The confirmation is shown only after the copy loop has finished without throwing.
