@@ -53,9 +53,9 @@ namespace CbfsMemDrive
       return this;
     }
 
-    public ByteStringBuilder RemoveRange(int index, int length)
+    public ByteStringBuilder RemoveRange(int index, int end)
     {
-      builder.Remove(index, length - index);
+      builder.Remove(index, end - index);
       return this;
     }
 
