@@ -252,9 +252,9 @@ namespace ObroZa.PageModels
         /// Every command property below also builds a new instance on each read, so reference
         /// comparisons between reads never match.
         /// </summary>
-        public Command SearchCommand => new Command(RefreshAsync);
+        public Command SearchCommand => new Command(SearchProducts);
 
-        public Command ClearCommand => new Command(StartPlaybackAsync);
+        public Command ClearCommand => new Command(ClearSearch);
 
         public Command RefreshCommand => new Command(SyncAsync);
 
@@ -273,12 +273,12 @@ namespace ObroZa.PageModels
         public Command RegisterCommand => new Command<Product>((product) => { Register(product); });
         public Command DeregisterCommand => new Command<Product>((product) => { Deregister(product); });
 
-        public Command NewActivationCommand => new Command(SaveAsync);
+        public Command NewActivationCommand => new Command(OpenNewActivation);
 
         /// <summary>
-        /// Joining a meeting is routed to CancelAsync with the tapped product.
+        /// Joining a meeting is routed to JoinLiveClass with the tapped product.
         /// </summary>
-        public Command JoinMeetingViaHls => new Command<Product>(CancelAsync);
+        public Command JoinMeetingViaHls => new Command<Product>(JoinLiveClass);
 
         private string fullName;
         /// <summary>
@@ -300,9 +300,9 @@ namespace ObroZa.PageModels
 
         void ForceDeregister(Product product) => ActivateProduct(product);
 
-        void RefreshAsync() => getproducts();
+        void SearchProducts() => getproducts();
 
-        void StartPlaybackAsync() => GetMoreProducts();
+        void ClearSearch() => GetMoreProducts();
 
         async void SyncAsync()
         {
@@ -310,9 +310,9 @@ namespace ObroZa.PageModels
             LoadProducts(true);
         }
 
-        void SaveAsync() => PushNewActivation();
+        void OpenNewActivation() => PushNewActivation();
 
-        void CancelAsync(Product product) => OnSetupLiveTrainingSelected(product);
+        void JoinLiveClass(Product product) => OnSetupLiveTrainingSelected(product);
 
         void LoadMoreItems(object listView) => OnListView_Scrolling(listView, EventArgs.Empty);
 
