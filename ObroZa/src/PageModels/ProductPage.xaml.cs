@@ -86,6 +86,6 @@ namespace ObroZa.PageModels
             content.IsProgress = true;
         }
 
-        public Command ContentInfoCommand => new Command<Content>(SaveContentAnalyticsAsync);
+        public Command ContentInfoCommand => new Command<Content>(ShowContentAnalytics);
     }
 }

@@ -29,7 +29,7 @@ namespace ObroZa.PageModels
             await productService.SetContents(CurrentProduct.Id, CurrentProduct.ProductS3FilePath);
         }
 
-        async void CommandView_Clicked(object content)
+        async void OpenProductDetails(object content)
         {
             await CoreMethods.PushPageModel<ViewDetailsPageModel>(CurrentProduct, true);
         }

@@ -17,7 +17,7 @@ namespace ObroZa.PageModels
             await CoreMethods.PopPageModel(true, true);
         }
 
-        private async void OnCoopClicked(string searchCriteria, bool includeChildren)
+        private async void ClearSearch(string searchCriteria, bool includeChildren)
         {
             ModulesAndContents.Clear();
             SearchedText = string.Empty;
@@ -29,7 +29,7 @@ namespace ObroZa.PageModels
         /// writes to storage. Missing records are replaced by empty instances, so their fields fall
         /// back to defaults instead of failing.
         /// </summary>
-        private async void SaveContentAnalyticsAsync(Content item)
+        private async void ShowContentAnalytics(Content item)
         {
             ContentValidationTrackingModel model = null;
             string betterhtmlString = null;

@@ -10,9 +10,10 @@ namespace ObroZa.PageModels
 {
     public partial class ProductPageModel : FreshBasePageModel
     {
-        private async void OnCoverPageImageTapped(object obj)
+        private async void SearchModules(object obj)
         {
-            // Cached attempts are cleared so the refresh does not show stale exam results.
+            // The shown modules and contents are cleared, then the first page matching the search
+            // text is loaded.
             ModulesAndContents.Clear();
             await LoadModules(SearchedText, CurrentModule.Id, false, 0, 12);
         }

@@ -466,7 +466,7 @@ namespace ObroZa.PageModels
         /// <summary>
         /// Like the other expression-bodied commands, this builds a fresh instance on every access.
         /// </summary>
-        public Command SearchCommand => new Command(() => OnCoverPageImageTapped(null));
+        public Command SearchCommand => new Command(() => SearchModules(null));
 
         public Command RefreshCommand
         {
@@ -476,9 +476,9 @@ namespace ObroZa.PageModels
             }
         }
 
-        public Command ClearCommand => new Command(() => OnCoopClicked(null, false));
+        public Command ClearCommand => new Command(() => ClearSearch(null, false));
 
-        public Command ProductInfoCommand => new Command(CommandView_Clicked);
+        public Command ProductInfoCommand => new Command(OpenProductDetails);
 
         /// <summary>
         /// This is a typed command. The bound CommandParameter must be a Content, or null.
