@@ -129,9 +129,11 @@ public class AccountTests : IClassFixture<ServerFixture>
         using (var first = new HostSession(data))
         {
             first.Start();
-            var saved = Run(first, "open SettingsPageModel", "type Player Alternate Player", "tap Save");
+            var saved = Run(first, "open SettingsPageModel", "type Player Alternate Player", "tap switch off", "tap Save");
             Assert.Contains("alert: Reset Cached Welsatro Url/Path:", saved);
-            Run(first, "answer Yes", "quit");
+            Run(first, "answer Yes", "back");
+            Assert.Contains("switch on", first.Send("open SettingsPageModel"));
+            Run(first, "quit");
         }
         using var host = new HostSession(data);
         host.Start();

@@ -92,6 +92,8 @@ public class LiveClassTests : IClassFixture<ServerFixture>, IDisposable
         host.Send("open TagListPageModel");
         host.Send("type Search CHAPTER");
         var tags = host.Send("tap Search");
+        host.Send("type Search");
+        var all = host.Send("tap Search");
         host.Send("back");
         host.Send("open AskQueryPageModel " + Literature);
         host.Send("type Query What does chapter 2 argue?");
@@ -99,6 +101,7 @@ public class LiveClassTests : IClassFixture<ServerFixture>, IDisposable
 
         Assert.Contains("item 1: chapter-2 summary", tags);
         Assert.DoesNotContain("item 2", tags);
+        Assert.Contains("item 2", all);
         Assert.Contains("alert: Submit Query: Your query has been submitted.", query);
     }
 

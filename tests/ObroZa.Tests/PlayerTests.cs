@@ -87,6 +87,11 @@ public class PlayerTests : IClassFixture<ServerFixture>, IDisposable
         Assert.Contains("web: http://localhost:9951/", host.Send("open MP4PlayVideoPageModel " + Members("{\"Id\":1001,\"ProductId\":1}", video)));
         Assert.Equal(File.ReadAllBytes(video), await Http.GetByteArrayAsync("http://localhost:9951/"));
         host.Send("back");
+        var second = Path.Combine(data, "second.mp4");
+        File.WriteAllText(second, "second video");
+        host.Send("open MP4PlayVideoPageModel " + Members("{\"Id\":1006,\"ProductId\":1}", second));
+        Assert.Equal("second video", await Http.GetStringAsync("http://localhost:9951/"));
+        host.Send("back");
         Assert.Contains("web: http://127.0.0.1:4300", host.Send("open BrowserPageModel " + Members("{\"Id\":2002,\"ProductId\":1}", html)));
         Assert.Equal(File.ReadAllText(html), await Http.GetStringAsync("http://127.0.0.1:4300/"));
         Assert.Equal(1, FreshIOC.Container.Resolve<ILocalDataService>().GetAnalyticsDetailsById(2002, 1, 1, 11).OpensDetails);
