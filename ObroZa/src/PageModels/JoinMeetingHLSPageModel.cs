@@ -23,8 +23,7 @@ namespace ObroZa.PageModels
         private readonly IWebService webService;
         private readonly ISettingsService _settingsService;
         private readonly BCCrypt _bcCrypt;
-        private int _networkTimerId;
-        private bool _networkCheckEnded;
+        private readonly ShownPageTimer _networkTimer = new ShownPageTimer();
 
         public string SourceUrl
         {
@@ -124,10 +123,9 @@ namespace ObroZa.PageModels
 
                 SourceUrl = _url;
 
-                // The timer repeats only while CheckNetwork returns true, so the check runs every
-                // 10 seconds until the first weak-connection warning, then stops for good; it
-                // pauses while the page is hidden.
-                StartNetworkTimer();
+                // The timer starts when the page appears and repeats only while CheckNetwork
+                // returns true, so the check runs every 10 seconds until the first weak-connection
+                // warning, then stops for good; it pauses while the page is hidden.
                 // Logging runs off the UI thread so Init returns without waiting for the server;
                 // SaveUserLog swallows every failure, so nothing surfaces here.
                 Task.Run(() => SaveUserLogsInBackground());
@@ -219,11 +217,6 @@ namespace ObroZa.PageModels
         {
             await CoreMethods.PopPageModel(true, true);
         }
-        private void StartNetworkTimer()
-        {
-            int timerId = ++_networkTimerId;
-            Device.StartTimer(TimeSpan.FromSeconds(10), () => timerId == _networkTimerId && CheckNetwork());
-        }
         private bool CheckNetwork()
         {
             // Offline products skip the speed check and keep the timer running.
@@ -234,7 +227,6 @@ namespace ObroZa.PageModels
                 if (_deviceService.NetworkSpeed > 1)
                 {
                     CoreMethods.DisplayAlert("Connection Quality", "Sorry, your internet connection is weak, ensure you are connected to a very stable internet to enjoy the stream.", "Ok.");
-                    _networkCheckEnded = true;
                     return false;
                 }
             }
@@ -275,13 +267,13 @@ namespace ObroZa.PageModels
         protected override void ViewIsAppearing(object sender, EventArgs e)
         {
             base.ViewIsAppearing(sender, e);
-            if (CurrentProduct != null && !_networkCheckEnded)
-                StartNetworkTimer();
+            if (CurrentProduct != null)
+                _networkTimer.Start(CheckNetwork);
         }
 
         protected override void ViewIsDisappearing(object sender, EventArgs e)
         {
-            _networkTimerId++;
+            _networkTimer.Stop();
             base.ViewIsDisappearing(sender, e);
         }
     }

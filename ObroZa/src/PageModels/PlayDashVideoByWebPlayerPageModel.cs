@@ -7,6 +7,7 @@ using ObroZa.Models;
 using ObroZa.Contracts;
 using Serenity.Services;
 using System;
+using ObroZa.Helpers;
 using Xamarin.Essentials;
 using JWT.Builder;
 using Serenity;
@@ -79,8 +80,7 @@ namespace ObroZa.PageModels
         private readonly IWebService webOperation;
         private readonly ISettingsService _settingsService;
         private readonly BCCrypt bCCrypt;
-        private bool _pageHidden;
-        private bool _timerPaused;
+        private readonly ShownPageTimer _refreshTimer = new ShownPageTimer();
 
         public PlayDashVideoByWebPlayerPageModel(ISettingsService settingsService)
         {           
@@ -123,10 +123,9 @@ namespace ObroZa.PageModels
 
                 SourceUrl = _url;
 
-                // The check runs every 10 seconds on the UI thread while the page is shown, and
-                // resumes when it appears again. A stop on a detected threat is final, and a second
-                // Init would start a second timer.
-                Device.StartTimer(TimeSpan.FromSeconds(10), RefreshTokenLoopTimer);
+                // Once the page appears, the check runs every 10 seconds on the UI thread while the
+                // page is shown, and resumes when it appears again. A stop on a detected threat is
+                // final.
 
                 // Logging runs in the background without being awaited, so page setup never waits
                 // on the network. Failures are discarded inside InsertLogs.
@@ -142,28 +141,18 @@ namespace ObroZa.PageModels
             // An empty argument is passed to SetSecure each time the page appears, not only on the
             // first load.
             deviceOperation.SetSecure(string.Empty);
-            _pageHidden = false;
-            if (_timerPaused)
-            {
-                _timerPaused = false;
-                Device.StartTimer(TimeSpan.FromSeconds(10), RefreshTokenLoopTimer);
-            }
+            if (CurrentProduct != null)
+                _refreshTimer.Start(RefreshTokenLoopTimer);
         }
 
         protected override void ViewIsDisappearing(object sender, EventArgs e)
         {
             base.ViewIsDisappearing(sender, e);
-            _pageHidden = true;
+            _refreshTimer.Stop();
         }
 
         private bool RefreshTokenLoopTimer()
         {
-            if (_pageHidden)
-            {
-                _timerPaused = true;
-                return false;
-            }
-
             if (CurrentProduct != null)
             {
                 // Any count above 1 stops playback. A count of 0 or 1 lets playback continue.

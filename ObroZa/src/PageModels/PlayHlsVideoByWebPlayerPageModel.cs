@@ -1,4 +1,5 @@
 using System;
+using ObroZa.Helpers;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
@@ -173,20 +174,13 @@ namespace ObroZa.PageModels
                 var serialKey = InitialData.SERIALKEY;
                 SourceUrl = string.Format("{0}-hls?SessionToken={2}&StreamId={1}&SerialKey={3}", host, streamId, token, serialKey, serialKey);
 
-                StartOSVersionCheck();
-
+                // The check starts when the page appears.
                 System.Threading.Tasks.Task.Run(RunStartupTasks);
             }
         }
 
-        private int osVersionCheckGeneration;
-
         /// <summary>The check runs every 10 seconds while the page is shown, until it finds a threat.</summary>
-        private void StartOSVersionCheck()
-        {
-            int generation = ++osVersionCheckGeneration;
-            Device.StartTimer(TimeSpan.FromSeconds(10), () => generation == osVersionCheckGeneration && CheckOSVersion());
-        }
+        private readonly ShownPageTimer osVersionCheck = new ShownPageTimer();
 
         private bool CheckOSVersion()
         {
@@ -231,12 +225,12 @@ namespace ObroZa.PageModels
             _deviceService.SetSecure("");
             if (CurrentProduct != null)
             {
-                StartOSVersionCheck();
+                osVersionCheck.Start(CheckOSVersion);
             }
         }
         protected override void ViewIsDisappearing(object sender, EventArgs e)
         {
-            osVersionCheckGeneration++;
+            osVersionCheck.Stop();
             this.SourceUrl = "";
             base.ViewIsDisappearing(sender, e);
         }

@@ -126,7 +126,7 @@ namespace ObroZa.PageModels
     readonly IWebService webService;
     readonly ISettingsService settingsService;
     readonly BCCrypt bcCrypt;
-    int timerGeneration;
+    readonly ShownPageTimer playbackTimer = new ShownPageTimer();
 
     public PlayOvenHlsVideoByWebPlayerPageModel(ISettingsService settingsService)
     {
@@ -204,9 +204,8 @@ namespace ObroZa.PageModels
         CurrentProduct = ProductMapper.ToProduct(playMmebers);
         ProductRetrive = ProductRetriveMapper.ToProductRetrive(playMmebers);
         SourceUrl = BuildSourceUrl();
-        // This runs every 10 seconds for as long as StartTimer returns true and the page is shown.
-        // Returning false stops the timer for good, and the next Init starts a new one.
-        StartPlaybackTimer();
+        // Once the page appears, StartTimer runs every 10 seconds for as long as it returns true and
+        // the page is shown. Returning false stops the timer for good.
         // The log is sent off the UI thread and not awaited, so the page shows without waiting for
         // the server.
         Task.Run(() => PostUserLog(2));
@@ -235,12 +234,6 @@ namespace ObroZa.PageModels
     string GetDecryptionKey()
     {
       return "YOUR_DECRYPTION_KEY";
-    }
-
-    void StartPlaybackTimer()
-    {
-      var generation = ++timerGeneration;
-      Device.StartTimer(TimeSpan.FromSeconds(10), () => generation == timerGeneration && StartTimer());
     }
 
     bool StartTimer()
@@ -294,7 +287,7 @@ namespace ObroZa.PageModels
       deviceService.SetSecure("");
       if (CurrentProduct != null)
       {
-        StartPlaybackTimer();
+        playbackTimer.Start(StartTimer);
       }
     }
 
@@ -303,7 +296,7 @@ namespace ObroZa.PageModels
       // The address is cleared before the page goes away so the player stops streaming in the
       // background.
       SourceUrl = "";
-      timerGeneration++;
+      playbackTimer.Stop();
       base.ViewIsDisappearing(sender, e);
     }
 

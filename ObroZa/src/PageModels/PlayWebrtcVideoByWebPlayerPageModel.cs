@@ -1,4 +1,5 @@
 using System;
+using ObroZa.Helpers;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
@@ -149,18 +150,12 @@ namespace ObroZa.PageModels
 
                 SourceUrl = string.Format("{0}/WebRTCPlayersList.html?video={1}&token={2}&autoplay=1&muted=0&displayName={3}&subscriberId={4}&subscriberCode={5}&controls=1&controlsBar=1&fullscreen=1&fullscreenButton=1&seekbar=0&pictureInPicture=1&floatingWindow=1&playerSelectButton=1&subscriberIdButton=1&stretchToFit=1&nativeVideoControl=0&keepSession=1&sessionRecovery=1", amsurl, streamId, token, displayName, serialKey, serialKey);
 
-                StartPlaybackCheck();
+                // The playback check starts when the page appears.
                 Task.Run(async () => await SaveUserLog(1));
             }
         }
 
-        private int playbackCheckGeneration;
-
-        private void StartPlaybackCheck()
-        {
-            int generation = ++playbackCheckGeneration;
-            Device.StartTimer(TimeSpan.FromSeconds(10), () => generation == playbackCheckGeneration && CheckPlayback());
-        }
+        private readonly ShownPageTimer playbackCheck = new ShownPageTimer();
 
         private bool CheckPlayback()
         {
@@ -313,13 +308,13 @@ namespace ObroZa.PageModels
             _deviceService.SetSecure("");
             if (CurrentProduct != null)
             {
-                StartPlaybackCheck();
+                playbackCheck.Start(CheckPlayback);
             }
         }
 
         protected override void ViewIsDisappearing(object sender, EventArgs e)
         {
-            playbackCheckGeneration++;
+            playbackCheck.Stop();
             SourceUrl = "";
         }
 
