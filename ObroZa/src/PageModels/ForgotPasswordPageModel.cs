@@ -49,11 +49,6 @@ namespace ObroZa.PageModels
         /// </summary>
         public Command TapCommand => new Command(async () =>
         {
-            if (Device.RuntimePlatform != Device.Android)
-            {
-                await Browser.OpenAsync("https://portal.example/forgot-password", BrowserLaunchMode.SystemPreferred);
-                return;
-            }
             await Browser.OpenAsync("https://portal.example/forgot-password", BrowserLaunchMode.SystemPreferred);
         });
         /// <summary>

@@ -556,29 +556,14 @@ namespace ObroZa.PageModels
         {
             var openUrl = AppConstants.OpenLorviza_Privacy;
             // Every platform opens the page through Xamarin.Essentials Browser.
-            if (Device.RuntimePlatform != Device.iOS)
-            {
-                await Xamarin.Essentials.Browser.OpenAsync(openUrl);
-            }
-            else
-            {
-                await Xamarin.Essentials.Browser.OpenAsync(openUrl);
-            }
+            await Xamarin.Essentials.Browser.OpenAsync(openUrl);
         });
         public Xamarin.Forms.Command TapTermsConditions => new Xamarin.Forms.Command(async () =>
         {
             // The terms address is a format string with the index value substituted into its
             // placeholder.
             var openUrl = string.Format(AppConstants.OpenLorviza_Terms, AppConstants.OpenLorviza_Terms_Index);
-            if (Device.RuntimePlatform != Device.iOS)
-            {
-                await Xamarin.Essentials.Browser.OpenAsync(openUrl);
-            }
-            else
-            {
-                await Xamarin.Essentials.Browser.OpenAsync(openUrl);
-               
-            }
+            await Xamarin.Essentials.Browser.OpenAsync(openUrl);
         });
 
         public Xamarin.Forms.Command RegisterCommand => new Xamarin.Forms.Command(async () =>
