@@ -88,6 +88,9 @@ namespace ObroZa.Host
                 case Switch toggle:
                     text.AppendLine($"button {Next(counts, "button")}: {ButtonText(toggle)}");
                     return;
+                case Image image when image.Source is FileImageSource file:
+                    text.AppendLine($"image: {file.File}");
+                    return;
                 case HybridWebViewForCommerce commerce:
                     text.AppendLine($"web: {commerce.Uri}");
                     return;

@@ -53,17 +53,21 @@ public class AccountTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
-    public void RegisterRefusesATakenEmailAndLeadsBackToLogin()
+    public void RegisterRefusesAWrongCaptchaAndATakenEmailAndLeadsBackToLogin()
     {
         using var host = new HostSession(data);
         host.Start();
-        Run(host, "open LoginPageModel", "tap Register", "type 1 Ana Lima", "type 2 maria@example.com", "type 3 ana-pass-1",
+        var form = Run(host, "open LoginPageModel", "tap Register", "type 1 Ana Lima", "type 2 maria@example.com", "type 3 ana-pass-1",
             "type 4 ana-pass-1", "type Country Colombia", "type 6 3007654321");
+        // The captcha image is named by the code that it shows.
+        var captcha = Path.GetFileNameWithoutExtension(form.Split('\n').Last(l => l.StartsWith("image: ")).Trim());
 
-        var taken = host.Send("tap Register");
+        var noCaptcha = host.Send("tap Register");
+        var taken = Run(host, "answer OK", "type 7 " + captcha, "tap Register");
         var made = Run(host, "answer OK", "type 2 ana@example.com", "tap Register");
         var signedIn = Run(host, "type 1 ana@example.com", "type 2 ana-pass-1", "tap Login");
 
+        Assert.Contains("alert: Authentication: The captcha code does not match.", noCaptcha);
         Assert.Contains("alert: Authentication:  This email is already registered", taken);
         Assert.Equal("== LoginPage ==", Top(made));
         Assert.Contains("tabs: [Shop]", signedIn);

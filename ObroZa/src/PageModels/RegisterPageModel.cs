@@ -541,6 +541,12 @@ namespace ObroZa.PageModels
         public Command RegisterCommand => new Command(async () => await RegisterCommandExecution());
         async Task RegisterCommandExecution()
         {
+            // The typed code must match the captcha shown before anything is sent.
+            if (!string.Equals(Register.CaptchaText, CaptchaCode, StringComparison.Ordinal))
+            {
+                await UserDialogs.Instance.AlertAsync("The captcha code does not match.", "Authentication", "OK");
+                return;
+            }
             ServiceResponse Signup = await authService.Register(new SignUp { DisplayName = Register.DisplayName, Email = Register.Email, Password = Register.Password, CountryCode = Register.CountryCode, MobileNumber = Register.MobileNumber, Recaptcha = Register.CaptchaText });
 
             if (Signup.Succeeded)
