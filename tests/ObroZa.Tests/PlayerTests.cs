@@ -45,9 +45,13 @@ public class PlayerTests : IClassFixture<ServerFixture>, IDisposable
         using var host = SignedIn();
 
         var page = host.Send("open M3U8PlayVideoPageModel " + Online());
+        host.Send("back");
+        var missing = host.Send("open M3U8PlayVideoPageModel " + Online().Replace("index.m3u8", "missing.m3u8"));
 
         Assert.Contains($"URI=\"{server}vod-media/physics/lesson1/file.key\",IV=0x01", page);
         Assert.DoesNotContain("alert:", page);
+        Assert.Contains("alert: Failed:", missing);
+        Assert.Contains("== M3U8PlayVideoPage ==", missing);
     }
 
     [Fact]

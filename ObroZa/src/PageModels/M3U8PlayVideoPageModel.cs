@@ -253,7 +253,7 @@ namespace ObroZa.PageModels
             AnalyticsDetails21.RowId = savedId;
         }
 
-        public override void Init(object initData)
+        public override async void Init(object initData)
         {
             base.Init(initData);
             if (initData != null)
@@ -266,24 +266,32 @@ namespace ObroZa.PageModels
                 // Each page open gets fresh client ids for the playlist and key requests.
                 m3u8fileDetails.M3U8ClientId = Guid.NewGuid().ToString();
                 m3u8fileDetails.KeyClientId = Guid.NewGuid().ToString();
-                m3u8fileDetails.M3U8ClientSecret = "xQT6DLDxrSikpm3MGQlec7da0wJpI8bkFskQN88ghDu=";
-                m3u8fileDetails.KeyClientSecret = "kH+p892A93PhHH6ZzsBbUdW27FCD/PPGJ/PnUVFMd9HtHysGl9RXD5EB6D4IASE3W4crDqPuCng9N/ejML1tLg==";
-                // The playlist download is synchronous and runs on the calling thread. Any network
-                // or HTTP error is thrown out of Init, so the page model does not finish
-                // initialising.
-                WebRequest webRequest = WebRequest.Create(m3u8fileDetails.signedM3U8Url);
-                using (WebResponse response = webRequest.GetResponse())
-                using (Stream responseStream = response.GetResponseStream())
-                using (StreamReader reader = new StreamReader(responseStream))
-                    m3u8Content = reader.ReadToEnd();
+                m3u8fileDetails.M3U8ClientSecret = AppSettings.M3u8ClientSecret;
+                m3u8fileDetails.KeyClientSecret = AppSettings.KeyClientSecret;
+                // The playlist is downloaded without blocking the page. A missing address or a
+                // network or HTTP error is shown, and the page then gets no playlist.
+                try
+                {
+                    WebRequest webRequest = WebRequest.Create(m3u8fileDetails.signedM3U8Url);
+                    using (WebResponse response = await webRequest.GetResponseAsync())
+                    using (Stream responseStream = response.GetResponseStream())
+                    using (StreamReader reader = new StreamReader(responseStream))
+                        m3u8Content = await reader.ReadToEndAsync();
+                }
+                catch (Exception ex)
+                {
+                    await CoreMethods.DisplayAlert("Failed", ex.Message, "Ok");
+                    return;
+                }
                 // The playlist carries placeholder markers. One is replaced with the key address
                 // and the other with the access token, so the player gets a playlist it can use as
                 // written.
                 m3u8Content = m3u8Content.Replace("<#UronIP#>", m3u8fileDetails.signedFileKeyUrl);
                 m3u8Content = m3u8Content.Replace("<#CraxIP#>", m3u8fileDetails.IV);
                 m3u8fileDetails.M3U8File = m3u8Content;
-                // The patched details are placed in InitialData.InitHls before the view appears,
-                // so anything reading them at playback start sees the filled-in playlist.
+                RaisePropertyChanged(nameof(m3u8fileDetails));
+                // The patched details are placed in InitialData.InitHls once the playlist is in,
+                // so anything reading them there sees the filled-in playlist.
                 InitialData.InitHls = m3u8fileDetails;
             }
         }

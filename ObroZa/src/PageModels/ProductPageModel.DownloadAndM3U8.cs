@@ -118,16 +118,15 @@ namespace ObroZa.PageModels
             // signing. Any other URL is passed to the player unchanged.
             if (m3u8Path != null && m3u8Path.Contains("s3.amazonaws.com"))
             {
-                var url = m3u8Path.Split(new[] { "https://" }, StringSplitOptions.None);
+                var url = m3u8Path.Split(new[] { "://" }, StringSplitOptions.None);
                 m3u8Path = url[1];
             }
             string presignedkey;
 
             presignedkey = await GenerateUrlAsync(fileKey);
             string m3u8Url = string.Empty; ;
-            // Unlike the check above, this dereferences m3u8 without a null test, so a null
-            // playlist URL throws here.
-            if (m3u8.Contains("s3.amazonaws.com"))
+            // A null playlist URL is handed on unchanged, as any other URL off S3.
+            if (m3u8 != null && m3u8.Contains("s3.amazonaws.com"))
                 m3u8Url = this.GenerateUrl(s3Config.BucketName, m3u8Path);
             else
                 m3u8Url = m3u8;
