@@ -102,12 +102,14 @@ public class ProductScreenTests : IClassFixture<ServerFixture>, IDisposable
 
         var downloaded = host.Send("item 3 Download");
         var play = host.Send("item 3 Play");
+        var deleted = host.Send("item 4 Download");
 
         Assert.Contains("item 3: Forces diagram | downloaded", downloaded);
         // Play's check finds the download, of the size the server gave, and keeps it.
         Assert.DoesNotContain("alert:", play);
         Assert.DoesNotContain("error:", play);
         Assert.True(File.Exists(Path.Combine(data, "data", "forces.png")));
+        Assert.Contains("alert: Sorry!: This file has been deleted pl contact Admin.", deleted);
     }
 
     [Fact]

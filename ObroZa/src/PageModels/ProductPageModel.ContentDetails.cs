@@ -74,9 +74,7 @@ namespace ObroZa.PageModels
                         // the method returns without a message.
                         if (status == PermissionStatus.Granted && statusWrite == PermissionStatus.Granted)
                         {
-                            // The content is marked as not deleted just before the test, so this
-                            // branch always downloads and its else branch is never reached.
-                            content.Isdeleted = false;
+                            // A content marked as deleted is not downloaded; the else branch says so.
                             content.IsFileDownloadStarted = !content.Isdeleted;
                             if (!content.Isdeleted)
                             {
@@ -100,8 +98,7 @@ namespace ObroZa.PageModels
                     }
                     else if (Device.RuntimePlatform == Device.iOS)
                     {
-                        // Unlike the Android branch, iOS keeps the content's own deleted flag and
-                        // asks for no storage permission.
+                        // Unlike the Android branch, iOS asks for no storage permission.
                         if (!content.Isdeleted)
                         {
                             #region File Download Code 
