@@ -200,9 +200,18 @@ namespace ObroZa.PageModels
                 }
             }
         }
-        public Command Reconnect => new Command(() =>
+        public Command Reconnect => new Command(async () =>
         {
-            StopBroadCast();
+            // The new token must be in before the address is built; a failed refresh is shown.
+            try
+            {
+                await StopBroadCast();
+            }
+            catch (Exception ex)
+            {
+                await CoreMethods.DisplayAlert("Alert", ex.Message, "OK");
+                return;
+            }
             OpenLive();
         });
         string Decrptip(string ip)
@@ -224,7 +233,7 @@ namespace ObroZa.PageModels
             var payload = new Dictionary<string, object>
             {
                 { "request", "stream_token" },
-                { "nbf", epoch},
+                { "nbf", new DateTimeOffset(dtNow).ToUnixTimeSeconds()},
                 { "exp", epoch},
             };
             // key used to sign the token. Dont share this with the client
@@ -236,7 +245,7 @@ namespace ObroZa.PageModels
             var token = encoder.Encode(payload, secret);
             return token;
         }
-        async void StopBroadCast()
+        async Task StopBroadCast()
         {
             string url = Decrptip(productRetrive.ConfSettingsEncRestUrl);
             var endPoint = Decrptip(productRetrive.ConfSettingsEncServerAddress);
