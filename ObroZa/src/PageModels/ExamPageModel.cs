@@ -505,6 +505,9 @@ namespace ObroZa.PageModels
                                 byteArrayContent.Headers.ContentType =
                                     System.Net.Http.Headers.MediaTypeHeaderValue.Parse("multipart/form-data");
                                 var response = await client.PostAsync(url, content);
+                                // A refused upload stops here, so no attempt is recorded without
+                                // its sheet.
+                                response.EnsureSuccessStatusCode();
                                 var result = await response.Content.ReadAsStringAsync();
 
                                 // The server returns a temporary storage name rather than a URL.
