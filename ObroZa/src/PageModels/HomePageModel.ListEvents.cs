@@ -19,6 +19,10 @@ namespace ObroZa.PageModels
       if (Products.Count == 0)
         return;
       var slv = sender as SfListView;
+      // A scroll that comes while a page is still being fetched adds nothing, so no page is
+      // added twice.
+      if (slv.IsBusy)
+        return;
       slv.IsBusy = true;
       // The busy indicator stays visible for this fixed 2.5 second wait before each page is
       // fetched.
@@ -121,8 +125,13 @@ namespace ObroZa.PageModels
       }
     }
 
+    /// <summary>Contents already added to their product's totals.</summary>
+    readonly HashSet<Content> countedContents = new HashSet<Content>();
+
     async void RowItem_Clicked(Content content, Product product)
     {
+      if (!countedContents.Add(content))
+        return;
       var analyticsModel = localDataService.GetAnalytics21ById(content.Id.Value, content.ProductId, product.UserId, product.Id);
       if (analyticsModel == null)
         analyticsModel = new Analytics21();
@@ -144,8 +153,7 @@ namespace ObroZa.PageModels
         analyticsConsumedModel,
         product.SerialKeyEWatchTimeType);
 
-      // Both totals grow on every click, so repeated opens keep adding the same debit and watch
-      // time.
+      // Each content adds its debit and watch time once; a second click on its row returns above.
       product.TotalTime += track.WatchTimeInSecondsDebitTotal;
       product.ConsumeTime += track.WatchTimeInSecondsFromContent;
     }
