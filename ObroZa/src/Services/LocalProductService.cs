@@ -232,11 +232,15 @@ namespace ObroZa.Services
             // take 12 gives 2 modules and asks for 10 content items.
             if (contentToal > 0 && (moduleTotal <= (skip + modules.Count) && modules.Count < take))
             {
-                // Once paging has passed all modules, the skip is moved into content coordinates.
-                // Example: 15 modules, skip 24 becomes content offset 9.
+                // The skip is moved into content coordinates. Example: 15 modules, skip 24 becomes
+                // content offset 9; a page that still holds modules starts at content 0.
                 if (skip >= moduleTotal)
                 {
                     skip -= moduleTotal;
+                }
+                else
+                {
+                    skip = 0;
                 }
 
                 var contentTake = take - modules.Count;
