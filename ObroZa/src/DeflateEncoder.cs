@@ -186,6 +186,15 @@ internal sealed class DeflateEncoder
             }
             Dispose();
         }
+
+        // Close, and a wrapping writer that disposes this stream, end here rather than in the
+        // interface's Dispose above, so the pending data and the final block are written here too.
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && isOpen)
+                ((IDisposable)this).Dispose();
+            base.Dispose(disposing);
+        }
     }
 
     public sealed class BlockWriter
@@ -335,7 +344,7 @@ internal sealed class DeflateEncoder
             {
                 bitWriter.WriteBits(StoredBlockType, BlockTypeBits);
                 BitWriterExtensions.iyl(bitWriter);
-                bitWriter.WriteBits(0, 16);
+                bitWriter.WriteBits((ushort)(0 ^ StoredComplementMask), 16);
             }
             else
             {
