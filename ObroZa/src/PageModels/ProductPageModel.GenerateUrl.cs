@@ -163,7 +163,7 @@ namespace ObroZa.PageModels
 
                 string search = CurrentProduct.ProductS3FilePath;
                 var list = await productService.GetContentsAsync(search);
-                contentList = list;
+                contentList = list ?? contentList;
 
                 using (var reps = new LiteDB.LiteRepository(AppConstants.DatabasePath))
                 {

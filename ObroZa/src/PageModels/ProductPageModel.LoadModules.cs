@@ -68,7 +68,7 @@ namespace ObroZa.PageModels
 			if (isTopLevel && !string.IsNullOrEmpty(CurrentProduct.ProductModuleS3FilePath))
 			{
 				string productKey = CurrentProduct.ProductModuleS3FilePath;
-				modules = await productService.GetModulesAsync(productKey);
+				modules = await productService.GetModulesAsync(productKey) ?? modules;
 
 				using (var repository = new LiteRepository(AppConstants.DatabasePath, null))
 				{

@@ -199,7 +199,7 @@ namespace ObroZa.Services
             // any, are kept.
             if (forceRefresh && string.IsNullOrEmpty(moduleListS3Path) == false)
             {
-                modules = await _productService.GetModulesAsync(moduleListS3Path);
+                modules = await _productService.GetModulesAsync(moduleListS3Path) ?? modules;
 
                 using (var _storeCollection = new LiteRepository(LiteDBService.GetLiteDb(), null))
                 {
@@ -295,7 +295,7 @@ namespace ObroZa.Services
                 if (string.IsNullOrEmpty(contentS3Path))
                     return (new List<IViewMapper>(), 0);
 
-                datas = await _productService.GetContentsAsync(contentS3Path);
+                datas = await _productService.GetContentsAsync(contentS3Path) ?? datas;
 
                 using (LiteRepository _contentdb = new LiteRepository(LiteDBService.GetLiteDb(), null))
                 {
