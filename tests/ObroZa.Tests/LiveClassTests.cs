@@ -80,6 +80,16 @@ public class LiveClassTests : IClassFixture<ServerFixture>, IDisposable
     }
 
     [Fact]
+    public void ConferencePagesShowAProductThatFailsToLoadTwice()
+    {
+        using var host = SignedIn();
+
+        const string refused = "alert: Alert: {\"Error\":{\"Code\":\"NotFound\",\"Message\":\"No such product\"}}";
+        Assert.StartsWith(refused, host.Send("open ConfPageModel {\"$type\":\"Product\",\"ProductId\":999}"));
+        Assert.StartsWith(refused, host.Send("open HLSPlayConfPage {\"$type\":\"Product\",\"ProductId\":999}"));
+    }
+
+    [Fact]
     public void TagsAndQueryOnAContentAreHeldAndTheTagListSearchFindsTheTag()
     {
         using var host = SignedIn();

@@ -139,9 +139,16 @@ namespace ObroZa.PageModels
                 }
                 if (loadFailed)
                 {
-                    productRetrive = await ProductResponse(Convert.ToString(CurrentProduct.ProductId.Value), true);
-                    if (productRetrive != null)
-                        OpenLive();
+                    try
+                    {
+                        productRetrive = await ProductResponse(Convert.ToString(CurrentProduct.ProductId.Value), true);
+                        if (productRetrive != null)
+                            OpenLive();
+                    }
+                    catch (Exception ex)
+                    {
+                        await CoreMethods.DisplayAlert("Alert", ex.Message, "OK");
+                    }
                 }
             }
         }

@@ -119,10 +119,17 @@ namespace ObroZa.PageModels
             }
             catch (Exception)
             {
-                productRetrive = await LoadProduct(Convert.ToString(currentProduct.ProductId.Value), true);
-                if (productRetrive != null)
+                try
                 {
-                    initStream();
+                    productRetrive = await LoadProduct(Convert.ToString(currentProduct.ProductId.Value), true);
+                    if (productRetrive != null)
+                    {
+                        initStream();
+                    }
+                }
+                catch (Exception ex)
+                {
+                    await CoreMethods.DisplayAlert("Alert", ex.Message, MenuConstants.OK);
                 }
             }
         }
